@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty subclass of the Cyrotor audio receiver, adding no members.
+/// </summary>
+public class AudioReceiver : Cyrotor.Unity.Audio.AudioReceiver
+{
+}

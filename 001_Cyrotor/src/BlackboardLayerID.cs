@@ -1,0 +1,10 @@
+using Cyrotor;
+
+/// <summary>
+/// Scope of a blackboard layer.
+/// </summary>
+public enum BlackboardLayerID
+{
+	City,
+	Empire
+}

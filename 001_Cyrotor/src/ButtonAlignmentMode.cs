@@ -1,0 +1,8 @@
+/// <summary>
+/// Horizontal placement of buttons.
+/// </summary>
+public enum ButtonAlignmentMode
+{
+	RIGHT,
+	CENTER
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Barrier kind between districts.
+/// </summary>
+public enum DistrictSeparationType
+{
+	None,
+	Fence,
+	Battlement,
+	BattlementDoor,
+	CliffBattlement
+}

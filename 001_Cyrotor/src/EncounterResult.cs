@@ -1,0 +1,11 @@
+/// <summary>
+/// Outcome of an encounter for a contender.
+/// </summary>
+public enum EncounterResult
+{
+	BattleIsStillInProgress,
+	Defeat,
+	Draw,
+	Victory,
+	NotAContender
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Starts or stops statistics recording.
+/// </summary>
+public enum GameStatisticsRecordingAction
+{
+	Start,
+	Stop
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Toggles AI debug drawing.
+/// </summary>
+public interface IAIDrawDebugger
+{
+	void DrawDebug(bool activate);
+}

@@ -1,0 +1,8 @@
+public
+interface IDescriptionFeatureProvider
+{
+    /// <summary>
+    /// Description text.
+    /// </summary>
+    string Description { get; }
+}

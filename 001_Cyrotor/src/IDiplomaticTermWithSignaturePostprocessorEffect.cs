@@ -1,0 +1,8 @@
+public
+interface IDiplomaticTermWithSignaturePostprocessorEffect
+{
+    /// <summary>
+    /// Runs after signing.
+    /// </summary>
+    void ApplySignaturePostprocessorEffects();
+}

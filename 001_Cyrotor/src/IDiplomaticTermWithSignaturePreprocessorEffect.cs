@@ -1,0 +1,8 @@
+public
+interface IDiplomaticTermWithSignaturePreprocessorEffect
+{
+    /// <summary>
+    /// Runs before signing.
+    /// </summary>
+    void ApplySignaturePreprocessorEffects();
+}

@@ -1,0 +1,8 @@
+public
+interface IDroppableWithQuantity
+{
+    /// <summary>
+    /// Number of items granted.
+    /// </summary>
+    int Quantity { get; }
+}

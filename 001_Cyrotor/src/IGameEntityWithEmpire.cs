@@ -1,0 +1,10 @@
+using Cyrotor;
+
+public
+interface IGameEntityWithEmpire : IGameEntity
+{
+    /// <summary>
+    /// Owning empire.
+    /// </summary>
+    Empire Empire { get; }
+}

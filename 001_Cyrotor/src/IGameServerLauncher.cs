@@ -1,0 +1,10 @@
+public
+interface IGameServerLauncher
+{
+    IGameServer GameServer { get; }
+
+    /// <summary>
+    /// Makes GameServer.
+    /// </summary>
+    void Launch();
+}

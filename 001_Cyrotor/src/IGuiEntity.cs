@@ -1,0 +1,10 @@
+using Cyrotor.Unity.Gui;
+
+public
+interface IGuiEntity
+{
+    /// <summary>
+    /// GUI element of the entity.
+    /// </summary>
+    GuiElement Gui { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Produces the PathfindingContext that pathfinding calls need.
+/// </summary>
+public interface IPathfindingContextProvider
+{
+	PathfindingContext GenerateContext();
+}

@@ -1,0 +1,10 @@
+public interface ITitleFeatureProvider
+{
+	/// <summary>
+	/// Title text exposed by the feature.
+	/// </summary>
+	string Title
+	{
+		get;
+	}
+}

@@ -1,0 +1,7 @@
+public interface ITradableWithOrigin
+{
+    /// <summary>
+    /// The origin last known for this tradable.
+    /// </summary>
+    TradableOrigin LastKnownOrigin { get; }
+}

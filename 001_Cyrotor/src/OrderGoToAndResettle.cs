@@ -1,0 +1,9 @@
+public class OrderGoToAndResettle : OrderGoToAndColonize
+{
+    public OrderGoToAndResettle(int empireIndex, GameEntityGUID armyGuid, Cyrotor.StaticString armyActionName, WorldPath worldPath)
+        : base(empireIndex, armyGuid, armyActionName, worldPath)
+    {
+    }
+
+    public static Cyrotor.StaticString AuthenticationPath = new Cyrotor.StaticString("DepartmentOfTransportation/OrderGoToAndResettle");
+}

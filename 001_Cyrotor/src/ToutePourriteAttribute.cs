@@ -1,0 +1,6 @@
+using System;
+
+public class ToutePourriteAttribute : Attribute
+{
+	public string Author { get; set; }
+}
