@@ -128,15 +128,16 @@ namespace Cyrotor.Unity.Steam
 
                 Diagnostics.Assert(loopSafe < 1000, "[SteamNetworkingManager] 1000+ loop iterations. Something went wrong...");
 
+                result = true;
                 while(this.messageQueue.Count > 0)
                 {
                     ChunkDataMessage next = this.messageQueue.Dequeue();
                     Diagnostics.Log("[Chunk] SEND> " + next);
-                    this.SendP2PMessage(steamIDRemote, next, sendMode);
+                    result &= this.SendP2PMessage(steamIDRemote, next, sendMode);
                 }
                 
                 Diagnostics.Log("[Chunk] SEND> " + header);
-                this.SendP2PMessage(steamIDRemote, header, sendMode);
+                result &= this.SendP2PMessage(steamIDRemote, header, sendMode);
             }
             return result;
         }

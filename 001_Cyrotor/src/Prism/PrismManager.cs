@@ -106,7 +106,7 @@ namespace Prism
 			{
 				e.SessionID = this.SessionGUID;
 				e.SteamID = SteamAPI.SteamUser.SteamID.UInt64AccountID.ToString();
-				e.Gamecode = Application.SteamAppID.ToString();
+				e.Gamecode = Cyrotor.Unity.Framework.Application.SteamAppID.ToString();
 				// Local time with milliseconds and no zone offset, e.g. 2000-01-02T03:04:05.678.
 				e.EventTimestampClient = DateTime.Now.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff");
 				string jsonBlob = JsonConvert.SerializeObject(e);

@@ -1,0 +1,100 @@
+// Framework replacement: namespaces that the built files name only in a using. A namespace
+// exists in an assembly only through a type, so each holds this internal marker until it holds
+// a type that a file calls.
+namespace Cyrotor.IO
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Behaviours
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Session
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.DownloadableContent
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Serialization
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Collections
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Serialization
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Xml
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Graphics
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Game.Diplomacy
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Gui
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Sound
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Xml.Serialization
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Graphics.Text
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

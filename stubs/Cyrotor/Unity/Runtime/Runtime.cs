@@ -1,0 +1,63 @@
+// Framework replacement: Cyrotor.Unity.Runtime, the application's runtime: a state machine that
+// the runtime service creates and steps once a frame.
+namespace Cyrotor.Unity.Runtime
+{
+    using System;
+    using System.Collections;
+    using System.Linq;
+
+    using Cyrotor.Unity.Framework;
+
+    using UnityEngine;
+
+    /// <summary>
+    /// The runtime; a project derives it to register its states.
+    /// </summary>
+    public class Runtime
+    {
+        public Runtime()
+        {
+            this.FiniteStateMachine = new FiniteStateMachine();
+        }
+
+        public FiniteStateMachine FiniteStateMachine { get; private set; }
+    }
+
+    /// <summary>
+    /// Gives the running <see cref="Runtime"/>.
+    /// </summary>
+    public interface IRuntimeService : IService
+    {
+        Runtime Runtime { get; }
+    }
+
+    /// <summary>
+    /// The runtime service: creates the runtime type named in the scene and steps its state
+    /// machine every frame.
+    /// </summary>
+    public class RuntimeManager : Manager, IRuntimeService
+    {
+        [SerializeField]
+        private string runtimeTypeName = typeof(Runtime).FullName;
+
+        public Runtime Runtime { get; private set; }
+
+        public override IEnumerator BindServices()
+        {
+            yield return base.BindServices();
+            Type runtimeType = AppDomain.CurrentDomain.GetAssemblies()
+                .Select(assembly => assembly.GetType(this.runtimeTypeName))
+                .First(type => type != null);
+            this.Runtime = (Runtime)Activator.CreateInstance(runtimeType);
+            Services.AddService<IRuntimeService>(this);
+        }
+
+        protected virtual void Update()
+        {
+            if (this.Runtime != null)
+            {
+                this.Runtime.FiniteStateMachine.Update();
+            }
+        }
+    }
+}
