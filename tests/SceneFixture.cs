@@ -4,7 +4,10 @@
 namespace Tests
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
 
+    using Cyrotor.Unity.Event;
     using Cyrotor.Unity.Framework;
     using Cyrotor.Unity.Runtime;
 
@@ -13,17 +16,19 @@ namespace Tests
     using Xunit;
 
     /// <summary>
-    /// The player's first scene, loaded once and run until the runtime reaches the lobby.
+    /// The player's first scene, loaded once and run until the lobby's game has played its
+    /// turns. At each turn's beginning, the first empire's city is looked at; at the first one,
+    /// a unit of its garrison is wounded.
     /// </summary>
     public sealed class SceneFixture : IDisposable
     {
         public SceneFixture()
         {
+            this.Turns = new List<CitySnapshot>();
             Player.LoadFirstScene();
-            for (int frame = 0; frame < 300 && !(this.CurrentRuntimeState is RuntimeState_Lobby); frame++)
-            {
-                Player.RunFrame();
-            }
+            this.RunUntil(() => Services.GetService<IEventService>() != null);
+            Services.GetService<IEventService>().EventRaise += this.EventService_EventRaise;
+            this.RunUntil(() => this.GameClient != null && this.GameClient.Game.Turn == 3 && this.GameClient.CurrentState is GameClientState_Turn_Main);
         }
 
         public FiniteState CurrentRuntimeState
@@ -35,9 +40,80 @@ namespace Tests
             }
         }
 
+        public GameClient GameClient
+        {
+            get
+            {
+                RuntimeState_Lobby lobby = this.CurrentRuntimeState as RuntimeState_Lobby;
+                return lobby == null ? null : lobby.GameClient;
+            }
+        }
+
+        /// <summary>
+        /// Gets what the first empire's city was at the beginning of each turn.
+        /// </summary>
+        public List<CitySnapshot> Turns { get; private set; }
+
+        public City City
+        {
+            get
+            {
+                return this.GameClient.Game.Empires[0].GetAgency<DepartmentOfTheInterior>().MainCity;
+            }
+        }
+
         public void Dispose()
         {
             Player.Quit();
+        }
+
+        private void RunUntil(Func<bool> condition)
+        {
+            for (int frame = 0; frame < 1000 && !condition(); frame++)
+            {
+                Player.RunFrame();
+            }
+
+            Assert.True(condition());
+        }
+
+        private void EventService_EventRaise(object sender, EventRaiseEventArgs e)
+        {
+            if (e.RaisedEvent is EventBeginTurn)
+            {
+                Unit unit = this.City.StandardUnits[0];
+                this.Turns.Add(new CitySnapshot
+                {
+                    Population = this.City.GetPropertyValue(SimulationProperties.Population),
+                    GrowthStock = this.City.GetPropertyValue(SimulationProperties.CityGrowthStock),
+                    Ownership = this.City.Ownership[0],
+                    MilitiaUnits = this.City.Militia.UnitsCount,
+                    Health = unit.GetPropertyValue(SimulationProperties.Health),
+                    Experience = unit.GetPropertyValue(SimulationProperties.UnitAccumulatedExperience),
+                });
+                if (((EventBeginTurn)e.RaisedEvent).Turn == 0)
+                {
+                    unit.SetPropertyBaseValue(SimulationProperties.Health, 50f);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A city, as it was at a turn's beginning.
+        /// </summary>
+        public class CitySnapshot
+        {
+            public float Population { get; set; }
+
+            public float GrowthStock { get; set; }
+
+            public float Ownership { get; set; }
+
+            public int MilitiaUnits { get; set; }
+
+            public float Health { get; set; }
+
+            public float Experience { get; set; }
         }
     }
 

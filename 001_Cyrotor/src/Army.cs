@@ -1172,7 +1172,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 			OnWorldPositionChange(lastPosition, this.worldPosition);
 			if (this.WorldPositionChange != null)
 			{
-				this.WorldPositionChange(this, new ArmyWorldPositionChangeEventArgs(this, WorldPosition, isTeleport: true));
+				this.WorldPositionChange(this, new ArmyWorldPositionChangeEventArgs(this, WorldPosition, shouldTeleport: true));
 			}
 		}
 	}
@@ -1365,7 +1365,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 			{
 				MapBoostInfo mapBoostInfo = default(MapBoostInfo);
 				mapBoostInfo.Action = MapBoostChangeAction.Add;
-				mapBoostInfo.Name = list[j];
+				mapBoostInfo.BoostName = list[j];
 				MapBoostInfo navalBoostInfo = mapBoostInfo;
 				if (this.MapBoostChange != null)
 				{
@@ -1384,7 +1384,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 				{
 					MapBoostInfo mapBoostInfo = default(MapBoostInfo);
 					mapBoostInfo.Action = MapBoostChangeAction.Remove;
-					mapBoostInfo.Name = MapBoostsOnArmy[num];
+					mapBoostInfo.BoostName = MapBoostsOnArmy[num];
 					MapBoostInfo navalBoostInfo2 = mapBoostInfo;
 					if (this.MapBoostChange != null)
 					{

@@ -1,5 +1,6 @@
 using Cyrotor;
 using Cyrotor.Unity.Event;
+using Cyrotor.Unity.Framework;
 using IxreLin;
 using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Simulation;
@@ -189,7 +190,7 @@ public class ArmyAction : ConstructibleElement
 			bool flag4 = service != null && service.Game != null && service.Game is global::Game;
 			if (flag4)
 			{
-				IxreLin.IServiceProvider services = service.Game.Services;
+				Cyrotor.Unity.Framework.IServiceProvider services = service.Game.Services;
 				ITutorialService service2 = services.GetService<ITutorialService>();
 				bool flag5 = false;
 				// The tutorial lock is keyed by the concrete action type name. A missing key
@@ -231,7 +232,7 @@ public class ArmyAction : ConstructibleElement
 				bool flag2 = service != null && service.Game != null && service.Game is global::Game;
 				if (flag2)
 				{
-					IxreLin.IServiceProvider services = service.Game.Services;
+					Cyrotor.Unity.Framework.IServiceProvider services = service.Game.Services;
 					ITutorialService service2 = services.GetService<ITutorialService>();
 					bool flag3 = false;
 					bool flag4 = service2 != null && service2.TryGetValue<bool>((StaticString)base.GetType().ToString(), out flag3) && !flag3;

@@ -1,5 +1,4 @@
 using Cyrotor;
-using Cyrotor.Diagnostics;
 using Cyrotor.Serialization;
 using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Serialization;

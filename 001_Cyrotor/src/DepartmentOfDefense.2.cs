@@ -279,7 +279,7 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
           // Set the item in every slot where the default unit equipment set has it.
           for (int j = 0; j < defaultEquipmentSet.Slots.Length; j++)
           {
-            if (defaultEquipmentSet.Slots[j].ItemName == itemName)
+            if (defaultEquipmentSet.Slots[j].ItemName == itemName && j < newEquipmentSet.Slots.Length)
             {
               newEquipmentSet.Slots[j].ItemName = itemName;
             }
@@ -437,7 +437,7 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
           this.availableUnitDesigns.Add(addedUnitDesign);
           // Every available design gets a context unit parented to the temporary garrison, so its
           // simulation values can be read.
-          Unit unit = this.CreateUnitByDesign((GameEntityGUID) 1UL, addedUnitDesign);
+          Unit unit = DepartmentOfDefense.CreateUnitByDesign(this.GameEntityRepositoryService.GenerateGUID(), addedUnitDesign);
           Diagnostics.Assert(unit != null);
           unit.Rename((StaticString) string.Concat((string) addedUnitDesign.FullName, "#", unit.GUID));
           unit.SimulationObject.ModifierForward = Cyrotor.Path.ModifierForwardType.Body;
@@ -469,7 +469,7 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
           // none is present.
           if (addedUnitDesign.Context == null)
           {
-            Unit outdatedUnit = this.CreateUnitByDesign(this.GameEntityRepositoryService.GenerateGUID(), addedUnitDesign);
+            Unit outdatedUnit = DepartmentOfDefense.CreateUnitByDesign(this.GameEntityRepositoryService.GenerateGUID(), addedUnitDesign);
             Diagnostics.Assert(outdatedUnit != null);
             outdatedUnit.Rename((StaticString) ((string) addedUnitDesign.Name + outdatedUnit.GUID));
             outdatedUnit.SimulationObject.ModifierForward = Cyrotor.Path.ModifierForwardType.Body;

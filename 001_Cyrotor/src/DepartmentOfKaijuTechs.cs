@@ -71,9 +71,9 @@ public class DepartmentOfKaijuTechs : Agency, IXmlSerializable
 		}
 	}
 
-	protected override IEnumerator OnLoadGame(Game game)
+	protected override IEnumerator OnLoadGame(Cyrotor.Unity.Game.Game game)
 	{
-		technologyDatabase = Databases.GetDatabase<ConstructibleElement>(throwOnError: false);
+		technologyDatabase = Databases.GetDatabase<ConstructibleElement>(throwExceptionIfNecessary: false);
 		int i = 0;
 		// A saved name with no database entry is skipped. It stays in ownedKaijuTechNames and is
 		// written to the next save.

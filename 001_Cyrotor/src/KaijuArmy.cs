@@ -346,7 +346,7 @@ public class KaijuArmy : Army, IXmlSerializable, ISharedSightEntity, IGameEntity
 
 	public void MoveTo(WorldPosition worldPosition)
 	{
-		SetWorldPositionAndTeleport(worldPosition, shouldTeleport: false);
+		SetWorldPositionAndTeleport(worldPosition, checkPosition: false);
 		LineOfSightDirty = true;
 	}
 

@@ -1,10 +1,11 @@
 using System.Collections;
+using System.IO;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
 
 /// <summary>
-/// The initial state: waits until every manager of the scene has bound its services, then goes
-/// on to the DLC 12 trailer.
+/// The initial state: waits until every manager of the scene has bound its services, loads the
+/// databases, then goes on to the DLC 12 trailer.
 /// </summary>
 public class RuntimeState_Bootstrapper : FiniteState
 {
@@ -16,6 +17,7 @@ public class RuntimeState_Bootstrapper : FiniteState
 			yield return null;
 		}
 
+		Databases.Load(Path.Combine(UnityEngine.Application.dataPath, "Databases"));
 		base.PostStateChange(typeof(RuntimeState_DownloadableContent12Trailer));
 	}
 }

@@ -13,6 +13,13 @@ namespace Cyrotor
 
         private readonly string value;
 
+        /// <summary>
+        /// An empty name; XML serialization makes them before it sets the text.
+        /// </summary>
+        public StaticString() : this(string.Empty)
+        {
+        }
+
         public StaticString(string value)
         {
             this.value = value ?? string.Empty;

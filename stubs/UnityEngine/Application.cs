@@ -13,12 +13,27 @@ namespace UnityEngine
     {
         public static string productName { get; internal set; } = string.Empty;
 
+        /// <summary>
+        /// Gets the folder of the game's data.
+        /// </summary>
+        public static string dataPath { get; internal set; } = string.Empty;
+
+        /// <summary>
+        /// Gets whether the game asked to quit; the engine player stops after the frame.
+        /// </summary>
+        internal static bool IsQuitting { get; set; }
+
         public static string unityVersion
         {
             get
             {
                 return "stand-in";
             }
+        }
+
+        public static void Quit()
+        {
+            Application.IsQuitting = true;
         }
 
         /// <summary>

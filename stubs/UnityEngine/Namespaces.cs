@@ -17,3 +17,15 @@ namespace UnityEngine.Audio
     {
     }
 }
+
+namespace UnityEngine.Rendering
+{
+    /// <summary>
+    /// Whether a renderer casts shadows; nothing is rendered.
+    /// </summary>
+    public enum ShadowCastingMode
+    {
+        Off,
+        On,
+    }
+}

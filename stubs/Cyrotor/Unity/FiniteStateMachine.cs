@@ -44,6 +44,22 @@ namespace Cyrotor.Unity.Framework
     }
 
     /// <summary>
+    /// A change of a state machine's state.
+    /// </summary>
+    public class FiniteStateChangeEventArgs : EventArgs
+    {
+        public FiniteStateChangeEventArgs(FiniteState oldState, FiniteState newState)
+        {
+            this.OldState = oldState;
+            this.NewState = newState;
+        }
+
+        public FiniteState OldState { get; private set; }
+
+        public FiniteState NewState { get; private set; }
+    }
+
+    /// <summary>
     /// Holds states by type and runs one at a time.
     /// </summary>
     public class FiniteStateMachine
@@ -55,6 +71,11 @@ namespace Cyrotor.Unity.Framework
         private Coroutine begin;
 
         private Coroutine run;
+
+        /// <summary>
+        /// Raised when the machine enters a state, before the state begins.
+        /// </summary>
+        public event EventHandler<FiniteStateChangeEventArgs> StateChange;
 
         public FiniteState CurrentState { get; private set; }
 
@@ -71,6 +92,14 @@ namespace Cyrotor.Unity.Framework
         {
             this.RegisterState(state);
             this.PostStateChange(state.GetType());
+        }
+
+        /// <summary>
+        /// An exception ends the state's coroutine; it is logged and the machine goes on.
+        /// </summary>
+        private static void LogException(object sender, CoroutineExceptionEventArgs e)
+        {
+            Diagnostics.LogError("Exception in a state: {0}", e.Exception);
         }
 
         public void PostStateChange(Type type, params object[] parameters)
@@ -96,9 +125,15 @@ namespace Cyrotor.Unity.Framework
                     this.CurrentState.End(!this.begin.IsFinished);
                 }
 
+                FiniteState oldState = this.CurrentState;
                 this.CurrentState = this.states[change.Key];
                 this.run = null;
-                this.begin = Coroutine.StartCoroutine(this.CurrentState.Begin(change.Value));
+                if (this.StateChange != null)
+                {
+                    this.StateChange(this, new FiniteStateChangeEventArgs(oldState, this.CurrentState));
+                }
+
+                this.begin = Coroutine.StartCoroutine(this.CurrentState.Begin(change.Value), FiniteStateMachine.LogException);
                 return;
             }
 
@@ -113,7 +148,7 @@ namespace Cyrotor.Unity.Framework
             }
             else if (this.run == null)
             {
-                this.run = Coroutine.StartCoroutine(this.CurrentState.Run());
+                this.run = Coroutine.StartCoroutine(this.CurrentState.Run(), FiniteStateMachine.LogException);
             }
             else if (!this.run.IsFinished)
             {

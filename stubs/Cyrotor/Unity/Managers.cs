@@ -1,5 +1,5 @@
 // Framework replacement: the framework's scene managers and audio components that the project
-// derives under its own names. They bind no service of their own yet: no built file asks one.
+// derives under its own names. Those whose service no built file asks for bind none.
 namespace Cyrotor.Unity.Localization
 {
     /// <summary>
@@ -22,11 +22,31 @@ namespace Cyrotor.Unity.Resources
 
 namespace Cyrotor.Unity.Event
 {
+    using System;
+    using System.Collections;
+
+    using Cyrotor.Unity.Framework;
+
     /// <summary>
-    /// The event manager of the scene.
+    /// The event manager of the scene: the event service.
     /// </summary>
-    public class EventManager : Cyrotor.Unity.Framework.Manager
+    public class EventManager : Manager, IEventService
     {
+        public event EventHandler<EventRaiseEventArgs> EventRaise;
+
+        public override IEnumerator BindServices()
+        {
+            yield return base.BindServices();
+            Services.AddService<IEventService>(this);
+        }
+
+        public void Notify(Event raisedEvent)
+        {
+            if (this.EventRaise != null)
+            {
+                this.EventRaise(this, new EventRaiseEventArgs(raisedEvent));
+            }
+        }
     }
 }
 

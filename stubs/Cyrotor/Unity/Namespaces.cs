@@ -1,13 +1,6 @@
 // Framework replacement: namespaces that the built files name only in a using. A namespace
 // exists in an assembly only through a type, so each holds this internal marker until it holds
 // a type that a file calls.
-namespace Cyrotor.IO
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Cyrotor.Unity.Behaviours
 {
     internal static class NamespaceMarker
@@ -29,13 +22,6 @@ namespace Cyrotor.Unity.DownloadableContent
     }
 }
 
-namespace Cyrotor.Unity.Serialization
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Cyrotor.Collections
 {
     internal static class NamespaceMarker
@@ -44,13 +30,6 @@ namespace Cyrotor.Collections
 }
 
 namespace Cyrotor.Serialization
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Cyrotor.Xml
 {
     internal static class NamespaceMarker
     {
@@ -71,21 +50,7 @@ namespace Cyrotor.Unity.Game.Diplomacy
     }
 }
 
-namespace Cyrotor.Unity.Gui
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Cyrotor.Unity.Sound
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Cyrotor.Xml.Serialization
 {
     internal static class NamespaceMarker
     {
@@ -95,6 +60,44 @@ namespace Cyrotor.Xml.Serialization
 namespace Cyrotor.Graphics.Text
 {
     internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace IxreLin
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Localization.TooltipContent
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Gui.Tooltip
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Collections
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Framework
+{
+    /// <summary>
+    /// Something whose state can be written out for diagnosis.
+    /// </summary>
+    public interface IDumpable
     {
     }
 }

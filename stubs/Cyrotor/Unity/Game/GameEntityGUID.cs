@@ -6,7 +6,7 @@ namespace Cyrotor.Unity.Game
     /// <summary>
     /// A game entity's id; zero names no entity.
     /// </summary>
-    public struct GameEntityGUID : IEquatable<GameEntityGUID>
+    public struct GameEntityGUID : IEquatable<GameEntityGUID>, IComparable<GameEntityGUID>, IFormattable
     {
         public static readonly GameEntityGUID Zero = new GameEntityGUID(0UL);
 
@@ -25,7 +25,7 @@ namespace Cyrotor.Unity.Game
             }
         }
 
-        public static explicit operator GameEntityGUID(ulong value)
+        public static implicit operator GameEntityGUID(ulong value)
         {
             return new GameEntityGUID(value);
         }
@@ -60,9 +60,19 @@ namespace Cyrotor.Unity.Game
             return this.value.GetHashCode();
         }
 
+        public int CompareTo(GameEntityGUID other)
+        {
+            return this.value.CompareTo(other.value);
+        }
+
         public override string ToString()
         {
-            return "#" + this.value;
+            return this.value.ToString();
+        }
+
+        public string ToString(string format, IFormatProvider formatProvider)
+        {
+            return this.value.ToString(format, formatProvider);
         }
     }
 }

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// What kind of construction a prerequisite check is for.
+/// </summary>
+[Flags]
+public enum ConstructionFlags
+{
+	None = 0,
+	Technology = 1,
+}

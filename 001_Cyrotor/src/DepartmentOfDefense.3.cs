@@ -1,0 +1,463 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Game;
+using Cyrotor.Unity.Simulation;
+using Cyrotor.Unity.Xml;
+using UnityEngine;
+
+/// <summary>
+/// The empire's armies and unit designs: making units from designs, keeping the design
+/// database (available, hidden and outdated designs), healing units.
+/// </summary>
+public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXmlSerializable, IUnitDesignDatabase
+{
+	public static readonly StaticString TagUndead = new StaticString("Undead");
+
+	/// <summary>
+	/// Tags the designs that militias are raised from.
+	/// </summary>
+	public static readonly StaticString TagMilitia = new StaticString("UnitTypeMilitia");
+
+	/// <summary>
+	/// What separates an item's name from its variant in an equipment slot.
+	/// </summary>
+	public static readonly char[] ItemSeparators = new char[] { '#' };
+
+	private readonly List<Army> armies = new List<Army>();
+
+	private readonly List<UnitDesign> availableUnitDesigns = new List<UnitDesign>();
+
+	private readonly List<UnitDesign> outdatedUnitDesigns = new List<UnitDesign>();
+
+	private readonly List<UnitDesign> hiddenUnitDesigns = new List<UnitDesign>();
+
+	private readonly List<UnitBodyDefinition> availableUnitBodyDefinitions = new List<UnitBodyDefinition>();
+
+	private List<DelayedSolitaryUnitSpawnCommand> delayedSolitaryUnitSpawnCommands;
+
+	private SimulationObjectWrapper temporaryGarrison;
+
+	private uint nextAvailableUnitDesignModelId = 1u;
+
+	private EventHandler<ConstructibleElementEventArgs> eef;
+
+	private EventHandler<ConstructibleElementEventArgs> eeg;
+
+	public DepartmentOfDefense(Cyrotor.Unity.Game.Empire empire) : base(empire)
+	{
+		this.temporaryGarrison = new SimulationObjectWrapper("TemporaryGarrison");
+	}
+
+	/// <summary>
+	/// Where a design stands in the unit design database.
+	/// </summary>
+	public enum UnitDesignState
+	{
+		Available,
+		Hidden,
+		Outdated,
+	}
+
+	/// <summary>
+	/// Why a unit cannot be retrofitted now.
+	/// </summary>
+	public enum CheckRetrofitPrerequisitesResult
+	{
+		Ok,
+		RegionDoesntBelongToUs,
+		WorldPositionIsNotValid,
+		GarrisonCityIsUnderSiege,
+		GarrisonArmyIsLocked,
+		GarrisonArmyIsInEncounter,
+	}
+
+	public event EventHandler<ConstructibleElementEventArgs> AvailableUnitBodyChanged
+	{
+		add
+		{
+			this.eef = (EventHandler<ConstructibleElementEventArgs>)Delegate.Combine(this.eef, value);
+		}
+		remove
+		{
+			this.eef = (EventHandler<ConstructibleElementEventArgs>)Delegate.Remove(this.eef, value);
+		}
+	}
+
+	public event EventHandler<ConstructibleElementEventArgs> AvailableUnitDesignChanged
+	{
+		add
+		{
+			this.eeg = (EventHandler<ConstructibleElementEventArgs>)Delegate.Combine(this.eeg, value);
+		}
+		remove
+		{
+			this.eeg = (EventHandler<ConstructibleElementEventArgs>)Delegate.Remove(this.eeg, value);
+		}
+	}
+
+	public event EventHandler<UnitDesignDatabaseChangeEventArgs> UnitDesignDatabaseChange;
+
+	public ReadOnlyCollection<Army> Armies
+	{
+		get
+		{
+			return this.armies.AsReadOnly();
+		}
+	}
+
+	public IUnitDesignDatabase UnitDesignDatabase
+	{
+		get
+		{
+			return this;
+		}
+	}
+
+	IEnumerable<UnitDesign> IUnitDesignDatabase.UserDefinedUnitDesigns
+	{
+		get
+		{
+			return this.availableUnitDesigns;
+		}
+	}
+
+	IEnumerable<UnitDesign> IUnitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable()
+	{
+		return this.availableUnitDesigns.Concat(this.hiddenUnitDesigns).Concat(this.outdatedUnitDesigns);
+	}
+
+	public int TurnWhenLastBegun { get; private set; }
+
+	public int TurnWhenLastUnshiftedUnits { get; private set; }
+
+	public int TurnWhenLastImmolatedUnits { get; private set; }
+
+	public bool LandUnitBuildOrPurchased { get; set; }
+
+	/// <summary>
+	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
+	/// maximum health.
+	/// </summary>
+	public static Unit CreateUnitByDesign(GameEntityGUID guid, UnitDesign unitDesign)
+	{
+		Unit unit = new Unit(guid, unitDesign);
+		IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>(false);
+		if (database != null && unitDesign.UnitBodyDefinition != null)
+		{
+			foreach (XmlNamedReference reference in unitDesign.UnitBodyDefinition.Descriptors)
+			{
+				SimulationDescriptor descriptor;
+				if (database.TryGetValue(reference.Name, out descriptor))
+				{
+					unit.AddDescriptor(descriptor, true);
+				}
+			}
+		}
+		foreach (StaticString tag in unitDesign.Tags)
+		{
+			unit.SimulationObject.Tags.AddTag(tag);
+		}
+		unit.SetPropertyBaseValue(SimulationProperties.Health, unit.GetPropertyValue(SimulationProperties.MaximumHealth));
+		unit.Refresh(false);
+		return unit;
+	}
+
+	/// <summary>
+	/// Heals a unit by its regeneration per turn, a share of its maximum health, made greater by
+	/// the garrison's modifier and each rebuilt pacified village.
+	/// </summary>
+	public static void RegenUnit(Unit unit, float regenModifier, int pacifiedVillageCount)
+	{
+		float maximumHealth = unit.GetPropertyValue(SimulationProperties.MaximumHealth);
+		float health = unit.GetPropertyBaseValue(SimulationProperties.Health);
+		if (health >= maximumHealth)
+		{
+			return;
+		}
+		float regen = maximumHealth * unit.GetPropertyValue(SimulationProperties.UnitRegenPerTurn) * (1f + regenModifier) * (1f + 0.1f * pacifiedVillageCount);
+		unit.SetPropertyBaseValue(SimulationProperties.Health, Mathf.Min(maximumHealth, health + regen));
+		unit.Refresh(false);
+	}
+
+	public IEnumerable<UnitDesign> GetAvailableUnitDesignsAsEnumerable()
+	{
+		return this.availableUnitDesigns;
+	}
+
+	public IEnumerable<UnitDesign> GetOutdatedUnitDesignsAsEnumerable()
+	{
+		return this.outdatedUnitDesigns;
+	}
+
+	/// <summary>
+	/// The militia's design: the available design tagged for militias with the highest model.
+	/// </summary>
+	public UnitDesign FindBestUnitDesignAvailableForMilitiaUnits()
+	{
+		return this.availableUnitDesigns.Concat(this.hiddenUnitDesigns).Where((UnitDesign unitDesign) => unitDesign.Tags.Contains(DepartmentOfDefense.TagMilitia)).OrderByDescending((UnitDesign unitDesign) => unitDesign.Model).FirstOrDefault();
+	}
+
+	/// <summary>
+	/// Raises an army of the given units on a tile; it may be registered as a game entity and
+	/// added to the department's armies.
+	/// </summary>
+	public bool CreateArmy(GameEntityGUID guid, Unit[] units, WorldPosition worldPosition, out Army army, bool register, bool addToDepartment)
+	{
+		army = null;
+		if (!guid.IsValid || !worldPosition.IsValid)
+		{
+			return false;
+		}
+		army = new Army(guid);
+		SimulationDescriptor descriptor;
+		if (base.SimulationDescriptorDatabase != null && base.SimulationDescriptorDatabase.TryGetValue("ClassArmy", out descriptor))
+		{
+			army.AddDescriptor(descriptor, true);
+		}
+		army.Empire = (Empire)base.Empire;
+		if (addToDepartment)
+		{
+			this.AddArmy(army);
+		}
+		if (units != null)
+		{
+			foreach (Unit unit in units)
+			{
+				army.AddUnit(unit);
+			}
+		}
+		army.SetWorldPositionAndTeleport(worldPosition, true);
+		army.ClientLocalizedName = this.GenerateArmyClientLocalizedName(army);
+		if (register)
+		{
+			base.GameEntityRepositoryService.Register(army);
+		}
+		army.Refresh(false);
+		return true;
+	}
+
+	/// <summary>
+	/// Adds a design that comes from elsewhere (the market, say) to the database, in the given
+	/// state, under a new model.
+	/// </summary>
+	public UnitDesign RegisterUnitDesign(UnitDesign unitDesign, UnitDesignState unitDesignState)
+	{
+		return this.AddUnitDesign(unitDesign, this.nextAvailableUnitDesignModelId, unitDesignState);
+	}
+
+	public void AddArmy(Army army)
+	{
+		if (this.armies.Contains(army))
+		{
+			return;
+		}
+		this.armies.Add(army);
+		army.Empire = (Empire)base.Empire;
+		base.Empire.AddChild(army);
+		army.Refresh(false);
+	}
+
+	public void RemoveArmy(Army army)
+	{
+		if (this.armies.Remove(army))
+		{
+			base.Empire.RemoveChild(army);
+		}
+	}
+
+	/// <summary>
+	/// After a battle, the units with no health left leave the garrison.
+	/// </summary>
+	public void UpdateLifeAfterEncounter(IGarrison garrison)
+	{
+		garrison.UpdateLifeAfterEncounter(garrison.Encounter);
+	}
+
+	/// <summary>
+	/// After a battle, the dead units of a garrison leave the game.
+	/// </summary>
+	public void CleanGarrisonAfterEncounter(IGarrison garrison)
+	{
+		foreach (Unit unit in garrison.StandardUnits.ToArray())
+		{
+			if (unit.GetPropertyValue(SimulationProperties.Health) <= 0f)
+			{
+				garrison.RemoveUnit(unit);
+				if (base.GameEntityRepositoryService != null)
+				{
+					base.GameEntityRepositoryService.Unregister(unit);
+				}
+				unit.Dispose();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Turns an army's privateers status on or off.
+	/// </summary>
+	public void TogglePrivateers(Army army, bool value)
+	{
+		SimulationDescriptor descriptor;
+		if (base.SimulationDescriptorDatabase == null || !base.SimulationDescriptorDatabase.TryGetValue(Army.ReadOnlyPrivateers, out descriptor))
+		{
+			return;
+		}
+		if (value)
+		{
+			army.AddDescriptor(descriptor, true);
+		}
+		else
+		{
+			army.RemoveDescriptor(descriptor);
+		}
+		army.Refresh(false);
+	}
+
+	/// <summary>
+	/// An army may pillage a point of interest that is not being pillaged, in a region owned by
+	/// another empire.
+	/// </summary>
+	public static bool CanStartPillage(Army army, PointOfInterest pointOfInterest, bool checkArmyState)
+	{
+		if (pointOfInterest.ArmyPillaging.IsValid || pointOfInterest.Region == null || pointOfInterest.Region.City == null || pointOfInterest.Region.City.Empire == army.Empire)
+		{
+			return false;
+		}
+		return !checkArmyState || (!army.IsPillaging && !army.IsInEncounter);
+	}
+
+	protected override IEnumerator OnInitialize()
+	{
+		yield return base.OnInitialize();
+		this.UnlockUnitDesign();
+	}
+
+	/// <summary>
+	/// Names an army for the player: its empire's armies are numbered.
+	/// </summary>
+	public string GenerateArmyClientLocalizedName(Army army)
+	{
+		return string.Format("{0} {1}", ((Empire)base.Empire).LocalizedName, this.armies.Count + 1);
+	}
+
+	/// <summary>
+	/// Adds to the database the unit bodies and the designs of the unit design database that the
+	/// empire's faction may use: those without a faction tag, and those tagged with its affinity.
+	/// </summary>
+	private void UnlockUnitDesign()
+	{
+		IDatabase<UnitBodyDefinition> bodies = Databases.GetDatabase<UnitBodyDefinition>(false);
+		if (bodies != null)
+		{
+			foreach (UnitBodyDefinition unitBodyDefinition in bodies)
+			{
+				this.AddUnitBodyDefinition(unitBodyDefinition);
+			}
+		}
+		IDatabase<UnitDesign> designs = Databases.GetDatabase<UnitDesign>(false);
+		if (designs == null)
+		{
+			return;
+		}
+		Faction faction = ((Empire)base.Empire).Faction;
+		foreach (UnitDesign unitDesign in designs.OrderBy((UnitDesign design) => design.Model))
+		{
+			bool factionDesign = unitDesign.Tags.Any((StaticString tag) => ((string)tag).StartsWith("Affinity", StringComparison.Ordinal));
+			if (!factionDesign || (faction != null && faction.Affinity != null && unitDesign.Tags.Contains(faction.Affinity.Name)))
+			{
+				this.AddUnitDesign(unitDesign, unitDesign.Model, unitDesign.Hidden ? UnitDesignState.Hidden : UnitDesignState.Available);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Moves a design of the available or hidden list to the outdated one.
+	/// </summary>
+	private void RemoveUnitDesign(uint model, uint modelRevision)
+	{
+		UnitDesign unitDesign = this.availableUnitDesigns.Concat(this.hiddenUnitDesigns).FirstOrDefault((UnitDesign match) => match.Model == model && match.ModelRevision == modelRevision);
+		if (unitDesign == null)
+		{
+			return;
+		}
+		this.availableUnitDesigns.Remove(unitDesign);
+		this.hiddenUnitDesigns.Remove(unitDesign);
+		this.AddUnitDesign(unitDesign, model, UnitDesignState.Outdated);
+	}
+
+	private void NotifyUnitDesignDatabaseChange(UnitDesign unitDesign, UnitDesignDatabaseChangeEventArgs.UnitDesignDatabaseChangeAction action)
+	{
+		if (this.UnitDesignDatabaseChange != null)
+		{
+			this.UnitDesignDatabaseChange(this, new UnitDesignDatabaseChangeEventArgs(unitDesign, action));
+		}
+	}
+
+	private bool IsUnitDesignModelExistInArmies(UnitDesign unitDesign)
+	{
+		return this.armies.Any((Army army) => DepartmentOfDefense.HasUnitOfDesign(army, unitDesign));
+	}
+
+	private bool IsUnitDesignModelExistInCityConstructionQueue(UnitDesign unitDesign)
+	{
+		return false;
+	}
+
+	private bool IsUnitDesignModelExistInCityGarrison(UnitDesign unitDesign)
+	{
+		DepartmentOfTheInterior departmentOfTheInterior = base.Empire.GetAgency<DepartmentOfTheInterior>();
+		return departmentOfTheInterior != null && departmentOfTheInterior.Cities.Any((City city) => DepartmentOfDefense.HasUnitOfDesign(city, unitDesign) || (city.Militia != null && DepartmentOfDefense.HasUnitOfDesign(city.Militia, unitDesign)));
+	}
+
+	private bool IsUnitModelDesignExistInConvertedVillage(UnitDesign unitDesign)
+	{
+		return false;
+	}
+
+	private bool IsUnitModelDeisgnExistInColossusSpawnCommand(UnitDesign unitDesign)
+	{
+		return this.delayedSolitaryUnitSpawnCommands != null && this.delayedSolitaryUnitSpawnCommands.Any((DelayedSolitaryUnitSpawnCommand command) => command.UnitDesign != null && command.UnitDesign.Model == unitDesign.Model && command.UnitDesign.ModelRevision == unitDesign.ModelRevision);
+	}
+
+	private bool IsUnitModelDesignExistInOwnedFortresses(UnitDesign unitDesign)
+	{
+		DepartmentOfTheInterior departmentOfTheInterior = base.Empire.GetAgency<DepartmentOfTheInterior>();
+		return departmentOfTheInterior != null && departmentOfTheInterior.OccupiedFortresses.Any((Fortress fortress) => DepartmentOfDefense.HasUnitOfDesign(fortress, unitDesign));
+	}
+
+	private bool IsUnitDesignModelExistInCampGarrison(UnitDesign unitDesign)
+	{
+		DepartmentOfTheInterior departmentOfTheInterior = base.Empire.GetAgency<DepartmentOfTheInterior>();
+		return departmentOfTheInterior != null && departmentOfTheInterior.Cities.Any((City city) => city.Camp != null && DepartmentOfDefense.HasUnitOfDesign(city.Camp, unitDesign));
+	}
+
+	private bool IsUnitDesignModelExistInKaijuGarrison(UnitDesign unitDesign)
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// What retrofitting a unit to a newer revision of its design costs: the resources of the
+	/// equipment that the new revision adds.
+	/// </summary>
+	private void GetRetrofitCosts(Unit unit, UnitDesign newestUnitDesign, ref List<ConstructionCost> constructionCostList)
+	{
+		List<StaticString> oldEquipedItems = unit.UnitDesign.UnitEquipmentSet.Slots.Where((UnitEquipmentSet.Slot slot) => !StaticString.IsNullOrEmpty(slot.ItemName)).Select((UnitEquipmentSet.Slot slot) => new StaticString(((string)slot.ItemName).Split(DepartmentOfDefense.ItemSeparators)[0])).Distinct().ToList();
+		List<StaticString> newStuff = new List<StaticString>();
+		this.ComputeNewEquipement(newestUnitDesign.UnitEquipmentSet, ref oldEquipedItems, ref newStuff);
+		if (newStuff.Count > 0)
+		{
+			constructionCostList.Add(new ConstructionCost(DepartmentOfTheTreasury.Resources.EmpireMoney, 10f * newStuff.Count, true, false));
+		}
+	}
+
+	private static bool HasUnitOfDesign(Garrison garrison, UnitDesign unitDesign)
+	{
+		return garrison.Units.Any((Unit unit) => unit.UnitDesign != null && unit.UnitDesign.Model == unitDesign.Model && unit.UnitDesign.ModelRevision == unitDesign.ModelRevision);
+	}
+}

@@ -1,0 +1,50 @@
+using Cyrotor;
+using Cyrotor.Unity.Simulation;
+
+/// <summary>
+/// A tile of a city: its centre, an extension, an exploited tile or an improvement. Extensions
+/// level up with their neighbours.
+/// </summary>
+public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
+{
+	public District(GameEntityGUID guid, City city, DistrictType type, WorldPosition worldPosition) : base("District#" + guid)
+	{
+		this.GUID = guid;
+		this.City = city;
+		this.Type = type;
+		this.WorldPosition = worldPosition;
+	}
+
+	public GameEntityGUID GUID { get; private set; }
+
+	public City City { get; private set; }
+
+	public DistrictType Type { get; private set; }
+
+	public WorldPosition WorldPosition { get; private set; }
+
+	public Empire Empire
+	{
+		get
+		{
+			return this.City.Empire;
+		}
+	}
+
+	public int Level { get; private set; }
+
+	/// <summary>
+	/// Gets or sets the bits of the empires whose armies shake this district with an earthquake.
+	/// </summary>
+	public int EmpireEarthquakeBits { get; set; }
+
+	public void SetLevel(int level, bool silent)
+	{
+		this.Level = level;
+		this.SetPropertyBaseValue(SimulationProperties.Level, level);
+		if (!silent)
+		{
+			this.Refresh(false);
+		}
+	}
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Simulation;
+using UnityEngine;
+
+/// <summary>
+/// A game: its world, its empires and its turn. It owns the ancillaries that serve it, binds
+/// their services and tells them when the world is loaded; then it makes the empires and gives
+/// each major empire the city and army that the world file starts it with.
+/// </summary>
+public class Game : Cyrotor.Unity.Game.Game
+{
+	public static readonly Color PrivateersColor = new Color(0.15f, 0.15f, 0.15f, 1f);
+
+	private readonly List<GameAncillary> ancillaries = new List<GameAncillary>();
+
+	public Game()
+	{
+		this.Empires = new Empire[0];
+	}
+
+	/// <summary>
+	/// Gets the game's clock, in seconds.
+	/// </summary>
+	public static double Time
+	{
+		get
+		{
+			return UnityEngine.Time.time;
+		}
+	}
+
+	public int Turn { get; set; }
+
+	public World World { get; private set; }
+
+	public Empire[] Empires { get; private set; }
+
+	public int MajorEmpiresCount
+	{
+		get
+		{
+			return this.Empires.OfType<MajorEmpire>().Count();
+		}
+	}
+
+	public T GetEmpireByIndex<T>(int index) where T : Empire
+	{
+		return (index >= 0 && index < this.Empires.Length) ? (this.Empires[index] as T) : null;
+	}
+
+	/// <summary>
+	/// Loads the world file, binds the services of the game's ancillaries, then makes and
+	/// initializes the empires: one major empire per &lt;Empire&gt; of the file, up to the given
+	/// number.
+	/// </summary>
+	public IEnumerator Launch(XElement worldFile, int majorEmpireCount, IEnumerable<GameAncillary> ancillaries)
+	{
+		this.World = World.Load(worldFile);
+		this.ancillaries.AddRange(ancillaries);
+		foreach (GameAncillary ancillary in this.ancillaries)
+		{
+			yield return ancillary.BindServices(base.ServiceContainer);
+		}
+		foreach (GameAncillary ancillary in this.ancillaries)
+		{
+			yield return ancillary.OnWorldLoaded(this.World);
+		}
+		List<XElement> starts = worldFile.Elements("Empire").Take(majorEmpireCount).ToList();
+		IDatabase<Faction> factions = Databases.GetDatabase<Faction>(true);
+		this.Empires = new Empire[starts.Count];
+		for (int index = 0; index < starts.Count; index++)
+		{
+			Faction faction = factions.GetValue((string)starts[index].Attribute("Faction"));
+			this.Empires[index] = new MajorEmpire("Empire#" + index, faction, index)
+			{
+				Index = index
+			};
+		}
+		foreach (Empire empire in this.Empires)
+		{
+			yield return empire.Initialize();
+		}
+		for (int index = 0; index < starts.Count; index++)
+		{
+			this.FoundStartingCity(this.Empires[index], starts[index]);
+			this.RaiseStartingArmy(this.Empires[index], starts[index]);
+		}
+	}
+
+	public override void Dispose()
+	{
+		foreach (Empire empire in this.Empires)
+		{
+			empire.Release();
+		}
+		foreach (GameAncillary ancillary in this.ancillaries)
+		{
+			ancillary.Release();
+		}
+		base.Dispose();
+	}
+
+	/// <summary>
+	/// Founds an empire's first city: its centre on the given tile, its extensions on the listed
+	/// tiles, the rest of its region exploited; with its garrison and militia, and its ownership
+	/// starting as the file says.
+	/// </summary>
+	private void FoundStartingCity(Empire empire, XElement start)
+	{
+		IGameEntityRepositoryService repository = base.Services.GetService<IGameEntityRepositoryService>();
+		IWorldPositionningService worldPositionning = base.Services.GetService<IWorldPositionningService>();
+		IDatabase<SimulationDescriptor> descriptors = Databases.GetDatabase<SimulationDescriptor>(true);
+		WorldPosition cityPosition = World.ParsePositions((string)start.Attribute("City"))[0];
+		City city = new City(repository.GenerateGUID(), this.Empires.Length)
+		{
+			Region = worldPositionning.GetRegion(cityPosition),
+			WorldPosition = cityPosition
+		};
+		city.AddDescriptor(descriptors.GetValue("ClassCity"), true);
+		city.Ownership[empire.Index] = (float?)start.Attribute("Ownership") ?? 1f;
+		city.Militia = new Militia(repository.GenerateGUID());
+		city.Militia.AddDescriptor(descriptors.GetValue("ClassMilitia"), true);
+		city.AddChild(city.Militia);
+		WorldPosition[] extensions = World.ParsePositions((string)start.Attribute("Extensions") ?? string.Empty);
+		foreach (WorldPosition tile in city.Region.WorldPositions)
+		{
+			DistrictType type = (tile == cityPosition) ? DistrictType.Center : (extensions.Contains(tile) ? DistrictType.Extension : DistrictType.Exploitation);
+			District district = new District(repository.GenerateGUID(), city, type, tile);
+			district.AddDescriptor(descriptors.GetValue("District" + type), true);
+			city.Districts.Add(district);
+			city.AddChild(district);
+			repository.Register(district);
+		}
+		foreach (Unit unit in this.CreateUnits(empire, (string)start.Attribute("Garrison")))
+		{
+			city.AddUnit(unit);
+		}
+		repository.Register(city);
+		repository.Register(city.Militia);
+		empire.GetAgency<DepartmentOfTheInterior>().AddCity(city);
+		city.SetPropertyBaseValue(SimulationProperties.CityDefensePoint, city.GetPropertyValue(SimulationProperties.MaximumCityDefensePoint));
+		city.Refresh(false);
+	}
+
+	/// <summary>
+	/// Raises an empire's first army on the given tile, with a unit of each listed design.
+	/// </summary>
+	private void RaiseStartingArmy(Empire empire, XElement start)
+	{
+		IGameEntityRepositoryService repository = base.Services.GetService<IGameEntityRepositoryService>();
+		Army army;
+		empire.GetAgency<DepartmentOfDefense>().CreateArmy(repository.GenerateGUID(), this.CreateUnits(empire, (string)start.Attribute("Units")), World.ParsePositions((string)start.Attribute("Army"))[0], out army, true, true);
+	}
+
+	/// <summary>
+	/// Makes a unit of each listed design of the empire, registered in the game.
+	/// </summary>
+	private Unit[] CreateUnits(Empire empire, string designNames)
+	{
+		IGameEntityRepositoryService repository = base.Services.GetService<IGameEntityRepositoryService>();
+		IUnitDesignDatabase unitDesignDatabase = empire.GetAgency<DepartmentOfDefense>().UnitDesignDatabase;
+		List<Unit> units = new List<Unit>();
+		foreach (string designName in (designNames ?? string.Empty).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+		{
+			UnitDesign unitDesign = unitDesignDatabase.GetAvailableUnitDesignsAsEnumerable().First((UnitDesign design) => design.Name == designName);
+			Unit unit = DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), unitDesign);
+			repository.Register(unit);
+			units.Add(unit);
+		}
+		return units.ToArray();
+	}
+}

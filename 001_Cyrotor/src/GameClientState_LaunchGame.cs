@@ -1,0 +1,53 @@
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Game;
+
+/// <summary>
+/// Launches the game: its world, its services and empires, and the player controllers that give
+/// each empire's orders; then tells the server that the game is launched.
+/// </summary>
+public class GameClientState_LaunchGame : GameClientState
+{
+	public GameClientState_LaunchGame(GameClient gameClient) : base(gameClient)
+	{
+	}
+
+	public override IEnumerator Begin(params object[] parameters)
+	{
+		Diagnostics.Log("[GameClient] Launching the game on {0}.", Path.GetFileName(base.GameClient.Settings.WorldFilePath));
+		Game game = base.GameClient.Game;
+		GameManager gameManager = Services.GetService<IGameService>() as GameManager;
+		gameManager.Game = game;
+		PlayerControllerRepository playerControllerRepository = new PlayerControllerRepository();
+		GameAncillary[] ancillaries = new GameAncillary[]
+		{
+			new GameEntityRepository(),
+			new WorldPositionning(),
+			new FastTravelNodeRepository(),
+			playerControllerRepository,
+			new EndTurnService(base.GameClient),
+			new SeasonManager(),
+			new VisibilityManager()
+		};
+		yield return game.Launch(XDocument.Load(base.GameClient.Settings.WorldFilePath).Root, base.GameClient.Settings.EmpireCount, ancillaries);
+		foreach (Empire empire in game.Empires)
+		{
+			empire.IsControlledByAI = base.GameClient.Settings.EmpiresControlledByAI.Contains(empire.Index);
+			empire.PlayerControllers.Client = new PlayerController("client#" + empire.Index, empire, base.GameClient);
+			empire.PlayerControllers.Server = new PlayerController("server", empire, base.GameClient.GameServer);
+			playerControllerRepository.Register(empire.PlayerControllers.Client);
+		}
+		playerControllerRepository.Register(game.Empires[0].PlayerControllers.Server);
+		Empire player = game.Empires.FirstOrDefault((Empire empire) => !empire.IsControlledByAI);
+		if (player != null)
+		{
+			playerControllerRepository.SetActivePlayerController(player.PlayerControllers.Client);
+		}
+		Cyrotor.Unity.Messaging.Message message = new GameClientStateMessage(typeof(GameClientState_LaunchGame).Name);
+		base.GameClient.SendMessageToServer(ref message);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A game entity whose sight empires share.
+/// </summary>
+public interface IGameEntityWithSharedSight : IGameEntity, ISharedSightEntity
+{
+}

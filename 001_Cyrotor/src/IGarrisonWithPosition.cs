@@ -1,0 +1,6 @@
+/// <summary>
+/// A garrison that stands on a tile.
+/// </summary>
+public interface IGarrisonWithPosition : IGarrison, IWorldPositionable
+{
+}

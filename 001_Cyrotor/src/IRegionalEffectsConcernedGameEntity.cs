@@ -1,0 +1,6 @@
+/// <summary>
+/// A game entity that regional effects reach.
+/// </summary>
+public interface IRegionalEffectsConcernedGameEntity : IGameEntityWithEmpire, IWorldPositionable, IRegionalEffectsConcerned<IRegionalEffectsConcernedGameEntity>
+{
+}

@@ -1,0 +1,12 @@
+using System;
+using Cyrotor.Unity.Framework;
+
+/// <summary>
+/// What each empire sees; told when that may have changed.
+/// </summary>
+public interface IVisibilityService : IService
+{
+	event EventHandler<VisibilityRefreshedEventArgs> VisibilityRefreshed;
+
+	void NotifyVisibilityHasChanged(Empire empire);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that stands on a tile of the world.
+/// </summary>
+public interface IWorldPositionable
+{
+	WorldPosition WorldPosition { get; }
+}

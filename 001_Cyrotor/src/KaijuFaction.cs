@@ -1,0 +1,6 @@
+/// <summary>
+/// The faction of a kaiju empire.
+/// </summary>
+public class KaijuFaction : Faction
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a map boost came to an army or left it.
+/// </summary>
+public enum MapBoostChangeAction
+{
+	Add,
+	Remove,
+}

@@ -1,0 +1,73 @@
+using Cyrotor;
+using Cyrotor.Unity.Simulation;
+using Cyrotor.Xml;
+using Cyrotor.Xml.Serialization;
+
+/// <summary>
+/// A point of interest of a region (a resource deposit, a village, a ruin...): its definition
+/// says what it is; an improvement may be built on it.
+/// </summary>
+public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosition, IXmlSerializable
+{
+	public PointOfInterest()
+	{
+	}
+
+	public PointOfInterest(GameEntityGUID guid, PointOfInterestDefinition pointOfInterestDefinition) : base("PointOfInterest#" + guid)
+	{
+		this.GUID = guid;
+		this.PointOfInterestDefinition = pointOfInterestDefinition;
+	}
+
+	public GameEntityGUID GUID { get; private set; }
+
+	public PointOfInterestDefinition PointOfInterestDefinition { get; private set; }
+
+	public WorldPosition WorldPosition
+	{
+		get
+		{
+			return this.PointOfInterestDefinition.WorldPosition;
+		}
+	}
+
+	public Region Region { get; set; }
+
+	public Empire Empire { get; set; }
+
+	public GameEntityGUID CreepingNodeGUID { get; set; }
+
+	public GameEntityGUID ArmyPillaging { get; private set; }
+
+	public ConstructibleElement PointOfInterestImprovement { get; set; }
+
+	public void SetArmyPillaging(GameEntityGUID armyGuid)
+	{
+		this.ArmyPillaging = armyGuid;
+	}
+
+	/// <summary>
+	/// Whether it is a deposit of a resource, as its template's type says.
+	/// </summary>
+	public bool IsResourceDeposit()
+	{
+		string type;
+		return this.PointOfInterestDefinition.TryGetValue("Type", out type) && type == "ResourceDeposit";
+	}
+
+	public void ReadXml(XmlReader reader)
+	{
+		this.GUID = reader.GetAttribute<ulong>("GUID");
+		this.Name = "PointOfInterest#" + this.GUID;
+		this.ArmyPillaging = reader.GetAttribute<ulong>("ArmyPillaging");
+		this.CreepingNodeGUID = reader.GetAttribute<ulong>("CreepingNodeGUID");
+		reader.ReadStartElement();
+	}
+
+	public void WriteXml(XmlWriter writer)
+	{
+		writer.WriteAttributeString<ulong>("GUID", this.GUID);
+		writer.WriteAttributeString<ulong>("ArmyPillaging", this.ArmyPillaging);
+		writer.WriteAttributeString<ulong>("CreepingNodeGUID", this.CreepingNodeGUID);
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// What became of a posted order.
+/// </summary>
+public enum PostOrderResponse
+{
+	Processed,
+	PreprocessHasFailed,
+	NoHandler,
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.Xml.Serialization;
+using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Xml;
+
+/// <summary>
+/// A unit body, from the unit body database: its equipment slots, its stances with the slots
+/// each one shows, and the descriptors a unit of this body holds.
+/// </summary>
+public class UnitBodyDefinition : ConstructibleElement
+{
+	public UnitBodyDefinition()
+	{
+		this.UnitEquipmentSet = new UnitEquipmentSet();
+		this.UnitBodyStances = new UnitBodyStance[0];
+		this.Descriptors = new XmlNamedReference[0];
+	}
+
+	[XmlElement]
+	public UnitEquipmentSet UnitEquipmentSet { get; set; }
+
+	[XmlElement("UnitBodyStance")]
+	public UnitBodyStance[] UnitBodyStances { get; set; }
+
+	[XmlElement("Descriptor")]
+	public XmlNamedReference[] Descriptors { get; set; }
+
+	/// <summary>
+	/// Gets or sets the tags, written as one space-separated list.
+	/// </summary>
+	[XmlAttribute("Tags")]
+	public string XmlSerializableTags
+	{
+		get
+		{
+			return string.Join(" ", this.Tags.Select((StaticString tag) => (string)tag));
+		}
+		set
+		{
+			this.Tags = new Tags();
+			foreach (string tag in (value ?? string.Empty).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+			{
+				this.Tags.AddTag(tag);
+			}
+		}
+	}
+
+	[XmlIgnore]
+	public Tags Tags { get; private set; } = new Tags();
+
+	/// <summary>
+	/// A way the body stands, with the slots whose items it shows.
+	/// </summary>
+	public class UnitBodyStance
+	{
+		public UnitBodyStance()
+		{
+			this.Attachments = new Attachment[0];
+		}
+
+		[XmlElement("Attachment")]
+		public Attachment[] Attachments { get; set; }
+	}
+
+	/// <summary>
+	/// A slot that a stance shows.
+	/// </summary>
+	public class Attachment
+	{
+		[XmlAttribute]
+		public string Slot { get; set; }
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections;
+using Cyrotor.Unity.Framework;
+
+/// <summary>
+/// The visibility service: each empire sees the whole map, so a change of visibility only needs
+/// telling its listeners.
+/// </summary>
+public class VisibilityManager : GameAncillary, IService, IVisibilityService
+{
+	public event EventHandler<VisibilityRefreshedEventArgs> VisibilityRefreshed;
+
+	public override IEnumerator BindServices(IServiceContainer serviceContainer)
+	{
+		yield return base.BindServices(serviceContainer);
+		serviceContainer.AddService<IVisibilityService>(this);
+	}
+
+	public void NotifyVisibilityHasChanged(Empire empire)
+	{
+		if (this.VisibilityRefreshed != null)
+		{
+			this.VisibilityRefreshed(this, new VisibilityRefreshedEventArgs(empire));
+		}
+	}
+}

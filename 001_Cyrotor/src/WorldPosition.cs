@@ -1,0 +1,72 @@
+using System;
+using Cyrotor.Xml;
+using IXmlSerializable = Cyrotor.Xml.Serialization.IXmlSerializable;
+
+/// <summary>
+/// A tile of the world map, by row and column; (-1, -1) is the invalid position.
+/// </summary>
+public struct WorldPosition : IEquatable<WorldPosition>, IXmlSerializable
+{
+	public static readonly WorldPosition Invalid = new WorldPosition(-1, -1);
+
+	public WorldPosition(int row, int column)
+	{
+		this.Row = (short)row;
+		this.Column = (short)column;
+	}
+
+	public short Row { get; set; }
+
+	public short Column { get; set; }
+
+	public bool IsValid
+	{
+		get
+		{
+			return this.Row >= 0 && this.Column >= 0;
+		}
+	}
+
+	public static bool operator ==(WorldPosition left, WorldPosition right)
+	{
+		return left.Row == right.Row && left.Column == right.Column;
+	}
+
+	public static bool operator !=(WorldPosition left, WorldPosition right)
+	{
+		return !(left == right);
+	}
+
+	public bool Equals(WorldPosition other)
+	{
+		return this == other;
+	}
+
+	public override bool Equals(object obj)
+	{
+		return obj is WorldPosition && this == (WorldPosition)obj;
+	}
+
+	public override int GetHashCode()
+	{
+		return (this.Row << 16) | (ushort)this.Column;
+	}
+
+	public override string ToString()
+	{
+		return string.Format("({0}, {1})", this.Row, this.Column);
+	}
+
+	public void ReadXml(XmlReader reader)
+	{
+		this.Row = reader.GetAttribute<short>("Row");
+		this.Column = reader.GetAttribute<short>("Column");
+		reader.ReadStartElement();
+	}
+
+	public void WriteXml(XmlWriter writer)
+	{
+		writer.WriteAttributeString<short>("Row", this.Row);
+		writer.WriteAttributeString<short>("Column", this.Column);
+	}
+}

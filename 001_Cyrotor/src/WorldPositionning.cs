@@ -1,0 +1,100 @@
+using System;
+using System.Collections;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Utilities.Maps;
+
+/// <summary>
+/// The world-positions service: distances, neighbours, directions and regions of tiles, on the
+/// hexagonal grid of the loaded world (odd rows shifted half a tile east).
+/// </summary>
+public class WorldPositionning : GameAncillary, IService, IWorldPositionningService
+{
+	private GridMap<short> regionMap;
+
+	public World World { get; private set; }
+
+	public override IEnumerator BindServices(IServiceContainer serviceContainer)
+	{
+		yield return base.BindServices(serviceContainer);
+		serviceContainer.AddService<IWorldPositionningService>(this);
+	}
+
+	public override IEnumerator OnWorldLoaded(World world)
+	{
+		yield return base.OnWorldLoaded(world);
+		this.World = world;
+		this.regionMap = world.Atlas.GetMap(WorldAtlas.Maps.Regions) as GridMap<short>;
+	}
+
+	public int GetDistance(WorldPosition start, WorldPosition end)
+	{
+		int startX = start.Column - (start.Row - (start.Row & 1)) / 2;
+		int endX = end.Column - (end.Row - (end.Row & 1)) / 2;
+		int deltaX = endX - startX;
+		int deltaZ = end.Row - start.Row;
+		return (Math.Abs(deltaX) + Math.Abs(deltaZ) + Math.Abs(deltaX + deltaZ)) / 2;
+	}
+
+	public WorldPosition GetNeighbourTile(WorldPosition worldPosition, WorldOrientation orientation, int distance = 1)
+	{
+		for (int step = 0; step < distance && worldPosition.IsValid; step++)
+		{
+			worldPosition = this.World.WorldParameters.GetNeighbourTile(worldPosition, orientation);
+		}
+		return worldPosition;
+	}
+
+	/// <summary>
+	/// The direction from one tile to another: the one whose neighbour comes closest.
+	/// </summary>
+	public WorldOrientation GetOrientation(WorldPosition start, WorldPosition end)
+	{
+		WorldOrientation best = WorldOrientation.Undefined;
+		int bestDistance = int.MaxValue;
+		for (int orientation = 0; orientation < (int)WorldOrientation.Count; orientation++)
+		{
+			WorldPosition neighbour = this.GetNeighbourTile(start, (WorldOrientation)orientation, 1);
+			if (neighbour.IsValid && this.GetDistance(neighbour, end) < bestDistance)
+			{
+				bestDistance = this.GetDistance(neighbour, end);
+				best = (WorldOrientation)orientation;
+			}
+		}
+		return best;
+	}
+
+	public Army GetArmyAtPosition(WorldPosition worldPosition)
+	{
+		GridMap<Army> armies = this.World.Atlas.GetMap(WorldAtlas.Maps.Armies) as GridMap<Army>;
+		return this.World.WorldParameters.Contains(worldPosition) ? armies.GetValue(worldPosition) : null;
+	}
+
+	public Region GetRegion(WorldPosition worldPosition)
+	{
+		short regionIndex = this.GetRegionIndex(worldPosition);
+		return (regionIndex < 0) ? null : this.World.Regions[regionIndex];
+	}
+
+	public short GetRegionIndex(WorldPosition worldPosition)
+	{
+		if (!this.World.WorldParameters.Contains(worldPosition))
+		{
+			return -1;
+		}
+		return this.regionMap.GetValue(worldPosition);
+	}
+
+	/// <summary>
+	/// Water freezes while the frozen-tile tag holds for the whole simulation.
+	/// </summary>
+	public bool IsFrozenWaterTile(WorldPosition worldPosition)
+	{
+		return this.IsWaterTile(worldPosition) && Cyrotor.Unity.Simulation.SimulationGlobal.GlobalTagsContains(DownloadableContent13.FrozenTile);
+	}
+
+	public bool IsWaterTile(WorldPosition worldPosition)
+	{
+		Region region = this.GetRegion(worldPosition);
+		return region != null && region.IsOcean;
+	}
+}
