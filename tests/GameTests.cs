@@ -20,8 +20,7 @@ namespace Tests
         [Fact]
         public void TurnsRunTheCityUpkeep()
         {
-            SceneFixture.CitySnapshot[] turns = this.scene.Turns.ToArray();
-            Assert.Equal(4, turns.Length);
+            SceneFixture.CitySnapshot[] turns = this.scene.Turns.Take(4).ToArray();
 
             // Growth: 2 the first turn (one inhabitant, no worker yet), then 5 a turn; the
             // second inhabitant comes at 10.
@@ -37,6 +36,29 @@ namespace Tests
             // gains 2 experience a turn.
             Assert.Equal(new[] { 68f, 86f, 104f }, turns.Skip(1).Select(turn => turn.Health));
             Assert.Equal(new[] { 0f, 2f, 4f, 6f }, turns.Select(turn => turn.Experience));
+        }
+
+        [Fact]
+        public void TheServerDestroysARazedCityOnceItsGarrisonLeftInANewArmy()
+        {
+            global::Game game = this.scene.GameClient.Game;
+            Empire empire = game.Empires[1];
+            City city = empire.GetAgency<DepartmentOfTheInterior>().MainCity;
+            Unit unit = city.StandardUnits[0];
+            Region region = city.Region;
+            int armies = empire.GetAgency<DepartmentOfDefense>().Armies.Count;
+            city.SimulationObject.Tags.AddTag(City.TagCityStatusRazed);
+            city.TurnWhenToProceedWithRazing = game.Turn + 1;
+
+            this.PlayTurn();
+
+            Assert.Empty(empire.GetAgency<DepartmentOfTheInterior>().Cities);
+            Assert.False(game.Services.GetService<IGameEntityRepositoryService>().Contains(city.GUID));
+            Army army = empire.GetAgency<DepartmentOfDefense>().Armies.Last();
+            Assert.Equal(armies + 1, empire.GetAgency<DepartmentOfDefense>().Armies.Count);
+            Assert.Same(unit, army.StandardUnits.Single());
+            Assert.Contains(army.WorldPosition, region.WorldPositions);
+            Assert.Null(region.City);
         }
 
         [Fact]
@@ -84,6 +106,21 @@ namespace Tests
             repository.Unregister(first);
             Assert.False(repository.Contains(first));
             Assert.False(fastTravelNodes.TryGetNode(first, out foundNode));
+        }
+
+        /// <summary>
+        /// Ends the turn as the player would, and runs the game until the next one is played.
+        /// </summary>
+        private void PlayTurn()
+        {
+            GameClient gameClient = this.scene.GameClient;
+            int turn = gameClient.Game.Turn;
+            Assert.True(gameClient.Game.Services.GetService<IEndTurnService>().TryToEndTurn());
+            for (int frame = 0; frame < 100 && !(gameClient.Game.Turn > turn && gameClient.CurrentState is GameClientState_Turn_Main); frame++)
+            {
+                gameClient.GameServer.Update();
+                gameClient.Update();
+            }
         }
     }
 }

@@ -1,10 +1,49 @@
+using System.Linq;
+using Cyrotor.Unity.Game;
+
 /// <summary>
-/// The empire's constructions.
+/// The empire's constructions, and the armies raised from a city's garrison.
 /// </summary>
 public class DepartmentOfIndustry : Agency
 {
 	public DepartmentOfIndustry(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
+	}
+
+	/// <summary>
+	/// The units must stand in the empire's city, and the army's tile must be free; the server
+	/// names the new army.
+	/// </summary>
+	private bool TransferGarrisonToNewArmyPreprocessor(OrderTransferGarrisonToNewArmy order)
+	{
+		IGameEntity gameEntity;
+		City city = base.GameEntityRepositoryService.TryGetValue(order.GarrisonGuid, out gameEntity) ? (gameEntity as City) : null;
+		if (city == null || city.Empire != base.Empire || order.TransferedUnitGUIDs.Length == 0 || !order.TransferedUnitGUIDs.All(city.ContainsUnit))
+		{
+			return false;
+		}
+		if (!order.ArmyWorldPosition.IsValid || base.WorldPositionningService.GetArmyAtPosition(order.ArmyWorldPosition) != null)
+		{
+			return false;
+		}
+		order.ArmyGuid = base.GameEntityRepositoryService.GenerateGUID();
+		return true;
+	}
+
+	/// <summary>
+	/// Raises the new army on its tile with the units taken from the city.
+	/// </summary>
+	private void TransferGarrisonToNewArmyProcessor(OrderTransferGarrisonToNewArmy order)
+	{
+		City city = (City)base.GameEntityRepositoryService[order.GarrisonGuid];
+		Unit[] units = city.StandardUnits.Where((Unit unit) => order.TransferedUnitGUIDs.Contains(unit.GUID)).ToArray();
+		foreach (Unit unit in units)
+		{
+			city.RemoveUnit(unit);
+		}
+		Army army;
+		base.Empire.GetAgency<DepartmentOfDefense>().CreateArmy(order.ArmyGuid, units, order.ArmyWorldPosition, out army, true, true);
+		city.Refresh(false);
 	}
 
 	/// <summary>

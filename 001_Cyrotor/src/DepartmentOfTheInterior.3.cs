@@ -410,8 +410,7 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 
 	private bool CreateMilitiaUnitsPreprocessor(OrderCreateMilitiaUnits order)
 	{
-		IGameEntity gameEntity;
-		return base.GameEntityRepositoryService.TryGetValue(order.CityGameEntityGUID, out gameEntity) && gameEntity is City && ((City)gameEntity).Militia != null;
+		return this.HasMilitia(order);
 	}
 
 	/// <summary>
@@ -436,6 +435,14 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 	}
 
 	private bool DestroyMilitiaUnitsPreprocessor(OrderDestroyMilitiaUnits order)
+	{
+		return this.HasMilitia(order);
+	}
+
+	/// <summary>
+	/// Whether the city of a militia order exists and has a militia.
+	/// </summary>
+	private bool HasMilitia(OrderMilitiaUnits order)
 	{
 		IGameEntity gameEntity;
 		return base.GameEntityRepositoryService.TryGetValue(order.CityGameEntityGUID, out gameEntity) && gameEntity is City && ((City)gameEntity).Militia != null;

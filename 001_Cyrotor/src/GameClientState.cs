@@ -3,7 +3,7 @@ using Cyrotor.Unity.Framework;
 /// <summary>
 /// Base of the game client's states.
 /// </summary>
-public abstract class GameClientState : FiniteState
+public abstract class GameClientState : GameState
 {
 	protected GameClientState(GameClient gameClient)
 	{

@@ -4,55 +4,26 @@
 // states, and the agencies' server per-turn methods, and tells the clients when a turn begins.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
 using Cyrotor;
-using Cyrotor.Interop.Steamworks;
-using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Messaging;
 
 /// <summary>
 /// The game's server, in this process.
 /// </summary>
-public class GameServer : IGameServer
+public class GameServer : GameInterface, IGameServer
 {
-	private readonly FiniteStateMachine finiteStateMachine = new FiniteStateMachine();
-
 	private readonly List<GameClient> clients = new List<GameClient>();
 
-	private readonly Queue<byte[]> receivedMessages = new Queue<byte[]>();
-
-	public GameServer(Game game)
+	public GameServer(Game game) : base(game)
 	{
-		this.Game = game;
-		this.finiteStateMachine.RegisterInitialState(new GameServerState_WaitForClients(this));
-		this.finiteStateMachine.RegisterState(new GameServerState_Turn_Begin(this));
-		this.finiteStateMachine.RegisterState(new GameServerState_Turn_Main(this));
-		this.finiteStateMachine.RegisterState(new GameServerState_Turn_Ended(this));
-		this.finiteStateMachine.StateChange += this.FiniteStateMachine_StateChange;
+		base.FiniteStateMachine.RegisterInitialState(new GameServerState_WaitForClients(this));
+		base.FiniteStateMachine.RegisterState(new GameServerState_Turn_Begin(this));
+		base.FiniteStateMachine.RegisterState(new GameServerState_Turn_Main(this));
+		base.FiniteStateMachine.RegisterState(new GameServerState_Turn_Ended(this));
 	}
-
-	public event EventHandler<FiniteStateChangeEventArgs> StateChange;
-
-	public FiniteState CurrentState
-	{
-		get
-		{
-			return this.finiteStateMachine.CurrentState;
-		}
-	}
-
-	public SteamID SteamIDUser
-	{
-		get
-		{
-			return (SteamAPI.SteamUser == null) ? default(SteamID) : SteamAPI.SteamUser.SteamID;
-		}
-	}
-
-	public Game Game { get; private set; }
 
 	/// <summary>
 	/// Finds the handler of an order: the method of its department, named after the order
@@ -92,17 +63,12 @@ public class GameServer : IGameServer
 		this.clients.Add(client);
 	}
 
-	public void PostStateChange(Type type, params object[] parameters)
-	{
-		this.finiteStateMachine.PostStateChange(type, parameters);
-	}
-
 	/// <summary>
 	/// A message that the server sends itself, as its own orders are.
 	/// </summary>
-	public void SendMessageToServer(ref Message message)
+	public override void SendMessageToServer(ref Message message)
 	{
-		this.Receive(message.Pack());
+		base.Receive(message.Pack());
 	}
 
 	public void SendMessageToClients(ref Message message)
@@ -114,37 +80,20 @@ public class GameServer : IGameServer
 		}
 	}
 
-	public void Receive(byte[] bytes)
-	{
-		this.receivedMessages.Enqueue(bytes);
-	}
-
-	public void Trace(Order order, out Ticket ticket, EventHandler<TicketRaisedEventArgs> eventHandler = null)
+	public override void Trace(Order order, out Ticket ticket, EventHandler<TicketRaisedEventArgs> eventHandler = null)
 	{
 		ticket = new Ticket(order);
-	}
-
-	/// <summary>
-	/// Handles the messages received since the last update, then steps the turn states.
-	/// </summary>
-	public void Update()
-	{
-		while (this.receivedMessages.Count > 0)
-		{
-			this.Handle(this.receivedMessages.Dequeue());
-		}
-		this.finiteStateMachine.Update();
 	}
 
 	public void Disconnect()
 	{
 		this.clients.Clear();
-		this.receivedMessages.Clear();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		this.Disconnect();
+		base.Dispose();
 	}
 
 	/// <summary>
@@ -152,11 +101,11 @@ public class GameServer : IGameServer
 	/// </summary>
 	internal void PostClientStateChange(Type clientStateType)
 	{
-		Message message = new GameServerPostStateChangeMessage(clientStateType.Name, this.Game.Turn);
+		Message message = new GameServerPostStateChangeMessage(clientStateType.Name, base.Game.Turn);
 		this.SendMessageToClients(ref message);
 	}
 
-	private void Handle(byte[] bytes)
+	protected override void Handle(byte[] bytes)
 	{
 		short messageID = IPAddress.NetworkToHostOrder(BitConverter.ToInt16(bytes, 0));
 		if (messageID == (short)GameClientMessageID.PostOrder)
@@ -169,7 +118,7 @@ public class GameServer : IGameServer
 		{
 			GameClientStateMessage message = new GameClientStateMessage();
 			message.Unpack(bytes);
-			GameServerState state = this.CurrentState as GameServerState;
+			GameServerState state = base.CurrentState as GameServerState;
 			if (state != null)
 			{
 				state.OnClientState(message.StateTypeName);
@@ -184,7 +133,7 @@ public class GameServer : IGameServer
 	private void Preprocess(Order order, int ticketNumber)
 	{
 		object target;
-		MethodInfo preprocessor = GameServer.FindOrderHandler(this.Game, order, "Preprocessor", out target);
+		MethodInfo preprocessor = GameServer.FindOrderHandler(base.Game, order, "Preprocessor", out target);
 		PostOrderResponse response;
 		if (preprocessor == null)
 		{
@@ -197,13 +146,5 @@ public class GameServer : IGameServer
 		}
 		Message message = new GameServerPostOrderResponseMessage(order, ticketNumber, response);
 		this.SendMessageToClients(ref message);
-	}
-
-	private void FiniteStateMachine_StateChange(object sender, FiniteStateChangeEventArgs e)
-	{
-		if (this.StateChange != null)
-		{
-			this.StateChange(this, e);
-		}
 	}
 }

@@ -3,7 +3,7 @@ using Cyrotor.Unity.Framework;
 /// <summary>
 /// Base of the game server's states.
 /// </summary>
-public abstract class GameServerState : FiniteState
+public abstract class GameServerState : GameState
 {
 	protected GameServerState(GameServer gameServer)
 	{

@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using System.Xml.Serialization;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
@@ -35,15 +33,11 @@ public class UnitBodyDefinition : ConstructibleElement
 	{
 		get
 		{
-			return string.Join(" ", this.Tags.Select((StaticString tag) => (string)tag));
+			return this.Tags.ToString();
 		}
 		set
 		{
-			this.Tags = new Tags();
-			foreach (string tag in (value ?? string.Empty).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
-			{
-				this.Tags.AddTag(tag);
-			}
+			this.Tags = Tags.Parse(value);
 		}
 	}
 

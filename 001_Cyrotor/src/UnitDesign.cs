@@ -45,15 +45,11 @@ public class UnitDesign : ConstructibleElement, ICloneable
 	{
 		get
 		{
-			return string.Join(" ", this.Tags.Select((StaticString tag) => (string)tag));
+			return this.Tags.ToString();
 		}
 		set
 		{
-			this.Tags = new Tags();
-			foreach (string tag in (value ?? string.Empty).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
-			{
-				this.Tags.AddTag(tag);
-			}
+			this.Tags = Tags.Parse(value);
 		}
 	}
 

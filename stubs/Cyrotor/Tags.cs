@@ -55,9 +55,26 @@ namespace Cyrotor
             return this.GetEnumerator();
         }
 
+        /// <summary>
+        /// Reads tags separated by white space.
+        /// </summary>
+        public static Tags Parse(string text)
+        {
+            Tags tags = new Tags();
+            foreach (string tag in (text ?? string.Empty).Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                tags.AddTag(tag);
+            }
+
+            return tags;
+        }
+
+        /// <summary>
+        /// Gets the tags separated by spaces, as Parse reads them.
+        /// </summary>
         public override string ToString()
         {
-            return string.Join(", ", this.tags);
+            return string.Join(" ", this.tags);
         }
     }
 }

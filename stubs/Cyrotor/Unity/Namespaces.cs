@@ -91,13 +91,3 @@ namespace Cyrotor.Unity.Collections
     {
     }
 }
-
-namespace Cyrotor.Unity.Framework
-{
-    /// <summary>
-    /// Something whose state can be written out for diagnosis.
-    /// </summary>
-    public interface IDumpable
-    {
-    }
-}

@@ -72,29 +72,8 @@ namespace Cyrotor.Unity.Simulation
     /// <summary>
     /// A descriptor named by a constructible.
     /// </summary>
-    public class SimulationDescriptorReference
+    public class SimulationDescriptorReference : Cyrotor.Unity.Xml.XmlNamedReference
     {
-        [XmlAttribute("Name")]
-        public string XmlSerializableName { get; set; }
-
-        [XmlIgnore]
-        public StaticString Name
-        {
-            get
-            {
-                return this.XmlSerializableName;
-            }
-        }
-
-        public static implicit operator StaticString(SimulationDescriptorReference reference)
-        {
-            return reference == null ? null : reference.Name;
-        }
-
-        public override string ToString()
-        {
-            return this.XmlSerializableName;
-        }
     }
 
     /// <summary>
