@@ -7,7 +7,6 @@ using Cyrotor;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Simulation;
-using Cyrotor.Unity.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -146,16 +145,11 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	public static Unit CreateUnitByDesign(GameEntityGUID guid, UnitDesign unitDesign)
 	{
 		Unit unit = new Unit(guid, unitDesign);
-		IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>(false);
-		if (database != null && unitDesign.UnitBodyDefinition != null)
+		if (unitDesign.UnitBodyDefinition != null)
 		{
-			foreach (XmlNamedReference reference in unitDesign.UnitBodyDefinition.Descriptors)
+			foreach (SimulationDescriptor descriptor in unitDesign.UnitBodyDefinition.Descriptors)
 			{
-				SimulationDescriptor descriptor;
-				if (database.TryGetValue(reference.Name, out descriptor))
-				{
-					unit.AddDescriptor(descriptor, true);
-				}
+				unit.AddDescriptor(descriptor, true);
 			}
 		}
 		foreach (StaticString tag in unitDesign.Tags)
@@ -271,7 +265,7 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	}
 
 	/// <summary>
-	/// After a battle, the units with no health left leave the garrison.
+	/// After a battle, the garrison works out its units' health again.
 	/// </summary>
 	public void UpdateLifeAfterEncounter(IGarrison garrison)
 	{

@@ -70,7 +70,8 @@ public class DownloadableContentManager : Manager, IService, IDownloadableConten
 			accessibility |= DownloadableContentAccessibility.Subscribed;
 		}
 
-		if ((accessibility & (DownloadableContentAccessibility.Installed | DownloadableContentAccessibility.Subscribed)) == (DownloadableContentAccessibility.Installed | DownloadableContentAccessibility.Subscribed))
+		// Only Steam's ownership activates a pack: flags that the session added do not.
+		if (downloadableContent.IsInstalled && downloadableContent.IsSubscribed)
 		{
 			accessibility |= DownloadableContentAccessibility.Activated;
 			if (downloadableContent.Sharing != DownloadableContentSharing.None)

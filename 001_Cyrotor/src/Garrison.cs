@@ -296,17 +296,12 @@ public abstract class Garrison : SimulationObjectWrapper, IGarrison, IXmlSeriali
 	}
 
 	/// <summary>
-	/// Units with no health left after an encounter leave the garrison.
+	/// Works out the units' health again after an encounter; the defence department then takes
+	/// the dead ones out of the game.
 	/// </summary>
 	public void UpdateLifeAfterEncounter(Encounter encounter)
 	{
-		foreach (Unit unit in this.standardUnits.ToArray())
-		{
-			if (unit.GetPropertyValue(SimulationProperties.Health) <= 0f)
-			{
-				this.RemoveUnit(unit);
-			}
-		}
+		this.Refresh(false);
 	}
 
 	public virtual void ReadXml(XmlReader reader)

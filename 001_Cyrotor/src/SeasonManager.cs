@@ -46,6 +46,7 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 	{
 		yield return base.OnWorldLoaded(world);
 		this.currentSeason = SeasonManager.SeasonAt(0);
+		SimulationGlobal.AddGlobalTag(this.currentSeason.SeasonType);
 		this.eventService = Services.GetService<IEventService>();
 		if (this.eventService != null)
 		{
@@ -210,6 +211,10 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 		if (this.eventService != null)
 		{
 			this.eventService.EventRaise -= this.EventService_EventRaise;
+		}
+		if (this.currentSeason != null)
+		{
+			SimulationGlobal.RemoveGlobalTag(this.currentSeason.SeasonType);
 		}
 	}
 

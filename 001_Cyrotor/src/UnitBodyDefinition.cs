@@ -1,11 +1,10 @@
 using System.Xml.Serialization;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
-using Cyrotor.Unity.Xml;
 
 /// <summary>
 /// A unit body, from the unit body database: its equipment slots, its stances with the slots
-/// each one shows, and the descriptors a unit of this body holds.
+/// each one shows; a unit of this body holds the descriptors that it references.
 /// </summary>
 public class UnitBodyDefinition : ConstructibleElement
 {
@@ -13,7 +12,6 @@ public class UnitBodyDefinition : ConstructibleElement
 	{
 		this.UnitEquipmentSet = new UnitEquipmentSet();
 		this.UnitBodyStances = new UnitBodyStance[0];
-		this.Descriptors = new XmlNamedReference[0];
 	}
 
 	[XmlElement]
@@ -21,9 +19,6 @@ public class UnitBodyDefinition : ConstructibleElement
 
 	[XmlElement("UnitBodyStance")]
 	public UnitBodyStance[] UnitBodyStances { get; set; }
-
-	[XmlElement("Descriptor")]
-	public XmlNamedReference[] Descriptors { get; set; }
 
 	/// <summary>
 	/// Gets or sets the tags, written as one space-separated list.

@@ -54,9 +54,10 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 		for (int orientation = 0; orientation < (int)WorldOrientation.Count; orientation++)
 		{
 			WorldPosition neighbour = this.GetNeighbourTile(start, (WorldOrientation)orientation, 1);
-			if (neighbour.IsValid && this.GetDistance(neighbour, end) < bestDistance)
+			int distance = neighbour.IsValid ? this.GetDistance(neighbour, end) : int.MaxValue;
+			if (distance < bestDistance)
 			{
-				bestDistance = this.GetDistance(neighbour, end);
+				bestDistance = distance;
 				best = (WorldOrientation)orientation;
 			}
 		}
