@@ -23,6 +23,14 @@ namespace UnityEngine
             this.task = this.SendAsync(url, postData, headers);
         }
 
+        /// <summary>
+        /// Gets or sets the address that requests go to instead of their own host: its scheme,
+        /// host and port replace the request's, and the request's path stays. The player sets it
+        /// from its command line (--telemetry=URL); when null, requests go where they are
+        /// addressed.
+        /// </summary>
+        public static Uri Redirect { get; set; }
+
         public bool isDone
         {
             get
@@ -39,7 +47,13 @@ namespace UnityEngine
         {
             try
             {
-                HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                Uri address = new Uri(url);
+                if (WWW.Redirect != null)
+                {
+                    address = new Uri(WWW.Redirect, address.PathAndQuery);
+                }
+
+                HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, address);
                 if (postData != null)
                 {
                     request.Content = new ByteArrayContent(postData);
