@@ -50,7 +50,7 @@ namespace Tests
             city.SimulationObject.Tags.AddTag(City.TagCityStatusRazed);
             city.TurnWhenToProceedWithRazing = game.Turn + 1;
 
-            this.PlayTurn();
+            this.scene.PlayTurn();
 
             Assert.Empty(empire.GetAgency<DepartmentOfTheInterior>().Cities);
             Assert.False(game.Services.GetService<IGameEntityRepositoryService>().Contains(city.GUID));
@@ -106,21 +106,6 @@ namespace Tests
             repository.Unregister(first);
             Assert.False(repository.Contains(first));
             Assert.False(fastTravelNodes.TryGetNode(first, out foundNode));
-        }
-
-        /// <summary>
-        /// Ends the turn as the player would, and runs the game until the next one is played.
-        /// </summary>
-        private void PlayTurn()
-        {
-            GameClient gameClient = this.scene.GameClient;
-            int turn = gameClient.Game.Turn;
-            Assert.True(gameClient.Game.Services.GetService<IEndTurnService>().TryToEndTurn());
-            for (int frame = 0; frame < 100 && !(gameClient.Game.Turn > turn && gameClient.CurrentState is GameClientState_Turn_Main); frame++)
-            {
-                gameClient.GameServer.Update();
-                gameClient.Update();
-            }
         }
     }
 }

@@ -67,6 +67,31 @@ namespace Tests
             Player.Quit();
         }
 
+        /// <summary>
+        /// Ends the turn as the player would, and runs the game until the next one is played.
+        /// </summary>
+        public void PlayTurn()
+        {
+            int turn = this.GameClient.Game.Turn;
+            Assert.True(this.GameClient.Game.Services.GetService<IEndTurnService>().TryToEndTurn());
+            this.RunGame(() => this.GameClient.Game.Turn > turn && this.GameClient.CurrentState is GameClientState_Turn_Main);
+        }
+
+        /// <summary>
+        /// Runs the game's server and client, a frame at a time, until the condition holds (the
+        /// lobby no longer runs them once its turns are played).
+        /// </summary>
+        public void RunGame(Func<bool> condition)
+        {
+            for (int frame = 0; frame < 100 && !condition(); frame++)
+            {
+                this.GameClient.GameServer.Update();
+                this.GameClient.Update();
+            }
+
+            Assert.True(condition());
+        }
+
         private void RunUntil(Func<bool> condition)
         {
             for (int frame = 0; frame < 1000 && !condition(); frame++)
