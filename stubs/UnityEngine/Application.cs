@@ -60,13 +60,47 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Game time, advanced by the engine player once a frame.
+    /// Game time, advanced by the engine player once a frame; timeScale scales each frame's step
+    /// (0 pauses the game's time).
     /// </summary>
     public static class Time
     {
-        public static float time { get; internal set; }
+        private static float clock;
 
-        public static float deltaTime { get; internal set; }
+        private static float frameTime;
+
+        public static float timeScale { get; set; } = 1f;
+
+        /// <summary>
+        /// Gets the game time; the engine player sets the clock one frame's step further, the
+        /// step is scaled, and the objects whose timed destruction has come are destroyed.
+        /// </summary>
+        public static float time
+        {
+            get
+            {
+                return Time.clock;
+            }
+
+            internal set
+            {
+                Time.clock += (value - Time.clock) * Time.timeScale;
+                Object.DestroyDue();
+            }
+        }
+
+        public static float deltaTime
+        {
+            get
+            {
+                return Time.frameTime * Time.timeScale;
+            }
+
+            internal set
+            {
+                Time.frameTime = value;
+            }
+        }
 
         public static int frameCount { get; internal set; }
     }

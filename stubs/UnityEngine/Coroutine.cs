@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's coroutines and yield instructions: a coroutine is a stack of
 // enumerators stepped once a frame; null waits a frame, an IEnumerator runs nested, a Coroutine
-// is waited for, WaitForSeconds waits on Time.time.
+// is waited for, WaitForSeconds waits on Time.time, WaitForEndOfFrame waits for the next step.
 namespace UnityEngine
 {
     using System.Collections;
@@ -52,6 +52,14 @@ namespace UnityEngine
     }
 
     /// <summary>
+    /// Waits for the end of the frame: the coroutine goes on at its next step, as every frame's
+    /// drawing is already done (there is none).
+    /// </summary>
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    /// <summary>
     /// A running coroutine, as handed out by <see cref="MonoBehaviour.StartCoroutine"/>.
     /// </summary>
     public sealed class Coroutine : YieldInstruction
@@ -62,8 +70,14 @@ namespace UnityEngine
 
         internal Coroutine(IEnumerator routine)
         {
+            this.Routine = routine;
             this.routines.Push(routine);
         }
+
+        /// <summary>
+        /// Gets the enumerator the coroutine was started with.
+        /// </summary>
+        internal IEnumerator Routine { get; private set; }
 
         internal bool IsDone
         {

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's log (UnityEngine.Debug): lines go to the console.
+// Stand-in for the Unity engine's log (UnityEngine.Debug): lines go to the console; debug lines are
+// not drawn.
 namespace UnityEngine
 {
     using System;
@@ -26,6 +27,13 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);
+        }
+
+        /// <summary>
+        /// Draws a line in the editor's scene view; nothing is drawn.
+        /// </summary>
+        public static void DrawLine(Vector3 start, Vector3 end, Color color)
+        {
         }
     }
 }

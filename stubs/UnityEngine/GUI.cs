@@ -146,8 +146,44 @@ namespace UnityEngine
 
         public static Color backgroundColor { get; set; } = Color.white;
 
+        public static void Label(Rect position, string text)
+        {
+        }
+
         public static void Label(Rect position, string text, GUIStyle style)
         {
+        }
+    }
+
+    /// <summary>
+    /// The immediate-mode GUI with automatic layout: nothing is drawn, and no button is ever
+    /// clicked (there is no pointer).
+    /// </summary>
+    public static class GUILayout
+    {
+        public static void BeginArea(Rect screenRect)
+        {
+        }
+
+        public static void EndArea()
+        {
+        }
+
+        public static void BeginHorizontal()
+        {
+        }
+
+        public static void EndHorizontal()
+        {
+        }
+
+        public static void Box(string text)
+        {
+        }
+
+        public static bool Button(string text)
+        {
+            return false;
         }
     }
 }

@@ -37,6 +37,11 @@ namespace UnityEngine
             }
         }
 
+        public static Vector2 operator +(Vector2 left, Vector2 right)
+        {
+            return new Vector2(left.x + right.x, left.y + right.y);
+        }
+
         public static implicit operator Vector2(Vector3 value)
         {
             return new Vector2(value.x, value.y);

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's maths helpers (UnityEngine.Mathf) and animation curves.
+// Stand-in for the Unity engine's maths helpers (UnityEngine.Mathf), random numbers and animation
+// curves.
 namespace UnityEngine
 {
     using System;
@@ -24,9 +25,29 @@ namespace UnityEngine
             return (int)Math.Ceiling(value);
         }
 
+        public static float Round(float value)
+        {
+            return (float)Math.Round(value, MidpointRounding.ToEven);
+        }
+
+        public static float Floor(float value)
+        {
+            return (float)Math.Floor(value);
+        }
+
+        public static float Ceil(float value)
+        {
+            return (float)Math.Ceiling(value);
+        }
+
         public static float Cos(float value)
         {
             return (float)Math.Cos(value);
+        }
+
+        public static float Sin(float value)
+        {
+            return (float)Math.Sin(value);
         }
 
         public static int Min(int left, int right)
@@ -49,6 +70,11 @@ namespace UnityEngine
             return Math.Max(left, right);
         }
 
+        public static int Clamp(int value, int min, int max)
+        {
+            return Math.Min(Math.Max(value, min), max);
+        }
+
         public static float Clamp(float value, float min, float max)
         {
             return Math.Min(Math.Max(value, min), max);
@@ -57,6 +83,33 @@ namespace UnityEngine
         public static float Clamp01(float value)
         {
             return Mathf.Clamp(value, 0f, 1f);
+        }
+    }
+
+    /// <summary>
+    /// Random numbers from one generator shared by the game.
+    /// </summary>
+    public static class Random
+    {
+        private static readonly System.Random Generator = new System.Random();
+
+        /// <summary>
+        /// Gets a number from 0 to 1, both included.
+        /// </summary>
+        public static float value
+        {
+            get
+            {
+                return (float)(Random.Generator.Next(16777217) / 16777216.0);
+            }
+        }
+
+        /// <summary>
+        /// Gets a whole number from min (included) to max (excluded); min when they are equal.
+        /// </summary>
+        public static int Range(int min, int max)
+        {
+            return min < max ? Random.Generator.Next(min, max) : min;
         }
     }
 
@@ -77,7 +130,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A curve through its keys, straight between them and flat past the first and last.
+    /// A curve through its keys, straight between them; before the first key and after the last,
+    /// its wrap modes say whether it stays flat, loops or goes back and forth.
     /// </summary>
     public class AnimationCurve
     {
@@ -88,11 +142,26 @@ namespace UnityEngine
             this.keys = keys.OrderBy(key => key.time).ToArray();
         }
 
+        public WrapMode preWrapMode { get; set; }
+
+        public WrapMode postWrapMode { get; set; }
+
         public float Evaluate(float time)
         {
             if (this.keys.Length == 0)
             {
                 return 0f;
+            }
+
+            float start = this.keys[0].time;
+            float length = this.keys[this.keys.Length - 1].time - start;
+            WrapMode mode = time < start ? this.preWrapMode : this.postWrapMode;
+            if (length > 0f && (mode == WrapMode.Loop || mode == WrapMode.PingPong))
+            {
+                float cycles = (float)Math.Floor((time - start) / length);
+                float offset = time - start - (cycles * length);
+                bool backward = mode == WrapMode.PingPong && Math.Abs(cycles % 2f) == 1f;
+                time = start + (backward ? length - offset : offset);
             }
 
             if (time <= this.keys[0].time)
@@ -104,9 +173,9 @@ namespace UnityEngine
             {
                 if (time <= this.keys[index].time)
                 {
-                    Keyframe start = this.keys[index - 1];
-                    Keyframe end = this.keys[index];
-                    return start.value + ((end.value - start.value) * (time - start.time) / (end.time - start.time));
+                    Keyframe from = this.keys[index - 1];
+                    Keyframe to = this.keys[index];
+                    return from.value + ((to.value - from.value) * (time - from.time) / (to.time - from.time));
                 }
             }
 
