@@ -1,0 +1,172 @@
+// Framework replacement: the GUI toolkit's controls (global namespace): buttons, toggles, scroll
+// views, hover areas and text fields. They keep their state; a button or toggle that is activated
+// sends its message to its target object, as the engine's SendMessage does; nothing is drawn.
+using UnityEngine;
+
+/// <summary>
+/// Base of the controls.
+/// </summary>
+public abstract class AgeControl : AgeComponent
+{
+    /// <summary>
+    /// Gets whether the control takes input: enabled and visible.
+    /// </summary>
+    protected bool IsActive
+    {
+        get
+        {
+            return this.AgeTransform.Enable && this.AgeTransform.Visible;
+        }
+    }
+
+    /// <summary>
+    /// Sends the method to the target with this control's game object, when both are given.
+    /// </summary>
+    protected void Send(GameObject target, string method)
+    {
+        if (target != null && !string.IsNullOrEmpty(method))
+        {
+            target.SendMessage(method, this.gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Makes a part of this control (a viewport, a bar, a label) on a child game object.
+    /// </summary>
+    protected T CreatePart<T>(string name) where T : Component
+    {
+        GameObject part = new GameObject(name);
+        part.transform.parent = this.transform;
+        return part.AddComponent<T>();
+    }
+}
+
+/// <summary>
+/// A button: activating it sends OnActivateMethod to OnActivateObject.
+/// </summary>
+public class AgeControlButton : AgeControl
+{
+    public GameObject OnActivateObject { get; set; }
+
+    public string OnActivateMethod { get; set; }
+
+    public string OnActivateData { get; set; }
+
+    public object OnActivateDataObject { get; set; }
+
+    /// <summary>
+    /// Clicks the button; a disabled or hidden button does nothing.
+    /// </summary>
+    public void Activate()
+    {
+        if (this.IsActive)
+        {
+            this.Send(this.OnActivateObject, this.OnActivateMethod);
+        }
+    }
+}
+
+/// <summary>
+/// A toggle: switching it flips its state and sends OnSwitchMethod to OnSwitchObject.
+/// </summary>
+public class AgeControlToggle : AgeControl
+{
+    public bool State { get; set; }
+
+    public GameObject OnSwitchObject { get; set; }
+
+    public string OnSwitchMethod { get; set; }
+
+    public string OnSwitchData { get; set; }
+
+    /// <summary>
+    /// Clicks the toggle; a disabled or hidden toggle does nothing.
+    /// </summary>
+    public void Switch()
+    {
+        if (this.IsActive)
+        {
+            this.State = !this.State;
+            this.Send(this.OnSwitchObject, this.OnSwitchMethod);
+        }
+    }
+}
+
+/// <summary>
+/// A scroll view: its content shows through its viewport.
+/// </summary>
+public class AgeControlScrollView : AgeControl
+{
+    private AgeTransform viewport;
+
+    private AgeControlScrollBar verticalScrollBar;
+
+    public AgeTransform Viewport
+    {
+        get
+        {
+            return this.viewport ?? (this.viewport = this.CreatePart<AgeTransform>("Viewport"));
+        }
+    }
+
+    public AgeControlScrollBar VerticalScrollBar
+    {
+        get
+        {
+            return this.verticalScrollBar ?? (this.verticalScrollBar = this.CreatePart<AgeControlScrollBar>("VerticalScrollBar"));
+        }
+    }
+
+    /// <summary>
+    /// Gets how far down the content is scrolled, from 0 (top) to 1 (bottom).
+    /// </summary>
+    public float VerticalScrollRatio { get; private set; }
+
+    public void ResetUp()
+    {
+        this.VerticalScrollRatio = 0f;
+    }
+
+    public void ResetDown()
+    {
+        this.VerticalScrollRatio = 1f;
+    }
+}
+
+/// <summary>
+/// The bar of a scroll view.
+/// </summary>
+public class AgeControlScrollBar : AgeControl
+{
+}
+
+/// <summary>
+/// An area that knows whether the mouse is over it.
+/// </summary>
+public class AgeControlHoverArea : AgeControl
+{
+    public bool Hovered { get; set; }
+}
+
+/// <summary>
+/// A text input: its text is held by its label.
+/// </summary>
+public class AgeControlTextField : AgeControl
+{
+    private AgePrimitiveLabel agePrimitiveLabel;
+
+    public AgePrimitiveLabel AgePrimitiveLabel
+    {
+        get
+        {
+            return this.agePrimitiveLabel ?? (this.agePrimitiveLabel = this.CreatePart<AgePrimitiveLabel>("Text"));
+        }
+    }
+
+    public GameObject OnValidateObject { get; set; }
+
+    public void ReplaceInputText(string text)
+    {
+        this.AgePrimitiveLabel.Text = text;
+    }
+}
