@@ -5,10 +5,12 @@ namespace Tests
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
     using System.Linq;
 
     using Cyrotor.Unity.Event;
     using Cyrotor.Unity.Framework;
+    using Cyrotor.Unity.Options;
     using Cyrotor.Unity.Runtime;
 
     using UnityPlayer;
@@ -18,14 +20,16 @@ namespace Tests
     /// <summary>
     /// The player's first scene, loaded once and run until the lobby's game has played its
     /// turns. At each turn's beginning, the first empire's city is looked at; at the first one,
-    /// a unit of its garrison is wounded.
+    /// a unit of its garrison is wounded. The options are kept in a temporary settings file.
     /// </summary>
     public sealed class SceneFixture : IDisposable
     {
         public SceneFixture()
         {
             this.Turns = new List<CitySnapshot>();
+            this.SettingsPath = Path.Combine(Path.GetTempPath(), "Cyrotor-" + Guid.NewGuid().ToString("N") + ".xml");
             Player.LoadFirstScene();
+            UnityEngine.Object.FindObjectOfType<OptionsManager>().SettingsPath = this.SettingsPath;
             this.RunUntil(() => Services.GetService<IEventService>() != null);
             Services.GetService<IEventService>().EventRaise += this.EventService_EventRaise;
             this.RunUntil(() => this.GameClient != null && this.GameClient.Game.Turn == 3 && this.GameClient.CurrentState is GameClientState_Turn_Main);
@@ -49,6 +53,8 @@ namespace Tests
             }
         }
 
+        public string SettingsPath { get; private set; }
+
         /// <summary>
         /// Gets what the first empire's city was at the beginning of each turn.
         /// </summary>
@@ -65,6 +71,7 @@ namespace Tests
         public void Dispose()
         {
             Player.Quit();
+            File.Delete(this.SettingsPath);
         }
 
         /// <summary>

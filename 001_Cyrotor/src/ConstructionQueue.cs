@@ -1,11 +1,15 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 
 /// <summary>
-/// The constructions waiting their turn, first first.
+/// The constructions waiting their turn, first first. A construction that comes or goes is told
+/// to the CollectionChanged handlers.
 /// </summary>
 public class ConstructionQueue
 {
 	private readonly List<Construction> constructions = new List<Construction>();
+
+	public event CollectionChangeEventHandler CollectionChanged;
 
 	public int Length
 	{
@@ -18,6 +22,7 @@ public class ConstructionQueue
 	public void Enqueue(Construction construction)
 	{
 		this.constructions.Add(construction);
+		this.OnCollectionChanged(CollectionChangeAction.Add, construction);
 	}
 
 	public Construction Peek()
@@ -27,6 +32,19 @@ public class ConstructionQueue
 
 	public bool Remove(Construction construction)
 	{
-		return this.constructions.Remove(construction);
+		if (!this.constructions.Remove(construction))
+		{
+			return false;
+		}
+		this.OnCollectionChanged(CollectionChangeAction.Remove, construction);
+		return true;
+	}
+
+	private void OnCollectionChanged(CollectionChangeAction action, Construction construction)
+	{
+		if (this.CollectionChanged != null)
+		{
+			this.CollectionChanged(this, new CollectionChangeEventArgs(action, construction));
+		}
 	}
 }

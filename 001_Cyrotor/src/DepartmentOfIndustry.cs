@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Cyrotor.Unity.Game;
 
@@ -6,8 +7,29 @@ using Cyrotor.Unity.Game;
 /// </summary>
 public class DepartmentOfIndustry : Agency
 {
+	private readonly Dictionary<GameEntityGUID, ConstructionQueue> constructionQueues = new Dictionary<GameEntityGUID, ConstructionQueue>();
+
 	public DepartmentOfIndustry(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
+	}
+
+	public ConstructionQueue GetConstructionQueue(City city)
+	{
+		return this.GetConstructionQueue(city.GUID);
+	}
+
+	/// <summary>
+	/// Gets the construction queue of a city, made empty the first time it is asked for.
+	/// </summary>
+	public ConstructionQueue GetConstructionQueue(GameEntityGUID cityGUID)
+	{
+		ConstructionQueue constructionQueue;
+		if (!this.constructionQueues.TryGetValue(cityGUID, out constructionQueue))
+		{
+			constructionQueue = new ConstructionQueue();
+			this.constructionQueues.Add(cityGUID, constructionQueue);
+		}
+		return constructionQueue;
 	}
 
 	/// <summary>

@@ -472,12 +472,14 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 
 	/// <summary>
 	/// Destroys a city: the units left in it and its militia are lost, its districts and itself
-	/// leave the game.
+	/// leave the game; the razing is told with the empire that destroyed it, if any.
 	/// </summary>
 	private void DestroyCityProcessor(OrderDestroyCity order)
 	{
 		City city = (City)base.GameEntityRepositoryService[order.CityGUID];
+		Empire destroyer = ((Game)base.GameService.Game).GetEmpireByIndex<Empire>(order.DestroyerEmpireIndex);
 		this.RemoveCity(city, false);
+		base.EventService.Notify(new EventCityRazed(base.Empire, city.Region, destroyer, false));
 		foreach (Unit unit in city.Units.Concat(city.Militia.Units).ToArray())
 		{
 			base.GameEntityRepositoryService.Unregister(unit);

@@ -7,7 +7,7 @@ using Cyrotor.Unity.Game;
 /// </summary>
 public class EventCamouflagedArmyDetected : GameEvent
 {
-    public EventCamouflagedArmyDetected(Cyrotor.Unity.Game.Empire empire, Empire detectedEmpire, Region region) : base(empire, EventMajorFactionDiscovery.Name, new object[0])
+    public EventCamouflagedArmyDetected(Cyrotor.Unity.Game.Empire empire, Empire detectedEmpire, Region region) : base(empire, EventCamouflagedArmyDetected.Name, new object[0])
     {
         this.DetectedEmpire = detectedEmpire;
         this.Region = region;

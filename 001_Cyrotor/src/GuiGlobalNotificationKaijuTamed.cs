@@ -21,7 +21,7 @@ public class GuiGlobalNotificationKaijuTamed : GuiNotification
 
     public Kaiju Kaiju { get; protected set; }
 
-    public override string FormatNotificationItemTitle(string baseFormat, IGuiService guiService)
+    public override string FormatNotificationItemTitle(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
     {
         string baseString = AgeLocalizer.Instance.LocalizeString(baseFormat);
         // The tamed title overrides the passed format only while the Kaiju is still tamed when the
@@ -33,7 +33,7 @@ public class GuiGlobalNotificationKaijuTamed : GuiNotification
         return baseString;
     }
 
-    public override string FormatDescription(string baseFormat, IGuiService guiService)
+    public override string FormatDescription(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
     {
         string baseString = AgeLocalizer.Instance.LocalizeString(baseFormat);
         // The state is read at display time, so a Kaiju that is no longer tamed falls back to the

@@ -51,7 +51,7 @@ public class GuiNotification : Cyrotor.Unity.Gui.GuiNotification
         return base.LoadEvent(notification);
     }
 
-    protected string AdaptColorsToTitleBackground(string title)
+    protected internal string AdaptColorsToTitleBackground(string title)
     {
         // Each colour tag is swapped for another so the text suits the title background. The swaps
         // are chained, so a new target must not equal a later source.

@@ -13,7 +13,7 @@ public class GuiNotificationAssimilationLost : GuiNotification
         this.autoshow = Cyrotor.Unity.Framework.Services.GetService<IGuiNotificationSettingsService>().AutoPopupNotificationAssimilationLost;
     }
 
-    public override string FormatDescription(string baseFormat, IGuiService guiService)
+    public override string FormatDescription(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
     {
         EventAssimilationLost eventAssimilationLost = base.RaisedEvent as EventAssimilationLost;
         if (eventAssimilationLost != null && eventAssimilationLost.MinorFaction != null)

@@ -14,7 +14,7 @@ public class GuiNotificationBlackSpotRemoved : GuiNotification
 		base.Priority = GuiNotificationPriority.LOW;
 	}
 
-	public override string FormatDescription(string baseFormat, IGuiService guiService)
+	public override string FormatDescription(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
 	{
 		EventBlackSpotRemoved eventBlackSpotRemoved = base.RaisedEvent as EventBlackSpotRemoved;
 		if (eventBlackSpotRemoved != null)

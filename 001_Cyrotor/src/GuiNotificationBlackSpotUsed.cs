@@ -14,7 +14,7 @@ public class GuiNotificationBlackSpotUsed : GuiNotification
 		base.Priority = GuiNotificationPriority.LOW;
 	}
 
-	public override string FormatDescription(string baseFormat, IGuiService guiService)
+	public override string FormatDescription(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
 	{
 		EventBlackSpotUsed eventBlackSpotUsed = base.RaisedEvent as EventBlackSpotUsed;
 		if (eventBlackSpotUsed != null)

@@ -17,7 +17,7 @@ public class GuiNotificationCamouflagedArmyDetected : GuiNotification
 
 	public Region Region { get; protected set; }
 
-	public override string FormatDescription(string baseFormat, IGuiService guiService)
+	public override string FormatDescription(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
 	{
 		// Region is passed to string.Format as an object, so the text shows whatever its ToString
 		// returns.

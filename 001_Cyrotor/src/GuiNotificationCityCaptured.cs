@@ -26,7 +26,7 @@ public class GuiNotificationCityCaptured : GuiNotification
 
 	public GameEntityGUID CityGuid { get; private set; }
 
-	public override string FormatDescription(string baseFormat, IGuiService guiService)
+	public override string FormatDescription(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
 	{
 		EventCityCaptured eventCityCaptured = base.RaisedEvent as EventCityCaptured;
 		City city = null;

@@ -13,7 +13,7 @@ public class GuiNotificationCityRazed : GuiNotification
         base.GuiNotificationPanelType = typeof(NotificationPanelCityRazed);
     }
 
-    public override string FormatDescription(string baseFormat, IGuiService guiService)
+    public override string FormatDescription(string baseFormat, global::Cyrotor.Unity.Gui.IGuiService guiService)
     {
         EventCityRazed eventCityRazed = base.RaisedEvent as EventCityRazed;
         if (eventCityRazed != null && eventCityRazed.Region != null && eventCityRazed.Destroyer != null)

@@ -204,6 +204,7 @@ public interface IGuiNotificationSettingsService : Cyrotor.Unity.Framework.IServ
 	bool AutoPopupNotificationVillageDissent { get; set; }
 	[OptionTypeToggle("AutoPopupNotificationVillageUnitSpawned")]
 	bool AutoPopupNotificationVillageUnitSpawned { get; set; }
+	[OptionTypeToggle("AutoPopupNotificationWinterImmunityBidRefund")]
 	bool AutoPopupNotificationWinterImmunityBidRefund { get; set; }
 	/// <summary>
 	/// Every entry from here to the end of the interface carries OptionTypeConstrained.

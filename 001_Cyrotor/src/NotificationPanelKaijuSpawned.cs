@@ -37,12 +37,12 @@ public class NotificationPanelKaijuSpawned : NotificationPanelBase
 	protected override void DefineAutoPopupStatus()
 	{
 		base.DefineAutoPopupStatus();
-		this.autoPopupToggle.State = this.guiNotificationSettingsService.AutoPopupNotificationSeasonChange;
+		this.autoPopupToggle.State = this.guiNotificationSettingsService.AutoPopupNotificationKaijuSpawned;
 	}
 
 	protected override void OnSwitchAutoPopupCB(GameObject obj)
 	{
-		this.guiNotificationSettingsService.AutoPopupNotificationSeasonChange = this.autoPopupToggle.State;
+		this.guiNotificationSettingsService.AutoPopupNotificationKaijuSpawned = this.autoPopupToggle.State;
 		base.DefineAutoPopupStatus();
 	}
 

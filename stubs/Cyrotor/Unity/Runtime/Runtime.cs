@@ -18,9 +18,15 @@ namespace Cyrotor.Unity.Runtime
         public Runtime()
         {
             this.FiniteStateMachine = new FiniteStateMachine();
+            this.HashKey = Guid.NewGuid().ToString("N");
         }
 
         public FiniteStateMachine FiniteStateMachine { get; private set; }
+
+        /// <summary>
+        /// Gets the key of this runtime: what was cached for another runtime is out of date.
+        /// </summary>
+        public string HashKey { get; private set; }
     }
 
     /// <summary>

@@ -1,0 +1,131 @@
+using System.Collections;
+using Cyrotor;
+using Cyrotor.Unity.Game;
+using UnityEngine;
+
+/// <summary>
+/// A panel of the GUI, on the game object that the GUI service makes for it. The service loads
+/// it (and with the game, when one runs), shows it (OnShow, then RefreshContent), hides it and
+/// unloads it.
+/// </summary>
+public class GuiPanel : MonoBehaviour
+{
+	public IGuiService GuiService { get; private set; }
+
+	public IGame Game { get; private set; }
+
+	public bool IsVisible { get; private set; }
+
+	public AgeTransform AgeTransform
+	{
+		get
+		{
+			return base.GetComponent<AgeTransform>();
+		}
+	}
+
+	public IEnumerator Load(IGuiService guiService)
+	{
+		this.GuiService = guiService;
+		yield return this.OnLoad();
+	}
+
+	public IEnumerator LoadGame(IGame game)
+	{
+		this.Game = game;
+		yield return this.OnLoadGame();
+	}
+
+	public void Unload()
+	{
+		if (this.Game != null)
+		{
+			this.OnUnloadGame(this.Game);
+			this.Game = null;
+		}
+		this.OnUnload();
+	}
+
+	/// <summary>
+	/// Shows the panel: OnShow runs with the parameters, then the content is refreshed.
+	/// </summary>
+	public virtual void Show(params object[] parameters)
+	{
+		this.IsVisible = true;
+		this.AgeTransform.Visible = true;
+		base.StartCoroutine(this.ShowAndRefresh(parameters));
+	}
+
+	public void Hide(bool instant)
+	{
+		if (this.IsVisible)
+		{
+			this.IsVisible = false;
+			base.StartCoroutine(this.HideAndClose(instant));
+		}
+	}
+
+	public virtual void RefreshContent()
+	{
+	}
+
+	protected virtual IEnumerator OnLoad()
+	{
+		yield break;
+	}
+
+	protected virtual IEnumerator OnLoadGame()
+	{
+		yield break;
+	}
+
+	protected virtual IEnumerator OnShow(params object[] parameters)
+	{
+		yield break;
+	}
+
+	protected virtual IEnumerator OnHide(bool instant)
+	{
+		yield break;
+	}
+
+	protected virtual void OnUnload()
+	{
+	}
+
+	protected virtual void OnUnloadGame(IGame game)
+	{
+	}
+
+	private IEnumerator ShowAndRefresh(object[] parameters)
+	{
+		yield return this.OnShow(parameters);
+		// OnShow may have hidden the panel again, when it had nothing to show.
+		if (this.IsVisible)
+		{
+			this.RefreshContent();
+		}
+	}
+
+	private IEnumerator HideAndClose(bool instant)
+	{
+		yield return this.OnHide(instant);
+		this.AgeTransform.Visible = false;
+	}
+
+	/// <summary>
+	/// The sizes of the GUI elements' icons.
+	/// </summary>
+	public static class IconSize
+	{
+		public static readonly StaticString Small = "Small";
+
+		public static readonly StaticString Large = "Large";
+
+		public static readonly StaticString Mood = "Mood";
+
+		public static readonly StaticString MoodDefeat = "MoodDefeat";
+
+		public static readonly StaticString MoodVictory = "MoodVictory";
+	}
+}

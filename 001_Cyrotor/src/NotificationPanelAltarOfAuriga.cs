@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of the Altar of Auriga.
+/// </summary>
+public class NotificationPanelAltarOfAuriga : NotificationPanelDescription
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of drowned armies.
+/// </summary>
+public class NotificationPanelArmyDrowned : NotificationPanelDescription
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of hit armies.
+/// </summary>
+public class NotificationPanelArmyHit : NotificationPanelDescription
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of the bailiff's warning.
+/// </summary>
+public class NotificationPanelBailiffWarning : NotificationPanelDescription
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of a removed black spot.
+/// </summary>
+public class NotificationPanelBlackSpotRemoved : NotificationPanelDescription
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of a captured city.
+/// </summary>
+public class NotificationPanelCityCaptured : NotificationPanelDescription
+{
+}

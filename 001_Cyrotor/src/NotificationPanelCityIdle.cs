@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of idle cities.
+/// </summary>
+public class NotificationPanelCityIdle : NotificationPanelDescription
+{
+}

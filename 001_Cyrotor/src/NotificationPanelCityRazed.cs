@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of a razed city.
+/// </summary>
+public class NotificationPanelCityRazed : NotificationPanelDescription
+{
+}

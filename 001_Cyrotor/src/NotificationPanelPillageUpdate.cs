@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of a pillage.
+/// </summary>
+public class NotificationPanelPillageUpdate : NotificationPanelDescription
+{
+}

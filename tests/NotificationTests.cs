@@ -1,0 +1,92 @@
+namespace Tests
+{
+    using System.Linq;
+
+    using Cyrotor.Unity.Event;
+    using Cyrotor.Unity.Framework;
+    using Cyrotor.Unity.Options;
+
+    using UnityEngine;
+
+    using Xunit;
+
+    /// <summary>
+    /// The launched game's events become notifications through the notification service, and pop
+    /// up in the GUI service's panels as the options say; the options outlive a run.
+    /// </summary>
+    [Collection("Scene")]
+    public class NotificationTests
+    {
+        private readonly SceneFixture scene;
+
+        public NotificationTests(SceneFixture scene)
+        {
+            this.scene = scene;
+        }
+
+        private GuiNotificationManager NotificationService
+        {
+            get
+            {
+                return (GuiNotificationManager)this.scene.GameClient.Game.Services.GetService<Cyrotor.Unity.Gui.IGuiNotificationService>();
+            }
+        }
+
+        [Fact]
+        public void ARazedCitysEventPopsUpItsNotificationAsItsOptionSays()
+        {
+            Empire player = this.scene.GameClient.Game.Empires[0];
+            IGuiNotificationSettingsService options = Services.GetService<IGuiNotificationSettingsService>();
+            NotificationPanelCityRazed panel = Services.GetService<IGuiService>().GetGuiPanel<NotificationPanelCityRazed>();
+            options.AutoPopupNotificationCityRazed = true;
+
+            Services.GetService<IEventService>().Notify(new EventCityRazed(player, this.scene.City.Region, this.scene.GameClient.Game.Empires[1]));
+
+            GuiNotificationCityRazed notification = (GuiNotificationCityRazed)this.NotificationService.Notifications.Last();
+            Assert.Equal("%EventCityRazedTitle", notification.Title);
+            Assert.Equal("%EventCityRazedDescriptionMajorEmpire", notification.Description);
+            Assert.True(panel.IsVisible);
+            Assert.Equal(notification.Description, panel.Description.Text);
+            Assert.Equal(notification.Title, panel.Title.Text);
+
+            // The panel's toggle switches the option off; the next razing is only listed.
+            panel.GetComponentsInChildren<AgeControlToggle>().Single().Switch();
+            Assert.False(options.AutoPopupNotificationCityRazed);
+            panel.Hide(false);
+            Services.GetService<IEventService>().Notify(new EventCityRazed(player, this.scene.City.Region, new MinorEmpire("Minor", null, 0)));
+
+            Assert.Equal("%EventCityRazedDescriptionMinorFaction", this.NotificationService.Notifications.Last().Description);
+            Assert.NotSame(notification, this.NotificationService.Notifications.Last());
+            Assert.False(panel.IsVisible);
+        }
+
+        [Fact]
+        public void AnEventThatItsNotificationRefusesOrThatIsNotThePlayersMakesNone()
+        {
+            Empire player = this.scene.GameClient.Game.Empires[0];
+            int count = this.NotificationService.Notifications.Count;
+
+            Services.GetService<IEventService>().Notify(new EventCityRazed(player, this.scene.City.Region, null));
+            Services.GetService<IEventService>().Notify(new EventCityRazed(this.scene.GameClient.Game.Empires[1], this.scene.City.Region, player));
+
+            Assert.Equal(count, this.NotificationService.Notifications.Count);
+        }
+
+        [Fact]
+        public void AnOptionChangedInOneRunIsReadBackInTheNext()
+        {
+            OptionsManager run = Object.FindObjectOfType<OptionsManager>();
+            Assert.Equal("Standard", Services.GetService<IGuiSettingsService>().EmpireColorPalette);
+            Services.GetService<IGuiNotificationSettingsService>().AutoPopupNotificationMedalFailed = true;
+
+            OptionsManager nextRun = new GameObject("Options").AddComponent<OptionsManager>();
+            nextRun.SettingsPath = this.scene.SettingsPath;
+            nextRun.StartCoroutine(nextRun.BindServices());
+
+            Assert.True(Services.GetService<IGuiNotificationSettingsService>().AutoPopupNotificationMedalFailed);
+            Assert.False(Services.GetService<IGuiNotificationSettingsService>().AutoPopupNotificationMedalCompleted);
+            Object.Destroy(nextRun.gameObject);
+            run.StartCoroutine(run.BindServices());
+        }
+    }
+}
