@@ -10,6 +10,16 @@ public class DepartmentOfIntelligence : Agency
 	}
 
 	/// <summary>
+	/// What a city's anti-spy check did to a spy's action.
+	/// </summary>
+	public enum AntiSpyResult
+	{
+		Nothing,
+		Wounded,
+		Captured,
+	}
+
+	/// <summary>
 	/// Finds the garrison a spy hero is infiltrated in; this empire's heroes infiltrate none
 	/// until a spy is sent.
 	/// </summary>

@@ -10,7 +10,7 @@ public class OrderGoToAndExecute : OrderGoTo
         this.TargetGUID = targetGuid;
     }
 
-    public static Cyrotor.StaticString AuthenticationPath = new Cyrotor.StaticString("DepartmentOfTransportation/OrderGoToAndColonize");
+    public static Cyrotor.StaticString AuthenticationPath = new Cyrotor.StaticString("DepartmentOfTransportation/OrderGoToAndExecute");
 
     [Order.Flow(Order.Control.Client)]
     public Cyrotor.StaticString ArmyActionName { get; set; }

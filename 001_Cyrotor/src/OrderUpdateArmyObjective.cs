@@ -14,7 +14,7 @@ public class OrderUpdateArmyObjective : Order
 	{
 		get
 		{
-			return OrderDestroyArmy.AuthenticationPath;
+			return OrderUpdateArmyObjective.AuthenticationPath;
 		}
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Cyrotor;
@@ -22,6 +23,30 @@ public class UnitEquipmentSet : ICloneable
 		{
 			Slots = this.Slots.ToArray()
 		};
+	}
+
+	/// <summary>
+	/// Writes the slots: their count, then each slot's name and item.
+	/// </summary>
+	public void Serialize(BinaryWriter writer)
+	{
+		writer.Write(this.Slots.Length);
+		foreach (Slot slot in this.Slots)
+		{
+			writer.Write(slot.XmlSerializableName ?? string.Empty);
+			writer.Write(slot.XmlSerializableItemName ?? string.Empty);
+		}
+	}
+
+	public void Deserialize(BinaryReader reader)
+	{
+		this.Slots = new Slot[reader.ReadInt32()];
+		for (int index = 0; index < this.Slots.Length; index++)
+		{
+			this.Slots[index].XmlSerializableName = reader.ReadString();
+			string itemName = reader.ReadString();
+			this.Slots[index].XmlSerializableItemName = (itemName.Length == 0) ? null : itemName;
+		}
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Cyrotor.Xml;
 using Cyrotor.Xml.Serialization;
@@ -19,6 +20,44 @@ public class WorldPath : IXmlSerializable
 	}
 
 	public WorldPosition[] WorldPositions { get; private set; }
+
+	public WorldPosition Origin
+	{
+		get
+		{
+			return (this.WorldPositions.Length == 0) ? WorldPosition.Invalid : this.WorldPositions[0];
+		}
+	}
+
+	public WorldPosition Destination
+	{
+		get
+		{
+			return (this.WorldPositions.Length == 0) ? WorldPosition.Invalid : this.WorldPositions[this.WorldPositions.Length - 1];
+		}
+	}
+
+	/// <summary>
+	/// Writes the tiles: their count, then each tile's row and column.
+	/// </summary>
+	public void Pack(BinaryWriter writer)
+	{
+		writer.Write(this.WorldPositions.Length);
+		foreach (WorldPosition position in this.WorldPositions)
+		{
+			writer.Write(position.Row);
+			writer.Write(position.Column);
+		}
+	}
+
+	public void Unpack(BinaryReader reader)
+	{
+		this.WorldPositions = new WorldPosition[reader.ReadInt32()];
+		for (int index = 0; index < this.WorldPositions.Length; index++)
+		{
+			this.WorldPositions[index] = new WorldPosition(reader.ReadInt16(), reader.ReadInt16());
+		}
+	}
 
 	public void ReadXml(XmlReader reader)
 	{

@@ -9,6 +9,8 @@ public struct WorldPosition : IEquatable<WorldPosition>, IXmlSerializable
 {
 	public static readonly WorldPosition Invalid = new WorldPosition(-1, -1);
 
+	public static readonly WorldPosition Zero = new WorldPosition(0, 0);
+
 	public WorldPosition(int row, int column)
 	{
 		this.Row = (short)row;

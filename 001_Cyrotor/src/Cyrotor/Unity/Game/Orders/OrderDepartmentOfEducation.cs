@@ -131,7 +131,7 @@ namespace Cyrotor.Unity.Game.Orders
 		public bool Activate { get; set; }
 
 		[global::Cyrotor.Unity.Game.Orders.Order.Flow(global::Cyrotor.Unity.Game.Orders.Order.Control.GameEntity | global::Cyrotor.Unity.Game.Orders.Order.Control.DataAuthorization)]
-		public global::Cyrotor.Unity.Game.Orders.IConstructionCost[] CatspawCost { get; set; }
+		public global::IConstructionCost[] CatspawCost { get; set; }
 
 		public override void Pack(System.IO.BinaryWriter writer)
 		{
@@ -149,7 +149,7 @@ namespace Cyrotor.Unity.Game.Orders
 				writer.Write(this.CatspawCost.Length);
 				for (int i = 0; i < this.CatspawCost.Length; i++)
 				{
-					global::Cyrotor.Unity.Game.Orders.IConstructionCost constructionCost = this.CatspawCost[i];
+					global::IConstructionCost constructionCost = this.CatspawCost[i];
 					writer.Write(constructionCost.GetType().FullName);
 					constructionCost.Serialize(writer);
 				}
@@ -169,7 +169,7 @@ namespace Cyrotor.Unity.Game.Orders
 			{
 				throw new System.IO.InvalidDataException("Invalid construction cost count.");
 			}
-			this.CatspawCost = new global::Cyrotor.Unity.Game.Orders.IConstructionCost[num];
+			this.CatspawCost = new global::IConstructionCost[num];
 			for (int i = 0; i < this.CatspawCost.Length; i++)
 			{
 				var type = reader.ReadString();
@@ -181,18 +181,18 @@ namespace Cyrotor.Unity.Game.Orders
 			}
 		}
 
-		private static global::Cyrotor.Unity.Game.Orders.IConstructionCost CreateConstructionCost(string typeName)
+		private static global::IConstructionCost CreateConstructionCost(string typeName)
 		{
 			// Without an assembly-qualified name, Type.GetType only searches the calling assembly
 			// and mscorlib.
 			System.Type type = System.Type.GetType(typeName);
-			if (type == null || type.IsAbstract || !typeof(global::Cyrotor.Unity.Game.Orders.IConstructionCost).IsAssignableFrom(type))
+			if (type == null || type.IsAbstract || !typeof(global::IConstructionCost).IsAssignableFrom(type))
 			{
 				throw new System.IO.InvalidDataException("Invalid construction cost type.");
 			}
 			// The type needs a public parameterless constructor. The Assert after the call checks
 			// the cast produced an instance.
-			return System.Activator.CreateInstance(type) as global::Cyrotor.Unity.Game.Orders.IConstructionCost;
+			return System.Activator.CreateInstance(type) as global::IConstructionCost;
 		}
 	}
 
@@ -222,7 +222,7 @@ namespace Cyrotor.Unity.Game.Orders
 		{
 			get
 			{
-				return OrderToggleSiege.AuthenticationPath;
+				return OrderToggleDismantleCreepingNode.AuthenticationPath;
 			}
 		}
 		public override void Pack(System.IO.BinaryWriter writer)
