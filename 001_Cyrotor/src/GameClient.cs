@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using Cyrotor;
+using Cyrotor.Unity.Event;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Messaging;
 
@@ -87,6 +89,65 @@ public class GameClient : GameInterface, IGameClient
 		base.OnStateChange(e);
 	}
 
+	private void CreateEncounterProcessor(OrderCreateEncounter order)
+	{
+		this.OpenEncounter(order, order.AttackerGUID, order.DefenderGUID);
+	}
+
+	/// <summary>
+	/// The city's militia joins the assault beside its defender.
+	/// </summary>
+	private void CreateCityAssaultEncounterProcessor(OrderCreateCityAssaultEncounter order)
+	{
+		this.OpenEncounter(order, order.AttackerGUID, order.DefenderGUID, order.MilitiaGUID);
+	}
+
+	/// <summary>
+	/// Opens an encounter: the repository holds it while its contenders join and it is set up.
+	/// Its battle is not fought here: it ends at once, and the repository lets it go.
+	/// </summary>
+	private void OpenEncounter(OrderCreateEncounter order, params GameEntityGUID[] garrisonGUIDs)
+	{
+		IGameEntityRepositoryService gameEntityRepositoryService = base.Game.Services.GetService<IGameEntityRepositoryService>();
+		IEncounterRepositoryService encounterRepositoryService = base.Game.Services.GetService<IEncounterRepositoryService>();
+		Encounter encounter = new Encounter(order.EncounterGUID);
+		encounter.EncounterStateChange += this.Encounter_EncounterStateChange;
+		encounterRepositoryService.Register(encounter);
+		foreach (GameEntityGUID garrisonGUID in garrisonGUIDs)
+		{
+			IGarrison garrison;
+			if (gameEntityRepositoryService.TryGetValue<IGarrison>(garrisonGUID, out garrison))
+			{
+				encounter.Join(garrison);
+			}
+		}
+		encounter.SetEncounterState(EncounterState.Setup);
+		encounter.SetEncounterState(EncounterState.BattleHasEnded);
+		encounterRepositoryService.Unregister(encounter);
+		encounter.Dispose();
+	}
+
+	/// <summary>
+	/// Tells the empires of an encounter's garrisons of its states: its beginning, each state and
+	/// its end.
+	/// </summary>
+	private void Encounter_EncounterStateChange(object sender, EncounterStateChangeEventArgs e)
+	{
+		IEventService eventService = Services.GetService<IEventService>();
+		foreach (Empire empire in e.Encounter.Garrisons.Select((IGarrison garrison) => garrison.Empire).Distinct())
+		{
+			if (e.EncounterState == EncounterState.Setup)
+			{
+				eventService.Notify(new EventEncounterBegun(empire, e));
+			}
+			eventService.Notify(new EventEncounterStateChange(empire, e));
+			if (e.EncounterState == EncounterState.BattleHasEnded)
+			{
+				eventService.Notify(new EventEncounterEnded(empire, e));
+			}
+		}
+	}
+
 	/// <summary>
 	/// Processes an order that the server accepted, with its department's processor, and raises
 	/// its ticket.
@@ -96,7 +157,7 @@ public class GameClient : GameInterface, IGameClient
 		if (message.Response == PostOrderResponse.Processed)
 		{
 			object target;
-			MethodInfo processor = GameServer.FindOrderHandler(base.Game, message.Order, "Processor", out target);
+			MethodInfo processor = GameServer.FindOrderHandler(this, message.Order, "Processor", out target);
 			if (processor != null)
 			{
 				processor.Invoke(target, new object[] { message.Order });

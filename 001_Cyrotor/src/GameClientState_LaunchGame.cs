@@ -27,6 +27,8 @@ public class GameClientState_LaunchGame : GameClientState
 		{
 			new GameEntityRepository(),
 			new WorldPositionning(),
+			new PathfindingManager(),
+			new EncounterRepository(),
 			new FastTravelNodeRepository(),
 			playerControllerRepository,
 			new EndTurnService(base.GameClient),

@@ -29,18 +29,25 @@ public class GameServer : GameInterface, IGameServer
 	/// Finds the handler of an order: the method of its department, named after the order
 	/// without its "Order" prefix and ending with the suffix ("Preprocessor" on the server,
 	/// "Processor" on the clients). The department is the first part of the order's path, an
-	/// agency of the order's empire.
+	/// agency of the order's empire; "GameServer" names the game's server and clients themselves.
 	/// </summary>
-	public static MethodInfo FindOrderHandler(Game game, Order order, string suffix, out object target)
+	public static MethodInfo FindOrderHandler(GameInterface gameInterface, Order order, string suffix, out object target)
 	{
 		target = null;
 		string[] path = ((string)order.Path).Split('/');
-		Empire empire = game.GetEmpireByIndex<Empire>(order.EmpireIndex);
-		if (empire == null || path.Length != 2)
+		Empire empire = gameInterface.Game.GetEmpireByIndex<Empire>(order.EmpireIndex);
+		if (path.Length != 2)
 		{
 			return null;
 		}
-		target = empire.Agencies.FirstOrDefault((Cyrotor.Unity.Game.Agency agency) => agency.GetType().Name == path[0]);
+		if (path[0] == "GameServer")
+		{
+			target = gameInterface;
+		}
+		else if (empire != null)
+		{
+			target = empire.Agencies.FirstOrDefault((Cyrotor.Unity.Game.Agency agency) => agency.GetType().Name == path[0]);
+		}
 		if (target == null)
 		{
 			return null;
@@ -127,17 +134,43 @@ public class GameServer : GameInterface, IGameServer
 	}
 
 	/// <summary>
+	/// An encounter opens between garrisons of the game that are in no other.
+	/// </summary>
+	private bool CreateEncounterPreprocessor(OrderCreateEncounter order)
+	{
+		IGameEntityRepositoryService gameEntityRepositoryService = base.Game.Services.GetService<IGameEntityRepositoryService>();
+		IGarrison attacker;
+		IGarrison defender;
+		if (!gameEntityRepositoryService.TryGetValue<IGarrison>(order.AttackerGUID, out attacker) || !gameEntityRepositoryService.TryGetValue<IGarrison>(order.DefenderGUID, out defender))
+		{
+			Diagnostics.LogWarning("[GameServer] The contenders of the encounter {0:X8} are not referenced.", order.EncounterGUID);
+			return false;
+		}
+		if (attacker.IsInEncounter || defender.IsInEncounter)
+		{
+			Diagnostics.LogWarning("[GameServer] A contender of the encounter {0:X8} is already in combat.", order.EncounterGUID);
+			return false;
+		}
+		return true;
+	}
+
+	private bool CreateCityAssaultEncounterPreprocessor(OrderCreateCityAssaultEncounter order)
+	{
+		return this.CreateEncounterPreprocessor(order);
+	}
+
+	/// <summary>
 	/// Checks an order with its department's preprocessor, and answers the clients: an accepted
 	/// order goes back to them to be processed.
 	/// </summary>
 	private void Preprocess(Order order, int ticketNumber)
 	{
 		object target;
-		MethodInfo preprocessor = GameServer.FindOrderHandler(base.Game, order, "Preprocessor", out target);
+		MethodInfo preprocessor = GameServer.FindOrderHandler(this, order, "Preprocessor", out target);
 		PostOrderResponse response;
 		if (preprocessor == null)
 		{
-			Diagnostics.LogWarning("[GameServer] No handler for order {0}.", order);
+			Diagnostics.LogWarning("[GameServer] No department takes the order {0} (path {1}): it is refused.", order, order.Path);
 			response = PostOrderResponse.NoHandler;
 		}
 		else

@@ -32,7 +32,7 @@ public class OrderGoTo : Order
     public WorldPosition Destination { get; private set; }
 
     [Order.Flow(Order.Control.Both)]
-    public WorldPath WorldPath { get; private set; }
+    public WorldPath WorldPath { get; set; }
 
     public PathfindingFlags Flags { get; set; }
 

@@ -5,5 +5,13 @@ public class OrderGoToAndResettle : OrderGoToAndColonize
     {
     }
 
-    public static Cyrotor.StaticString AuthenticationPath = new Cyrotor.StaticString("DepartmentOfTransportation/OrderGoToAndResettle");
+    public new static Cyrotor.StaticString AuthenticationPath = new Cyrotor.StaticString("DepartmentOfTransportation/OrderGoToAndResettle");
+
+    public override Cyrotor.StaticString Path
+    {
+        get
+        {
+            return OrderGoToAndResettle.AuthenticationPath;
+        }
+    }
 }
