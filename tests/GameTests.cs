@@ -71,7 +71,7 @@ namespace Tests
                 new[]
                 {
                     "GameClientState_Turn_Begin_RefreshDefensiveTowerPower", "GameClientState_Turn_Begin_UpdateMilitia", "GameClientState_Turn_Begin_UpdateOwnership",
-                    "GameClientState_Turn_End_CleanUnitDesignDatabase", "GameClientState_Turn_End_PopulationBuyoutCooldown", "GameClientState_Turn_End_UnitExperiencePerTurnGain", "GameClientState_Turn_End_UnitHealthPerTurnGain",
+                    "GameClientState_Turn_End_CleanUnitDesignDatabase", "GameClientState_Turn_End_PopulationBuyoutCooldown", "GameClientState_Turn_End_UnitExperiencePerTurnGain", "GameClientState_Turn_End_UnitHealthPerTurnGain", "GameClientState_Turn_End_UpdatePillage",
                     "GameClient_Turn_End_ComputeCityDefensePoint", "GameClient_Turn_End_ComputeCityPopulation", "GameClient_Turn_End_ComputeRoundUpProgress",
                     "GameServerState_Turn_Begin_DestroyRazedCities", "GameServerState_Turn_Begin_UpdateMilitiaUnits",
                     "GameServerState_Turn_Ended_ExecutePendingDistrictConstruction", "GameServerState_Turn_Ended_ExecutePendingExtension",

@@ -54,6 +54,23 @@ public class ConstructibleElement : IDatatableElement, ICategoryProvider
 	[XmlIgnore]
 	public IConstructionCost[] Costs { get; set; }
 
+	/// <summary>
+	/// Gets or sets the costs as a database writes them: a &lt;Cost ResourceName&gt; each, its
+	/// amount a formula.
+	/// </summary>
+	[XmlElement("Cost")]
+	public CustomConstructionCost[] XmlSerializableCosts
+	{
+		get
+		{
+			return (this.Costs == null) ? null : this.Costs.OfType<CustomConstructionCost>().ToArray();
+		}
+		set
+		{
+			this.Costs = value;
+		}
+	}
+
 	[XmlElement("TechnologyPrerequisite", typeof(TechnologyPrerequisite))]
 	public Prerequisite[] Prerequisites { get; set; }
 

@@ -6,6 +6,7 @@ using System.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
+using Cyrotor.Unity.Game.Orders;
 using Cyrotor.Unity.Simulation;
 using UnityEngine;
 
@@ -26,6 +27,11 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	/// What separates an item's name from its variant in an equipment slot.
 	/// </summary>
 	public static readonly char[] ItemSeparators = new char[] { '#' };
+
+	/// <summary>
+	/// Tags a point of interest that has been pillaged.
+	/// </summary>
+	public static readonly StaticString PillageStatusDescriptor = new StaticString("PointOfInterestPillaged");
 
 	private readonly List<Army> armies = new List<Army>();
 
@@ -100,6 +106,8 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	}
 
 	public event EventHandler<UnitDesignDatabaseChangeEventArgs> UnitDesignDatabaseChange;
+
+	public event EventHandler<ArmyObjectiveUpdatedEventArgs> ArmyObjectiveUpdated;
 
 	public ReadOnlyCollection<Army> Armies
 	{
@@ -447,6 +455,126 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 		if (newStuff.Count > 0)
 		{
 			constructionCostList.Add(new ConstructionCost(DepartmentOfTheTreasury.Resources.EmpireMoney, 10f * newStuff.Count, true, false));
+		}
+	}
+
+	/// <summary>
+	/// Each army that pillages wears down its target's defense by its pillage power; with none
+	/// left, the point of interest is pillaged and the army is free again.
+	/// </summary>
+	private IEnumerator GameClientState_Turn_End_UpdatePillage(string context, string name)
+	{
+		foreach (Army army in this.armies.Where((Army match) => match.IsPillaging).ToArray())
+		{
+			PointOfInterest pointOfInterest;
+			if (!base.GameEntityRepositoryService.TryGetValue<PointOfInterest>(army.PillageTarget, out pointOfInterest))
+			{
+				army.SetPillageTarget(GameEntityGUID.Zero);
+				continue;
+			}
+			float pillageDefense = Mathf.Max(0f, pointOfInterest.GetPropertyValue(SimulationProperties.PillageDefense) - army.GetPropertyValue(SimulationProperties.PillagePower));
+			pointOfInterest.SetPropertyBaseValue(SimulationProperties.PillageDefense, pillageDefense);
+			pointOfInterest.Refresh(false);
+			if (pillageDefense <= 0f)
+			{
+				pointOfInterest.SimulationObject.Tags.AddTag(DepartmentOfDefense.PillageStatusDescriptor);
+				this.StopPillage(army, pointOfInterest);
+			}
+		}
+		yield break;
+	}
+
+	/// <summary>
+	/// An army of the empire starts pillaging a point of interest on or next to its tile, if it
+	/// may, or stops the pillage it runs.
+	/// </summary>
+	private bool TogglePillagePreprocessor(OrderTogglePillage order)
+	{
+		Army army;
+		if (!base.GameEntityRepositoryService.TryGetValue<Army>(order.ArmyGuid, out army) || army.Empire != base.Empire)
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because the army (guid = {0:X8}) is not one of the empire's.", order.ArmyGuid);
+			return false;
+		}
+		if (!order.State)
+		{
+			return army.IsPillaging;
+		}
+		PointOfInterest pointOfInterest;
+		if (!base.GameEntityRepositoryService.TryGetValue<PointOfInterest>(order.PointOfInterestGuid, out pointOfInterest) || base.WorldPositionningService.GetDistance(army.WorldPosition, pointOfInterest.WorldPosition) > 1 || !DepartmentOfDefense.CanStartPillage(army, pointOfInterest, true))
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because the army (guid = {0:X8}) cannot pillage the point of interest (guid = {1:X8}).", order.ArmyGuid, order.PointOfInterestGuid);
+			return false;
+		}
+		return true;
+	}
+
+	private void TogglePillageProcessor(OrderTogglePillage order)
+	{
+		Army army = (Army)base.GameEntityRepositoryService[order.ArmyGuid];
+		PointOfInterest pointOfInterest;
+		if (order.State && base.GameEntityRepositoryService.TryGetValue<PointOfInterest>(order.PointOfInterestGuid, out pointOfInterest))
+		{
+			this.StartPillage(army, pointOfInterest);
+		}
+		else if (!order.State && base.GameEntityRepositoryService.TryGetValue<PointOfInterest>(army.PillageTarget, out pointOfInterest))
+		{
+			this.StopPillage(army, pointOfInterest);
+		}
+	}
+
+	private void StopPillage(Army army, PointOfInterest pointOfInterest)
+	{
+		pointOfInterest.SetArmyPillaging(GameEntityGUID.Zero);
+		army.SetPillageTarget(GameEntityGUID.Zero);
+	}
+
+	/// <summary>
+	/// An available design may be given an equipment set that its body takes; the server numbers
+	/// the edit as the design's next revision.
+	/// </summary>
+	private bool EditUnitDesignPreprocessor(OrderEditUnitDesign order)
+	{
+		UnitDesign unitDesign = this.availableUnitDesigns.FirstOrDefault((UnitDesign match) => match.Model == order.UnitDesignModel);
+		if (unitDesign == null || !this.IsUnitEquipmentSetValid(unitDesign.UnitBodyDefinition, order.UnitEquipmentSet))
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because the unit design {0} is not available or its equipment does not fit its body.", order.UnitDesignModel);
+			return false;
+		}
+		order.UnitDesignModelRevision = unitDesign.ModelRevision + 1u;
+		return true;
+	}
+
+	/// <summary>
+	/// The new revision becomes the available design; the one it replaces is outdated.
+	/// </summary>
+	private void EditUnitDesignProcessor(OrderEditUnitDesign order)
+	{
+		UnitDesign unitDesign = (UnitDesign)this.availableUnitDesigns.First((UnitDesign match) => match.Model == order.UnitDesignModel).Clone();
+		unitDesign.ModelRevision = order.UnitDesignModelRevision;
+		unitDesign.XmlSerializableUnitEquipmentSet = order.UnitEquipmentSet;
+		this.AddUnitDesign(unitDesign, order.UnitDesignModel, UnitDesignState.Available);
+	}
+
+	private bool UpdateArmyObjectivePreprocessor(OrderUpdateArmyObjective order)
+	{
+		Army army;
+		if (!base.GameEntityRepositoryService.TryGetValue<Army>(order.ArmyGUID, out army) || army.Empire != base.Empire)
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because the army (guid = {0:X8}) is not one of the empire's.", order.ArmyGUID);
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The army's new quest objective is told to the department's listeners.
+	/// </summary>
+	private void UpdateArmyObjectiveProcessor(OrderUpdateArmyObjective order)
+	{
+		if (this.ArmyObjectiveUpdated != null)
+		{
+			this.ArmyObjectiveUpdated(this, new ArmyObjectiveUpdatedEventArgs(order.ArmyGUID, order.Objective));
 		}
 	}
 

@@ -44,6 +44,77 @@ public class DepartmentOfTheTreasury : Agency
 	}
 
 	/// <summary>
+	/// A unit on sale may be bought by an empire that can pay its price, taxes included.
+	/// </summary>
+	private bool BuyoutTradableUnitPreprocessor(OrderBuyoutTradableUnit order)
+	{
+		ITradeManagementService tradeManagementService = base.GameService.Game.Services.GetService<ITradeManagementService>();
+		TradableUnit tradableUnit;
+		Unit unit;
+		if (tradeManagementService == null || !tradeManagementService.TryGetTradableUnit(order.UnitGUID, out tradableUnit) || !tradableUnit.IsTradableValid((Empire)base.Empire) || !tradeManagementService.TryRetrieveUnit(order.UnitGUID, out unit))
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because the unit (guid = {0:X8}) is not on sale.", order.UnitGUID);
+			return false;
+		}
+		order.Price = TradableUnit.GetPriceWithSalesTaxes(unit, TradableTransactionType.Buyout, (Empire)base.Empire, 1f);
+		if (!this.CanAfford(order.Price, DepartmentOfTheTreasury.Resources.EmpireMoney))
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because the empire cannot pay {0} for the unit.", order.Price);
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The unit goes to the buyer, who pays its price; it leaves the market.
+	/// </summary>
+	private void BuyoutTradableUnitProcessor(OrderBuyoutTradableUnit order)
+	{
+		ITradeManagementService tradeManagementService = base.GameService.Game.Services.GetService<ITradeManagementService>();
+		TradableUnit tradableUnit;
+		if (tradeManagementService.TryGetTradableUnit(order.UnitGUID, out tradableUnit) && tradableUnit.TryAllocateTo((Empire)base.Empire, 1f))
+		{
+			tradeManagementService.RemoveTradable(tradableUnit);
+			this.AddResource(DepartmentOfTheTreasury.Resources.EmpireMoney, -order.Price);
+		}
+	}
+
+	/// <summary>
+	/// An amount of a resource is added to the empire's stock, or taken from it while it lasts.
+	/// </summary>
+	private bool TransferResourcesPreprocessor(OrderTransferResources order)
+	{
+		float stock;
+		if (!this.TryGetResourceStockValue(base.Empire.SimulationObject, order.ResourceName, out stock, false) || stock + order.Amount < 0f)
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because the empire's stock of '{0}' cannot take {1}.", order.ResourceName, order.Amount);
+			return false;
+		}
+		return true;
+	}
+
+	private void TransferResourcesProcessor(OrderTransferResources order)
+	{
+		this.AddResource(order.ResourceName, order.Amount);
+	}
+
+	private bool TransferResourcesByInfiltrationPreprocessor(OrderTransferResourcesByInfiltration order)
+	{
+		return this.TransferResourcesPreprocessor(order);
+	}
+
+	private void TransferResourcesByInfiltrationProcessor(OrderTransferResourcesByInfiltration order)
+	{
+		this.TransferResourcesProcessor(order);
+	}
+
+	private void AddResource(StaticString resourceName, float amount)
+	{
+		base.Empire.SetPropertyBaseValue(resourceName, base.Empire.GetPropertyBaseValue(resourceName) + amount);
+		base.Empire.Refresh(false);
+	}
+
+	/// <summary>
 	/// The names of the resources.
 	/// </summary>
 	public static class Resources

@@ -71,6 +71,7 @@ public class Game : Cyrotor.Unity.Game.Game
 		{
 			yield return ancillary.OnWorldLoaded(this.World);
 		}
+		this.PlacePointsOfInterest(worldFile);
 		List<XElement> starts = worldFile.Elements("Empire").Take(majorEmpireCount).ToList();
 		IDatabase<Faction> factions = Databases.GetDatabase<Faction>(true);
 		this.Empires = new Empire[starts.Count];
@@ -146,6 +147,30 @@ public class Game : Cyrotor.Unity.Game.Game
 		empire.GetAgency<DepartmentOfTheInterior>().AddCity(city);
 		city.SetPropertyBaseValue(SimulationProperties.CityDefensePoint, city.GetPropertyValue(SimulationProperties.MaximumCityDefensePoint));
 		city.Refresh(false);
+	}
+
+	/// <summary>
+	/// Places the points of interest that the world file lists, each in the region of its tile.
+	/// </summary>
+	private void PlacePointsOfInterest(XElement worldFile)
+	{
+		IGameEntityRepositoryService repository = base.Services.GetService<IGameEntityRepositoryService>();
+		IWorldPositionningService worldPositionning = base.Services.GetService<IWorldPositionningService>();
+		IDatabase<SimulationDescriptor> descriptors = Databases.GetDatabase<SimulationDescriptor>(true);
+		foreach (XElement element in worldFile.Elements("PointOfInterest"))
+		{
+			PointOfInterestDefinition definition = new PointOfInterestDefinition
+			{
+				WorldPosition = World.ParsePositions((string)element.Attribute("Tile"))[0]
+			};
+			PointOfInterest pointOfInterest = new PointOfInterest(repository.GenerateGUID(), definition)
+			{
+				Region = worldPositionning.GetRegion(definition.WorldPosition)
+			};
+			pointOfInterest.AddDescriptor(descriptors.GetValue("ClassPointOfInterest"), true);
+			pointOfInterest.Region.PointOfInterests = pointOfInterest.Region.PointOfInterests.Concat(new PointOfInterest[] { pointOfInterest }).ToArray();
+			repository.Register(pointOfInterest);
+		}
 	}
 
 	/// <summary>

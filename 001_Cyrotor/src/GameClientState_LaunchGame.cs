@@ -33,6 +33,7 @@ public class GameClientState_LaunchGame : GameClientState
 			playerControllerRepository,
 			new EndTurnService(base.GameClient),
 			new SeasonManager(),
+			new TradeManager(),
 			new VisibilityManager()
 		};
 		yield return game.Launch(XDocument.Load(base.GameClient.Settings.WorldFilePath).Root, base.GameClient.Settings.EmpireCount, ancillaries);

@@ -1,11 +1,15 @@
 using Cyrotor.Unity.Framework;
 
 /// <summary>
-/// The market: the unit designs and units on sale, found by barcode and GUID.
+/// The market: the units on sale and their designs, found by GUID and barcode.
 /// </summary>
 public interface ITradeManagementService : IService
 {
+	bool TryGetTradableUnit(GameEntityGUID guid, out TradableUnit tradableUnit);
+
 	bool TryRetrieveUnitDesign(ulong barcode, out UnitDesign unitDesign);
 
 	bool TryRetrieveUnit(GameEntityGUID guid, out Unit unit);
+
+	void RemoveTradable(TradableUnit tradableUnit);
 }

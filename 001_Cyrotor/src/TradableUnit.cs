@@ -130,7 +130,7 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
                 {
                     // A mercenary design the empire already has is reused, so buying the same
                     // design twice does not register it twice.
-                    unitDesign = agency2.UnitDesignDatabase.GetAvailableUnitDesignsAsEnumerable().FirstOrDefault(iterator => iterator.Barcode == this.Barcode && iterator.Tags.Contains(TradableUnit.ReadOnlyMercenary));
+                    unitDesign = agency2.UnitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable().FirstOrDefault(iterator => iterator.Barcode == this.Barcode && iterator.Tags.Contains(TradableUnit.ReadOnlyMercenary));
                 }
 
                 if (unitDesign == null)

@@ -459,7 +459,7 @@ namespace Cyrotor.Unity.Game.Orders
 			this.State = state;
 		}
 
-		public static Cyrotor.StaticString AuthenticationPath = new Cyrotor.StaticString("DepartmentOfTheInterior/OrderTogglePillage");
+		public static Cyrotor.StaticString AuthenticationPath = new Cyrotor.StaticString("DepartmentOfDefense/OrderTogglePillage");
 
 		/// <summary>
 		/// Not written by Pack, so it is lost across Pack and Unpack.
