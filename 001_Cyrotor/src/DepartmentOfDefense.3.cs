@@ -530,12 +530,17 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	}
 
 	/// <summary>
-	/// An available design may be given an equipment set that its body takes; the server numbers
-	/// the edit as the design's next revision.
+	/// An available design may be given an equipment set that its body takes, the slots left
+	/// empty filled with the body's items; the server numbers the edit as the design's next
+	/// revision.
 	/// </summary>
 	private bool EditUnitDesignPreprocessor(OrderEditUnitDesign order)
 	{
 		UnitDesign unitDesign = this.availableUnitDesigns.FirstOrDefault((UnitDesign match) => match.Model == order.UnitDesignModel);
+		if (unitDesign != null && this.CheckWhetherUnitDesignMatchUnitBodyEquipmentSet(unitDesign.UnitBodyDefinition, order.UnitEquipmentSet))
+		{
+			this.GenerateUnitEquipmentDefault(unitDesign.UnitBodyDefinition.UnitEquipmentSet, order.UnitEquipmentSet);
+		}
 		if (unitDesign == null || !this.IsUnitEquipmentSetValid(unitDesign.UnitBodyDefinition, order.UnitEquipmentSet))
 		{
 			Diagnostics.LogWarning("Order preprocessing failed because the unit design {0} is not available or its equipment does not fit its body.", order.UnitDesignModel);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Cyrotor.Unity.Framework;
 
 /// <summary>
@@ -5,6 +6,8 @@ using Cyrotor.Unity.Framework;
 /// </summary>
 public interface ITradeManagementService : IService
 {
+	IEnumerable<TradableUnit> TradableUnits { get; }
+
 	bool TryGetTradableUnit(GameEntityGUID guid, out TradableUnit tradableUnit);
 
 	bool TryRetrieveUnitDesign(ulong barcode, out UnitDesign unitDesign);

@@ -16,6 +16,14 @@ public class TradeManager : GameAncillary, IService, ITradeManagementService
 
 	private IGameEntityRepositoryService gameEntityRepositoryService;
 
+	public IEnumerable<TradableUnit> TradableUnits
+	{
+		get
+		{
+			return this.tradableUnits;
+		}
+	}
+
 	public override IEnumerator BindServices(IServiceContainer serviceContainer)
 	{
 		yield return base.BindServices(serviceContainer);
