@@ -3,36 +3,6 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// An RGBA colour.
-    /// </summary>
-    public struct Color
-    {
-        public float r;
-
-        public float g;
-
-        public float b;
-
-        public float a;
-
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static Color white
-        {
-            get
-            {
-                return new Color(1f, 1f, 1f, 1f);
-            }
-        }
-    }
-
-    /// <summary>
     /// A screen rectangle.
     /// </summary>
     public struct Rect
@@ -176,8 +146,44 @@ namespace UnityEngine
 
         public static Color backgroundColor { get; set; } = Color.white;
 
+        public static void Label(Rect position, string text)
+        {
+        }
+
         public static void Label(Rect position, string text, GUIStyle style)
         {
+        }
+    }
+
+    /// <summary>
+    /// The immediate-mode GUI with automatic layout: nothing is drawn, and no button is ever
+    /// clicked (there is no pointer).
+    /// </summary>
+    public static class GUILayout
+    {
+        public static void BeginArea(Rect screenRect)
+        {
+        }
+
+        public static void EndArea()
+        {
+        }
+
+        public static void BeginHorizontal()
+        {
+        }
+
+        public static void EndHorizontal()
+        {
+        }
+
+        public static void Box(string text)
+        {
+        }
+
+        public static bool Button(string text)
+        {
+            return false;
         }
     }
 }
