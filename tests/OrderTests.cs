@@ -117,7 +117,7 @@ namespace Tests
         }
 
         [Fact]
-        public void APillageStartsWearsDownItsTargetOverTurnsAndEnds()
+        public void APillageStartsWearsDownItsTargetOverTurnsAndGivesItsReward()
         {
             Empire empire = this.Game.Empires[1];
             DepartmentOfDefense defense = empire.GetAgency<DepartmentOfDefense>();
@@ -129,6 +129,7 @@ namespace Tests
             Army owner = this.Game.Empires[0].GetAgency<DepartmentOfDefense>().Armies[0];
             Assert.Equal(PostOrderResponse.PreprocessHasFailed, this.Post(this.Game.Empires[0], new OrderTogglePillage(0, owner.GUID, true, pointOfInterest.GUID)));
 
+            float money = empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.EmpireMoney);
             Assert.Equal(PostOrderResponse.Processed, this.Post(empire, new OrderTogglePillage(1, army.GUID, true, pointOfInterest.GUID)));
             Assert.Equal(army.GUID, pointOfInterest.ArmyPillaging);
 
@@ -142,6 +143,9 @@ namespace Tests
             Assert.False(army.IsPillaging);
             Assert.False(pointOfInterest.ArmyPillaging.IsValid);
             Assert.True(pointOfInterest.SimulationObject.Tags.Contains(DepartmentOfDefense.PillageStatusDescriptor));
+
+            // The reward: five money for each point of the army's pillage power.
+            Assert.Equal(money + 10f, empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.EmpireMoney));
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Game.Orders;
 using Cyrotor.Unity.Simulation;
+using Cyrotor.Unity.Simulation.Advanced;
 using UnityEngine;
 
 /// <summary>
@@ -460,7 +461,8 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 
 	/// <summary>
 	/// Each army that pillages wears down its target's defense by its pillage power; with none
-	/// left, the point of interest is pillaged and the army is free again.
+	/// left, the point of interest is pillaged, the army is free again and its empire gets the
+	/// rewards.
 	/// </summary>
 	private IEnumerator GameClientState_Turn_End_UpdatePillage(string context, string name)
 	{
@@ -479,9 +481,35 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 			{
 				pointOfInterest.SimulationObject.Tags.AddTag(DepartmentOfDefense.PillageStatusDescriptor);
 				this.StopPillage(army, pointOfInterest);
+				this.GivePillageRewards(army, pointOfInterest);
 			}
 		}
 		yield break;
+	}
+
+	/// <summary>
+	/// Gives the army's empire the rewards of each pillage reward definition whose tags the point
+	/// of interest holds, worked out on the army.
+	/// </summary>
+	private void GivePillageRewards(Army army, PointOfInterest pointOfInterest)
+	{
+		IDatabase<PillageRewardDefinition> database = Databases.GetDatabase<PillageRewardDefinition>(false);
+		if (database == null)
+		{
+			return;
+		}
+		InterpreterContext context = new InterpreterContext(army.SimulationObject);
+		foreach (PillageRewardDefinition definition in database.Where((PillageRewardDefinition match) => match.PointOfInterestTags.All(pointOfInterest.SimulationObject.Tags.Contains)))
+		{
+			foreach (PillageReward reward in definition.Rewards)
+			{
+				IDroppableWithRewardAllocation droppable = reward.ComputeReward(army, context) as IDroppableWithRewardAllocation;
+				if (droppable != null)
+				{
+					droppable.AllocateRewardTo(army.Empire, army);
+				}
+			}
+		}
 	}
 
 	/// <summary>

@@ -70,6 +70,25 @@ namespace Cyrotor
         }
 
         /// <summary>
+        /// Adds the tags of a text, separated by the given character.
+        /// </summary>
+        public void Parse(string text, char separator)
+        {
+            foreach (string tag in (text ?? string.Empty).Split(new char[] { separator }, System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                this.AddTag(tag.Trim());
+            }
+        }
+
+        /// <summary>
+        /// Gets the tags separated by the given separator.
+        /// </summary>
+        public string ToString(string separator)
+        {
+            return string.Join(separator, this.tags);
+        }
+
+        /// <summary>
         /// Gets the tags separated by spaces, as Parse reads them.
         /// </summary>
         public override string ToString()
