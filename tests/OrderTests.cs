@@ -129,7 +129,7 @@ namespace Tests
             Army owner = this.Game.Empires[0].GetAgency<DepartmentOfDefense>().Armies[0];
             Assert.Equal(PostOrderResponse.PreprocessHasFailed, this.Post(this.Game.Empires[0], new OrderTogglePillage(0, owner.GUID, true, pointOfInterest.GUID)));
 
-            float money = empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.EmpireMoney);
+            float money = empire.GetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney);
             Assert.Equal(PostOrderResponse.Processed, this.Post(empire, new OrderTogglePillage(1, army.GUID, true, pointOfInterest.GUID)));
             Assert.Equal(army.GUID, pointOfInterest.ArmyPillaging);
 
@@ -145,7 +145,7 @@ namespace Tests
             Assert.True(pointOfInterest.SimulationObject.Tags.Contains(DepartmentOfDefense.PillageStatusDescriptor));
 
             // The reward: five money for each point of the army's pillage power.
-            Assert.Equal(money + 10f, empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.EmpireMoney));
+            Assert.Equal(money + 10f, empire.GetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney));
         }
 
         [Fact]
@@ -174,7 +174,7 @@ namespace Tests
             Assert.Equal(DepartmentOfDefense.CheckRetrofitPrerequisitesResult.RegionDoesntBelongToUs, defense.CheckRetrofitPrerequisites(army.StandardUnits[0], defense.GetRetrofitCosts(army.StandardUnits.ToArray())));
 
             float money = empire.GetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney);
-            empire.SetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney, 5f);
+            empire.SetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney, 0f);
             empire.Refresh(false);
             Assert.False(empire.GetAgency<DepartmentOfTheTreasury>().CanAfford(costs[0].Value, costs[0].ResourceName));
             empire.SetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney, money);
@@ -189,12 +189,12 @@ namespace Tests
             TradableUnit tradableUnit = market.TradableUnits.Single();
             Unit unit;
             Assert.True(market.TryRetrieveUnit(tradableUnit.GameEntityGUID, out unit));
-            float money = empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.EmpireMoney);
+            float money = empire.GetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney);
 
             Assert.Equal(PostOrderResponse.Processed, this.Post(empire, new OrderBuyoutTradableUnit(0, unit.GUID)));
 
             // A design worth 20, twice that in its category, and 10 % of sales taxes.
-            Assert.Equal(money - 44f, empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.EmpireMoney), 3);
+            Assert.Equal(money - 44f, empire.GetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney), 3);
             Assert.Contains(unit, this.scene.City.StandardUnits);
             Assert.True(this.Game.Services.GetService<IGameEntityRepositoryService>().Contains(unit.GUID));
             Assert.Contains(unit.UnitDesign, empire.GetAgency<DepartmentOfDefense>().UnitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable());

@@ -29,11 +29,11 @@ public class GameClientState_LaunchGame : GameClientState
 			new WorldPositionning(),
 			new PathfindingManager(),
 			new EncounterRepository(),
+			new TradeManager(),
 			new FastTravelNodeRepository(),
 			playerControllerRepository,
 			new EndTurnService(base.GameClient),
 			new SeasonManager(),
-			new TradeManager(),
 			new VisibilityManager()
 		};
 		yield return game.Launch(XDocument.Load(base.GameClient.Settings.WorldFilePath).Root, base.GameClient.Settings.EmpireCount, ancillaries);
