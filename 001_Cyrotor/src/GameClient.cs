@@ -125,6 +125,7 @@ public class GameClient : GameInterface, IGameClient
 		encounter.SetEncounterState(EncounterState.BattleHasEnded);
 		encounterRepositoryService.Unregister(encounter);
 		encounter.Dispose();
+		encounterRepositoryService.OnEncounterDisposed(encounter.GUID);
 	}
 
 	/// <summary>
