@@ -27,6 +27,9 @@ public class GameClientState_LaunchGame : GameClientState
 		{
 			new GameEntityRepository(),
 			new WorldPositionning(),
+			new PathfindingManager(),
+			new EncounterRepository(),
+			new TradeManager(),
 			new FastTravelNodeRepository(),
 			playerControllerRepository,
 			new EndTurnService(base.GameClient),
