@@ -1,12 +1,16 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Simulation;
+using Cyrotor.Xml;
 
 /// <summary>
 /// The empire's research: which technologies it has researched. A researched technology's
-/// descriptors are held by the empire's research object, a child of the empire.
+/// descriptors are held by the empire's research object, a child of the empire, which is also
+/// tagged with the technology's name (what a technology prerequisite looks for). The empire
+/// starts in the first era.
 /// </summary>
 public class DepartmentOfScience : Agency
 {
@@ -15,7 +19,11 @@ public class DepartmentOfScience : Agency
 	/// </summary>
 	public static readonly StaticString ShipTechnologyName = new StaticString("TechnologyDefinitionShip");
 
+	public static readonly StaticString ClassResearch = new StaticString("ClassResearch");
+
 	private readonly HashSet<StaticString> researchedTechnologies = new HashSet<StaticString>();
+
+	private SimulationObjectWrapper research;
 
 	public DepartmentOfScience(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
@@ -30,7 +38,26 @@ public class DepartmentOfScience : Agency
 		return (database == null || !database.OfType<TechnologyEraDefinition>().Any()) ? 0 : database.OfType<TechnologyEraDefinition>().Max((TechnologyEraDefinition era) => era.TechnologyEraNumber);
 	}
 
-	public ConstructibleElement.State GetTechnologyState(ConstructibleElement technology)
+	/// <summary>
+	/// The era of a technology: the highest of the eras that its prerequisites require, or that
+	/// of an era itself.
+	/// </summary>
+	public static int GetTechnologyEraNumber(global::ConstructibleElement technology)
+	{
+		TechnologyEraDefinition era = technology as TechnologyEraDefinition;
+		if (era != null)
+		{
+			return era.TechnologyEraNumber;
+		}
+		IDatabase<DepartmentOfScience.ConstructibleElement> database = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>(false);
+		if (database == null || technology.Prerequisites == null)
+		{
+			return 0;
+		}
+		return technology.Prerequisites.OfType<TechnologyPrerequisite>().Select((TechnologyPrerequisite prerequisite) => database.GetValue(prerequisite.SimulationDescriptorReference) as TechnologyEraDefinition).Where((TechnologyEraDefinition prerequisiteEra) => prerequisiteEra != null).Select((TechnologyEraDefinition prerequisiteEra) => prerequisiteEra.TechnologyEraNumber).DefaultIfEmpty(0).Max();
+	}
+
+	public ConstructibleElement.State GetTechnologyState(global::ConstructibleElement technology)
 	{
 		return this.researchedTechnologies.Contains(technology.Name) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
 	}
@@ -38,6 +65,73 @@ public class DepartmentOfScience : Agency
 	public bool HaveResearchedShipTechnology()
 	{
 		return this.researchedTechnologies.Contains(DepartmentOfScience.ShipTechnologyName);
+	}
+
+	/// <summary>
+	/// Unlocks a technology: researched, it requires its prerequisites; given by another empire
+	/// (ignorePrerequisites), it does not. A technology is researched once.
+	/// </summary>
+	public bool UnlockTechnology(global::ConstructibleElement technology, bool ignorePrerequisites = false)
+	{
+		if (this.researchedTechnologies.Contains(technology.Name) || (!ignorePrerequisites && !DepartmentOfTheTreasury.CheckConstructiblePrerequisites(base.Empire, technology, ConstructionFlags.Technology)))
+		{
+			return false;
+		}
+		this.researchedTechnologies.Add(technology.Name);
+		this.research.SimulationObject.Tags.AddTag(technology.Name);
+		foreach (SimulationDescriptor descriptor in technology.Descriptors)
+		{
+			this.research.AddDescriptor(descriptor, false);
+		}
+		base.Empire.Refresh(false);
+		Diagnostics.Log("[DepartmentOfScience] {0} researched {1}.", base.Empire.Name, technology.Name);
+		return true;
+	}
+
+	public override void ReadXml(XmlReader reader)
+	{
+		base.ReadXml(reader);
+		IDatabase<DepartmentOfScience.ConstructibleElement> database = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>(true);
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement("ResearchedTechnologies");
+		for (int index = 0; index < count; index++)
+		{
+			DepartmentOfScience.ConstructibleElement technology;
+			if (database.TryGetValue(reader.ReadElementString("TechnologyName"), out technology))
+			{
+				this.UnlockTechnology(technology, true);
+			}
+		}
+		reader.ReadEndElement("ResearchedTechnologies");
+	}
+
+	public override void WriteXml(XmlWriter writer)
+	{
+		base.WriteXml(writer);
+		writer.WriteStartElement("ResearchedTechnologies");
+		writer.WriteAttributeString<int>("Count", this.researchedTechnologies.Count);
+		foreach (StaticString technologyName in this.researchedTechnologies)
+		{
+			writer.WriteElementString("TechnologyName", technologyName);
+		}
+		writer.WriteEndElement();
+	}
+
+	protected override IEnumerator OnInitialize()
+	{
+		yield return base.OnInitialize();
+		this.research = new SimulationObjectWrapper("Research");
+		if (base.SimulationDescriptorDatabase != null)
+		{
+			this.research.AddDescriptor(base.SimulationDescriptorDatabase.GetValue(DepartmentOfScience.ClassResearch), true);
+		}
+		base.Empire.AddChild(this.research);
+		IDatabase<DepartmentOfScience.ConstructibleElement> database = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>(false);
+		TechnologyEraDefinition firstEra = (database == null) ? null : database.OfType<TechnologyEraDefinition>().OrderBy((TechnologyEraDefinition era) => era.TechnologyEraNumber).FirstOrDefault();
+		if (firstEra != null)
+		{
+			this.UnlockTechnology(firstEra, true);
+		}
 	}
 
 	/// <summary>

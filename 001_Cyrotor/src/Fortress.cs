@@ -6,6 +6,11 @@ using Cyrotor;
 /// </summary>
 public class Fortress : Garrison, IGameEntityWithWorldPosition
 {
+	/// <summary>
+	/// The type of the points of interest that are a fortress's facilities.
+	/// </summary>
+	public static readonly StaticString Facility = new StaticString("Facility");
+
 	private readonly GameEntityGUID guid;
 
 	public Fortress(GameEntityGUID guid, PointOfInterest pointOfInterest) : base("Fortress#" + guid)

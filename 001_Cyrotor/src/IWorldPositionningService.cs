@@ -17,6 +17,8 @@ public interface IWorldPositionningService : IService
 
 	Region GetRegion(WorldPosition worldPosition);
 
+	Region GetRegion(int regionIndex);
+
 	short GetRegionIndex(WorldPosition worldPosition);
 
 	bool IsWaterTile(WorldPosition worldPosition);

@@ -1,11 +1,13 @@
+using System;
 using Cyrotor;
 using Cyrotor.Unity.Simulation;
 
 /// <summary>
 /// A kaiju: wild, it belongs to its kaiju empire and rests in a region as a garrison; tamed, a
-/// major empire owns it and it may walk as an army.
+/// major empire owns it and it may walk as an army. Where it stands, it provides regional
+/// effects.
 /// </summary>
-public class Kaiju : SimulationObjectWrapper, IGameEntity
+public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProviderGameEntity
 {
 	public static readonly StaticString MonsterUnitTag = new StaticString("UnitTypeKaijuMonster");
 
@@ -16,6 +18,8 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity
 		this.GUID = guid;
 		this.KaijuEmpire = kaijuEmpire;
 	}
+
+	public event Action<IRegionalEffectsProviderGameEntity> RefreshProvidedRegionEffects;
 
 	public GameEntityGUID GUID { get; private set; }
 
@@ -48,6 +52,17 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity
 
 	public Region Region { get; set; }
 
+	/// <summary>
+	/// Gets the tile of the troops that stand for the kaiju now.
+	/// </summary>
+	public WorldPosition WorldPosition
+	{
+		get
+		{
+			return this.OnArmyMode() ? this.KaijuArmy.WorldPosition : ((this.KaijuGarrison == null) ? WorldPosition.Invalid : this.KaijuGarrison.WorldPosition);
+		}
+	}
+
 	public bool OnArmyMode()
 	{
 		return this.KaijuArmy != null;
@@ -62,17 +77,18 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity
 	}
 
 	/// <summary>
-	/// Has the entities that the kaiju's regional effects reach take them again.
+	/// Has the kaiju's regional effects registered again, where it stands now.
 	/// </summary>
 	public void CallRefreshProvidedRegionEffects()
 	{
-		if (this.KaijuGarrison != null)
+		if (this.RefreshProvidedRegionEffects != null)
 		{
-			this.KaijuGarrison.CallRefreshAppliedRegionEffects();
+			this.RefreshProvidedRegionEffects(this);
 		}
-		if (this.KaijuArmy != null)
-		{
-			this.KaijuArmy.CallRefreshAppliedRegionEffects();
-		}
+	}
+
+	public SimulationObjectWrapper GetRegionalEffectsProviderContext()
+	{
+		return this;
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The agency of the naval empire that keeps the sea's fortresses.
@@ -11,4 +12,12 @@ public class PirateCouncil : Agency
 	}
 
 	public List<Fortress> Fortresses { get; private set; }
+
+	/// <summary>
+	/// Gets the fortress whose point of interest, or one of whose facilities, is on the tile.
+	/// </summary>
+	public Fortress GetFortressAt(WorldPosition worldPosition)
+	{
+		return this.Fortresses.FirstOrDefault((Fortress fortress) => fortress.WorldPosition == worldPosition || fortress.Facilities.Any((PointOfInterest facility) => facility.WorldPosition == worldPosition));
+	}
 }

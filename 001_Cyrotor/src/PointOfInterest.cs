@@ -47,6 +47,18 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 	}
 
 	/// <summary>
+	/// Gets its type, as its template says.
+	/// </summary>
+	public StaticString Type
+	{
+		get
+		{
+			string type;
+			return this.PointOfInterestDefinition.TryGetValue("Type", out type) ? new StaticString(type) : StaticString.Empty;
+		}
+	}
+
+	/// <summary>
 	/// Whether it is a deposit of a resource, as its template's type says.
 	/// </summary>
 	public bool IsResourceDeposit()

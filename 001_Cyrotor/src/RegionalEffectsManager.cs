@@ -67,8 +67,9 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 		providersEntities = new HashSet<GameEntityGUID>();
 		regionsByEffects = new Dictionary<ulong, Region>();
 		effectsByProviders = new Dictionary<GameEntityGUID, List<ulong>>();
-		// Read without overrides; the array is kept but not consulted by any method here.
-		regionalEffectDefinitions = Cyrotor.Unity.Framework.Databases.GetDatabase<RegionalEffectDefinition>(withOverride: false).GetValues();
+		// Read without throwing when the database is missing; the array is kept but not consulted by
+		// any method here.
+		regionalEffectDefinitions = Cyrotor.Unity.Framework.Databases.GetDatabase<RegionalEffectDefinition>(false).GetValues();
 		eventHandlers = new Dictionary<Type, EventHandler>();
 		// Must run after eventHandlers is created, since it adds entries to that dictionary.
 		RegisterEventHandlers();
@@ -396,7 +397,7 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 		Region region = worldPositionningService.GetRegion(entity.WorldPosition);
 		if (region != null && region.Effects != null)
 		{
-			RegionalEffect[] array = region.Effects.RetrieveRelevantEffects(entity, onlyActivatedEffects: false);
+			RegionalEffect[] array = region.Effects.RetrieveRelevantEffects(entity, checkPosition: false);
 			for (int i = 0; i < array.Length; i++)
 			{
 				if (!EntityContainsEffect(entity.GUID, array[i].GUID))
@@ -460,7 +461,7 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 
 	private bool EntityContainsEffect(IRegionalEffectsConcernedGameEntity entity, RegionalEffect regionalEffect)
 	{
-		RegionalEffect[] regionalEffects = entity.GetRegionalEffects();
+		RegionalEffect[] regionalEffects = entity.GetRegionalEffects().ToArray();
 		for (int i = 0; i < regionalEffects.Length; i++)
 		{
 			if (regionalEffects[i].GUID == regionalEffect.GUID)
@@ -508,7 +509,7 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 
 	private void GameEntityRepositoryService_GameEntityRepositoryChange(object sender, GameEntityRepositoryChangeEventArgs e)
 	{
-		if (e.Action == GameEntityRepositoryChangeAction.Register)
+		if (e.Action == GameEntityRepositoryChangeAction.Add)
 		{
 			if (gameEntityRepositoryService.TryGetValue((GameEntityGUID)e.GameEntityGuid, out IGameEntity gameEntity))
 			{
@@ -639,7 +640,7 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 	{
 		for (int i = 0; i < effectsByProviders[provider.GUID].Count; i++)
 		{
-			RegionalEffect[] regionalEffects = affected.GetRegionalEffects();
+			RegionalEffect[] regionalEffects = affected.GetRegionalEffects().ToArray();
 			for (int j = 0; j < regionalEffects.Length; j++)
 			{
 				if (regionalEffects[j].GUID == effectsByProviders[provider.GUID][i])
@@ -657,7 +658,7 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 	/// </summary>
 	private bool IsEntityAffectedByRegion(IRegionalEffectsConcernedGameEntity affected, Region region)
 	{
-		RegionalEffect[] regionalEffects = affected.GetRegionalEffects();
+		RegionalEffect[] regionalEffects = affected.GetRegionalEffects().ToArray();
 		for (int i = 0; i < regionalEffects.Length; i++)
 		{
 			if (regionsByEffects[regionalEffects[i].GUID].Index == region.Index)

@@ -1,16 +1,24 @@
 using Cyrotor;
 
 /// <summary>
-/// An effect a season brings to the empires; its name is a descriptor.
+/// An effect a season brings to the empires; its definition's name is a descriptor.
 /// </summary>
 public class SeasonEffect
 {
 	public static readonly StaticString SeasonEffectMovement2 = new StaticString("SeasonEffectMovement2");
 
-	public SeasonEffect(StaticString name)
+	public SeasonEffect(SeasonEffectDefinition seasonEffectDefinition)
 	{
-		this.Name = name;
+		this.SeasonEffectDefinition = seasonEffectDefinition;
 	}
 
-	public StaticString Name { get; private set; }
+	public SeasonEffectDefinition SeasonEffectDefinition { get; private set; }
+
+	public StaticString Name
+	{
+		get
+		{
+			return this.SeasonEffectDefinition.Name;
+		}
+	}
 }

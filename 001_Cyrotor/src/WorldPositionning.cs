@@ -76,6 +76,11 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 		return (regionIndex < 0) ? null : this.World.Regions[regionIndex];
 	}
 
+	public Region GetRegion(int regionIndex)
+	{
+		return (regionIndex >= 0 && regionIndex < this.World.Regions.Length) ? this.World.Regions[regionIndex] : null;
+	}
+
 	public short GetRegionIndex(WorldPosition worldPosition)
 	{
 		if (!this.World.WorldParameters.Contains(worldPosition))

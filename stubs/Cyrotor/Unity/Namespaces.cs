@@ -91,3 +91,31 @@ namespace Cyrotor.Unity.Collections
     {
     }
 }
+
+namespace Cyrotor.ComponentModel
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Presentation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Math
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Xml.Serialization
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

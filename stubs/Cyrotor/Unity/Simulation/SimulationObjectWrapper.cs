@@ -19,12 +19,12 @@ namespace Cyrotor.Unity.Simulation
         {
         }
 
-        public delegate void RefreshedEventHandler(object sender);
+        public delegate void PropertiesRefreshedEventHandler(object sender);
 
         /// <summary>
         /// Raised after each refresh that is not silent.
         /// </summary>
-        public event RefreshedEventHandler Refreshed;
+        public event PropertiesRefreshedEventHandler Refreshed;
 
         public SimulationObject SimulationObject { get; private set; }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// An effect of a booster, read with its definition.
+/// </summary>
+public class BoosterEffect
+{
+}

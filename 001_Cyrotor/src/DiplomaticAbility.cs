@@ -1,0 +1,6 @@
+/// <summary>
+/// An ability that a diplomatic relation gives both its empires.
+/// </summary>
+public class DiplomaticAbility
+{
+}

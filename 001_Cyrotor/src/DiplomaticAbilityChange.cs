@@ -1,0 +1,6 @@
+/// <summary>
+/// A change to the abilities of a diplomatic relation.
+/// </summary>
+public class DiplomaticAbilityChange
+{
+}

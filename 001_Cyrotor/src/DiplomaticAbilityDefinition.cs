@@ -1,0 +1,6 @@
+/// <summary>
+/// The definition of a diplomatic ability.
+/// </summary>
+public class DiplomaticAbilityDefinition
+{
+}

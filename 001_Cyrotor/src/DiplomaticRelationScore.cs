@@ -1,0 +1,12 @@
+/// <summary>
+/// The score of a diplomatic relation, made up of its modifiers.
+/// </summary>
+public class DiplomaticRelationScore
+{
+	/// <summary>
+	/// What one modifier adds to the score.
+	/// </summary>
+	public class ModifiersData
+	{
+	}
+}

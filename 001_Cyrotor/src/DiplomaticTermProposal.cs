@@ -1,0 +1,6 @@
+/// <summary>
+/// A term that proposes another contract.
+/// </summary>
+public class DiplomaticTermProposal
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A list of rewards that may drop.
+/// </summary>
+public class Droplist
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A task on a runtime module.
+/// </summary>
+public interface IRuntimeModuleTask
+{
+}

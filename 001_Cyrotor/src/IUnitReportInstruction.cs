@@ -1,0 +1,6 @@
+/// <summary>
+/// An instruction that reports on a unit.
+/// </summary>
+public interface IUnitReportInstruction
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A list of runtime modules to run together.
+/// </summary>
+public class ModulePlaylist
+{
+}

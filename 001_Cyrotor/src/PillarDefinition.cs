@@ -1,0 +1,6 @@
+/// <summary>
+/// The definition of a pillar.
+/// </summary>
+public class PillarDefinition
+{
+}

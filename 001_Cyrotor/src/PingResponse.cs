@@ -1,0 +1,6 @@
+/// <summary>
+/// The server's answer to a ping.
+/// </summary>
+public class PingResponse
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A player of the game.
+/// </summary>
+public class Player
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of change to the player repository.
+/// </summary>
+public enum PlayerRepositoryChangeAction
+{
+	Add,
+	Remove,
+	Change
+}

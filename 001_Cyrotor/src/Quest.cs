@@ -1,0 +1,6 @@
+/// <summary>
+/// A quest that an empire takes on.
+/// </summary>
+public class Quest
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The behaviour that runs a quest for an empire.
+/// </summary>
+public class QuestBehaviour
+{
+}

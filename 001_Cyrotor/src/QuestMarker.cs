@@ -1,0 +1,6 @@
+/// <summary>
+/// A mark that a quest puts on the map.
+/// </summary>
+public class QuestMarker
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A tag that a tagged object holds.
+/// </summary>
+public class Tag
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The definition of a terraform device.
+/// </summary>
+public class TerraformDeviceDefinition
+{
+}
