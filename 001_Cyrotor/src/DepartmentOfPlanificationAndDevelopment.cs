@@ -1,9 +1,109 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Cyrotor;
+using Cyrotor.Unity.Simulation;
+
 /// <summary>
-/// The empire's plans and boosters.
+/// The empire's plans and boosters. A booster is activated on the empire or on one of its cities:
+/// its target holds its definition's descriptors for the booster's duration, which goes down at
+/// each turn's end; the booster then ends. Activated again on the same target, a booster adds its
+/// duration (delaying time) or starts it over (resetting time).
 /// </summary>
 public class DepartmentOfPlanificationAndDevelopment : Agency
 {
+	private readonly List<Booster> boosters = new List<Booster>();
+
 	public DepartmentOfPlanificationAndDevelopment(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
+	}
+
+	public event EventHandler<BoosterCollectionChangeEventArgs> BoosterCollectionChange;
+
+	public Booster[] GetActiveBoosters()
+	{
+		return this.boosters.ToArray();
+	}
+
+	/// <summary>
+	/// Activates a booster on the empire, or, for a city booster, on the city of the given GUID.
+	/// </summary>
+	public Booster ActivateBooster(BoosterDefinition boosterDefinition, GameEntityGUID targetGUID)
+	{
+		SimulationObjectWrapper context = base.Empire;
+		if (boosterDefinition.Target == BoosterDefinition.TargetType.City)
+		{
+			City city;
+			if (!base.GameEntityRepositoryService.TryGetValue<City>(targetGUID, out city) || city.Empire != base.Empire)
+			{
+				Diagnostics.LogWarning("[Boosters] No city {0} of {1} for booster {2}.", targetGUID, base.Empire.Name, boosterDefinition.Name);
+				return null;
+			}
+			context = city;
+		}
+		else
+		{
+			targetGUID = GameEntityGUID.Zero;
+		}
+		Booster booster = this.boosters.FirstOrDefault((Booster active) => active.BoosterDefinition == boosterDefinition && active.TargetGUID == targetGUID);
+		if (booster != null && boosterDefinition.BoosterType != BoosterDefinition.Type.Instant)
+		{
+			int duration = (int)boosterDefinition.GetDuration(context.SimulationObject);
+			booster.RemainingTime = (boosterDefinition.BoosterType == BoosterDefinition.Type.DelayingTime) ? (booster.RemainingTime + duration) : duration;
+			booster.Duration = Math.Max(booster.Duration, booster.RemainingTime);
+			this.NotifyBooster(new EventBoosterActivated(base.Empire, booster));
+			return booster;
+		}
+		booster = new Booster(base.GameEntityRepositoryService.GenerateGUID(), boosterDefinition, (Empire)base.Empire, context, targetGUID);
+		foreach (SimulationDescriptor descriptor in boosterDefinition.Descriptors)
+		{
+			context.AddDescriptor(descriptor, false);
+		}
+		context.Refresh(false);
+		this.boosters.Add(booster);
+		this.NotifyBooster(new EventBoosterActivated(base.Empire, booster));
+		this.NotifyBooster(new EventBoosterStarted(base.Empire, booster));
+		this.OnBoosterCollectionChange(BoosterCollectionChangeAction.Add, booster);
+		return booster;
+	}
+
+	/// <summary>
+	/// At each turn's end, the boosters' time goes down; those whose time is up end.
+	/// </summary>
+	private IEnumerator GameClientState_Turn_End_UpdateBoosters(string context, string name)
+	{
+		foreach (Booster booster in this.boosters.ToArray())
+		{
+			booster.RemainingTime--;
+			if (booster.RemainingTime <= 0)
+			{
+				foreach (SimulationDescriptor descriptor in booster.BoosterDefinition.Descriptors)
+				{
+					booster.Context.RemoveDescriptor(descriptor);
+				}
+				booster.Context.Refresh(false);
+				this.boosters.Remove(booster);
+				this.NotifyBooster(new EventBoosterEnded(base.Empire, booster.BoosterDefinition));
+				this.OnBoosterCollectionChange(BoosterCollectionChangeAction.Remove, booster);
+			}
+		}
+		yield break;
+	}
+
+	private void NotifyBooster(Cyrotor.Unity.Event.Event boosterEvent)
+	{
+		if (base.EventService != null)
+		{
+			base.EventService.Notify(boosterEvent);
+		}
+	}
+
+	private void OnBoosterCollectionChange(BoosterCollectionChangeAction action, Booster booster)
+	{
+		if (this.BoosterCollectionChange != null)
+		{
+			this.BoosterCollectionChange(this, new BoosterCollectionChangeEventArgs(action, booster));
+		}
 	}
 }

@@ -57,6 +57,15 @@ public class DepartmentOfScience : Agency
 		return technology.Prerequisites.OfType<TechnologyPrerequisite>().Select((TechnologyPrerequisite prerequisite) => database.GetValue(prerequisite.SimulationDescriptorReference) as TechnologyEraDefinition).Where((TechnologyEraDefinition prerequisiteEra) => prerequisiteEra != null).Select((TechnologyEraDefinition prerequisiteEra) => prerequisiteEra.TechnologyEraNumber).DefaultIfEmpty(0).Max();
 	}
 
+	/// <summary>
+	/// The empire's era: the highest of the eras it has researched.
+	/// </summary>
+	public int GetCurrentEraNumber()
+	{
+		IDatabase<DepartmentOfScience.ConstructibleElement> database = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>(false);
+		return (database == null) ? 0 : this.researchedTechnologies.Select((StaticString name) => database.GetValue(name) as TechnologyEraDefinition).Where((TechnologyEraDefinition era) => era != null).Select((TechnologyEraDefinition era) => era.TechnologyEraNumber).DefaultIfEmpty(0).Max();
+	}
+
 	public ConstructibleElement.State GetTechnologyState(global::ConstructibleElement technology)
 	{
 		return this.researchedTechnologies.Contains(technology.Name) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;

@@ -57,7 +57,7 @@ public class Game : Cyrotor.Unity.Game.Game
 	/// <summary>
 	/// Loads the world file, binds the services of the game's ancillaries, then makes and
 	/// initializes the empires: one major empire per &lt;Empire&gt; of the file, up to the given
-	/// number.
+	/// number, and one kaiju empire per &lt;Kaiju&gt;, whose kaiju spawns on the given tile.
 	/// </summary>
 	public IEnumerator Launch(XElement worldFile, int majorEmpireCount, IEnumerable<GameAncillary> ancillaries)
 	{
@@ -72,8 +72,9 @@ public class Game : Cyrotor.Unity.Game.Game
 			yield return ancillary.OnWorldLoaded(this.World);
 		}
 		List<XElement> starts = worldFile.Elements("Empire").Take(majorEmpireCount).ToList();
+		List<XElement> kaijus = worldFile.Elements("Kaiju").ToList();
 		IDatabase<Faction> factions = Databases.GetDatabase<Faction>(true);
-		this.Empires = new Empire[starts.Count];
+		this.Empires = new Empire[starts.Count + kaijus.Count];
 		for (int index = 0; index < starts.Count; index++)
 		{
 			Faction faction = factions.GetValue((string)starts[index].Attribute("Faction"));
@@ -82,14 +83,30 @@ public class Game : Cyrotor.Unity.Game.Game
 				Index = index
 			};
 		}
+		for (int index = starts.Count; index < this.Empires.Length; index++)
+		{
+			Faction faction = factions.GetValue((string)kaijus[index - starts.Count].Attribute("Faction"));
+			this.Empires[index] = new KaijuEmpire("KaijuEmpire#" + (index - starts.Count), faction, index, string.Empty)
+			{
+				Index = index
+			};
+		}
 		foreach (Empire empire in this.Empires)
 		{
 			yield return empire.Initialize();
+		}
+		foreach (Empire empire in this.Empires)
+		{
+			yield return empire.Load();
 		}
 		for (int index = 0; index < starts.Count; index++)
 		{
 			this.FoundStartingCity(this.Empires[index], starts[index]);
 			this.RaiseStartingArmy(this.Empires[index], starts[index]);
+		}
+		for (int index = starts.Count; index < this.Empires.Length; index++)
+		{
+			this.Empires[index].GetAgency<KaijuCouncil>().SpawnKaiju(World.ParsePositions((string)kaijus[index - starts.Count].Attribute("Position"))[0]);
 		}
 	}
 

@@ -31,7 +31,10 @@ public class GameClientState_LaunchGame : GameClientState
 			playerControllerRepository,
 			new EndTurnService(base.GameClient),
 			new SeasonManager(),
-			new VisibilityManager()
+			new VisibilityManager(),
+			new RegionalEffectsManager(),
+			new KaijuTechsManager(),
+			new DiplomacyManager()
 		};
 		yield return game.Launch(XDocument.Load(base.GameClient.Settings.WorldFilePath).Root, base.GameClient.Settings.EmpireCount, ancillaries);
 		foreach (Empire empire in game.Empires)

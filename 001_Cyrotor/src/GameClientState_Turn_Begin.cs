@@ -4,8 +4,9 @@ using Cyrotor.Unity.Event;
 using Cyrotor.Unity.Framework;
 
 /// <summary>
-/// A turn begins for the client: the agencies' client turn-begin methods run, then the turn's
-/// beginning goes out as an event, and the players play.
+/// A turn begins for the client: the agencies' client turn-begin methods run, the regional
+/// effects are registered again, then the turn's beginning goes out as an event, and the players
+/// play.
 /// </summary>
 public class GameClientState_Turn_Begin : GameClientState
 {
@@ -18,6 +19,11 @@ public class GameClientState_Turn_Begin : GameClientState
 		Game game = base.GameClient.Game;
 		Diagnostics.Log("[GameClient] Turn {0} begins.", game.Turn);
 		yield return AgencyTurnMethods.Run(game, base.GetType().Name, "GameClientState_Turn_Begin_", "GameClient_Turn_Begin_");
+		RegionalEffectsManager regionalEffectsManager = game.Services.GetService<IRegionalEffectsService>() as RegionalEffectsManager;
+		if (regionalEffectsManager != null)
+		{
+			regionalEffectsManager.GameClient_Turn_Begin();
+		}
 		IEventService eventService = Services.GetService<IEventService>();
 		if (eventService != null)
 		{

@@ -63,6 +63,11 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 		}
 	}
 
+	public bool IsTamed()
+	{
+		return this.MajorEmpire != null;
+	}
+
 	public bool OnArmyMode()
 	{
 		return this.KaijuArmy != null;

@@ -1,8 +1,16 @@
+using Cyrotor;
+using Cyrotor.Unity.Event;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Simulation;
+
 /// <summary>
-/// The agency of a kaiju empire that keeps its kaiju.
+/// The agency of a kaiju empire that keeps its kaiju: it spawns it, resting as a garrison of its
+/// monster in a region.
 /// </summary>
 public class KaijuCouncil : Agency
 {
+	public static readonly StaticString ClassKaiju = new StaticString("ClassKaiju");
+
 	public KaijuCouncil(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
 	}
@@ -10,12 +18,53 @@ public class KaijuCouncil : Agency
 	public Kaiju Kaiju { get; set; }
 
 	/// <summary>
-	/// After a battle, a kaiju whose active troops have no units left is lost.
+	/// Spawns the empire's kaiju on a tile: a garrison of its monster, in the tile's region, which
+	/// becomes the empire's region.
+	/// </summary>
+	public Kaiju SpawnKaiju(WorldPosition worldPosition)
+	{
+		KaijuEmpire kaijuEmpire = (KaijuEmpire)base.Empire;
+		Kaiju kaiju = new Kaiju(base.GameEntityRepositoryService.GenerateGUID(), kaijuEmpire);
+		kaiju.AddDescriptor(base.SimulationDescriptorDatabase.GetValue(KaijuCouncil.ClassKaiju), true);
+		kaiju.KaijuGarrison = new KaijuGarrison(base.GameEntityRepositoryService.GenerateGUID(), worldPosition)
+		{
+			Kaiju = kaiju
+		};
+		UnitDesign monsterDesign = kaijuEmpire.FindMonsterDesign(false);
+		if (monsterDesign != null)
+		{
+			Unit monster = DepartmentOfDefense.CreateUnitByDesign(base.GameEntityRepositoryService.GenerateGUID(), monsterDesign);
+			base.GameEntityRepositoryService.Register(monster);
+			kaiju.KaijuGarrison.AddUnit(monster);
+		}
+		kaiju.Region = base.WorldPositionningService.GetRegion(worldPosition);
+		kaijuEmpire.Region = kaiju.Region;
+		this.Kaiju = kaiju;
+		kaijuEmpire.AddKaiju(kaiju);
+		kaiju.Region.OnKaijuMovingIn(kaiju);
+		base.GameEntityRepositoryService.Register(kaiju.KaijuGarrison);
+		base.GameEntityRepositoryService.Register(kaiju);
+		kaijuEmpire.SetPropertyBaseValue(SimulationProperties.SpawnedKaijusCounter, kaijuEmpire.GetPropertyValue(SimulationProperties.SpawnedKaijusCounter) + 1f);
+		kaijuEmpire.Refresh(false);
+		if (base.EventService != null)
+		{
+			base.EventService.Notify(new EventKaijuSpawned(kaijuEmpire, kaiju));
+		}
+		return kaiju;
+	}
+
+	/// <summary>
+	/// After a battle, a kaiju whose active troops have no units left is lost: a tamed one is
+	/// stunned and leaves its owner.
 	/// </summary>
 	public void CleanAfterEncounter(Garrison garrison, Encounter encounter)
 	{
 		if (garrison.UnitsCount == 0 && this.Kaiju != null && this.Kaiju.GetActiveTroops() == garrison)
 		{
+			if (this.Kaiju.MajorEmpire != null)
+			{
+				this.Kaiju.MajorEmpire.UntameKaiju(this.Kaiju, EventKaijuLost.KaijuLostReason.STUN, -1);
+			}
 			this.Kaiju = null;
 		}
 	}

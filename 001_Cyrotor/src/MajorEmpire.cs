@@ -1,16 +1,31 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Cyrotor;
+using Cyrotor.Unity.Event;
+using Cyrotor.Unity.Framework;
 
 /// <summary>
-/// An empire played by a player or the AI, with the full set of departments.
+/// An empire played by a player or the AI, with the full set of departments. The kaiju it tames
+/// take part in its simulation until they are lost.
 /// </summary>
 public class MajorEmpire : Empire
 {
+	private readonly List<Kaiju> tamedKaijus = new List<Kaiju>();
+
 	public MajorEmpire(StaticString name, Faction faction, int color) : base(name, faction, color)
 	{
 	}
 
 	protected MajorEmpire()
 	{
+	}
+
+	public ReadOnlyCollection<Kaiju> TamedKaijus
+	{
+		get
+		{
+			return this.tamedKaijus.AsReadOnly();
+		}
 	}
 
 	/// <summary>
@@ -32,5 +47,48 @@ public class MajorEmpire : Empire
 		base.AddAgency(new DepartmentOfIntelligence(this));
 		base.AddAgency(new DepartmentOfPlanificationAndDevelopment(this));
 		base.AddAgency(new DepartmentOfCreepingNodes(this));
+		base.AddAgency(new DepartmentOfKaijuTechs(this));
+	}
+
+	/// <summary>
+	/// Takes a wild kaiju from its kaiju empire: it and its troops become part of this empire's
+	/// simulation, and the taming goes out.
+	/// </summary>
+	public void TameKaiju(Kaiju kaiju)
+	{
+		kaiju.KaijuEmpire.RemoveKaiju(kaiju);
+		kaiju.MajorEmpire = this;
+		this.tamedKaijus.Add(kaiju);
+		base.AddChild(kaiju);
+		base.AddChild(kaiju.GetActiveTroops());
+		kaiju.Refresh(false);
+		base.Refresh(false);
+		IEventService eventService = Services.GetService<IEventService>();
+		if (eventService != null)
+		{
+			eventService.Notify(new EventKaijuTamed(this, kaiju));
+		}
+	}
+
+	/// <summary>
+	/// Loses a tamed kaiju, set free or stunned: it goes back to the wild, to its kaiju empire.
+	/// </summary>
+	public void UntameKaiju(Kaiju kaiju, EventKaijuLost.KaijuLostReason reason, int instigatorEmpireIndex)
+	{
+		if (!this.tamedKaijus.Remove(kaiju))
+		{
+			return;
+		}
+		base.RemoveChild(kaiju);
+		base.RemoveChild(kaiju.GetActiveTroops());
+		kaiju.MajorEmpire = null;
+		kaiju.KaijuEmpire.AddKaiju(kaiju);
+		base.Refresh(false);
+		IEventService eventService = Services.GetService<IEventService>();
+		if (eventService != null)
+		{
+			eventService.Notify(new EventKaijuLost(this, kaiju, instigatorEmpireIndex, reason, base.Index));
+			eventService.Notify(new EventKaijuReturnToWild(kaiju.KaijuEmpire, kaiju));
+		}
 	}
 }

@@ -112,6 +112,14 @@ namespace Cyrotor.Unity.Game
             return this.OnInitialize();
         }
 
+        /// <summary>
+        /// Tells the agencies that the game they take part in is set up, new or loaded.
+        /// </summary>
+        public IEnumerator Load()
+        {
+            return this.OnLoad();
+        }
+
         public IEnumerator LoadGame(Game game)
         {
             return this.OnLoadGame(game);

@@ -1,0 +1,191 @@
+namespace Tests
+{
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Linq;
+
+    using Cyrotor.Unity.Event;
+    using Cyrotor.Unity.Framework;
+    using Cyrotor.Unity.Game.Orders;
+
+    using Xunit;
+
+    [Collection("Scene")]
+    public class ServicesTests
+    {
+        private readonly SceneFixture scene;
+
+        public ServicesTests(SceneFixture scene)
+        {
+            this.scene = scene;
+        }
+
+        private global::Game Game
+        {
+            get
+            {
+                return this.scene.GameClient.Game;
+            }
+        }
+
+        private Kaiju Kaiju
+        {
+            get
+            {
+                return this.Game.Empires.OfType<KaijuEmpire>().Single().GetAgency<KaijuCouncil>().Kaiju;
+            }
+        }
+
+        [Fact]
+        public void AKaijusRegionalEffectReachesTheUnitsOfItsRegionAndLeavesWithIt()
+        {
+            IGameEntityRepositoryService repository = this.Game.Services.GetService<IGameEntityRepositoryService>();
+            IRegionalEffectsService regionalEffects = this.Game.Services.GetService<IRegionalEffectsService>();
+            Kaiju kaiju = this.Kaiju;
+            Army army = this.Game.Empires[1].GetAgency<DepartmentOfDefense>().Armies.First(item => kaiju.Region.ContainsWorldPosition(item.WorldPosition));
+            Army outside = this.Game.Empires[0].GetAgency<DepartmentOfDefense>().Armies.First();
+
+            // Registered at turn begin: the kaiju's region holds its effect, which the army there
+            // takes; its units gain one more experience a turn. The army outside takes nothing.
+            Assert.True(regionalEffects.IsEntityAffectedByProvider(army.GUID, kaiju.GUID));
+            Assert.Equal(new[] { kaiju.Region }, regionalEffects.GetRegionsAffectedByProvider(kaiju.GUID));
+            Assert.Equal(3f, army.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
+            Assert.False(regionalEffects.IsEntityAffectedByRegion(outside.GUID, kaiju.Region.Index));
+            Assert.Equal(2f, outside.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
+
+            // The kaiju leaves the game: its effects go.
+            repository.Unregister(kaiju);
+            Assert.Empty(army.GetRegionalEffects());
+            Assert.Equal(0, kaiju.Region.Effects.Count);
+            Assert.Equal(2f, army.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
+
+            // Back, it registers them again through the server.
+            repository.Register(kaiju);
+            this.scene.RunGame(() => army.GetRegionalEffects().Any());
+            Assert.Equal(3f, army.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
+        }
+
+        [Fact]
+        public void ATamedKaijusTechnologiesAreGainedThenLostWhenItIsUntamed()
+        {
+            MajorEmpire empire = (MajorEmpire)this.Game.Empires[0];
+            Kaiju kaiju = this.Kaiju;
+            DepartmentOfKaijuTechs kaijuTechs = empire.GetAgency<DepartmentOfKaijuTechs>();
+            KaijuTechnologyDefinition strength = (KaijuTechnologyDefinition)Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>().GetValue("KaijuTechnologyDefinitionKaijuStrength");
+            float money = empire.GetPropertyValue("EmpireMoney");
+
+            // Researched, the technology needs a tamed kaiju.
+            this.Game.Services.GetService<IKaijuTechsService>().UnlockTechnology(strength, empire);
+            Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
+
+            // An order that the empire cannot pay is refused.
+            Ticket ticket;
+            OrderTameKaiju tooDear = new OrderTameKaiju(empire.Index, kaiju) { TameCost = new IConstructionCost[] { new CustomConstructionCost { XmlSerializableResourceName = "EmpireMoney", Formula = "1000", Instant = true } } };
+            empire.PlayerControllers.Client.PostOrder(tooDear, out ticket, null);
+            this.scene.RunGame(() => ticket.Raised);
+            Assert.Equal(PostOrderResponse.PreprocessHasFailed, ticket.Result);
+            Assert.False(kaiju.IsTamed());
+
+            OrderTameKaiju order = new OrderTameKaiju(empire.Index, kaiju) { TameCost = new IConstructionCost[] { new CustomConstructionCost { XmlSerializableResourceName = "EmpireMoney", Formula = "10", Instant = true } } };
+            empire.PlayerControllers.Client.PostOrder(order);
+            this.scene.RunGame(() => kaiju.IsTamed());
+            Assert.Same(empire, kaiju.Empire);
+            Assert.Contains(strength, kaijuTechs.OwnedKaijuTechs);
+            Assert.Equal((money - 10f) * 2f, empire.GetPropertyValue("EmpireMoney"));
+
+            // Set free (what the untame order's processor does), it goes back to the wild.
+            empire.UntameKaiju(kaiju, EventKaijuLost.KaijuLostReason.FREE, empire.Index);
+            Assert.False(kaiju.IsTamed());
+            Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
+            Assert.Equal(money - 10f, empire.GetPropertyValue("EmpireMoney"));
+            empire.SetPropertyBaseValue("EmpireMoney", money);
+        }
+
+        [Fact]
+        public void ABoosterLastsItsTurnsThenEndsWithItsEvents()
+        {
+            City city = this.scene.City;
+            DepartmentOfPlanificationAndDevelopment planification = this.Game.Empires[0].GetAgency<DepartmentOfPlanificationAndDevelopment>();
+            BoosterDefinition fortify = Databases.GetDatabase<BoosterDefinition>().GetValue("BoosterFortify");
+            List<string> events = new List<string>();
+            System.EventHandler<EventRaiseEventArgs> listener = (sender, e) => events.Add(e.RaisedEvent.EventName);
+            Services.GetService<IEventService>().EventRaise += listener;
+            try
+            {
+                Booster booster = planification.ActivateBooster(fortify, city.GUID);
+                Assert.Equal(2, booster.RemainingTime);
+                Assert.Equal(20f, city.GetPropertyValue("CityDefensePointRecoveryPerTurn"));
+                Assert.Equal(new[] { "EventBoosterActivated", "EventBoosterStarted" }, events.Where(name => name.StartsWith("EventBooster")));
+
+                this.scene.PlayTurn();
+                Assert.Same(booster, planification.GetActiveBoosters().Single());
+
+                this.scene.PlayTurn();
+                Assert.Empty(planification.GetActiveBoosters());
+                Assert.Equal(10f, city.GetPropertyValue("CityDefensePointRecoveryPerTurn"));
+                Assert.Equal("EventBoosterEnded", events.Last(name => name.StartsWith("EventBooster")));
+            }
+            finally
+            {
+                Services.GetService<IEventService>().EventRaise -= listener;
+            }
+        }
+
+        [Fact]
+        public void ATechnologyIsRefusedBeforeItsPrerequisiteAndResearchedAfter()
+        {
+            DepartmentOfScience science = this.Game.Empires[0].GetAgency<DepartmentOfScience>();
+            IDatabase<DepartmentOfScience.ConstructibleElement> technologies = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>();
+            DepartmentOfScience.ConstructibleElement masonry = technologies.GetValue("TechnologyDefinitionMasonry");
+            DepartmentOfScience.ConstructibleElement architecture = technologies.GetValue("TechnologyDefinitionArchitecture");
+            Assert.Equal(1, DepartmentOfScience.GetTechnologyEraNumber(masonry));
+
+            Assert.False(science.UnlockTechnology(architecture));
+            Assert.Equal(DepartmentOfScience.ConstructibleElement.State.Available, science.GetTechnologyState(architecture));
+            Assert.True(science.UnlockTechnology(masonry));
+            Assert.True(science.UnlockTechnology(architecture));
+            Assert.Equal(DepartmentOfScience.ConstructibleElement.State.Researched, science.GetTechnologyState(architecture));
+            Assert.False(science.UnlockTechnology(architecture));
+        }
+
+        [Fact]
+        public void ASignedTechnologyExchangeGivesTheOtherEmpireTheTechnology()
+        {
+            Empire provider = this.Game.Empires[1];
+            Empire receiver = this.Game.Empires[0];
+            DepartmentOfScience.ConstructibleElement pottery = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>().GetValue("TechnologyDefinitionPottery");
+            provider.GetAgency<DepartmentOfScience>().UnlockTechnology(pottery);
+            IDiplomacyControl diplomacy = this.Game.Services.GetService<IDiplomacyControl>();
+            IDiplomaticContractRepositoryControl contracts = this.Game.Services.GetService<IDiplomaticContractRepositoryControl>();
+            List<DiplomaticContractState> states = new List<DiplomaticContractState>();
+            System.EventHandler<EventRaiseEventArgs> listener = (sender, e) =>
+            {
+                EventDiplomaticContractStateChange change = e.RaisedEvent as EventDiplomaticContractStateChange;
+                if (change != null)
+                {
+                    states.Add(change.DiplomaticContract.State);
+                }
+            };
+            Services.GetService<IEventService>().EventRaise += listener;
+            try
+            {
+                DiplomaticContract contract = new DiplomaticContract(this.Game.Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), receiver, provider);
+                contracts.Register(contract);
+                DiplomaticTermTechnologyExchangeDefinition definition = (DiplomaticTermTechnologyExchangeDefinition)Databases.GetDatabase<DiplomaticTermDefinition>().GetValue("DiplomaticTermTechnologyExchange");
+                ((IDiplomaticContractManagement)contract).ApplyDiplomaticTermChange(new DiplomaticTermChange(CollectionChangeAction.Add, new DiplomaticTermTechnologyExchange(definition, receiver, provider, receiver, (TechnologyDefinition)pottery)));
+                Assert.Single(contract.Terms);
+                diplomacy.SetDiplomaticContractState(contract, DiplomaticContractState.Proposed);
+                Assert.Equal(DepartmentOfScience.ConstructibleElement.State.Available, receiver.GetAgency<DepartmentOfScience>().GetTechnologyState(pottery));
+
+                diplomacy.SetDiplomaticContractState(contract, DiplomaticContractState.Signed);
+                Assert.Equal(DepartmentOfScience.ConstructibleElement.State.Researched, receiver.GetAgency<DepartmentOfScience>().GetTechnologyState(pottery));
+                Assert.Equal(DepartmentOfScience.ConstructibleElement.State.Researched, provider.GetAgency<DepartmentOfScience>().GetTechnologyState(pottery));
+                Assert.Equal(new[] { DiplomaticContractState.Proposed, DiplomaticContractState.Signed }, states);
+            }
+            finally
+            {
+                Services.GetService<IEventService>().EventRaise -= listener;
+            }
+        }
+    }
+}
