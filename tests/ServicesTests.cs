@@ -1,12 +1,16 @@
 namespace Tests
 {
+    using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.IO;
     using System.Linq;
 
+    using Cyrotor;
     using Cyrotor.Unity.Event;
     using Cyrotor.Unity.Framework;
     using Cyrotor.Unity.Game.Orders;
+    using Cyrotor.Unity.Simulation;
 
     using Xunit;
 
@@ -186,6 +190,99 @@ namespace Tests
             {
                 Services.GetService<IEventService>().EventRaise -= listener;
             }
+        }
+
+        [Fact]
+        public void AGameSavedThenLoadedFromItsSaveHasTheSameState()
+        {
+            global::Game game = this.Game;
+            string path = Path.Combine(Path.GetTempPath(), "ServicesTests.GameSave.xml");
+            Coroutine.StartCoroutine(game.Services.GetService<IGameSerializationService>().SaveGameAsync("Test", path)).RunUntilIsFinished();
+
+            // The lobby's way: a game client whose settings name the save.
+            GameManager gameManager = (GameManager)Services.GetService<Cyrotor.Unity.Game.IGameService>();
+            GameClient client = new GameClient(new GameServer(new global::Game()), new GameSettings(this.scene.GameClient.Settings.WorldFilePath, 2, new int[0], path));
+            global::Game loaded = client.Game;
+            try
+            {
+                for (int frame = 0; frame < 100 && !(loaded.Empires.Length > 0 && loaded.Empires.All(empire => empire.PlayerControllers.Client != null)); frame++)
+                {
+                    client.Update();
+                }
+
+                Assert.Equal(game.Turn, loaded.Turn);
+                Assert.Equal(game.Empires.Select(Describe), loaded.Empires.Select(Describe));
+                Assert.Equal(Describe(game.Services.GetService<IGameEntityRepositoryService>()), Describe(loaded.Services.GetService<IGameEntityRepositoryService>()));
+                Kaiju kaiju = loaded.Empires.OfType<KaijuEmpire>().Single().GetAgency<KaijuCouncil>().Kaiju;
+                Assert.Same(loaded.World.Regions[this.Kaiju.Region.Index], kaiju.Region);
+                Assert.Same(kaiju, kaiju.KaijuGarrison.Kaiju);
+            }
+            finally
+            {
+                gameManager.Game = game;
+                client.Dispose();
+                client.GameServer.Dispose();
+                loaded.Dispose();
+                SimulationGlobal.AddGlobalTag(game.Services.GetService<ISeasonService>().GetCurrentSeason().SeasonType);
+            }
+        }
+
+        [Fact]
+        public void ASaveThatIsNotValidXmlIsRefusedWithALoggedError()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "ServicesTests.NotXml.xml");
+            File.WriteAllText(path, "<GameSave><Game");
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                GameSaveDescriptor gameSaveDescriptor;
+                Assert.False(this.Game.Services.GetService<IGameSerializationService>().TryExtractGameSaveDescriptorFromFile(path, out gameSaveDescriptor));
+                Assert.Null(gameSaveDescriptor);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("Error: [GameSerialization] Cannot read the save " + path, log.ToString());
+        }
+
+        /// <summary>
+        /// An empire, as the save keeps it: its kind, faction and properties; its cities with their
+        /// properties, ownership, districts and units; its armies with their tiles and units.
+        /// </summary>
+        private static string Describe(Empire empire)
+        {
+            List<string> lines = new List<string> { empire.GetType().Name + " " + empire.Faction.Name + " " + Describe((SimulationObjectWrapper)empire) };
+            DepartmentOfTheInterior interior = empire.GetAgency<DepartmentOfTheInterior>();
+            foreach (City city in interior == null ? new City[0] : interior.Cities.ToArray())
+            {
+                lines.Add(string.Format("city {0} {1} {2} {3} [{4}] districts {5} militia {6}", city.GUID, city.WorldPosition, Describe((SimulationObjectWrapper)city), Describe((Garrison)city), string.Join(" ", city.Ownership), city.Districts.Count, Describe(city.Militia)));
+            }
+
+            foreach (Army army in empire.GetAgency<DepartmentOfDefense>().Armies)
+            {
+                lines.Add(string.Format("army {0} {1} {2} {3}", army.GUID, army.WorldPosition, Describe((SimulationObjectWrapper)army), Describe((Garrison)army)));
+            }
+
+            return string.Join("\n", lines);
+        }
+
+        private static string Describe(Garrison garrison)
+        {
+            return string.Join(" ", garrison.StandardUnits.Select(unit => unit.GUID + " " + unit.UnitDesign.Name + " " + Describe((SimulationObjectWrapper)unit)));
+        }
+
+        private static string Describe(SimulationObjectWrapper wrapper)
+        {
+            return "{" + string.Join(" ", wrapper.SimulationObject.Descriptors.Select(descriptor => (string)descriptor.Name).Concat(wrapper.SimulationObject.Properties.Select(property => property.Name + "=" + wrapper.GetPropertyValue(property.Name)))) + "}";
+        }
+
+        private static string Describe(IGameEntityRepositoryService repository)
+        {
+            return string.Join(" ", ((IEnumerable<IGameEntity>)repository).Select(entity => entity.GetType().Name + "#" + entity.GUID).OrderBy(entity => entity, StringComparer.Ordinal));
         }
     }
 }

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Cyrotor;
+using Cyrotor.Xml;
+using Cyrotor.Xml.Serialization;
 
 /// <summary>
 /// A city: its garrison's units, its districts, its militia and camp, and who holds how much of
@@ -90,5 +93,52 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	public District GetDistrictCenter()
 	{
 		return this.Districts.FirstOrDefault((District district) => district.Type == DistrictType.Center);
+	}
+
+	/// <summary>
+	/// Reads the city's garrison, its tile, each empire's share of its ownership, its militia and
+	/// its districts; the militia and districts become its children.
+	/// </summary>
+	public override void ReadXml(XmlReader reader)
+	{
+		this.TurnWhenToProceedWithRazing = reader.GetAttribute<int>("TurnWhenToProceedWithRazing");
+		base.ReadXml(reader);
+		this.WorldPosition = reader.ReadElementSerializable<WorldPosition>();
+		float[] ownership = reader.ReadElementString("Ownership").Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries).Select((string share) => float.Parse(share, CultureInfo.InvariantCulture)).ToArray();
+		System.Array.Copy(ownership, this.Ownership, System.Math.Min(ownership.Length, this.Ownership.Length));
+		this.Militia = new Militia(reader.GetAttribute<ulong>("GUID"));
+		Militia militia = this.Militia;
+		reader.ReadElementSerializable(ref militia);
+		base.AddChild(this.Militia);
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement("Districts");
+		for (int index = 0; index < count; index++)
+		{
+			District district = new District(reader.GetAttribute<ulong>("GUID"), this, reader.GetAttribute<DistrictType>("Type"), new WorldPosition(reader.GetAttribute<short>("Row"), reader.GetAttribute<short>("Column")));
+			reader.ReadElementSerializable(ref district);
+			this.Districts.Add(district);
+			base.AddChild(district);
+		}
+		reader.ReadEndElement("Districts");
+	}
+
+	public override void WriteXml(XmlWriter writer)
+	{
+		writer.WriteAttributeString<ulong>("GUID", this.GUID);
+		writer.WriteAttributeString<int>("TurnWhenToProceedWithRazing", this.TurnWhenToProceedWithRazing);
+		base.WriteXml(writer);
+		IXmlSerializable worldPosition = this.WorldPosition;
+		writer.WriteElementSerializable(ref worldPosition);
+		writer.WriteElementString("Ownership", string.Join(" ", this.Ownership.Select((float share) => share.ToString(CultureInfo.InvariantCulture))));
+		Militia militia = this.Militia;
+		writer.WriteElementSerializable(ref militia);
+		writer.WriteStartElement("Districts");
+		writer.WriteAttributeString<int>("Count", this.Districts.Count);
+		foreach (District district in this.Districts)
+		{
+			District value = district;
+			writer.WriteElementSerializable(ref value);
+		}
+		writer.WriteEndElement();
 	}
 }

@@ -332,6 +332,18 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	}
 
 	/// <summary>
+	/// The armies of a loaded game are registered in it.
+	/// </summary>
+	protected override IEnumerator OnLoadGame(Cyrotor.Unity.Game.Game game)
+	{
+		yield return base.OnLoadGame(game);
+		foreach (Army army in this.armies.Where((Army army) => !base.GameEntityRepositoryService.Contains(army.GUID)))
+		{
+			base.GameEntityRepositoryService.Register(army);
+		}
+	}
+
+	/// <summary>
 	/// Names an army for the player: its empire's armies are numbered.
 	/// </summary>
 	public string GenerateArmyClientLocalizedName(Army army)

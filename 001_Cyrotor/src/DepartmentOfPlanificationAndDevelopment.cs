@@ -3,7 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Simulation;
+using Cyrotor.Xml;
 
 /// <summary>
 /// The empire's plans and boosters. A booster is activated on the empire or on one of its cities:
@@ -66,6 +68,49 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 		this.NotifyBooster(new EventBoosterStarted(base.Empire, booster));
 		this.OnBoosterCollectionChange(BoosterCollectionChangeAction.Add, booster);
 		return booster;
+	}
+
+	/// <summary>
+	/// Reads the boosters at work; their targets' simulation objects already hold their
+	/// descriptors.
+	/// </summary>
+	public override void ReadXml(XmlReader reader)
+	{
+		base.ReadXml(reader);
+		IDatabase<BoosterDefinition> boosterDefinitions = Databases.GetDatabase<BoosterDefinition>(true);
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement("Boosters");
+		for (int index = 0; index < count; index++)
+		{
+			GameEntityGUID targetGUID = reader.GetAttribute<ulong>("TargetGUID");
+			City city;
+			SimulationObjectWrapper context = (targetGUID.IsValid && base.GameEntityRepositoryService.TryGetValue<City>(targetGUID, out city)) ? (SimulationObjectWrapper)city : base.Empire;
+			this.boosters.Add(new Booster(reader.GetAttribute<ulong>("GUID"), boosterDefinitions.GetValue(reader.GetAttribute("BoosterDefinition")), (Empire)base.Empire, context, targetGUID)
+			{
+				Duration = reader.GetAttribute<int>("Duration"),
+				RemainingTime = reader.GetAttribute<int>("RemainingTime")
+			});
+			reader.Skip();
+		}
+		reader.ReadEndElement("Boosters");
+	}
+
+	public override void WriteXml(XmlWriter writer)
+	{
+		base.WriteXml(writer);
+		writer.WriteStartElement("Boosters");
+		writer.WriteAttributeString<int>("Count", this.boosters.Count);
+		foreach (Booster booster in this.boosters)
+		{
+			writer.WriteStartElement("Booster");
+			writer.WriteAttributeString<ulong>("GUID", booster.GUID);
+			writer.WriteAttributeString("BoosterDefinition", booster.BoosterDefinition.Name);
+			writer.WriteAttributeString<ulong>("TargetGUID", booster.TargetGUID);
+			writer.WriteAttributeString<int>("Duration", booster.Duration);
+			writer.WriteAttributeString<int>("RemainingTime", booster.RemainingTime);
+			writer.WriteEndElement();
+		}
+		writer.WriteEndElement();
 	}
 
 	/// <summary>

@@ -93,7 +93,6 @@ public class DepartmentOfScience : Agency
 			this.research.AddDescriptor(descriptor, false);
 		}
 		base.Empire.Refresh(false);
-		Diagnostics.Log("[DepartmentOfScience] {0} researched {1}.", base.Empire.Name, technology.Name);
 		return true;
 	}
 

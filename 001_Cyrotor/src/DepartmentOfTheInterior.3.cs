@@ -162,17 +162,45 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 		this.OnCitiesCollectionChanged(city, CollectionChangeAction.Add);
 	}
 
+	/// <summary>
+	/// Reads the cities: each is registered in the game, with its militia and districts, in its
+	/// region.
+	/// </summary>
 	public override void ReadXml(Cyrotor.Xml.XmlReader reader)
 	{
 		this.TurnWhenMilitiaWasLastUpdated = reader.GetAttribute<int>("TurnWhenMilitiaWasLastUpdated");
 		base.ReadXml(reader);
-		reader.ReadStartElement();
+		Game game = (Game)base.GameService.Game;
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement("Cities");
+		for (int index = 0; index < count; index++)
+		{
+			City city = new City(reader.GetAttribute<ulong>("GUID"), game.Empires.Length);
+			reader.ReadElementSerializable(ref city);
+			city.Region = base.WorldPositionningService.GetRegion(city.WorldPosition);
+			foreach (District district in city.Districts)
+			{
+				base.GameEntityRepositoryService.Register(district);
+			}
+			base.GameEntityRepositoryService.Register(city);
+			base.GameEntityRepositoryService.Register(city.Militia);
+			this.AddCity(city);
+		}
+		reader.ReadEndElement("Cities");
 	}
 
 	public override void WriteXml(Cyrotor.Xml.XmlWriter writer)
 	{
 		writer.WriteAttributeString<int>("TurnWhenMilitiaWasLastUpdated", this.TurnWhenMilitiaWasLastUpdated);
 		base.WriteXml(writer);
+		writer.WriteStartElement("Cities");
+		writer.WriteAttributeString<int>("Count", this.cities.Count);
+		foreach (City city in this.cities)
+		{
+			City value = city;
+			writer.WriteElementSerializable(ref value);
+		}
+		writer.WriteEndElement();
 	}
 
 	protected override IEnumerator OnInitialize()

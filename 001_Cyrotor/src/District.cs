@@ -38,6 +38,24 @@ public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
 	/// </summary>
 	public int EmpireEarthquakeBits { get; set; }
 
+	public override void ReadXml(Cyrotor.Xml.XmlReader reader)
+	{
+		this.Level = reader.GetAttribute<int>("Level");
+		this.EmpireEarthquakeBits = reader.GetAttribute<int>("EmpireEarthquakeBits");
+		base.ReadXml(reader);
+	}
+
+	public override void WriteXml(Cyrotor.Xml.XmlWriter writer)
+	{
+		writer.WriteAttributeString<ulong>("GUID", this.GUID);
+		writer.WriteAttributeString<DistrictType>("Type", this.Type);
+		writer.WriteAttributeString<short>("Row", this.WorldPosition.Row);
+		writer.WriteAttributeString<short>("Column", this.WorldPosition.Column);
+		writer.WriteAttributeString<int>("Level", this.Level);
+		writer.WriteAttributeString<int>("EmpireEarthquakeBits", this.EmpireEarthquakeBits);
+		base.WriteXml(writer);
+	}
+
 	public void SetLevel(int level, bool silent)
 	{
 		this.Level = level;

@@ -6,18 +6,24 @@ using System.Xml.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Simulation;
+using Cyrotor.Xml;
+using Cyrotor.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
 /// A game: its world, its empires and its turn. It owns the ancillaries that serve it, binds
 /// their services and tells them when the world is loaded; then it makes the empires and gives
-/// each major empire the city and army that the world file starts it with.
+/// each major empire the city and army that the world file starts it with. Its XML holds its
+/// turn, its world file, the entity registry's counter, the regions and the empires; a saved game
+/// is loaded from it.
 /// </summary>
-public class Game : Cyrotor.Unity.Game.Game
+public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 {
 	public static readonly Color PrivateersColor = new Color(0.15f, 0.15f, 0.15f, 1f);
 
 	private readonly List<GameAncillary> ancillaries = new List<GameAncillary>();
+
+	private XElement worldFile;
 
 	public Game()
 	{
@@ -61,16 +67,7 @@ public class Game : Cyrotor.Unity.Game.Game
 	/// </summary>
 	public IEnumerator Launch(XElement worldFile, int majorEmpireCount, IEnumerable<GameAncillary> ancillaries)
 	{
-		this.World = World.Load(worldFile);
-		this.ancillaries.AddRange(ancillaries);
-		foreach (GameAncillary ancillary in this.ancillaries)
-		{
-			yield return ancillary.BindServices(base.ServiceContainer);
-		}
-		foreach (GameAncillary ancillary in this.ancillaries)
-		{
-			yield return ancillary.OnWorldLoaded(this.World);
-		}
+		yield return this.LoadWorld(worldFile, ancillaries);
 		List<XElement> starts = worldFile.Elements("Empire").Take(majorEmpireCount).ToList();
 		List<XElement> kaijus = worldFile.Elements("Kaiju").ToList();
 		IDatabase<Faction> factions = Databases.GetDatabase<Faction>(true);
@@ -110,6 +107,85 @@ public class Game : Cyrotor.Unity.Game.Game
 		}
 	}
 
+	/// <summary>
+	/// Loads a saved game: its world, then its empires (made of their saved type and faction, and
+	/// initialized), then the saved state, read through each one's own XML.
+	/// </summary>
+	public IEnumerator Load(GameSaveDescriptor gameSaveDescriptor, IEnumerable<GameAncillary> ancillaries)
+	{
+		yield return this.LoadWorld(gameSaveDescriptor.Game.Element("World"), ancillaries);
+		IDatabase<Faction> factions = Databases.GetDatabase<Faction>(true);
+		this.Empires = gameSaveDescriptor.Game.Element("Empires").Elements("Empire").Select((XElement empire, int index) => ((string)empire.Attribute("Type") == typeof(KaijuEmpire).Name) ? new KaijuEmpire(string.Empty, factions.GetValue((string)empire.Attribute("Faction")), index, string.Empty) : (Empire)new MajorEmpire(string.Empty, factions.GetValue((string)empire.Attribute("Faction")), index)).ToArray();
+		for (int index = 0; index < this.Empires.Length; index++)
+		{
+			this.Empires[index].Index = index;
+			yield return this.Empires[index].Initialize();
+		}
+		using (System.Xml.XmlReader reader = gameSaveDescriptor.Game.CreateReader())
+		{
+			this.ReadXml(new Cyrotor.Xml.XmlReader(reader));
+		}
+		foreach (Empire empire in this.Empires)
+		{
+			yield return empire.Load();
+		}
+		foreach (Empire empire in this.Empires)
+		{
+			yield return empire.LoadGame(this);
+		}
+	}
+
+	/// <summary>
+	/// Reads the turn, the entity registry's counter, the regions, then each empire.
+	/// </summary>
+	public void ReadXml(Cyrotor.Xml.XmlReader reader)
+	{
+		this.Turn = reader.GetAttribute<int>("Turn");
+		reader.ReadStartElement("Game");
+		reader.Skip("World");
+		IXmlSerializable repository = this.ancillaries.OfType<GameEntityRepository>().Single();
+		reader.ReadElementSerializable(ref repository);
+		reader.ReadStartElement("Regions");
+		foreach (Region region in this.World.Regions)
+		{
+			IXmlSerializable value = region;
+			reader.ReadElementSerializable(ref value);
+		}
+		reader.ReadEndElement("Regions");
+		reader.ReadStartElement("Empires");
+		foreach (Empire empire in this.Empires)
+		{
+			Empire value = empire;
+			reader.ReadElementSerializable(ref value);
+		}
+		reader.ReadEndElement("Empires");
+	}
+
+	public void WriteXml(Cyrotor.Xml.XmlWriter writer)
+	{
+		writer.WriteAttributeString<int>("Turn", this.Turn);
+		this.worldFile.WriteTo(writer.Writer);
+		IXmlSerializable repository = this.ancillaries.OfType<GameEntityRepository>().Single();
+		writer.WriteElementSerializable(ref repository);
+		writer.WriteStartElement("Regions");
+		foreach (Region region in this.World.Regions)
+		{
+			IXmlSerializable value = region;
+			writer.WriteElementSerializable(ref value);
+		}
+		writer.WriteEndElement();
+		writer.WriteStartElement("Empires");
+		foreach (Empire empire in this.Empires)
+		{
+			writer.WriteStartElement("Empire");
+			writer.WriteAttributeString("Type", empire.GetType().Name);
+			writer.WriteAttributeString("Faction", empire.Faction.Name);
+			empire.WriteXml(writer);
+			writer.WriteEndElement();
+		}
+		writer.WriteEndElement();
+	}
+
 	public override void Dispose()
 	{
 		foreach (Empire empire in this.Empires)
@@ -121,6 +197,25 @@ public class Game : Cyrotor.Unity.Game.Game
 			ancillary.Release();
 		}
 		base.Dispose();
+	}
+
+	/// <summary>
+	/// Loads the world from its file, binds the services of the game's ancillaries and tells them
+	/// that the world is loaded.
+	/// </summary>
+	private IEnumerator LoadWorld(XElement worldFile, IEnumerable<GameAncillary> ancillaries)
+	{
+		this.worldFile = worldFile;
+		this.World = World.Load(worldFile);
+		this.ancillaries.AddRange(ancillaries);
+		foreach (GameAncillary ancillary in this.ancillaries)
+		{
+			yield return ancillary.BindServices(base.ServiceContainer);
+		}
+		foreach (GameAncillary ancillary in this.ancillaries)
+		{
+			yield return ancillary.OnWorldLoaded(this.World);
+		}
 	}
 
 	/// <summary>

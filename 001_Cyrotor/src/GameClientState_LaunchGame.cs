@@ -8,7 +8,8 @@ using Cyrotor.Unity.Game;
 
 /// <summary>
 /// Launches the game: its world, its services and empires, and the player controllers that give
-/// each empire's orders; then tells the server that the game is launched.
+/// each empire's orders; then tells the server that the game is launched. When the settings name
+/// a save that can be read, the game is loaded from it instead of the world file.
 /// </summary>
 public class GameClientState_LaunchGame : GameClientState
 {
@@ -18,7 +19,6 @@ public class GameClientState_LaunchGame : GameClientState
 
 	public override IEnumerator Begin(params object[] parameters)
 	{
-		Diagnostics.Log("[GameClient] Launching the game on {0}.", Path.GetFileName(base.GameClient.Settings.WorldFilePath));
 		Game game = base.GameClient.Game;
 		GameManager gameManager = Services.GetService<IGameService>() as GameManager;
 		gameManager.Game = game;
@@ -34,9 +34,21 @@ public class GameClientState_LaunchGame : GameClientState
 			new VisibilityManager(),
 			new RegionalEffectsManager(),
 			new KaijuTechsManager(),
-			new DiplomacyManager()
+			new DiplomacyManager(),
+			new GameSerializationManager()
 		};
-		yield return game.Launch(XDocument.Load(base.GameClient.Settings.WorldFilePath).Root, base.GameClient.Settings.EmpireCount, ancillaries);
+		GameSaveDescriptor gameSaveDescriptor = null;
+		string gameSaveFilePath = base.GameClient.Settings.GameSaveFilePath;
+		if (gameSaveFilePath != null && ancillaries.OfType<GameSerializationManager>().Single().TryExtractGameSaveDescriptorFromFile(gameSaveFilePath, out gameSaveDescriptor, true))
+		{
+			Diagnostics.Log("[GameClient] Loading the game saved at turn {0} in {1}.", gameSaveDescriptor.Turn, Path.GetFileName(gameSaveFilePath));
+			yield return game.Load(gameSaveDescriptor, ancillaries);
+		}
+		else
+		{
+			Diagnostics.Log("[GameClient] Launching the game on {0}.", Path.GetFileName(base.GameClient.Settings.WorldFilePath));
+			yield return game.Launch(XDocument.Load(base.GameClient.Settings.WorldFilePath).Root, base.GameClient.Settings.EmpireCount, ancillaries);
+		}
 		foreach (Empire empire in game.Empires)
 		{
 			empire.IsControlledByAI = base.GameClient.Settings.EmpiresControlledByAI.Contains(empire.Index);

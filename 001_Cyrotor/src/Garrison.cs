@@ -4,6 +4,8 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Simulation;
 using Cyrotor.Xml;
 using Cyrotor.Xml.Serialization;
@@ -304,15 +306,40 @@ public abstract class Garrison : SimulationObjectWrapper, IGarrison, IXmlSeriali
 		this.Refresh(false);
 	}
 
-	public virtual void ReadXml(XmlReader reader)
+	/// <summary>
+	/// Reads the garrison's simulation object, then its units, each registered in the game under
+	/// its saved GUID with its saved design.
+	/// </summary>
+	public override void ReadXml(XmlReader reader)
 	{
 		this.Name = reader.GetAttribute("Name");
-		reader.ReadStartElement();
+		base.ReadXml(reader);
+		IGameEntityRepositoryService repository = Services.GetService<IGameService>().Game.Services.GetService<IGameEntityRepositoryService>();
+		IDatabase<UnitDesign> unitDesigns = Databases.GetDatabase<UnitDesign>(true);
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement("Units");
+		for (int index = 0; index < count; index++)
+		{
+			Unit unit = new Unit(reader.GetAttribute<ulong>("GUID"), unitDesigns.GetValue(reader.GetAttribute("UnitDesign")));
+			reader.ReadElementSerializable(ref unit);
+			this.AddUnit(unit);
+			repository.Register(unit);
+		}
+		reader.ReadEndElement("Units");
 	}
 
-	public virtual void WriteXml(XmlWriter writer)
+	public override void WriteXml(XmlWriter writer)
 	{
 		writer.WriteAttributeString("Name", this.Name);
+		base.WriteXml(writer);
+		writer.WriteStartElement("Units");
+		writer.WriteAttributeString<int>("Count", this.standardUnits.Count);
+		foreach (Unit unit in this.standardUnits)
+		{
+			Unit value = unit;
+			writer.WriteElementSerializable(ref value);
+		}
+		writer.WriteEndElement();
 	}
 
 	protected override void Dispose(bool disposing)

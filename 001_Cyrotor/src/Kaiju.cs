@@ -96,4 +96,27 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 	{
 		return this;
 	}
+
+	/// <summary>
+	/// Reads the kaiju's simulation object, then its garrison.
+	/// </summary>
+	public override void ReadXml(Cyrotor.Xml.XmlReader reader)
+	{
+		base.ReadXml(reader);
+		this.KaijuGarrison = new KaijuGarrison(reader.GetAttribute<ulong>("GUID"))
+		{
+			Kaiju = this
+		};
+		KaijuGarrison kaijuGarrison = this.KaijuGarrison;
+		reader.ReadElementSerializable(ref kaijuGarrison);
+	}
+
+	public override void WriteXml(Cyrotor.Xml.XmlWriter writer)
+	{
+		writer.WriteAttributeString<ulong>("GUID", this.GUID);
+		writer.WriteAttributeString<int>("MajorEmpireIndex", (this.MajorEmpire == null) ? -1 : this.MajorEmpire.Index);
+		base.WriteXml(writer);
+		KaijuGarrison kaijuGarrison = this.KaijuGarrison;
+		writer.WriteElementSerializable(ref kaijuGarrison);
+	}
 }

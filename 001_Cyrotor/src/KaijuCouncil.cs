@@ -54,6 +54,42 @@ public class KaijuCouncil : Agency
 	}
 
 	/// <summary>
+	/// Reads the empire's kaiju, if it has one: it rests in its region again, registered in the
+	/// game, and goes back to the major empire that had tamed it.
+	/// </summary>
+	public override void ReadXml(Cyrotor.Xml.XmlReader reader)
+	{
+		base.ReadXml(reader);
+		if (!reader.IsStartElement("Kaiju"))
+		{
+			return;
+		}
+		int majorEmpireIndex = reader.GetAttribute<int>("MajorEmpireIndex");
+		Kaiju kaiju = new Kaiju(reader.GetAttribute<ulong>("GUID"), (KaijuEmpire)base.Empire);
+		reader.ReadElementSerializable(ref kaiju);
+		kaiju.Region = base.WorldPositionningService.GetRegion(kaiju.WorldPosition);
+		this.Kaiju = kaiju;
+		((KaijuEmpire)base.Empire).AddKaiju(kaiju);
+		kaiju.Region.OnKaijuMovingIn(kaiju);
+		base.GameEntityRepositoryService.Register(kaiju.KaijuGarrison);
+		base.GameEntityRepositoryService.Register(kaiju);
+		if (majorEmpireIndex >= 0)
+		{
+			((Game)base.GameService.Game).GetEmpireByIndex<MajorEmpire>(majorEmpireIndex).TameKaiju(kaiju);
+		}
+	}
+
+	public override void WriteXml(Cyrotor.Xml.XmlWriter writer)
+	{
+		base.WriteXml(writer);
+		if (this.Kaiju != null)
+		{
+			Kaiju kaiju = this.Kaiju;
+			writer.WriteElementSerializable(ref kaiju);
+		}
+	}
+
+	/// <summary>
 	/// After a battle, a kaiju whose active troops have no units left is lost: a tamed one is
 	/// stunned and leaves its owner.
 	/// </summary>

@@ -19,4 +19,10 @@ public class Militia : Garrison, IGameEntity
 			return this.guid;
 		}
 	}
+
+	public override void WriteXml(Cyrotor.Xml.XmlWriter writer)
+	{
+		writer.WriteAttributeString<ulong>("GUID", this.guid);
+		base.WriteXml(writer);
+	}
 }

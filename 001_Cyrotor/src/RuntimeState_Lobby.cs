@@ -8,8 +8,10 @@ using Cyrotor.Unity.Framework;
 /// <summary>
 /// The lobby, where a game is set up and launched, then played: the command line may set the
 /// number of empires (--empires=N, 2 by default), which ones the AI plays (--ai=1,2; all but
-/// the first by default) and the number of turns (--turns=N, 3 by default). The player ends
-/// each turn as soon as it can; after the last one the application quits.
+/// the first by default) and the number of turns (--turns=N, 3 by default), name a save to load
+/// instead of the world file (--load=FILE) and a file to save the game to once its turns are
+/// played (--save=FILE). The player ends each turn as soon as it can; after the last one the
+/// application quits.
 /// </summary>
 public class RuntimeState_Lobby : FiniteState
 {
@@ -18,6 +20,8 @@ public class RuntimeState_Lobby : FiniteState
 	private GameClient gameClient;
 
 	private int turns;
+
+	private string saveFilePath;
 
 	public GameClient GameClient
 	{
@@ -35,7 +39,8 @@ public class RuntimeState_Lobby : FiniteState
 		string defaultAI = string.Join(",", Enumerable.Range(1, Math.Max(0, empireCount - 1)));
 		int[] empiresControlledByAI = RuntimeState_Lobby.GetOption(arguments, "--ai=", defaultAI).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
 		this.turns = int.Parse(RuntimeState_Lobby.GetOption(arguments, "--turns=", "3"));
-		GameSettings settings = new GameSettings(Path.Combine(UnityEngine.Application.dataPath, "World.xml"), empireCount, empiresControlledByAI);
+		this.saveFilePath = RuntimeState_Lobby.GetOption(arguments, "--save=", null);
+		GameSettings settings = new GameSettings(Path.Combine(UnityEngine.Application.dataPath, "World.xml"), empireCount, empiresControlledByAI, RuntimeState_Lobby.GetOption(arguments, "--load=", null));
 		Diagnostics.Log("[Runtime] Launching a game of {0} empires for {1} turns.", empireCount, this.turns);
 		this.gameServer = new GameServer(new Game());
 		this.gameClient = new GameClient(this.gameServer, settings);
@@ -62,6 +67,10 @@ public class RuntimeState_Lobby : FiniteState
 			yield return null;
 		}
 		Diagnostics.Log("[Runtime] The game played its {0} turns.", this.turns);
+		if (this.saveFilePath != null)
+		{
+			yield return this.gameClient.Game.Services.GetService<IGameSerializationService>().SaveGameAsync("Turn " + this.gameClient.Game.Turn, this.saveFilePath, GameSaveOptions.None);
+		}
 		UnityEngine.Application.Quit();
 	}
 

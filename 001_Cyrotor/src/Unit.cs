@@ -62,6 +62,13 @@ public class Unit : SimulationObjectWrapper, IGameEntity
 		}
 	}
 
+	public override void WriteXml(Cyrotor.Xml.XmlWriter writer)
+	{
+		writer.WriteAttributeString<ulong>("GUID", this.GUID);
+		writer.WriteAttributeString("UnitDesign", this.UnitDesign.Name);
+		base.WriteXml(writer);
+	}
+
 	public bool IsHero()
 	{
 		return this.UnitDesign is UnitProfile && ((UnitProfile)this.UnitDesign).IsHero;

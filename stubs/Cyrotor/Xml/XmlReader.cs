@@ -72,9 +72,16 @@ namespace Cyrotor.Xml
             }
         }
 
+        /// <summary>
+        /// Reads the end of the named element; an element that was empty has none.
+        /// </summary>
         public void ReadEndElement(string name)
         {
-            this.ReadEndElement();
+            this.Reader.MoveToContent();
+            if (this.Reader.NodeType == System.Xml.XmlNodeType.EndElement && this.Reader.LocalName == name)
+            {
+                this.Reader.ReadEndElement();
+            }
         }
 
         public void Skip()

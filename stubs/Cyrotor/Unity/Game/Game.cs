@@ -67,7 +67,9 @@ namespace Cyrotor.Unity.Game
     }
 
     /// <summary>
-    /// Base of empires: a simulation object with agencies.
+    /// Base of empires: a simulation object with agencies. Its XML holds its agencies, in their
+    /// order, then its simulation object (read last: what the agencies rebuild does not change
+    /// the saved values).
     /// </summary>
     public class Empire : SimulationObjectWrapper, IXmlSerializable
     {
@@ -130,16 +132,35 @@ namespace Cyrotor.Unity.Game
             this.OnRelease();
         }
 
-        public virtual void ReadXml(XmlReader reader)
+        public override void ReadXml(XmlReader reader)
         {
             this.Index = reader.GetAttribute<int>("Index");
             this.Name = reader.GetAttribute("Name");
+            reader.ReadStartElement();
+            reader.ReadStartElement("Agencies");
+            for (int index = 0; index < this.agencies.Count; index++)
+            {
+                Agency agency = this.agencies[index];
+                reader.ReadElementSerializable(ref agency);
+            }
+
+            reader.ReadEndElement("Agencies");
+            this.ReadSimulationObject(reader);
         }
 
-        public virtual void WriteXml(XmlWriter writer)
+        public override void WriteXml(XmlWriter writer)
         {
             writer.WriteAttributeString<int>("Index", this.Index);
             writer.WriteAttributeString("Name", this.Name);
+            writer.WriteStartElement("Agencies");
+            foreach (Agency agency in this.agencies)
+            {
+                Agency value = agency;
+                writer.WriteElementSerializable(ref value);
+            }
+
+            writer.WriteEndElement();
+            this.WriteSimulationObject(writer);
         }
 
         protected void AddAgency(Agency agency)
@@ -220,8 +241,12 @@ namespace Cyrotor.Unity.Game
             this.OnRelease();
         }
 
+        /// <summary>
+        /// Reads the element's start; a department reads its own content after.
+        /// </summary>
         public virtual void ReadXml(XmlReader reader)
         {
+            reader.ReadStartElement();
         }
 
         public virtual void WriteXml(XmlWriter writer)

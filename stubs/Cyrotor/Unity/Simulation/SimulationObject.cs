@@ -57,6 +57,14 @@ namespace Cyrotor.Unity.Simulation
             }
         }
 
+        public IEnumerable<SimulationProperty> Properties
+        {
+            get
+            {
+                return this.properties.Values;
+            }
+        }
+
         public Cyrotor.Path.ModifierForwardType ModifierForward { get; set; }
 
         public void AddChild(SimulationObject child)

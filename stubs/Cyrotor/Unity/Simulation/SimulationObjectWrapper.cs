@@ -5,10 +5,16 @@ namespace Cyrotor.Unity.Simulation
     using System;
     using System.Linq;
 
+    using Cyrotor.Unity.Framework;
+    using Cyrotor.Xml;
+    using Cyrotor.Xml.Serialization;
+
     /// <summary>
-    /// A game object with a simulation object of its own.
+    /// A game object with a simulation object of its own. Its XML holds its simulation object:
+    /// the descriptors, the properties' base values and the tags that no descriptor gives; its
+    /// children are the owners' to restore.
     /// </summary>
-    public class SimulationObjectWrapper : IDisposable
+    public class SimulationObjectWrapper : IDisposable, IXmlSerializable
     {
         public SimulationObjectWrapper(StaticString name)
         {
@@ -114,10 +120,95 @@ namespace Cyrotor.Unity.Simulation
             }
         }
 
+        /// <summary>
+        /// Reads the element's start, then the simulation object.
+        /// </summary>
+        public virtual void ReadXml(XmlReader reader)
+        {
+            reader.ReadStartElement();
+            this.ReadSimulationObject(reader);
+        }
+
+        public virtual void WriteXml(XmlWriter writer)
+        {
+            this.WriteSimulationObject(writer);
+        }
+
         public void Dispose()
         {
             this.Dispose(true);
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Puts the saved descriptors, base values and tags in place of the object's own.
+        /// </summary>
+        protected void ReadSimulationObject(XmlReader reader)
+        {
+            IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>(false);
+            foreach (SimulationDescriptor descriptor in this.SimulationObject.Descriptors.ToArray())
+            {
+                this.SimulationObject.RemoveDescriptor(descriptor);
+            }
+
+            this.SimulationObject.Tags.Clear();
+            bool empty = reader.Reader.IsEmptyElement;
+            reader.ReadStartElement("SimulationObject");
+            while (reader.IsStartElement("Descriptor"))
+            {
+                SimulationDescriptor descriptor;
+                if (database != null && database.TryGetValue(reader.GetAttribute("Name"), out descriptor))
+                {
+                    this.SimulationObject.AddDescriptor(descriptor);
+                }
+
+                reader.Skip();
+            }
+
+            while (reader.IsStartElement("Property"))
+            {
+                this.SimulationObject.SetPropertyBaseValue(reader.GetAttribute("Name"), reader.GetAttribute<float>("BaseValue"));
+                reader.Skip();
+            }
+
+            while (reader.IsStartElement("Tag"))
+            {
+                this.SimulationObject.Tags.AddTag(reader.GetAttribute("Name"));
+                reader.Skip();
+            }
+
+            if (!empty)
+            {
+                reader.ReadEndElement("SimulationObject");
+            }
+        }
+
+        protected void WriteSimulationObject(XmlWriter writer)
+        {
+            writer.WriteStartElement("SimulationObject");
+            foreach (SimulationDescriptor descriptor in this.SimulationObject.Descriptors)
+            {
+                writer.WriteStartElement("Descriptor");
+                writer.WriteAttributeString("Name", descriptor.Name);
+                writer.WriteEndElement();
+            }
+
+            foreach (SimulationProperty property in this.SimulationObject.Properties)
+            {
+                writer.WriteStartElement("Property");
+                writer.WriteAttributeString("Name", property.Name);
+                writer.WriteAttributeString<float>("BaseValue", property.BaseValue);
+                writer.WriteEndElement();
+            }
+
+            foreach (StaticString tag in this.SimulationObject.Tags.Where(tag => !this.SimulationObject.Descriptors.Any(descriptor => descriptor.Name == tag)))
+            {
+                writer.WriteStartElement("Tag");
+                writer.WriteAttributeString("Name", tag);
+                writer.WriteEndElement();
+            }
+
+            writer.WriteEndElement();
         }
 
         protected virtual void Dispose(bool disposing)
