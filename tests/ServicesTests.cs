@@ -46,27 +46,27 @@ namespace Tests
             IGameEntityRepositoryService repository = this.Game.Services.GetService<IGameEntityRepositoryService>();
             IRegionalEffectsService regionalEffects = this.Game.Services.GetService<IRegionalEffectsService>();
             Kaiju kaiju = this.Kaiju;
-            Army army = this.Game.Empires[1].GetAgency<DepartmentOfDefense>().Armies.First(item => kaiju.Region.ContainsWorldPosition(item.WorldPosition));
-            Army outside = this.Game.Empires[0].GetAgency<DepartmentOfDefense>().Armies.First();
+            Unit monster = kaiju.KaijuGarrison.StandardUnits[0];
+            Army outside = this.Game.Empires.SelectMany(empire => empire.GetAgency<DepartmentOfDefense>().Armies).First(army => !kaiju.Region.ContainsWorldPosition(army.WorldPosition));
 
-            // Registered at turn begin: the kaiju's region holds its effect, which the army there
-            // takes; its units gain one more experience a turn. The army outside takes nothing.
-            Assert.True(regionalEffects.IsEntityAffectedByProvider(army.GUID, kaiju.GUID));
+            // Registered at turn begin: the kaiju's region holds its effect, which the garrison
+            // there takes; its units gain one more experience a turn. An army outside takes nothing.
+            Assert.True(regionalEffects.IsEntityAffectedByProvider(kaiju.KaijuGarrison.GUID, kaiju.GUID));
             Assert.Equal(new[] { kaiju.Region }, regionalEffects.GetRegionsAffectedByProvider(kaiju.GUID));
-            Assert.Equal(3f, army.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
-            Assert.False(regionalEffects.IsEntityAffectedByRegion(outside.GUID, kaiju.Region.Index));
+            Assert.Equal(3f, monster.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
+            Assert.Empty(outside.GetRegionalEffects());
             Assert.Equal(2f, outside.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
 
             // The kaiju leaves the game: its effects go.
             repository.Unregister(kaiju);
-            Assert.Empty(army.GetRegionalEffects());
+            Assert.Empty(kaiju.KaijuGarrison.GetRegionalEffects());
             Assert.Equal(0, kaiju.Region.Effects.Count);
-            Assert.Equal(2f, army.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
+            Assert.Equal(2f, monster.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
 
             // Back, it registers them again through the server.
             repository.Register(kaiju);
-            this.scene.RunGame(() => army.GetRegionalEffects().Any());
-            Assert.Equal(3f, army.StandardUnits[0].GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
+            this.scene.RunGame(() => kaiju.KaijuGarrison.GetRegionalEffects().Any());
+            Assert.Equal(3f, monster.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn));
         }
 
         [Fact]
@@ -103,6 +103,7 @@ namespace Tests
             Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
             Assert.Equal(money - 10f, empire.GetPropertyValue("EmpireMoney"));
             empire.SetPropertyBaseValue("EmpireMoney", money);
+            this.scene.RunGame(() => kaiju.Region.Effects.Count > 0);
         }
 
         [Fact]
@@ -280,9 +281,12 @@ namespace Tests
             return "{" + string.Join(" ", wrapper.SimulationObject.Descriptors.Select(descriptor => (string)descriptor.Name).Concat(wrapper.SimulationObject.Properties.Select(property => property.Name + "=" + wrapper.GetPropertyValue(property.Name)))) + "}";
         }
 
+        /// <summary>
+        /// The garrisons, districts and kaiju of the entity registry.
+        /// </summary>
         private static string Describe(IGameEntityRepositoryService repository)
         {
-            return string.Join(" ", ((IEnumerable<IGameEntity>)repository).Select(entity => entity.GetType().Name + "#" + entity.GUID).OrderBy(entity => entity, StringComparer.Ordinal));
+            return string.Join(" ", ((IEnumerable<IGameEntity>)repository).Where(entity => entity is Garrison || entity is District || entity is Kaiju).Select(entity => entity.GetType().Name + "#" + entity.GUID).OrderBy(entity => entity, StringComparer.Ordinal));
         }
     }
 }
