@@ -214,6 +214,7 @@ namespace Tests
                 Assert.Equal(game.Turn, loaded.Turn);
                 Assert.Equal(game.Empires.Select(Describe), loaded.Empires.Select(Describe));
                 Assert.Equal(Describe(game.Services.GetService<IGameEntityRepositoryService>()), Describe(loaded.Services.GetService<IGameEntityRepositoryService>()));
+                Assert.Equal(Describe(game.Services.GetService<IDiplomaticContractRepositoryService>()), Describe(loaded.Services.GetService<IDiplomaticContractRepositoryService>()));
                 Kaiju kaiju = loaded.Empires.OfType<KaijuEmpire>().Single().GetAgency<KaijuCouncil>().Kaiju;
                 Assert.Same(loaded.World.Regions[this.Kaiju.Region.Index], kaiju.Region);
                 Assert.Same(kaiju, kaiju.KaijuGarrison.Kaiju);
@@ -279,6 +280,11 @@ namespace Tests
         private static string Describe(SimulationObjectWrapper wrapper)
         {
             return "{" + string.Join(" ", wrapper.SimulationObject.Descriptors.Select(descriptor => (string)descriptor.Name).Concat(wrapper.SimulationObject.Properties.Select(property => property.Name + "=" + wrapper.GetPropertyValue(property.Name)))) + "}";
+        }
+
+        private static string Describe(IDiplomaticContractRepositoryService contracts)
+        {
+            return string.Join(" ", contracts.FindAll(contract => true).Select(contract => contract.GUID + " " + contract.State + " " + string.Join(" ", contract.Terms)));
         }
 
         /// <summary>

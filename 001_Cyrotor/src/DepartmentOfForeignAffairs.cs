@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using Cyrotor.Xml;
 
 /// <summary>
-/// The empire's relations with the other empires: unknown until they change.
+/// The empire's relations with the other empires: unknown until they change. Its XML holds each
+/// relation's state.
 /// </summary>
 public class DepartmentOfForeignAffairs : Agency
 {
@@ -21,6 +23,35 @@ public class DepartmentOfForeignAffairs : Agency
 			this.diplomaticRelations.Add(empire.Index, diplomaticRelation);
 		}
 		return diplomaticRelation;
+	}
+
+	public override void ReadXml(XmlReader reader)
+	{
+		base.ReadXml(reader);
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement("DiplomaticRelations");
+		for (int index = 0; index < count; index++)
+		{
+			DiplomaticRelation diplomaticRelation = new DiplomaticRelation(reader.GetAttribute<int>("OtherEmpireIndex"), new DiplomaticRelationState(reader.GetAttribute("State")));
+			this.diplomaticRelations[diplomaticRelation.OtherEmpireIndex] = diplomaticRelation;
+			reader.Skip();
+		}
+		reader.ReadEndElement("DiplomaticRelations");
+	}
+
+	public override void WriteXml(XmlWriter writer)
+	{
+		base.WriteXml(writer);
+		writer.WriteStartElement("DiplomaticRelations");
+		writer.WriteAttributeString<int>("Count", this.diplomaticRelations.Count);
+		foreach (DiplomaticRelation diplomaticRelation in this.diplomaticRelations.Values)
+		{
+			writer.WriteStartElement("DiplomaticRelation");
+			writer.WriteAttributeString<int>("OtherEmpireIndex", diplomaticRelation.OtherEmpireIndex);
+			writer.WriteAttributeString("State", diplomaticRelation.State.Name);
+			writer.WriteEndElement();
+		}
+		writer.WriteEndElement();
 	}
 
 	/// <summary>

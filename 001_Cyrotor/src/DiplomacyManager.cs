@@ -5,14 +5,16 @@ using System.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Event;
 using Cyrotor.Unity.Framework;
+using Cyrotor.Xml;
+using Cyrotor.Xml.Serialization;
 
 /// <summary>
 /// The game's diplomacy: the relations between the empires and the contracts they make. A
 /// contract is registered, negotiated, proposed, then signed or refused; when it is signed, its
 /// terms take effect. Each change of a contract's state goes out as an event; a contract still
-/// proposed when the server begins a turn is ignored.
+/// proposed when the server begins a turn is ignored. Its XML holds the contracts.
 /// </summary>
-public class DiplomacyManager : GameAncillary, IService, IDiplomacyService, IDiplomacyControl, IDiplomaticContractRepositoryService, IDiplomaticContractRepositoryControl
+public class DiplomacyManager : GameAncillary, IService, IDiplomacyService, IDiplomacyControl, IDiplomaticContractRepositoryService, IDiplomaticContractRepositoryControl, IXmlSerializable
 {
 	private readonly Dictionary<ulong, DiplomaticContract> diplomaticContracts = new Dictionary<ulong, DiplomaticContract>();
 
@@ -162,6 +164,28 @@ public class DiplomacyManager : GameAncillary, IService, IDiplomacyService, IDip
 	IEnumerator IEnumerable.GetEnumerator()
 	{
 		return this.GetEnumerator();
+	}
+
+	public void ReadXml(XmlReader reader)
+	{
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement();
+		for (int index = 0; index < count; index++)
+		{
+			DiplomaticContract diplomaticContract = new DiplomaticContract(GameEntityGUID.Zero, null, null);
+			reader.ReadElementSerializable(ref diplomaticContract);
+			this.Register(diplomaticContract);
+		}
+	}
+
+	public void WriteXml(XmlWriter writer)
+	{
+		writer.WriteAttributeString<int>("Count", this.diplomaticContracts.Count);
+		foreach (DiplomaticContract diplomaticContract in this.diplomaticContracts.Values)
+		{
+			DiplomaticContract value = diplomaticContract;
+			writer.WriteElementSerializable(ref value);
+		}
 	}
 
 	protected override void Releasing()

@@ -1,14 +1,19 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Cyrotor;
+using Cyrotor.Xml;
+using Cyrotor.Xml.Serialization;
 
 /// <summary>
 /// A contract between two empires: one proposes it to the other, with terms; it is negotiated,
-/// proposed, then signed or refused. Its terms change only while it is negotiated.
+/// proposed, then signed or refused. Its terms change only while it is negotiated. Its XML holds
+/// its empires, its state and its terms, each under its type's name.
 /// </summary>
-public class DiplomaticContract : IGameEntity, IDiplomaticContract, IDiplomaticContractManagement
+public class DiplomaticContract : IGameEntity, IDiplomaticContract, IDiplomaticContractManagement, IXmlSerializable
 {
 	private readonly List<DiplomaticTerm> terms = new List<DiplomaticTerm>();
 
@@ -77,5 +82,39 @@ public class DiplomaticContract : IGameEntity, IDiplomaticContract, IDiplomaticC
 	void IDiplomaticContractManagement.SetDiplomaticState(DiplomaticContractState destinationState)
 	{
 		this.State = destinationState;
+	}
+
+	public void ReadXml(XmlReader reader)
+	{
+		Game game = (Game)Cyrotor.Unity.Framework.Services.GetService<Cyrotor.Unity.Game.IGameService>().Game;
+		this.GUID = reader.GetAttribute<ulong>("GUID");
+		this.EmpireWhichInitiated = game.GetEmpireByIndex<Empire>(reader.GetAttribute<int>("EmpireWhichInitiated"));
+		this.EmpireWhichProposes = game.GetEmpireByIndex<Empire>(reader.GetAttribute<int>("EmpireWhichProposes"));
+		this.EmpireWhichReceives = game.GetEmpireByIndex<Empire>(reader.GetAttribute<int>("EmpireWhichReceives"));
+		this.State = reader.GetAttribute<DiplomaticContractState>("State");
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement();
+		for (int index = 0; index < count; index++)
+		{
+			reader.Reader.MoveToContent();
+			DiplomaticTerm term = (DiplomaticTerm)RuntimeHelpers.GetUninitializedObject(typeof(DiplomaticTerm).Assembly.GetType(reader.Reader.LocalName, true));
+			reader.ReadElementSerializable(ref term);
+			this.terms.Add(term);
+		}
+	}
+
+	public void WriteXml(XmlWriter writer)
+	{
+		writer.WriteAttributeString<ulong>("GUID", this.GUID);
+		writer.WriteAttributeString<int>("EmpireWhichInitiated", this.EmpireWhichInitiated.Index);
+		writer.WriteAttributeString<int>("EmpireWhichProposes", this.EmpireWhichProposes.Index);
+		writer.WriteAttributeString<int>("EmpireWhichReceives", this.EmpireWhichReceives.Index);
+		writer.WriteAttributeString<DiplomaticContractState>("State", this.State);
+		writer.WriteAttributeString<int>("Count", this.terms.Count);
+		foreach (DiplomaticTerm term in this.terms)
+		{
+			DiplomaticTerm value = term;
+			writer.WriteElementSerializable(ref value);
+		}
 	}
 }
