@@ -78,9 +78,10 @@ namespace Tests
             KaijuTechnologyDefinition strength = (KaijuTechnologyDefinition)Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>().GetValue("KaijuTechnologyDefinitionKaijuStrength");
             float money = empire.GetPropertyValue("EmpireMoney");
 
-            // Researched, the technology needs a tamed kaiju.
+            // Unlocked for its cost, the technology needs a tamed kaiju.
             this.Game.Services.GetService<IKaijuTechsService>().UnlockTechnology(strength, empire);
             Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
+            Assert.Equal(money - 20f, empire.GetPropertyValue("EmpireMoney"));
 
             // An order that the empire cannot pay is refused.
             Ticket ticket;
@@ -95,13 +96,13 @@ namespace Tests
             this.scene.RunGame(() => kaiju.IsTamed());
             Assert.Same(empire, kaiju.Empire);
             Assert.Contains(strength, kaijuTechs.OwnedKaijuTechs);
-            Assert.Equal((money - 10f) * 2f, empire.GetPropertyValue("EmpireMoney"));
+            Assert.Equal((money - 30f) * 2f, empire.GetPropertyValue("EmpireMoney"));
 
             // Set free (what the untame order's processor does), it goes back to the wild.
             empire.UntameKaiju(kaiju, EventKaijuLost.KaijuLostReason.FREE, empire.Index);
             Assert.False(kaiju.IsTamed());
             Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
-            Assert.Equal(money - 10f, empire.GetPropertyValue("EmpireMoney"));
+            Assert.Equal(money - 30f, empire.GetPropertyValue("EmpireMoney"));
             empire.SetPropertyBaseValue("EmpireMoney", money);
             this.scene.RunGame(() => kaiju.Region.Effects.Count > 0);
         }
