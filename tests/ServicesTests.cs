@@ -216,6 +216,7 @@ namespace Tests
                 Assert.Equal(game.Empires.Select(Describe), loaded.Empires.Select(Describe));
                 Assert.Equal(Describe(game.Services.GetService<IGameEntityRepositoryService>()), Describe(loaded.Services.GetService<IGameEntityRepositoryService>()));
                 Assert.Equal(Describe(game.Services.GetService<IDiplomaticContractRepositoryService>()), Describe(loaded.Services.GetService<IDiplomaticContractRepositoryService>()));
+                Assert.Equal(game.Services.GetService<IKaijuTechsService>().GetResearchedTechs(), loaded.Services.GetService<IKaijuTechsService>().GetResearchedTechs());
                 Kaiju kaiju = loaded.Empires.OfType<KaijuEmpire>().Single().GetAgency<KaijuCouncil>().Kaiju;
                 Assert.Same(loaded.World.Regions[this.Kaiju.Region.Index], kaiju.Region);
                 Assert.Same(kaiju, kaiju.KaijuGarrison.Kaiju);

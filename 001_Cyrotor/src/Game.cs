@@ -14,8 +14,8 @@ using UnityEngine;
 /// A game: its world, its empires and its turn. It owns the ancillaries that serve it, binds
 /// their services and tells them when the world is loaded; then it makes the empires and gives
 /// each major empire the city and army that the world file starts it with. Its XML holds its
-/// turn, its world file, the entity registry's counter, the regions, the empires and the
-/// diplomatic contracts; a saved game is loaded from it.
+/// turn, its world file, the entity registry's counter, the regions, the empires, the researched
+/// kaiju technologies and the diplomatic contracts; a saved game is loaded from it.
 /// </summary>
 public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 {
@@ -137,7 +137,7 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 
 	/// <summary>
 	/// Reads the turn, the entity registry's counter, the regions, each empire, then the
-	/// diplomacy's contracts.
+	/// researched kaiju technologies and the diplomacy's contracts.
 	/// </summary>
 	public void ReadXml(Cyrotor.Xml.XmlReader reader)
 	{
@@ -160,6 +160,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 			reader.ReadElementSerializable(ref value);
 		}
 		reader.ReadEndElement("Empires");
+		IXmlSerializable kaijuTechs = this.ancillaries.OfType<KaijuTechsManager>().Single();
+		reader.ReadElementSerializable(ref kaijuTechs);
 		IXmlSerializable diplomacy = this.ancillaries.OfType<DiplomacyManager>().Single();
 		reader.ReadElementSerializable(ref diplomacy);
 	}
@@ -187,6 +189,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 			writer.WriteEndElement();
 		}
 		writer.WriteEndElement();
+		IXmlSerializable kaijuTechs = this.ancillaries.OfType<KaijuTechsManager>().Single();
+		writer.WriteElementSerializable(ref kaijuTechs);
 		IXmlSerializable diplomacy = this.ancillaries.OfType<DiplomacyManager>().Single();
 		writer.WriteElementSerializable(ref diplomacy);
 	}

@@ -4,14 +4,16 @@ using System.Collections.Generic;
 using System.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
+using Cyrotor.Xml;
+using Cyrotor.Xml.Serialization;
 
 /// <summary>
 /// The kaiju technologies of the game. An empire unlocks one by paying its unlock cost; once
 /// unlocked, it is researched for the whole game, and each empire's department of kaiju
 /// technologies takes it while the empire meets its prerequisites. Each empire has a queue of
-/// kaiju technologies to research.
+/// kaiju technologies to research. Its XML holds the names of the researched technologies.
 /// </summary>
-public class KaijuTechsManager : GameAncillary, IService, IKaijuTechsService
+public class KaijuTechsManager : GameAncillary, IService, IKaijuTechsService, IXmlSerializable
 {
 	private readonly List<ConstructibleElement> researchedTechs = new List<ConstructibleElement>();
 
@@ -102,6 +104,30 @@ public class KaijuTechsManager : GameAncillary, IService, IKaijuTechsService
 		if (this.KaijuTechnologyUnlocked != null)
 		{
 			this.KaijuTechnologyUnlocked(this, new ConstructibleElementEventArgs(technology));
+		}
+	}
+
+	public void ReadXml(XmlReader reader)
+	{
+		IDatabase<DepartmentOfScience.ConstructibleElement> database = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>(true);
+		int count = reader.GetAttribute<int>("Count");
+		reader.ReadStartElement();
+		for (int index = 0; index < count; index++)
+		{
+			DepartmentOfScience.ConstructibleElement technology;
+			if (database.TryGetValue(reader.ReadElementString("TechName"), out technology))
+			{
+				this.researchedTechs.Add(technology);
+			}
+		}
+	}
+
+	public void WriteXml(XmlWriter writer)
+	{
+		writer.WriteAttributeString<int>("Count", this.researchedTechs.Count);
+		foreach (ConstructibleElement technology in this.researchedTechs)
+		{
+			writer.WriteElementString("TechName", technology.Name);
 		}
 	}
 
