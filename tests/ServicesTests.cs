@@ -98,9 +98,9 @@ namespace Tests
             Assert.Contains(strength, kaijuTechs.OwnedKaijuTechs);
             Assert.Equal((money - 30f) * 2f, empire.GetPropertyValue("EmpireMoney"));
 
-            // Set free (what the untame order's processor does), it goes back to the wild.
-            empire.UntameKaiju(kaiju, EventKaijuLost.KaijuLostReason.FREE, empire.Index);
-            Assert.False(kaiju.IsTamed());
+            // Set free, it goes back to the wild.
+            empire.PlayerControllers.Client.PostOrder(new OrderUntameKaiju(kaiju));
+            this.scene.RunGame(() => !kaiju.IsTamed());
             Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
             Assert.Equal(money - 30f, empire.GetPropertyValue("EmpireMoney"));
             empire.SetPropertyBaseValue("EmpireMoney", money);

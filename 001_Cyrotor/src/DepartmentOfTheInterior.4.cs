@@ -5,7 +5,7 @@ using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game.Orders;
 
 /// <summary>
-/// The orders of kaiju and regional effects that the department handles: a kaiju tamed, and the
+/// The orders of kaiju and regional effects that the department handles: a kaiju tamed or set free, and the
 /// regional effects of a provider registered.
 /// </summary>
 public partial class DepartmentOfTheInterior
@@ -120,5 +120,37 @@ public partial class DepartmentOfTheInterior
 			base.Empire.SetPropertyBaseValue(cost.ResourceName, base.Empire.GetPropertyBaseValue(cost.ResourceName) - cost.GetValue(base.Empire.SimulationObject));
 		}
 		((MajorEmpire)base.Empire).TameKaiju(kaiju);
+	}
+
+	/// <summary>
+	/// A major empire may set free a kaiju it has tamed, if it can pay the untame cost.
+	/// </summary>
+	private bool UntameKaijuPreprocessor(OrderUntameKaiju order)
+	{
+		Kaiju kaiju;
+		if (!(base.Empire is MajorEmpire) || !base.GameEntityRepositoryService.TryGetValue<Kaiju>(order.KaijuGUID, out kaiju) || kaiju.MajorEmpire != base.Empire)
+		{
+			return false;
+		}
+		return (order.UntameCost ?? new IConstructionCost[0]).All((IConstructionCost cost) => base.Empire.GetAgency<DepartmentOfTheTreasury>().CanAfford(cost.GetValue(base.Empire.SimulationObject), cost.ResourceName));
+	}
+
+	/// <summary>
+	/// The empire pays the untame cost and loses the kaiju: stunned when a stunning empire is
+	/// named, else set free.
+	/// </summary>
+	private void UntameKaijuProcessor(OrderUntameKaiju order)
+	{
+		Kaiju kaiju;
+		if (!base.GameEntityRepositoryService.TryGetValue<Kaiju>(order.KaijuGUID, out kaiju))
+		{
+			return;
+		}
+		foreach (IConstructionCost cost in order.UntameCost ?? new IConstructionCost[0])
+		{
+			base.Empire.SetPropertyBaseValue(cost.ResourceName, base.Empire.GetPropertyBaseValue(cost.ResourceName) - cost.GetValue(base.Empire.SimulationObject));
+		}
+		EventKaijuLost.KaijuLostReason reason = (order.StunningEmpireIndex >= 0) ? EventKaijuLost.KaijuLostReason.STUN : EventKaijuLost.KaijuLostReason.FREE;
+		((MajorEmpire)base.Empire).UntameKaiju(kaiju, reason, order.StunningEmpireIndex);
 	}
 }
