@@ -29,6 +29,11 @@ namespace Cyrotor.Unity.View
         /// Asks for the view of that type; the change takes place on the service's next frames.
         /// </summary>
         void PostViewChange(Type viewType);
+
+        /// <summary>
+        /// Has the current view centre on a target and, if asked, select it.
+        /// </summary>
+        void SelectAndCenter(object target, bool select = false);
     }
 
     /// <summary>
@@ -60,6 +65,14 @@ namespace Cyrotor.Unity.View
         protected internal virtual IEnumerator OnViewLeave()
         {
             yield break;
+        }
+
+        /// <summary>
+        /// Centres the view on a target and, if asked, selects it; a view that shows no such
+        /// target does nothing.
+        /// </summary>
+        public virtual void SelectAndCenter(object target, bool select)
+        {
         }
     }
 
@@ -98,6 +111,14 @@ namespace Cyrotor.Unity.View
             }
 
             this.postedViewTypes.Enqueue(viewType);
+        }
+
+        public void SelectAndCenter(object target, bool select = false)
+        {
+            if (this.CurrentView != null)
+            {
+                this.CurrentView.SelectAndCenter(target, select);
+            }
         }
 
         protected virtual void Update()
