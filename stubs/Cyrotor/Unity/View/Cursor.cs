@@ -184,6 +184,11 @@ namespace Cyrotor.Unity.View
 
         public void Select(CursorTarget cursorTarget)
         {
+            if (cursorTarget != null)
+            {
+                this.Register(cursorTarget);
+            }
+
             List<CursorTarget> changed = this.cursorTargets.Where(item => item.Selected != (item == cursorTarget)).ToList();
             foreach (CursorTarget item in changed.OrderBy(item => item.Selected ? 0 : 1))
             {
