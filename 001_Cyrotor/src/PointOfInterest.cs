@@ -47,6 +47,18 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 	}
 
 	/// <summary>
+	/// Gets its type, as its template says.
+	/// </summary>
+	public StaticString Type
+	{
+		get
+		{
+			string type;
+			return this.PointOfInterestDefinition.TryGetValue("Type", out type) ? new StaticString(type) : StaticString.Empty;
+		}
+	}
+
+	/// <summary>
 	/// Whether it is a deposit of a resource, as its template's type says.
 	/// </summary>
 	public bool IsResourceDeposit()
@@ -55,19 +67,26 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 		return this.PointOfInterestDefinition.TryGetValue("Type", out type) && type == "ResourceDeposit";
 	}
 
-	public void ReadXml(XmlReader reader)
+	public override void ReadXml(XmlReader reader)
 	{
 		this.GUID = reader.GetAttribute<ulong>("GUID");
 		this.Name = "PointOfInterest#" + this.GUID;
 		this.ArmyPillaging = reader.GetAttribute<ulong>("ArmyPillaging");
 		this.CreepingNodeGUID = reader.GetAttribute<ulong>("CreepingNodeGUID");
-		reader.ReadStartElement();
+		this.PointOfInterestDefinition = new PointOfInterestDefinition
+		{
+			WorldPosition = new WorldPosition(reader.GetAttribute<short>("Row"), reader.GetAttribute<short>("Column"))
+		};
+		base.ReadXml(reader);
 	}
 
-	public void WriteXml(XmlWriter writer)
+	public override void WriteXml(XmlWriter writer)
 	{
 		writer.WriteAttributeString<ulong>("GUID", this.GUID);
 		writer.WriteAttributeString<ulong>("ArmyPillaging", this.ArmyPillaging);
 		writer.WriteAttributeString<ulong>("CreepingNodeGUID", this.CreepingNodeGUID);
+		writer.WriteAttributeString<short>("Row", this.WorldPosition.Row);
+		writer.WriteAttributeString<short>("Column", this.WorldPosition.Column);
+		base.WriteXml(writer);
 	}
 }
