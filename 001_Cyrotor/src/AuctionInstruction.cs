@@ -3,4 +3,8 @@
 /// </summary>
 public class AuctionInstruction
 {
+	/// <summary>
+	/// Gets or sets the instruction's rank in the report: the lower, the sooner.
+	/// </summary>
+	public int Priority { get; set; }
 }

@@ -25,6 +25,15 @@ public class DepartmentOfForeignAffairs : Agency
 		return diplomaticRelation;
 	}
 
+	/// <summary>
+	/// Whether this empire and the other know each other, each from its own side.
+	/// </summary>
+	public bool IsSymetricallyDiscovered(Empire empire)
+	{
+		DepartmentOfForeignAffairs other = empire.GetAgency<DepartmentOfForeignAffairs>();
+		return this.GetDiplomaticRelation(empire).State.Name != DiplomaticRelationState.Names.Unknown && other != null && other.GetDiplomaticRelation((Empire)base.Empire).State.Name != DiplomaticRelationState.Names.Unknown;
+	}
+
 	public override void ReadXml(XmlReader reader)
 	{
 		base.ReadXml(reader);

@@ -34,7 +34,7 @@ public class GuiNotificationBoosterEnded : GuiStackableNotification
 	{
 		EventBoosterEnded eventBoosterEnded;
 		// Boosters with no cost are dropped, since the resource type is read from the first cost.
-		if (notification is EventBoosterEnded && (eventBoosterEnded = (notification as EventBoosterEnded)).BoosterDefinition.Costs.Length > 0)
+		if (notification is EventBoosterEnded && (eventBoosterEnded = (notification as EventBoosterEnded)).BoosterDefinition.Costs != null && eventBoosterEnded.BoosterDefinition.Costs.Length > 0)
 		{
 			string text = (string)eventBoosterEnded.BoosterDefinition.Costs[0].ResourceName;
 			// Only the first cost's resource name prefix decides, so a booster whose first cost is

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Simulation;
 
@@ -71,6 +72,17 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 	public bool OnArmyMode()
 	{
 		return this.KaijuArmy != null;
+	}
+
+	/// <summary>
+	/// Gets the localized name of the design of the kaiju's monster unit; empty when its troops
+	/// hold none.
+	/// </summary>
+	public string GetMonsterUnitDesignLocalizedName()
+	{
+		Garrison troops = this.GetActiveTroops();
+		Unit monster = (troops == null) ? null : troops.Units.FirstOrDefault((Unit unit) => unit.UnitDesign.Tags.Contains(Kaiju.MonsterUnitTag));
+		return (monster == null) ? string.Empty : monster.UnitDesign.LocalizedName;
 	}
 
 	/// <summary>

@@ -67,6 +67,7 @@ public class MajorEmpire : Empire
 		if (eventService != null)
 		{
 			eventService.Notify(new EventKaijuTamed(this, kaiju));
+			eventService.Notify(new GlobalEventKaijuTamed(kaiju));
 		}
 	}
 

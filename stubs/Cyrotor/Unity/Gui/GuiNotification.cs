@@ -90,6 +90,13 @@ namespace Cyrotor.Unity.Gui
         }
 
         /// <summary>
+        /// Answers a click on the notification's item in the list.
+        /// </summary>
+        public virtual void OnItemClick(object itemData)
+        {
+        }
+
+        /// <summary>
         /// Gets whether the turn may end while this notification is listed.
         /// </summary>
         public virtual bool CanProcessEndTurn()

@@ -1,0 +1,6 @@
+/// <summary>
+/// The screen of the world map, under the other panels.
+/// </summary>
+public class GameWorldScreen : GuiPanel
+{
+}

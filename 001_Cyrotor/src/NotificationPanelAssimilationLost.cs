@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of a minor faction's assimilation lost.
+/// </summary>
+public class NotificationPanelAssimilationLost : NotificationPanelDescription
+{
+}

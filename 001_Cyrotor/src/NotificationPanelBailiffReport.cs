@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of the bailiff's report.
+/// </summary>
+public class NotificationPanelBailiffReport : NotificationPanelDescription
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of ended boosters.
+/// </summary>
+public class NotificationPanelBoosterEnded : NotificationPanelDescription
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup of unused boosters.
+/// </summary>
+public class NotificationPanelBoosterUnused : NotificationPanelDescription
+{
+}
