@@ -42,7 +42,7 @@ namespace Tests
 
             Services.GetService<IEventService>().Notify(new EventCityRazed(player, this.scene.City.Region, this.scene.GameClient.Game.Empires[1]));
 
-            GuiNotificationCityRazed notification = (GuiNotificationCityRazed)this.NotificationService.Notifications.Last();
+            GuiNotificationCityRazed notification = this.NotificationService.Notifications.OfType<GuiNotificationCityRazed>().Last();
             Assert.Equal("%EventCityRazedTitle", notification.Title);
             Assert.Equal("%EventCityRazedDescriptionMajorEmpire", notification.Description);
             Assert.True(panel.IsVisible);
@@ -55,8 +55,9 @@ namespace Tests
             panel.Hide(false);
             Services.GetService<IEventService>().Notify(new EventCityRazed(player, this.scene.City.Region, new MinorEmpire("Minor", null, 0)));
 
-            Assert.Equal("%EventCityRazedDescriptionMinorFaction", this.NotificationService.Notifications.Last().Description);
-            Assert.NotSame(notification, this.NotificationService.Notifications.Last());
+            GuiNotificationCityRazed listed = this.NotificationService.Notifications.OfType<GuiNotificationCityRazed>().Last();
+            Assert.NotSame(notification, listed);
+            Assert.Equal("%EventCityRazedDescriptionMinorFaction", listed.Description);
             Assert.False(panel.IsVisible);
         }
 
