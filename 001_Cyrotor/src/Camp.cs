@@ -5,6 +5,8 @@ using Cyrotor;
 /// </summary>
 public class Camp : Garrison, IGameEntityWithWorldPosition
 {
+	public static readonly StaticString SimulationDescriptorDistricTypeCamp = new StaticString("DistrictTypeCamp");
+
 	private readonly GameEntityGUID guid;
 
 	public Camp(GameEntityGUID guid, City city, WorldPosition worldPosition) : base("Camp#" + guid)

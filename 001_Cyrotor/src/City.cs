@@ -1,15 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Cyrotor;
+using Cyrotor.Unity.Simulation;
 using Cyrotor.Xml;
 using Cyrotor.Xml.Serialization;
 
 /// <summary>
 /// A city: its garrison's units, its districts, its militia and camp, and who holds how much of
-/// its ownership. It is a child of its empire in the simulation.
+/// its ownership. It is a child of its empire in the simulation. The regional effects of its
+/// region reach it.
 /// </summary>
-public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire
+public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire, IRegionalEffectsConcernedGameEntity, IPropertyEffectFeatureProvider
 {
 	public static readonly StaticString TagCityStatusRazed = new StaticString("CityStatusRazed");
 
@@ -19,10 +22,15 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 
 	private readonly GameEntityGUID guid;
 
+	private readonly List<RegionalEffect> regionalEffects = new List<RegionalEffect>();
+
+	public event Action<IRegionalEffectsConcernedGameEntity> RefreshAppliedRegionEffects;
+
 	public City(GameEntityGUID guid, int empireCount) : base("City#" + guid)
 	{
 		this.guid = guid;
 		this.Districts = new List<District>();
+		this.TradeRoutes = new List<TradeRoute>();
 		this.Ownership = new float[empireCount];
 		this.CadastralMap = new CadastralMap();
 		this.LastNonInfectedOwnerIndex = -1;
@@ -41,6 +49,8 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	public WorldPosition WorldPosition { get; set; }
 
 	public List<District> Districts { get; private set; }
+
+	public List<TradeRoute> TradeRoutes { get; private set; }
 
 	public Militia Militia { get; set; }
 
@@ -89,6 +99,46 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	public bool ShouldRazeRegionBuildingWithSelf { get; set; }
 
 	public bool ShouldInjureSpyOnRaze { get; set; }
+
+	/// <summary>
+	/// The city holds the descriptors of each regional effect that reaches it.
+	/// </summary>
+	public void AddRegionalEffect(RegionalEffect effect)
+	{
+		this.regionalEffects.Add(effect);
+		foreach (SimulationDescriptor descriptor in effect.Definition.Descriptors)
+		{
+			base.AddDescriptor(descriptor, true);
+		}
+		base.Refresh(false);
+	}
+
+	public void ClearRegionalEffects()
+	{
+		foreach (RegionalEffect regionalEffect in this.regionalEffects)
+		{
+			foreach (SimulationDescriptor descriptor in regionalEffect.Definition.Descriptors)
+			{
+				base.RemoveDescriptor(descriptor);
+			}
+		}
+		this.regionalEffects.Clear();
+	}
+
+	public IEnumerable<RegionalEffect> GetRegionalEffects()
+	{
+		return this.regionalEffects;
+	}
+
+	public SimulationObjectWrapper GetRegionAffectableContext()
+	{
+		return this;
+	}
+
+	SimulationObject IPropertyEffectFeatureProvider.GetSimulationObject()
+	{
+		return base.SimulationObject;
+	}
 
 	public District GetDistrictCenter()
 	{

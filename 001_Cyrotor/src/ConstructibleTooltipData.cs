@@ -256,7 +256,7 @@ public class ConstructibleTooltipData : IUnitAbilityController, IAttributeFeatur
             yield break;
         }
 
-        foreach (SimulationDescriptor descriptor in this.constructibleElement.GetDescriptors())
+        foreach (SimulationDescriptor descriptor in this.constructibleElement.Descriptors)
         {
             yield return descriptor;
         }

@@ -20,6 +20,8 @@ public class CreepingNode : SimulationObjectWrapper, IFastTravelNodeGameEntity, 
 
 	public PointOfInterest PointOfInterest { get; private set; }
 
+	public bool IsUnderConstruction { get; set; }
+
 	public WorldPosition WorldPosition
 	{
 		get

@@ -1,10 +1,13 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Gui;
 using Cyrotor.Unity.Simulation;
 using Cyrotor.Xml;
+using UnityEngine;
 
 /// <summary>
 /// The empire's research: which technologies it has researched. A researched technology's
@@ -27,6 +30,35 @@ public class DepartmentOfScience : Agency
 
 	public DepartmentOfScience(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
+	}
+
+	public event EventHandler<ConstructibleElementEventArgs> TechnologyUnlocked;
+
+	/// <summary>
+	/// Gives the technology's image of that size, from its GUI element; null when it has none.
+	/// </summary>
+	public static Texture2D GetTechnologyImage(TechnologyDefinition technologyDefinition, StaticString size)
+	{
+		IGuiService guiService = Services.GetService<IGuiService>();
+		GuiElement guiElement;
+		Texture2D texture;
+		return (guiService.GuiPanelHelper.TryGetGuiElement(technologyDefinition.Name, out guiElement) && guiService.GuiPanelHelper.TryGetTextureFromIcon(guiElement, size, out texture)) ? texture : null;
+	}
+
+	/// <summary>
+	/// Makes the tooltip of a technology: its class is the technologies', its data the
+	/// constructibles that the technology unlocks (the technology itself when it unlocks none).
+	/// </summary>
+	public static void BuildTechnologyTooltip(TechnologyDefinition technologyDefinition, Empire empire, AgeTooltip tooltip, MultipleConstructibleTooltipData.TechnologyState state)
+	{
+		List<global::ConstructibleElement> unlocks = technologyDefinition.GetUnlocksByTechnology();
+		if (unlocks.Count == 0)
+		{
+			unlocks.Add(technologyDefinition);
+		}
+		tooltip.Class = TechnologyDefinition.ReadOnlyCategory;
+		tooltip.Content = technologyDefinition.Name;
+		tooltip.ClientData = new MultipleConstructibleTooltipData(empire, empire, unlocks, technologyDefinition, state);
 	}
 
 	/// <summary>
@@ -68,7 +100,12 @@ public class DepartmentOfScience : Agency
 
 	public ConstructibleElement.State GetTechnologyState(global::ConstructibleElement technology)
 	{
-		return this.researchedTechnologies.Contains(technology.Name) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
+		return this.GetTechnologyState(technology.Name);
+	}
+
+	public ConstructibleElement.State GetTechnologyState(StaticString technologyName)
+	{
+		return this.researchedTechnologies.Contains(technologyName) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
 	}
 
 	public bool HaveResearchedShipTechnology()
@@ -93,6 +130,10 @@ public class DepartmentOfScience : Agency
 			this.research.AddDescriptor(descriptor, false);
 		}
 		base.Empire.Refresh(false);
+		if (this.TechnologyUnlocked != null)
+		{
+			this.TechnologyUnlocked(this, new ConstructibleElementEventArgs(technology));
+		}
 		return true;
 	}
 

@@ -87,6 +87,14 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 
 	public City MainCity { get; private set; }
 
+	public GameEntityGUID MainCityGUID
+	{
+		get
+		{
+			return (this.MainCity == null) ? GameEntityGUID.Zero : this.MainCity.GUID;
+		}
+	}
+
 	public List<Fortress> OccupiedFortresses { get; private set; }
 
 	public int TurnWhenMilitiaWasLastUpdated { get; private set; }
@@ -314,6 +322,7 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 			float change = (city.Empire != null && index == city.Empire.Index) ? recovery : -recovery;
 			city.Ownership[index] = Mathf.Clamp01(city.Ownership[index] + change);
 		}
+		city.SetPropertyBaseValue(SimulationProperties.Ownership, (city.Empire == null) ? 0f : city.Ownership[city.Empire.Index]);
 	}
 
 	/// <summary>

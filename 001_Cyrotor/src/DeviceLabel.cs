@@ -1,3 +1,4 @@
+using Cyrotor;
 using Cyrotor.Graphics.Map;
 using Cyrotor.Unity.Gui;
 using UnityEngine;

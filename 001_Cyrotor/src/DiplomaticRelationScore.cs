@@ -8,5 +8,8 @@ public class DiplomaticRelationScore
 	/// </summary>
 	public class ModifiersData
 	{
+		public Cyrotor.StaticString Name { get; set; }
+
+		public float TotalValue { get; set; }
 	}
 }

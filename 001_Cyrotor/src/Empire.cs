@@ -9,7 +9,7 @@ using UnityEngine;
 /// An empire of the game: its faction, colour and player controllers. The descriptors of its
 /// type and of its faction's traits are added when it is made.
 /// </summary>
-public class Empire : Cyrotor.Unity.Game.Empire
+public class Empire : Cyrotor.Unity.Game.Empire, IPropertyEffectFeatureProvider
 {
 	/// <summary>
 	/// The colours of the empires, by colour index.
@@ -74,5 +74,10 @@ public class Empire : Cyrotor.Unity.Game.Empire
 		{
 			return (this.Faction == null) ? (string)base.Name : this.Faction.LocalizedName;
 		}
+	}
+
+	SimulationObject IPropertyEffectFeatureProvider.GetSimulationObject()
+	{
+		return base.SimulationObject;
 	}
 }

@@ -13,6 +13,22 @@ public class GuiEmpire
 
 	public GuiFaction GuiFaction { get; private set; }
 
+	public UnityEngine.Color Color
+	{
+		get
+		{
+			return this.Empire.Color;
+		}
+	}
+
+	/// <summary>
+	/// Gives the empire's logo of that size: its faction's image. Every observer sees the same.
+	/// </summary>
+	public UnityEngine.Texture2D GetImageTexture(Cyrotor.StaticString size, Empire observer)
+	{
+		return this.GuiFaction.GetImageTexture(size, false);
+	}
+
 	/// <summary>
 	/// Gives the empire's name in its colour ("#RRGGBB#Name#REVERT#"). Every observer sees the same
 	/// name and colour here, and the flag changes nothing.

@@ -22,20 +22,15 @@ public class GuiManager : Manager, IGuiService
 	public IGuiPanelHelper GuiPanelHelper { get; private set; }
 
 	/// <summary>
-	/// Gets the parser of the simulation's effects: none is built yet.
+	/// Gets the parser that writes the simulation's effects for the GUI.
 	/// </summary>
-	public IGuiSimulationParser GuiSimulationParser
-	{
-		get
-		{
-			return null;
-		}
-	}
+	public IGuiSimulationParser GuiSimulationParser { get; private set; }
 
 	public override IEnumerator BindServices()
 	{
 		yield return base.BindServices();
 		this.GuiPanelHelper = new GuiPanelHelper();
+		this.GuiSimulationParser = new GuiSimulationParser(this);
 		Services.AddService<IGuiService>(this);
 		Services.AddService<Cyrotor.Unity.Gui.IGuiService>(this);
 	}
@@ -46,6 +41,32 @@ public class GuiManager : Manager, IGuiService
 	public bool ChangeMouseCursor(StaticString cursorName)
 	{
 		return false;
+	}
+
+	/// <summary>
+	/// A symbol is the text of the localization key "%" + name + "Symbol" (the key itself when it
+	/// has no text); an empty name has none.
+	/// </summary>
+	public bool TryFormatSymbol(StaticString symbolName, out string symbol, bool localize)
+	{
+		symbol = null;
+		if (StaticString.IsNullOrEmpty(symbolName))
+		{
+			return false;
+		}
+		symbol = "%" + symbolName + "Symbol";
+		if (localize)
+		{
+			symbol = AgeLocalizer.Instance.LocalizeString(symbol);
+		}
+		return true;
+	}
+
+	public string FormatSymbol(StaticString symbolName)
+	{
+		string symbol;
+		this.TryFormatSymbol(symbolName, out symbol, true);
+		return symbol;
 	}
 
 	public T GetGuiPanel<T>() where T : MonoBehaviour

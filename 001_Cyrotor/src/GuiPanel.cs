@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// A panel of the GUI, on the game object that the GUI service makes for it. The service loads
 /// it (and with the game, when one runs), shows it (OnShow, then RefreshContent), hides it and
-/// unloads it.
+/// unloads it. With its refresh loop on, a visible panel that needs a refresh refreshes its
+/// content on its next frame.
 /// </summary>
 public class GuiPanel : MonoBehaviour
 {
@@ -15,6 +16,10 @@ public class GuiPanel : MonoBehaviour
 	public IGame Game { get; private set; }
 
 	public bool IsVisible { get; private set; }
+
+	public bool NeedRefresh { get; set; }
+
+	protected bool UseRefreshLoop { get; set; }
 
 	public AgeTransform AgeTransform
 	{
@@ -69,6 +74,15 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
+	protected virtual void Update()
+	{
+		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
+		{
+			this.NeedRefresh = false;
+			this.RefreshContent();
+		}
+	}
+
 	protected virtual IEnumerator OnLoad()
 	{
 		yield break;
@@ -121,6 +135,8 @@ public class GuiPanel : MonoBehaviour
 		public static readonly StaticString Small = "Small";
 
 		public static readonly StaticString Large = "Large";
+
+		public static readonly StaticString LogoSmall = "LogoSmall";
 
 		public static readonly StaticString Mood = "Mood";
 

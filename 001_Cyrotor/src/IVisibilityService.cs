@@ -9,4 +9,6 @@ public interface IVisibilityService : IService
 	event EventHandler<VisibilityRefreshedEventArgs> VisibilityRefreshed;
 
 	void NotifyVisibilityHasChanged(Empire empire);
+
+	bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire);
 }

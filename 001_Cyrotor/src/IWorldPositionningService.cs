@@ -21,6 +21,11 @@ public interface IWorldPositionningService : IService
 
 	short GetRegionIndex(WorldPosition worldPosition);
 
+	/// <summary>
+	/// Gets the bits of the empires that have explored the tile.
+	/// </summary>
+	int GetExplorationBits(WorldPosition worldPosition);
+
 	bool IsWaterTile(WorldPosition worldPosition);
 
 	bool IsFrozenWaterTile(WorldPosition worldPosition);

@@ -74,6 +74,11 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 		return this.KaijuArmy != null;
 	}
 
+	public bool OnGarrisonMode()
+	{
+		return !this.OnArmyMode();
+	}
+
 	/// <summary>
 	/// Gets the localized name of the design of the kaiju's monster unit; empty when its troops
 	/// hold none.

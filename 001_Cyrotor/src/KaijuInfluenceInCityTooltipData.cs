@@ -95,7 +95,7 @@ public class KaijuInfluenceInCityTooltipData : ICategoryProvider, IDescriptorEff
                 RegionalEffect[] effectsInEntityByProvider = regionalEffectsService.GetEffectsInEntityByProvider(this.city.GUID, k.GUID);
                 foreach (RegionalEffect regionalEffect in effectsInEntityByProvider)
                 {
-                    list.AddRange(regionalEffect.Definition.GetDescriptors());
+                    list.AddRange(regionalEffect.Definition.Descriptors);
                 }
             }
         }

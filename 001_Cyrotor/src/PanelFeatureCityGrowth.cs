@@ -50,7 +50,7 @@ public class PanelFeatureCityGrowth : PanelFeatureEffects
 
 			if (this.context is SimulationPropertyTooltipData)
 			{
-				this.GuiService.TryFormatSymbol((this.context as SimulationPropertyTooltipData).Title, ref res, true);
+				this.GuiService.TryFormatSymbol((this.context as SimulationPropertyTooltipData).Title, out res, true);
 				this.Value.Text = simulationObject.GetPropertyValue((this.context as SimulationPropertyTooltipData).Title).ToString(value_format) + ' ' + res;
 			}
 		}

@@ -90,7 +90,7 @@ public class PanelFeatureCityPopulation : PanelFeatureEffects
 
 			if (this.context is SimulationPropertyTooltipData)
 			{
-				this.GuiService.TryFormatSymbol((this.context as SimulationPropertyTooltipData).Title, ref res, true);
+				this.GuiService.TryFormatSymbol((this.context as SimulationPropertyTooltipData).Title, out res, true);
 				this.Value.Text = simulationObject.GetPropertyValue((this.context as SimulationPropertyTooltipData).Title).ToString(value_format) + ' ' + res;
 			}
 		}

@@ -3,4 +3,7 @@
 /// </summary>
 public class Player
 {
+	public Empire Empire { get; set; }
+
+	public string LocalizedName { get; set; }
 }

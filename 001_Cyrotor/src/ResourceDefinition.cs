@@ -7,6 +7,19 @@ using Cyrotor.Unity.Framework;
 /// </summary>
 public class ResourceDefinition : IDatatableElement
 {
+	/// <summary>
+	/// The kinds of resources.
+	/// </summary>
+	public enum Type
+	{
+		Common,
+		Strategic,
+		Luxury,
+	}
+
+	[XmlAttribute("Type")]
+	public ResourceDefinition.Type ResourceType { get; set; }
+
 	[XmlAttribute("Name")]
 	public string XmlSerializableName { get; set; }
 

@@ -25,6 +25,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString EarthquakePower = new StaticString("EarthquakePower");
 
+	public static readonly StaticString EmpireMoneyUpkeep = new StaticString("EmpireMoneyUpkeep");
+
 	public static readonly StaticString FoodPopulation = new StaticString("FoodPopulation");
 
 	public static readonly StaticString Health = new StaticString("Health");
@@ -53,7 +55,15 @@ public static class SimulationProperties
 
 	public static readonly StaticString MaximumNumberOfActionPoints = new StaticString("MaximumNumberOfActionPoints");
 
+	public static readonly StaticString MaximumNumberOfTradeRoutes = new StaticString("MaximumNumberOfTradeRoutes");
+
+	public static readonly StaticString MaximumPillageCooldown = new StaticString("MaximumPillageCooldown");
+
+	public static readonly StaticString MaximumPillageDefense = new StaticString("MaximumPillageDefense");
+
 	public static readonly StaticString MaximumUnitSlotCount = new StaticString("MaximumUnitSlotCount");
+
+	public static readonly StaticString MilitaryUpkeep = new StaticString("MilitaryUpkeep");
 
 	public static readonly StaticString Movement = new StaticString("Movement");
 
@@ -67,13 +77,19 @@ public static class SimulationProperties
 
 	public static readonly StaticString NumberOfRebuildPacifiedVillage = new StaticString("NumberOfRebuildPacifiedVillage");
 
+	public static readonly StaticString Ownership = new StaticString("Ownership");
+
 	public static readonly StaticString OwnershipRecoveryPerTurn = new StaticString("OwnershipRecoveryPerTurn");
+
+	public static readonly StaticString PillageCooldown = new StaticString("PillageCooldown");
 
 	public static readonly StaticString PillageDefense = new StaticString("PillageDefense");
 
 	public static readonly StaticString PillagePower = new StaticString("PillagePower");
 
 	public static readonly StaticString Population = new StaticString("Population");
+
+	public static readonly StaticString PopulationBonus = new StaticString("PopulationBonus");
 
 	public static readonly StaticString PopulationBuyoutCooldown = new StaticString("PopulationBuyoutCooldown");
 

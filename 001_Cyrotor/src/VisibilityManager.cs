@@ -16,6 +16,11 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 		serviceContainer.AddService<IVisibilityService>(this);
 	}
 
+	public bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire)
+	{
+		return true;
+	}
+
 	public void NotifyVisibilityHasChanged(Empire empire)
 	{
 		if (this.VisibilityRefreshed != null)

@@ -1,10 +1,13 @@
+using System.Linq;
 using System.Xml.Serialization;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Simulation.Advanced;
 using Cyrotor.Unity.Xml;
 
 /// <summary>
-/// An effect on the world's tiles, read from a database: the descriptors it brings.
+/// An effect on the world's tiles, read from a database: the descriptors it brings, how far it
+/// reaches, and the prerequisites an empire meets for it to apply.
 /// </summary>
 public class WorldEffectDefinition : IDatatableElement
 {
@@ -13,6 +16,17 @@ public class WorldEffectDefinition : IDatatableElement
 
 	[XmlElement("SimulationDescriptorReference")]
 	public XmlNamedReference[] SimulationDescriptorReferences { get; set; }
+
+	[XmlAttribute("Range")]
+	public int Range { get; set; }
+
+	[XmlElement("TechnologyPrerequisite", typeof(TechnologyPrerequisite))]
+	public Prerequisite[] Prerequisites { get; set; }
+
+	public bool CheckPrerequisites(Empire empire)
+	{
+		return this.Prerequisites == null || this.Prerequisites.All((Prerequisite prerequisite) => prerequisite.Check(empire.SimulationObject));
+	}
 
 	[XmlIgnore]
 	public StaticString Name

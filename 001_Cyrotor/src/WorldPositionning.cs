@@ -81,6 +81,14 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 		return (regionIndex >= 0 && regionIndex < this.World.Regions.Length) ? this.World.Regions[regionIndex] : null;
 	}
 
+	/// <summary>
+	/// Each empire sees the whole map (see VisibilityManager): every empire has explored each tile.
+	/// </summary>
+	public int GetExplorationBits(WorldPosition worldPosition)
+	{
+		return ~0;
+	}
+
 	public short GetRegionIndex(WorldPosition worldPosition)
 	{
 		if (!this.World.WorldParameters.Contains(worldPosition))

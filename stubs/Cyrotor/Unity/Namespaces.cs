@@ -119,3 +119,17 @@ namespace Cyrotor.Unity.Xml.Serialization
     {
     }
 }
+
+namespace Cyrotor.Graphics.Map
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Content
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -95,6 +95,15 @@ namespace Cyrotor.Unity.Simulation
         [XmlAttribute("TargetProperty")]
         public string TargetProperty { get; set; }
 
+        [XmlIgnore]
+        public StaticString TargetPropertyName
+        {
+            get
+            {
+                return this.TargetProperty;
+            }
+        }
+
         [XmlAttribute("Operation")]
         public SimulationModifierOperation Operation { get; set; }
 

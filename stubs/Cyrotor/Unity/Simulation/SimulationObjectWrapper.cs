@@ -3,6 +3,7 @@
 namespace Cyrotor.Unity.Simulation
 {
     using System;
+    using System.ComponentModel;
     using System.Linq;
 
     using Cyrotor.Unity.Framework;
@@ -32,7 +33,20 @@ namespace Cyrotor.Unity.Simulation
         /// </summary>
         public event PropertiesRefreshedEventHandler Refreshed;
 
+        /// <summary>
+        /// Raised when a descriptor is added to the object or removed from it.
+        /// </summary>
+        public event CollectionChangeEventHandler DescriptorCollectionChanged;
+
         public SimulationObject SimulationObject { get; private set; }
+
+        /// <summary>
+        /// A wrapper stands for its simulation object where one is expected.
+        /// </summary>
+        public static implicit operator SimulationObject(SimulationObjectWrapper wrapper)
+        {
+            return wrapper == null ? null : wrapper.SimulationObject;
+        }
 
         public virtual StaticString Name
         {
@@ -73,16 +87,19 @@ namespace Cyrotor.Unity.Simulation
             }
 
             this.SimulationObject.AddDescriptor(descriptor);
+            this.OnDescriptorCollectionChanged(CollectionChangeAction.Add, descriptor);
         }
 
         public void RemoveDescriptor(SimulationDescriptor descriptor)
         {
             this.SimulationObject.RemoveDescriptor(descriptor);
+            this.OnDescriptorCollectionChanged(CollectionChangeAction.Remove, descriptor);
         }
 
         public void RemoveDescriptorByName(StaticString name)
         {
             this.SimulationObject.RemoveDescriptorByName(name);
+            this.OnDescriptorCollectionChanged(CollectionChangeAction.Remove, name);
         }
 
         /// <summary>
@@ -106,6 +123,14 @@ namespace Cyrotor.Unity.Simulation
         public void RemoveChild(SimulationObjectWrapper child)
         {
             this.SimulationObject.RemoveChild(child.SimulationObject);
+        }
+
+        private void OnDescriptorCollectionChanged(CollectionChangeAction action, object element)
+        {
+            if (this.DescriptorCollectionChanged != null)
+            {
+                this.DescriptorCollectionChanged(this, new CollectionChangeEventArgs(action, element));
+            }
         }
 
         /// <summary>

@@ -1,0 +1,6 @@
+/// <summary>
+/// The modal panel of the empire's trade routes.
+/// </summary>
+public class TradeRoutesModalPanel : GuiPanel
+{
+}
