@@ -103,8 +103,8 @@ public class GameClient : GameInterface, IGameClient
 	}
 
 	/// <summary>
-	/// Opens an encounter: the repository holds it while its contenders join and it is set up.
-	/// Its battle is not fought here: it ends at once, and the repository lets it go.
+	/// Opens an encounter: the repository holds it while its contenders join and it is set up;
+	/// the server fights its battle.
 	/// </summary>
 	private void OpenEncounter(OrderCreateEncounter order, params GameEntityGUID[] garrisonGUIDs)
 	{
@@ -122,10 +122,82 @@ public class GameClient : GameInterface, IGameClient
 			}
 		}
 		encounter.SetEncounterState(EncounterState.Setup);
-		encounter.SetEncounterState(EncounterState.BattleHasEnded);
-		encounterRepositoryService.Unregister(encounter);
-		encounter.Dispose();
-		encounterRepositoryService.OnEncounterDisposed(encounter.GUID);
+	}
+
+	/// <summary>
+	/// The units are deployed; the contenders tell the server that they are ready for the battle.
+	/// </summary>
+	private void BeginEncounterProcessor(OrderBeginEncounter order)
+	{
+		Encounter encounter;
+		if (base.Game.Services.GetService<IEncounterRepositoryService>().TryGetValue(order.EncounterGUID, out encounter))
+		{
+			encounter.Begin(order);
+			this.PostContenderStates(encounter, ContenderState.ReadyForBattle);
+		}
+	}
+
+	private void EncounterRoundUpdateProcessor(OrderEncounterRoundUpdate order)
+	{
+		Encounter encounter;
+		if (base.Game.Services.GetService<IEncounterRepositoryService>().TryGetValue(order.EncounterGUID, out encounter))
+		{
+			encounter.ReportRound(order);
+			this.PostContenderStates(encounter, ContenderState.ReadyForNextRound);
+		}
+	}
+
+	/// <summary>
+	/// The encounter ends; the repository lets it go.
+	/// </summary>
+	private void EndEncounterProcessor(OrderEndEncounter order)
+	{
+		IEncounterRepositoryService encounterRepositoryService = base.Game.Services.GetService<IEncounterRepositoryService>();
+		Encounter encounter;
+		if (encounterRepositoryService.TryGetValue(order.EncounterGUID, out encounter))
+		{
+			encounter.End(order);
+			encounterRepositoryService.Unregister(encounter);
+			encounter.Dispose();
+			encounterRepositoryService.OnEncounterDisposed(encounter.GUID);
+		}
+	}
+
+	private void SelectBattleActionProcessor(OrderSelectBattleAction order)
+	{
+		Contender contender = this.GetContender(order);
+		if (contender != null)
+		{
+			contender.SetBattleActionUserState(order.BattleActionName, BattleAction.State.Selected);
+		}
+	}
+
+	private void ChangeTargetingStrategyProcessor(OrderChangeTargetingStrategy order)
+	{
+		Contender contender = this.GetContender(order);
+		if (contender != null)
+		{
+			contender.TargetingStrategy = order.TargetingStrategy;
+		}
+	}
+
+	private Contender GetContender(OrderContender order)
+	{
+		Encounter encounter;
+		base.Game.Services.GetService<IEncounterRepositoryService>().TryGetValue(order.EncounterGUID, out encounter);
+		return (encounter == null) ? null : encounter.Contenders.FirstOrDefault((Contender contender) => contender.GUID == order.ContenderGUID);
+	}
+
+	/// <summary>
+	/// Each contender's empire tells the server of the contender's state.
+	/// </summary>
+	private void PostContenderStates(Encounter encounter, ContenderState contenderState)
+	{
+		foreach (Contender contender in encounter.Contenders)
+		{
+			Empire empire = contender.Garrison.Empire;
+			empire.PlayerControllers.Client.PostOrder(new OrderChangeContenderState(empire.Index, encounter.GUID, contender.GUID, contenderState));
+		}
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ public class GameClientState_LaunchGame : GameClientState
 			new WorldPositionning(),
 			new PathfindingManager(),
 			new EncounterRepository(),
+			new BattleEncounterRepository(),
 			new TradeManager(),
 			new FastTravelNodeRepository(),
 			playerControllerRepository,

@@ -134,9 +134,23 @@ public class GameServer : GameInterface, IGameServer
 	}
 
 	/// <summary>
-	/// An encounter opens between garrisons of the game that are in no other.
+	/// An encounter opens between garrisons of the game that are in no other: the server holds
+	/// its battle, and begins it.
 	/// </summary>
 	private bool CreateEncounterPreprocessor(OrderCreateEncounter order)
+	{
+		return this.OpenBattle(order, GameEntityGUID.Zero);
+	}
+
+	/// <summary>
+	/// The city's militia joins the assault beside its defender.
+	/// </summary>
+	private bool CreateCityAssaultEncounterPreprocessor(OrderCreateCityAssaultEncounter order)
+	{
+		return this.OpenBattle(order, order.MilitiaGUID);
+	}
+
+	private bool OpenBattle(OrderCreateEncounter order, GameEntityGUID militiaGUID)
 	{
 		IGameEntityRepositoryService gameEntityRepositoryService = base.Game.Services.GetService<IGameEntityRepositoryService>();
 		IGarrison attacker;
@@ -146,17 +160,115 @@ public class GameServer : GameInterface, IGameServer
 			Diagnostics.LogWarning("[GameServer] The contenders of the encounter {0:X8} are not referenced.", order.EncounterGUID);
 			return false;
 		}
-		if (attacker.IsInEncounter || defender.IsInEncounter)
+		List<IGarrison> garrisons = new List<IGarrison> { attacker, defender };
+		IGarrison militia;
+		if (gameEntityRepositoryService.TryGetValue<IGarrison>(militiaGUID, out militia))
+		{
+			garrisons.Add(militia);
+		}
+		if (garrisons.Any((IGarrison garrison) => garrison.IsInEncounter))
 		{
 			Diagnostics.LogWarning("[GameServer] A contender of the encounter {0:X8} is already in combat.", order.EncounterGUID);
 			return false;
 		}
+		BattleEncounter battleEncounter = new BattleEncounter(order.EncounterGUID, garrisons, base.Game.Services.GetService<IWorldPositionningService>());
+		base.Game.Services.GetService<IBattleEncounterRepositoryService>().Register(battleEncounter);
+		this.PostOrder(new OrderBeginEncounter(order.EncounterGUID));
 		return true;
 	}
 
-	private bool CreateCityAssaultEncounterPreprocessor(OrderCreateCityAssaultEncounter order)
+	/// <summary>
+	/// The units of the battle are deployed.
+	/// </summary>
+	private bool BeginEncounterPreprocessor(OrderBeginEncounter order)
 	{
-		return this.CreateEncounterPreprocessor(order);
+		BattleEncounter battleEncounter;
+		if (!base.Game.Services.GetService<IBattleEncounterRepositoryService>().TryGetValue(order.EncounterGUID, out battleEncounter))
+		{
+			return false;
+		}
+		foreach (BattleSimulationUnit unit in battleEncounter.BattleController.BattleSimulation.BattleSimulationUnits)
+		{
+			order.DeploymentPositions.Add(unit.Unit.GUID, unit.Position);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Once every contender is ready, the battle goes on: its next round is fought, or it ends.
+	/// </summary>
+	private bool ChangeContenderStatePreprocessor(OrderChangeContenderState order)
+	{
+		BattleEncounter battleEncounter;
+		if (!this.TryGetContenderBattle(order, out battleEncounter) || !battleEncounter.BattleController.SetContenderState(order.ContenderGUID, order.ContenderState))
+		{
+			return false;
+		}
+		if (battleEncounter.BattleController.IsEveryContenderInState(order.ContenderState))
+		{
+			this.PostOrder(battleEncounter.BattleController.BattleSimulation.IsOver ? (Order)new OrderEndEncounter(order.EncounterGUID) : new OrderEncounterRoundUpdate(order.EncounterGUID));
+		}
+		return true;
+	}
+
+	private bool EncounterRoundUpdatePreprocessor(OrderEncounterRoundUpdate order)
+	{
+		BattleEncounter battleEncounter;
+		if (!base.Game.Services.GetService<IBattleEncounterRepositoryService>().TryGetValue(order.EncounterGUID, out battleEncounter))
+		{
+			return false;
+		}
+		battleEncounter.BattleController.ExecuteRound(order);
+		return true;
+	}
+
+	/// <summary>
+	/// The battle is over: each contender's result goes to the clients, and the server lets the
+	/// battle go.
+	/// </summary>
+	private bool EndEncounterPreprocessor(OrderEndEncounter order)
+	{
+		IBattleEncounterRepositoryService battleEncounterRepositoryService = base.Game.Services.GetService<IBattleEncounterRepositoryService>();
+		BattleEncounter battleEncounter;
+		if (!battleEncounterRepositoryService.TryGetValue(order.EncounterGUID, out battleEncounter))
+		{
+			return false;
+		}
+		foreach (IGarrison garrison in battleEncounter.Garrisons)
+		{
+			order.EncounterResults.Add(garrison.GUID, battleEncounter.BattleController.BattleSimulation.GetEncounterResult(garrison.GUID));
+		}
+		battleEncounterRepositoryService.Unregister(battleEncounter);
+		return true;
+	}
+
+	private bool SelectBattleActionPreprocessor(OrderSelectBattleAction order)
+	{
+		BattleEncounter battleEncounter;
+		return this.TryGetContenderBattle(order, out battleEncounter) && battleEncounter.BattleController.BattleSimulation.SelectBattleAction(order.ContenderGUID, order.BattleActionName);
+	}
+
+	private bool ChangeTargetingStrategyPreprocessor(OrderChangeTargetingStrategy order)
+	{
+		BattleEncounter battleEncounter;
+		return this.TryGetContenderBattle(order, out battleEncounter) && battleEncounter.BattleController.BattleSimulation.SetTargetingStrategy(order.ContenderGUID, order.TargetingStrategy);
+	}
+
+	/// <summary>
+	/// Finds the battle of an order that an empire gives for its contender.
+	/// </summary>
+	private bool TryGetContenderBattle(OrderContender order, out BattleEncounter battleEncounter)
+	{
+		return base.Game.Services.GetService<IBattleEncounterRepositoryService>().TryGetValue(order.EncounterGUID, out battleEncounter) && battleEncounter.Garrisons.Any((IGarrison garrison) => garrison.GUID == order.ContenderGUID && garrison.Empire.Index == order.EmpireIndex);
+	}
+
+	/// <summary>
+	/// The server gives an order of its own.
+	/// </summary>
+	private void PostOrder(Order order)
+	{
+		IPlayerControllerRepositoryControl playerControllerRepositoryControl = base.Game.Services.GetService<IPlayerControllerRepositoryService>() as IPlayerControllerRepositoryControl;
+		playerControllerRepositoryControl.GetPlayerControllerById("server").PostOrder(order);
 	}
 
 	/// <summary>

@@ -292,14 +292,20 @@ public abstract class Garrison : SimulationObjectWrapper, IGarrison, IXmlSeriali
 		this.OnEncounterChange();
 	}
 
+	/// <summary>
+	/// After an encounter, the defence department works out the units' health again and takes the
+	/// dead ones out of the game; then the garrison leaves the encounter.
+	/// </summary>
 	public virtual void CleanAfterEncounter(Encounter encounter)
 	{
+		DepartmentOfDefense departmentOfDefense = this.Empire.GetAgency<DepartmentOfDefense>();
+		departmentOfDefense.UpdateLifeAfterEncounter(this);
+		departmentOfDefense.CleanGarrisonAfterEncounter(this);
 		this.LeaveEncounter();
 	}
 
 	/// <summary>
-	/// Works out the units' health again after an encounter; the defence department then takes
-	/// the dead ones out of the game.
+	/// Works out the units' health again after an encounter.
 	/// </summary>
 	public void UpdateLifeAfterEncounter(Encounter encounter)
 	{

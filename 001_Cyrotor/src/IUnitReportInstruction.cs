@@ -3,4 +3,5 @@
 /// </summary>
 public interface IUnitReportInstruction
 {
+	GameEntityGUID UnitGUID { get; }
 }

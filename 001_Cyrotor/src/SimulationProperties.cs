@@ -7,6 +7,8 @@ public static class SimulationProperties
 {
 	public static readonly StaticString ActionPointsSpent = new StaticString("ActionPointsSpent");
 
+	public static readonly StaticString Attack = new StaticString("Attack");
+
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
 
 	public static readonly StaticString CityDefensePoint = new StaticString("CityDefensePoint");
@@ -20,6 +22,8 @@ public static class SimulationProperties
 	public static readonly StaticString CityGrowthStock = new StaticString("CityGrowthStock");
 
 	public static readonly StaticString CityIndustryPerPopulation = new StaticString("CityIndustryPerPopulation");
+
+	public static readonly StaticString Defense = new StaticString("Defense");
 
 	public static readonly StaticString DetectionRange = new StaticString("DetectionRange");
 

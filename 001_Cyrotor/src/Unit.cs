@@ -174,4 +174,18 @@ public class Unit : SimulationObjectWrapper, IGameEntity
 	{
 		return this.unitAbilities.Any((UnitAbilityReferenceCount item) => !item.Disabled && item.Reference.Name == unitAbilityName && item.Reference.Level >= level);
 	}
+
+	/// <summary>
+	/// A simulation object that holds the unit's property values as they are now, as its base
+	/// values: a battle changes it and not the unit.
+	/// </summary>
+	public SimulationObject DuplicateSimulationObject()
+	{
+		SimulationObject simulationObject = new SimulationObject(base.Name);
+		foreach (SimulationProperty property in base.SimulationObject.Properties.ToArray())
+		{
+			simulationObject.SetPropertyBaseValue(property.Name, this.GetPropertyValue(property.Name));
+		}
+		return simulationObject;
+	}
 }

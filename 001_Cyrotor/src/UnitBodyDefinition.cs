@@ -1,12 +1,14 @@
 using System.Xml.Serialization;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Xml;
 
 /// <summary>
 /// A unit body, from the unit body database: its equipment slots, its stances with the slots
-/// each one shows; a unit of this body holds the descriptors that it references.
+/// each one shows, the battle action that its units use; a unit of this body holds the
+/// descriptors that it references.
 /// </summary>
-public class UnitBodyDefinition : ConstructibleElement
+public class UnitBodyDefinition : ConstructibleElement, IBattleActionProvider
 {
 	public UnitBodyDefinition()
 	{
@@ -19,6 +21,9 @@ public class UnitBodyDefinition : ConstructibleElement
 
 	[XmlElement("UnitBodyStance")]
 	public UnitBodyStance[] UnitBodyStances { get; set; }
+
+	[XmlElement]
+	public XmlNamedReference BattleActionName { get; set; }
 
 	/// <summary>
 	/// Gets or sets the tags, written as one space-separated list.

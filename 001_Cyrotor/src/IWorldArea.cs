@@ -1,0 +1,6 @@
+/// <summary>
+/// An area made of tiles of the world.
+/// </summary>
+public interface IWorldArea
+{
+}
