@@ -47,7 +47,7 @@ namespace Tests
                 }
             };
 
-            this.Fight(attacker, defender, handler, () => this.scene.RunGame(() => results != null));
+            this.Fight(attacker, defender.GUID, handler, () => this.scene.RunGame(() => results != null));
 
             Assert.Equal(EncounterResult.Victory, results[attacker.GUID]);
             Assert.Equal(EncounterResult.Defeat, results[defender.GUID]);
@@ -78,7 +78,7 @@ namespace Tests
             StaticString rally = "BattleActionUserRally";
             BattleAction.State state = BattleAction.State.None;
 
-            this.Fight(attacker, defender, handler, () =>
+            this.Fight(attacker, defender.GUID, handler, () =>
             {
                 this.scene.RunGame(() => encounter != null && encounter.EncounterState == EncounterState.BattleIsInProgress);
                 Contender contender = encounter.Contenders.Single(match => match.GUID == attacker.GUID);
@@ -104,6 +104,29 @@ namespace Tests
             });
         }
 
+        [Fact]
+        public void TheCityAndItsMilitiaDefendAnAssaultedDistrict()
+        {
+            City city = this.scene.City;
+            District district = city.Districts.First(match => match.Type == DistrictType.Center);
+            Army attacker = this.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(district.WorldPosition.Row - 1, district.WorldPosition.Column));
+            attacker.StandardUnits[0].SetPropertyBaseValue(SimulationProperties.Health, 10f);
+            List<IGarrison> contenders = null;
+            EventHandler<EventRaiseEventArgs> handler = (sender, e) =>
+            {
+                if (e.RaisedEvent is EventEncounterEnded)
+                {
+                    contenders = ((EventEncounterEnded)e.RaisedEvent).EventArgs.Encounter.Garrisons.ToList();
+                }
+            };
+
+            this.Fight(attacker, district.GUID, handler, () => this.scene.RunGame(() => contenders != null));
+
+            Assert.Equal(new IGarrison[] { attacker, city, city.Militia }, contenders);
+            Assert.Equal(0, attacker.UnitsCount);
+            Assert.False(city.IsInEncounter || city.Militia.IsInEncounter);
+        }
+
         private Army CreateArmy(Empire empire, int unitCount, WorldPosition worldPosition)
         {
             IGameEntityRepositoryService repository = this.Game.Services.GetService<IGameEntityRepositoryService>();
@@ -123,13 +146,13 @@ namespace Tests
         /// The attacker attacks the defender; the game runs, while the handler hears the events,
         /// until the test's end.
         /// </summary>
-        private void Fight(Army attacker, Army defender, EventHandler<EventRaiseEventArgs> handler, Action test)
+        private void Fight(Army attacker, Cyrotor.Unity.Game.GameEntityGUID defenderGUID, EventHandler<EventRaiseEventArgs> handler, Action test)
         {
             IEventService eventService = Services.GetService<IEventService>();
             eventService.EventRaise += handler;
             try
             {
-                Assert.Equal(PostOrderResponse.Processed, this.Post(attacker.Empire, new OrderAttack(attacker.Empire.Index, attacker.GUID, defender.GUID)));
+                Assert.Equal(PostOrderResponse.Processed, this.Post(attacker.Empire, new OrderAttack(attacker.Empire.Index, attacker.GUID, defenderGUID)));
                 test();
             }
             finally

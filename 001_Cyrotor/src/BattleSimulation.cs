@@ -169,7 +169,7 @@ public class BattleSimulation
 	private void Hit(BattleSimulationUnit unit, List<BattleUnitState> states)
 	{
 		WorldPosition targetPosition = this.targetingStrategies[unit.ContenderGUID].ComputeTarget(unit, this, this.random);
-		BattleSimulationUnit target = this.BattleSimulationUnits.FirstOrDefault((BattleSimulationUnit match) => match.IsAlive && match.Position == targetPosition);
+		BattleSimulationUnit target = this.BattleSimulationUnits.FirstOrDefault((BattleSimulationUnit match) => match.IsAlive && match.Group != unit.Group && match.Position == targetPosition);
 		if (target == null)
 		{
 			return;

@@ -146,6 +146,7 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 		}
 		this.cities.Insert(~index, city);
 		city.Empire = (Empire)base.Empire;
+		city.Militia.Empire = city.Empire;
 		city.Region.City = city;
 		if (this.MainCity == null)
 		{
