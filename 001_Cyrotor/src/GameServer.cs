@@ -1,7 +1,8 @@
 // A plain stand-in for the game's server, run in this process beside the game client: a game's
 // server is not rebuilt here. It takes the clients' orders, checks each with its department's
 // preprocessor and hands the accepted ones back to the clients; it runs the server's turn
-// states, and the agencies' server per-turn methods, and tells the clients when a turn begins.
+// states, and the agencies' server per-turn methods, and tells the clients when a turn begins;
+// it fights the encounters' battles, in their plainest form.
 using System;
 using System.Collections.Generic;
 using System.Linq;
