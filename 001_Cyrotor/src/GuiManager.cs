@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
@@ -14,10 +16,32 @@ using UnityEngine;
 /// prefab would: a game object with the panel's component, whose control fields hold blank
 /// controls of their declared types (no layout is shipped); then it loads the panel, with the
 /// running game if there is one, shows and hides it, and unloads the panels at the end.
+/// It is the tooltip service too: the tooltip of the element under the mouse is shown by the
+/// features that its class lists in Gui/Tooltips.xml, each made as a panel the first time and read
+/// from its element of the class, and shown with the tooltip's content and data.
 /// </summary>
-public class GuiManager : Manager, IGuiService
+public class GuiManager : Manager, IGuiService, IGuiTooltipService
 {
+	/// <summary>
+	/// What the prefabs hold beside some kinds of controls: a button is drawn by its image, a
+	/// sector is animated by its sector modifier, a label has its normal and hover colours.
+	/// </summary>
+	private static readonly Dictionary<Type, Type> PrefabCompanions = new Dictionary<Type, Type>
+	{
+		{ typeof(AgeControlButton), typeof(AgePrimitiveImage) },
+		{ typeof(AgePrimitiveSector), typeof(AgeModifierSector) },
+		{ typeof(AgePrimitiveLabel), typeof(AgeModifierColorSwitch) },
+	};
+
 	private readonly Dictionary<Type, GuiPanel> guiPanels = new Dictionary<Type, GuiPanel>();
+
+	private readonly Dictionary<StaticString, XmlElement> tooltipClasses = new Dictionary<StaticString, XmlElement>();
+
+	private readonly Dictionary<StaticString, GuiPanelFeature[]> tooltipFeatures = new Dictionary<StaticString, GuiPanelFeature[]>();
+
+	private Dictionary<StaticString, Type> featureTypes;
+
+	private AgeTooltip shownTooltip;
 
 	public IGuiPanelHelper GuiPanelHelper { get; private set; }
 
@@ -33,6 +57,33 @@ public class GuiManager : Manager, IGuiService
 		this.GuiSimulationParser = new GuiSimulationParser(this);
 		Services.AddService<IGuiService>(this);
 		Services.AddService<Cyrotor.Unity.Gui.IGuiService>(this);
+		string path = Path.Combine(UnityEngine.Application.dataPath, "Gui", "Tooltips.xml");
+		if (File.Exists(path))
+		{
+			XmlDocument document = new XmlDocument();
+			document.Load(path);
+			foreach (XmlElement tooltipClass in document.DocumentElement.GetElementsByTagName("Tooltip"))
+			{
+				this.tooltipClasses[tooltipClass.GetAttribute("Class")] = tooltipClass;
+			}
+		}
+		Services.AddService<IGuiTooltipService>(this);
+		Services.AddService<Cyrotor.Unity.Gui.IGuiTooltipService>(this);
+	}
+
+	/// <summary>
+	/// Gives the tooltip anchor of the meta panel that the world screen shows, if any.
+	/// </summary>
+	public AgeTransform GetCursorTooltipAnchor()
+	{
+		MetaPanel metaPanel = this.GetGuiPanel<GameWorldScreen>().CurrentMetaPanel;
+		return (metaPanel == null) ? null : metaPanel.GetTooltipAnchor();
+	}
+
+	public AgeTooltipAnchorMode GetCursorTooltipAnchorMode()
+	{
+		MetaPanel metaPanel = this.GetGuiPanel<GameWorldScreen>().CurrentMetaPanel;
+		return (metaPanel == null) ? default(AgeTooltipAnchorMode) : metaPanel.GetTooltipAnchorMode();
 	}
 
 	/// <summary>
@@ -104,6 +155,11 @@ public class GuiManager : Manager, IGuiService
 				control.AddComponent<AgeTooltip>();
 				Component value = control.GetComponents<Component>().FirstOrDefault(field.FieldType.IsInstanceOfType) ?? control.AddComponent(field.FieldType);
 				field.SetValue(component, value);
+				Type companion;
+				if (GuiManager.PrefabCompanions.TryGetValue(field.FieldType, out companion))
+				{
+					control.AddComponent(companion);
+				}
 				// A control of the game's own is a prefab of its own: its controls are filled too.
 				if (value is MonoBehaviour && filling.Add(field.FieldType))
 				{
@@ -119,28 +175,116 @@ public class GuiManager : Manager, IGuiService
 		GuiPanel guiPanel;
 		if (!this.guiPanels.TryGetValue(panelType, out guiPanel))
 		{
-			GameObject gameObject = new GameObject(panelType.Name);
-			gameObject.transform.parent = base.transform;
-			gameObject.AddComponent<AgeTransform>().Visible = false;
-			guiPanel = (GuiPanel)gameObject.AddComponent(panelType);
-			GuiManager.FillControls(guiPanel, new HashSet<Type> { panelType });
+			guiPanel = this.MakePanel(panelType, base.transform, null);
 			this.guiPanels.Add(panelType, guiPanel);
-			guiPanel.StartCoroutine(guiPanel.Load(this));
-			IGameService gameService = Services.GetService<IGameService>();
-			if (gameService != null && gameService.Game != null)
-			{
-				guiPanel.StartCoroutine(guiPanel.LoadGame(gameService.Game));
-			}
 		}
 		return guiPanel;
 	}
 
+	/// <summary>
+	/// Makes a panel as its prefab would, under the parent; a tooltip feature reads its element.
+	/// </summary>
+	private GuiPanel MakePanel(Type panelType, Transform parent, XmlElement featureDescription)
+	{
+		GameObject gameObject = new GameObject(panelType.Name);
+		gameObject.transform.parent = parent;
+		gameObject.AddComponent<AgeTransform>().Visible = false;
+		GuiPanel guiPanel = (GuiPanel)gameObject.AddComponent(panelType);
+		GuiManager.FillControls(guiPanel, new HashSet<Type> { panelType });
+		if (guiPanel is GuiPanelFeature)
+		{
+			((GuiPanelFeature)guiPanel).FeatureDescription = featureDescription;
+		}
+		guiPanel.StartCoroutine(guiPanel.Load(this));
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService != null && gameService.Game != null)
+		{
+			guiPanel.StartCoroutine(guiPanel.LoadGame(gameService.Game));
+		}
+		return guiPanel;
+	}
+
+	/// <summary>
+	/// Gives the features of a tooltip class, made the first time; a class that Tooltips.xml does
+	/// not describe has none.
+	/// </summary>
+	private GuiPanelFeature[] GetTooltipFeatures(StaticString tooltipClass)
+	{
+		GuiPanelFeature[] features;
+		if (!this.tooltipFeatures.TryGetValue(tooltipClass, out features))
+		{
+			if (this.featureTypes == null)
+			{
+				this.featureTypes = new Dictionary<StaticString, Type>();
+				foreach (Type type in typeof(GuiPanelFeature).Assembly.GetTypes().Where((Type type) => typeof(GuiPanelFeature).IsAssignableFrom(type) && !type.IsAbstract))
+				{
+					GameObject probe = new GameObject(type.Name);
+					this.featureTypes[((GuiPanelFeature)probe.AddComponent(type)).InternalName] = type;
+					UnityEngine.Object.Destroy(probe);
+				}
+			}
+			XmlElement description;
+			List<GuiPanelFeature> made = new List<GuiPanelFeature>();
+			if (this.tooltipClasses.TryGetValue(tooltipClass, out description))
+			{
+				GameObject tooltip = new GameObject("Tooltip" + tooltipClass);
+				tooltip.transform.parent = base.transform;
+				foreach (XmlElement feature in description.GetElementsByTagName("Feature"))
+				{
+					Type featureType;
+					if (this.featureTypes.TryGetValue(feature.GetAttribute("Name"), out featureType))
+					{
+						made.Add((GuiPanelFeature)this.MakePanel(featureType, tooltip.transform, feature));
+					}
+					else
+					{
+						Diagnostics.LogWarning("The tooltip class '{0}' names an unknown feature '{1}'.", tooltipClass, feature.GetAttribute("Name"));
+					}
+				}
+			}
+			features = made.ToArray();
+			this.tooltipFeatures.Add(tooltipClass, features);
+		}
+		return features;
+	}
+
+	/// <summary>
+	/// Shows the tooltip of the element under the mouse when that element changes: the features
+	/// of the previous tooltip are hidden, those of the new one's class are shown with its content
+	/// and data.
+	/// </summary>
+	private void Update()
+	{
+		AgeTransform overrolled = AgeManager.Instance.OverrolledTransform;
+		AgeTooltip tooltip = (overrolled == null) ? null : overrolled.AgeTooltip;
+		if (tooltip == this.shownTooltip)
+		{
+			return;
+		}
+		if (this.shownTooltip != null)
+		{
+			foreach (GuiPanelFeature feature in this.GetTooltipFeatures(this.shownTooltip.Class ?? string.Empty))
+			{
+				feature.Hide(true);
+			}
+		}
+		this.shownTooltip = tooltip;
+		if (tooltip != null)
+		{
+			foreach (GuiPanelFeature feature in this.GetTooltipFeatures(tooltip.Class ?? string.Empty))
+			{
+				feature.Show(tooltip.Content, tooltip.ClientData);
+			}
+		}
+	}
+
 	private void OnDestroy()
 	{
-		foreach (GuiPanel guiPanel in this.guiPanels.Values)
+		foreach (GuiPanel guiPanel in this.guiPanels.Values.Concat(this.tooltipFeatures.Values.SelectMany((GuiPanelFeature[] features) => features)))
 		{
 			guiPanel.Unload();
 		}
 		this.guiPanels.Clear();
+		this.tooltipFeatures.Clear();
 	}
 }

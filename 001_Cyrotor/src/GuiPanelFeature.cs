@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Xml;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
@@ -5,7 +6,7 @@ using Cyrotor.Unity.Game;
 
 /// <summary>
 /// A part of a tooltip. The tooltip service makes the features that a tooltip class lists, each
-/// read from its element of that class (FeatureDescription), and shows them with the tooltip's
+/// reading its element of that class (FeatureDescription), and shows them with the tooltip's
 /// content and its data: the feature fills its labels from the data, its context.
 /// </summary>
 public class GuiPanelFeature : GuiPanel
@@ -13,6 +14,8 @@ public class GuiPanelFeature : GuiPanel
 	protected object context;
 
 	protected string content;
+
+	private XmlElement featureDescription;
 
 	/// <summary>
 	/// Gets the name that the tooltip classes give the feature: its type's name without
@@ -30,9 +33,23 @@ public class GuiPanelFeature : GuiPanel
 	}
 
 	/// <summary>
-	/// Gets or sets the feature's element in its tooltip class, read when the feature loads.
+	/// Gets or sets the feature's element in its tooltip class; the feature reads it when it is set.
 	/// </summary>
-	public XmlElement FeatureDescription { get; set; }
+	public XmlElement FeatureDescription
+	{
+		get
+		{
+			return this.featureDescription;
+		}
+		set
+		{
+			this.featureDescription = value;
+			if (value != null)
+			{
+				this.DeserializeFeatureDescription(value);
+			}
+		}
+	}
 
 	public IGameService GameService
 	{
@@ -71,19 +88,10 @@ public class GuiPanelFeature : GuiPanel
 		base.AgeTransform.Enable = true;
 	}
 
-	protected override System.Collections.IEnumerator OnLoad()
-	{
-		yield return base.OnLoad();
-		if (this.FeatureDescription != null)
-		{
-			this.DeserializeFeatureDescription(this.FeatureDescription);
-		}
-	}
-
 	/// <summary>
 	/// Each show sets the feature visible again, before the feature hides what it has nothing for.
 	/// </summary>
-	protected override System.Collections.IEnumerator OnShow(params object[] parameters)
+	protected override IEnumerator OnShow(params object[] parameters)
 	{
 		yield return base.OnShow(parameters);
 		base.AgeTransform.Visible = true;

@@ -43,7 +43,7 @@ public class PanelFeaturePillar : PanelFeatureEffects
 		else if (this.context is ConstructibleTooltipData)
 		{
 			pillarDefinition = ((this.context as ConstructibleTooltipData).Constructible as PillarDefinition);
-			this.TurnDuration = (int)pillarDefinition.GetDuration(empire);
+			this.TurnDuration = (pillarDefinition == null) ? 0 : (int)pillarDefinition.GetDuration(empire);
 		}
 		if (pillarDefinition != null)
 		{

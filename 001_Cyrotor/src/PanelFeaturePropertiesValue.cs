@@ -24,23 +24,23 @@ public class PanelFeaturePropertiesValue : GuiPanelFeature
 	protected override void DeserializeFeatureDescription(XmlElement featureDescription)
 	{
 		base.DeserializeFeatureDescription(featureDescription);
-		// Each Property element adds a name and a symbol. When Symbol is absent, the name is used
-		// as the symbol.
+		// Each Property element with a name adds that name and a symbol, so the two lists stay in
+		// step. When Symbol is absent, the name is used as the symbol.
 		if (featureDescription.Name == "Property")
 		{
 			string attribute = featureDescription.GetAttribute("Name");
 			if (!string.IsNullOrEmpty(attribute))
 			{
 				this.properties.Add(attribute);
-			}
-			string attribute2 = featureDescription.GetAttribute("Symbol");
-			if (!string.IsNullOrEmpty(attribute2))
-			{
-				this.symbols.Add(attribute2);
-			}
-			else
-			{
-				this.symbols.Add(attribute);
+				string attribute2 = featureDescription.GetAttribute("Symbol");
+				if (!string.IsNullOrEmpty(attribute2))
+				{
+					this.symbols.Add(attribute2);
+				}
+				else
+				{
+					this.symbols.Add(attribute);
+				}
 			}
 		}
 	}

@@ -9,7 +9,7 @@ using UnityEngine;
     /// Raid badge under a point of interest. A ring shows remaining defense against the raiding
     /// army; when raided, a counter shows turns left.
     /// </summary>
-    public class PillageSublabel : MonoBehaviour
+    public class PillageSubLabel : MonoBehaviour
     {
         public PointOfInterest PointOfInterest { get; private set; }
 
@@ -31,7 +31,7 @@ using UnityEngine;
 
         public AgePrimitiveArc CoverCircle;
 
-        public Color UnknownPillagerColor = new Color(178f, 178f, 178f);
+        public Color UnknownPillagerColor = new Color(178f / 255f, 178f / 255f, 178f / 255f);
 
         public Vector2 WantedPosition;
 

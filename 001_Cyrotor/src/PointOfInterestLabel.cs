@@ -13,7 +13,7 @@ using UnityEngine;
 
         public AgeTransform AgeTransform;
 
-        public PillageSublabel PillageSubLabel;
+        public PillageSubLabel PillageSubLabel;
 
         public float Height
         {

@@ -91,8 +91,7 @@ public class RegionPanel : GuiPanel
 	}
 
 	/// <summary>
-	/// GuiEmpire is rebuilt with every empire change and cleared when the empire is cleared;
-	/// RefreshContent reads its logo without a null check.
+	/// GuiEmpire is rebuilt with every empire change and cleared when the empire is cleared.
 	/// </summary>
 	public Empire Empire
 	{
@@ -261,7 +260,7 @@ public class RegionPanel : GuiPanel
 			{
 				this.OwnershipPercentage.AgeTransform.Visible = false;
 			}
-			this.ControllingEmpireImage.Image = this.GuiEmpire.GetImageTexture(GuiPanel.IconSize.LogoSmall, this.Empire);
+			this.ControllingEmpireImage.Image = new GuiEmpire(this.Region.Owner).GetImageTexture(GuiPanel.IconSize.LogoSmall, this.Empire);
 			IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
 			Diagnostics.Assert(service != null);
 			if (this.Region.BelongToEmpire(service.ActivePlayerController.Empire as Empire))

@@ -67,8 +67,8 @@ public class TechnologyLine : MonoBehaviour
 			TechnologyImage.Image = DepartmentOfScience.GetTechnologyImage(technologyDefinition, GuiPanel.IconSize.Small);
 		}
 		DepartmentOfScience.BuildTechnologyTooltip(technologyDefinition, empire, this.AgeTransform.AgeTooltip, MultipleConstructibleTooltipData.TechnologyState.Normal);
-		// A refresh always leaves the row's toggle unpicked; only clicks turn it on.
-		this.SelectionToggle.State = false;
+		// The toggle marks the row of the current pick.
+		this.SelectionToggle.State = this.Technology == TechnologyLine.CurrentTechnology;
 	}
 
 	private void OnDoubleClickLineCB(GameObject obj)

@@ -3,9 +3,10 @@ using System.Linq;
 using Cyrotor.Unity.Framework;
 
 /// <summary>
-/// The list of the technologies that the active player's empire can research, one line each,
-/// with the one it picks (TechnologyLine.CurrentTechnology) marked; a double click on a line
-/// researches the picked technology.
+/// The list of the technologies that the active player's empire can research (those the list
+/// shows; the kaiju technologies have their own), one line each, with the one it picks
+/// (TechnologyLine.CurrentTechnology) marked; a double click on a line researches the picked
+/// technology.
 /// </summary>
 public class TechnologyListPanel : GuiPlayerControllerPanel
 {
@@ -23,7 +24,7 @@ public class TechnologyListPanel : GuiPlayerControllerPanel
 			return;
 		}
 		IDatabase<DepartmentOfScience.ConstructibleElement> database = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>(false);
-		TechnologyDefinition[] technologies = (database == null) ? new TechnologyDefinition[0] : database.OfType<TechnologyDefinition>().ToArray();
+		TechnologyDefinition[] technologies = (database == null) ? new TechnologyDefinition[0] : database.OfType<TechnologyDefinition>().Where((TechnologyDefinition technology) => technology.Visibility == TechnologyDefinitionVisibility.Visible && !(technology is KaijuTechnologyDefinition)).ToArray();
 		this.TechnologiesTable.ReserveChildren(technologies.Length, this.TechnologyLinePrefab.transform, "Technology");
 		this.TechnologiesTable.RefreshChildrenIList<TechnologyDefinition>(technologies, this.refreshTechnologyLine, true, false);
 	}
