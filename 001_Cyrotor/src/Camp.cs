@@ -7,6 +7,11 @@ public class Camp : Garrison, IGameEntityWithWorldPosition
 {
 	private readonly GameEntityGUID guid;
 
+	/// <summary>
+	/// The type of the descriptor that makes a district a camp.
+	/// </summary>
+	public static readonly string ReadOnlyDescriptorType = "Camp";
+
 	public Camp(GameEntityGUID guid, City city, WorldPosition worldPosition) : base("Camp#" + guid)
 	{
 		this.guid = guid;

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using Cyrotor;
@@ -19,6 +21,8 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 
 	private readonly GameEntityGUID guid;
 
+	private Empire besiegingEmpire;
+
 	public City(GameEntityGUID guid, int empireCount) : base("City#" + guid)
 	{
 		this.guid = guid;
@@ -27,6 +31,14 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 		this.CadastralMap = new CadastralMap();
 		this.LastNonInfectedOwnerIndex = -1;
 	}
+
+	public event EventHandler CitySiegeChange;
+
+	public event EventHandler CityOwnerChange;
+
+	public event CollectionChangeEventHandler CityDistrictCollectionChange;
+
+	public event EventHandler CityCadastralChange;
 
 	public override GameEntityGUID GUID
 	{
@@ -53,7 +65,28 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	/// </summary>
 	public float[] Ownership { get; private set; }
 
-	public Empire BesiegingEmpire { get; set; }
+	/// <summary>
+	/// Gets or sets the empire that besieges the city, or null; a change is told to the
+	/// listeners.
+	/// </summary>
+	public Empire BesiegingEmpire
+	{
+		get
+		{
+			return this.besiegingEmpire;
+		}
+		set
+		{
+			if (this.besiegingEmpire != value)
+			{
+				this.besiegingEmpire = value;
+				if (this.CitySiegeChange != null)
+				{
+					this.CitySiegeChange(this, EventArgs.Empty);
+				}
+			}
+		}
+	}
 
 	public int BesiegingEmpireIndex
 	{
@@ -83,6 +116,15 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	}
 
 	public int LastNonInfectedOwnerIndex { get; set; }
+
+	public Empire LastNonInfectedOwner
+	{
+		get
+		{
+			Game game = Cyrotor.Unity.Framework.Services.GetService<Cyrotor.Unity.Game.IGameService>().Game as Game;
+			return game.GetEmpireByIndex<Empire>(this.LastNonInfectedOwnerIndex);
+		}
+	}
 
 	public int TurnWhenToProceedWithRazing { get; set; }
 

@@ -9,4 +9,9 @@ public class Construction
 	}
 
 	public ConstructibleElement ConstructibleElement { get; private set; }
+
+	/// <summary>
+	/// Gets or sets the tile where the construction stands, when it stands on one.
+	/// </summary>
+	public WorldPosition WorldPosition { get; set; } = WorldPosition.Invalid;
 }

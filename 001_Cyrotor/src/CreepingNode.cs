@@ -1,3 +1,4 @@
+using System;
 using Cyrotor;
 using Cyrotor.Unity.Simulation;
 
@@ -14,7 +15,69 @@ public class CreepingNode : SimulationObjectWrapper, IFastTravelNodeGameEntity, 
 		this.PointOfInterest = pointOfInterest;
 	}
 
+	private GameEntityGUID dismantlingArmyGUID;
+
+	/// <summary>
+	/// Raised when an upgrade of the node is complete.
+	/// </summary>
+	public event EventHandler OnUpgradeComplete;
+
+	/// <summary>
+	/// Raised when an army starts or stops dismantling the node.
+	/// </summary>
+	public event Action<bool> DismantleStatusChanged;
+
 	public GameEntityGUID GUID { get; private set; }
+
+	/// <summary>
+	/// Gets or sets the improvement that the node grows.
+	/// </summary>
+	public CreepingNodeImprovementDefinition NodeDefinition { get; set; }
+
+	/// <summary>
+	/// Gets whether the node is still being built: it has never been upgraded.
+	/// </summary>
+	public bool IsUnderConstruction
+	{
+		get
+		{
+			return base.GetPropertyValue(SimulationProperties.CreepingNodeTimesUpgraded) == 0f;
+		}
+	}
+
+	/// <summary>
+	/// Gets or sets the army that dismantles the node, or the zero GUID; a change of status is told
+	/// to the listeners.
+	/// </summary>
+	public GameEntityGUID DismantlingArmyGUID
+	{
+		get
+		{
+			return this.dismantlingArmyGUID;
+		}
+		set
+		{
+			bool wasDismantling = this.dismantlingArmyGUID.IsValid;
+			this.dismantlingArmyGUID = value;
+			if (wasDismantling != value.IsValid && this.DismantleStatusChanged != null)
+			{
+				this.DismantleStatusChanged(value.IsValid);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Completes an upgrade of the node: it has been upgraded once more.
+	/// </summary>
+	public void Upgrade()
+	{
+		base.SetPropertyBaseValue(SimulationProperties.CreepingNodeTimesUpgraded, base.GetPropertyBaseValue(SimulationProperties.CreepingNodeTimesUpgraded) + 1f);
+		base.Refresh(false);
+		if (this.OnUpgradeComplete != null)
+		{
+			this.OnUpgradeComplete(this, EventArgs.Empty);
+		}
+	}
 
 	public Empire Empire { get; private set; }
 

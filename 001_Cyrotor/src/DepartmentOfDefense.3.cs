@@ -151,6 +151,16 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
 	/// maximum health.
 	/// </summary>
+	/// <summary>
+	/// Gets whether the tile hurts the army that stands on it: its units cannot move over the tile
+	/// (land units at sea, ships on land).
+	/// </summary>
+	public bool IsTileHarmfulForArmy(Army army, WorldPosition worldPosition)
+	{
+		PathfindingMovementCapacity tileMovementCapacity = base.PathfindingService.GetTileMovementCapacity(worldPosition, PathfindingFlags.None);
+		return tileMovementCapacity != PathfindingMovementCapacity.None && (tileMovementCapacity & army.GenerateContext().MovementCapacities) == PathfindingMovementCapacity.None;
+	}
+
 	public static Unit CreateUnitByDesign(GameEntityGUID guid, UnitDesign unitDesign)
 	{
 		Unit unit = new Unit(guid, unitDesign);

@@ -14,6 +14,22 @@ public class DepartmentOfForeignAffairs : Agency
 	{
 	}
 
+	/// <summary>
+	/// The faction trait with which an empire sees the orbs.
+	/// </summary>
+	public static readonly StaticString OrbHunterTrait = new StaticString("FactionTraitOrbHunter");
+
+	/// <summary>
+	/// Gets whether the empire sees the orbs through its faction's trait.
+	/// </summary>
+	public bool CanSeeOrbWithOrbHunterTrait
+	{
+		get
+		{
+			return base.Empire.SimulationObject.Tags.Contains(DepartmentOfForeignAffairs.OrbHunterTrait);
+		}
+	}
+
 	public DiplomaticRelation GetDiplomaticRelation(Empire empire)
 	{
 		DiplomaticRelation diplomaticRelation;

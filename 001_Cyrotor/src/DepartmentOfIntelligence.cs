@@ -31,6 +31,16 @@ public class DepartmentOfIntelligence : Agency
 	}
 
 	/// <summary>
+	/// Finds the spy this empire has infiltrated in a city's garrison: none until a spy is sent.
+	/// </summary>
+	public bool TryGetSpyOnGarrison(City city, out Unit spy, out InfiltrationProcessus.InfiltrationState infiltrationState)
+	{
+		spy = null;
+		infiltrationState = InfiltrationProcessus.InfiltrationState.None;
+		return false;
+	}
+
+	/// <summary>
 	/// Rounds up the spies infiltrated in a city: the round-up starts over.
 	/// </summary>
 	public void ExecuteRoundUp(City city)

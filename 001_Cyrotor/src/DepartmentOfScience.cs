@@ -25,6 +25,10 @@ public class DepartmentOfScience : Agency
 
 	private SimulationObjectWrapper research;
 
+	public delegate void ConstructibleElementEventHandler(object sender, ConstructibleElementEventArgs e);
+
+	public event DepartmentOfScience.ConstructibleElementEventHandler TechnologyUnlocked;
+
 	public DepartmentOfScience(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
 	}
@@ -71,6 +75,14 @@ public class DepartmentOfScience : Agency
 		return this.researchedTechnologies.Contains(technology.Name) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
 	}
 
+	/// <summary>
+	/// Gets the state of the technology of that name.
+	/// </summary>
+	public ConstructibleElement.State GetTechnologyState(string technologyName)
+	{
+		return this.researchedTechnologies.Contains(technologyName) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
+	}
+
 	public bool HaveResearchedShipTechnology()
 	{
 		return this.researchedTechnologies.Contains(DepartmentOfScience.ShipTechnologyName);
@@ -93,6 +105,10 @@ public class DepartmentOfScience : Agency
 			this.research.AddDescriptor(descriptor, false);
 		}
 		base.Empire.Refresh(false);
+		if (this.TechnologyUnlocked != null)
+		{
+			this.TechnologyUnlocked(this, new ConstructibleElementEventArgs(technology));
+		}
 		return true;
 	}
 

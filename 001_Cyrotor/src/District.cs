@@ -1,3 +1,4 @@
+using System;
 using Cyrotor;
 using Cyrotor.Unity.Simulation;
 
@@ -14,6 +15,8 @@ public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
 		this.Type = type;
 		this.WorldPosition = worldPosition;
 	}
+
+	public event EventHandler LevelChange;
 
 	public GameEntityGUID GUID { get; private set; }
 
@@ -63,6 +66,10 @@ public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
 		if (!silent)
 		{
 			this.Refresh(false);
+			if (this.LevelChange != null)
+			{
+				this.LevelChange(this, EventArgs.Empty);
+			}
 		}
 	}
 }

@@ -7,5 +7,7 @@ public enum DistrictSeparationType
 	Fence,
 	Battlement,
 	BattlementDoor,
-	CliffBattlement
+	CliffBattlement,
+	CliffBasic,
+	CliffEnhanced
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Cyrotor;
 
@@ -10,6 +11,13 @@ public class Fortress : Garrison, IGameEntityWithWorldPosition
 	/// The type of the points of interest that are a fortress's facilities.
 	/// </summary>
 	public static readonly StaticString Facility = new StaticString("Facility");
+
+	/// <summary>
+	/// The type of the point of interest that a fortress stands on.
+	/// </summary>
+	public static readonly StaticString Citadel = new StaticString("Citadel");
+
+	private Empire occupant;
 
 	private readonly GameEntityGUID guid;
 
@@ -48,7 +56,30 @@ public class Fortress : Garrison, IGameEntityWithWorldPosition
 		}
 	}
 
-	public Empire Occupant { get; set; }
+	public event EventHandler OccupantChange;
+
+	/// <summary>
+	/// Gets or sets the empire that occupies the fortress, or null; a change is told to the
+	/// listeners.
+	/// </summary>
+	public Empire Occupant
+	{
+		get
+		{
+			return this.occupant;
+		}
+		set
+		{
+			if (this.occupant != value)
+			{
+				this.occupant = value;
+				if (this.OccupantChange != null)
+				{
+					this.OccupantChange(this, EventArgs.Empty);
+				}
+			}
+		}
+	}
 
 	public bool IsOccupied
 	{

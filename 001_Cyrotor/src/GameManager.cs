@@ -7,6 +7,8 @@ using Cyrotor.Unity.Game;
 /// </summary>
 public class GameManager : Manager, IService, IGameService
 {
+	public static readonly GamePreferences Preferences = new GamePreferences();
+
 	public IGame Game { get; set; }
 
 	public override IEnumerator BindServices()

@@ -8,5 +8,7 @@ public interface IVisibilityService : IService
 {
 	event EventHandler<VisibilityRefreshedEventArgs> VisibilityRefreshed;
 
+	bool IsWorldPositionExploredFor(WorldPosition worldPosition, Empire empire);
+
 	void NotifyVisibilityHasChanged(Empire empire);
 }

@@ -24,4 +24,21 @@ public interface IWorldPositionningService : IService
 	bool IsWaterTile(WorldPosition worldPosition);
 
 	bool IsFrozenWaterTile(WorldPosition worldPosition);
+
+	District GetDistrict(WorldPosition worldPosition);
+
+	sbyte GetTerrainHeight(WorldPosition worldPosition);
+
+	/// <summary>
+	/// Gets whether a construction may stand on the tile: the tile bears none of the given
+	/// prevention bits.
+	/// </summary>
+	bool IsConstructible(WorldPosition worldPosition, int preventionBits);
+
+	/// <summary>
+	/// Gets the id of the river that flows through the tile, or -1.
+	/// </summary>
+	short GetRiverId(WorldPosition worldPosition);
+
+	WorldRiver GetRiver(short riverId);
 }

@@ -21,6 +21,11 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 
 	public event Action<IRegionalEffectsProviderGameEntity> RefreshProvidedRegionEffects;
 
+	/// <summary>
+	/// Raised as the kaiju's garrison is about to become an army.
+	/// </summary>
+	public event Action OnPrepareToConvertToArmyDelegate;
+
 	public GameEntityGUID GUID { get; private set; }
 
 	public KaijuEmpire KaijuEmpire { get; private set; }
@@ -60,6 +65,17 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 		get
 		{
 			return this.OnArmyMode() ? this.KaijuArmy.WorldPosition : ((this.KaijuGarrison == null) ? WorldPosition.Invalid : this.KaijuGarrison.WorldPosition);
+		}
+	}
+
+	/// <summary>
+	/// Gets the way the kaiju faces: its garrison's.
+	/// </summary>
+	public WorldOrientation WorldOrientation
+	{
+		get
+		{
+			return (this.KaijuGarrison == null) ? WorldOrientation.East : this.KaijuGarrison.WorldOrientation;
 		}
 	}
 

@@ -5,4 +5,13 @@ using System;
 /// </summary>
 public class OrbChangeEventArgs : EventArgs
 {
+	public OrbChangeEventArgs(WorldPosition[] worldPositions)
+	{
+		this.WorldPositions = worldPositions;
+	}
+
+	/// <summary>
+	/// Gets the tiles whose orbs changed.
+	/// </summary>
+	public WorldPosition[] WorldPositions { get; private set; }
 }

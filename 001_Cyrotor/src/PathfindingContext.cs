@@ -5,7 +5,7 @@ using Cyrotor;
 /// <summary>
 /// What a mover brings to a pathfinding request: its empire, where it can go and how far.
 /// </summary>
-public class PathfindingContext
+public class PathfindingContext : IPathfindingContextProvider
 {
 	public static readonly StaticString MovementCapacitySailDescriptor = new StaticString("MovementCapacitySail");
 
@@ -21,6 +21,17 @@ public class PathfindingContext
 		this.RefreshMovementCapacity(units);
 	}
 
+	/// <summary>
+	/// A context of no units, that goes where the movement capacity says.
+	/// </summary>
+	public PathfindingContext(GameEntityGUID guid, Empire empire, PathfindingMovementCapacity movementCapacity)
+	{
+		this.GUID = guid;
+		this.Empire = empire;
+		this.Goal = WorldPosition.Invalid;
+		this.MovementCapacities = movementCapacity;
+	}
+
 	public GameEntityGUID GUID { get; private set; }
 
 	public Empire Empire { get; private set; }
@@ -29,7 +40,7 @@ public class PathfindingContext
 
 	public PathfindingMovementCapacity MovementCapacities { get; private set; }
 
-	public float CurrentMovementRatio { get; private set; }
+	public float CurrentMovementRatio { get; set; }
 
 	public float MaximumMovement { get; private set; }
 
@@ -40,6 +51,11 @@ public class PathfindingContext
 	public bool IsPrivateers { get; private set; }
 
 	public bool IsCamouflaged { get; private set; }
+
+	public PathfindingContext GenerateContext()
+	{
+		return this;
+	}
 
 	public void AddMovementCapacity(PathfindingMovementCapacity movementCapacity)
 	{

@@ -141,6 +141,27 @@ public class PathfindingManager : GameAncillary, IService, IPathfindingService
 	}
 
 	/// <summary>
+	/// Gives the indices of the path's tiles where the mover's turns end: from its movement left,
+	/// then a turn's full movement, each step costing its transition.
+	/// </summary>
+	private int[] GetControlPoints(PathfindingContext context, List<WorldPosition> path)
+	{
+		List<int> controlPoints = new List<int>();
+		float movement = context.CurrentMovementRatio * context.MaximumMovement;
+		for (int index = 0; index + 1 < path.Count; index++)
+		{
+			float cost = this.GetTransitionCost(path[index], path[index + 1], context.MovementCapacities, PathfindingFlags.IgnoreArmies);
+			if (cost > movement && context.MaximumMovement > 0f)
+			{
+				controlPoints.Add(index);
+				movement = context.MaximumMovement;
+			}
+			movement -= cost;
+		}
+		return controlPoints.ToArray();
+	}
+
+	/// <summary>
 	/// Searches the tiles outwards from the start, the nearest first: up to the goal, or the first
 	/// tile that the predicate accepts; each tile reached is handed to the visitor. Returns the
 	/// path found, from the start, or null.
@@ -165,7 +186,11 @@ public class PathfindingManager : GameAncillary, IService, IPathfindingService
 				{
 					path.Insert(0, tile);
 				}
-				return new PathfindingResult(new WorldPath(path));
+				return new PathfindingResult(new WorldPath(path)
+				{
+					PathfindingContext = context,
+					ControlPoints = this.GetControlPoints(context, path)
+				});
 			}
 			for (int orientation = 0; orientation < (int)WorldOrientation.Count; orientation++)
 			{

@@ -1,3 +1,4 @@
+using System;
 using Cyrotor;
 using Cyrotor.Unity.Simulation;
 using Cyrotor.Xml;
@@ -40,6 +41,39 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 	public GameEntityGUID ArmyPillaging { get; private set; }
 
 	public ConstructibleElement PointOfInterestImprovement { get; set; }
+
+	/// <summary>
+	/// Gets or sets the improvement of the creeping node that grows on the point of interest, or
+	/// null.
+	/// </summary>
+	public CreepingNodeImprovementDefinition CreepingNodeImprovement { get; set; }
+
+	public event EventHandler<EventArgs> OnUntappedDustDepositsChange;
+
+	private bool untappedDustDeposits;
+
+	/// <summary>
+	/// Gets or sets whether the point of interest holds dust that no one has tapped; a change is
+	/// told to the listeners.
+	/// </summary>
+	public bool UntappedDustDeposits
+	{
+		get
+		{
+			return this.untappedDustDeposits;
+		}
+		set
+		{
+			if (this.untappedDustDeposits != value)
+			{
+				this.untappedDustDeposits = value;
+				if (this.OnUntappedDustDepositsChange != null)
+				{
+					this.OnUntappedDustDepositsChange(this, EventArgs.Empty);
+				}
+			}
+		}
+	}
 
 	public void SetArmyPillaging(GameEntityGUID armyGuid)
 	{

@@ -9,4 +9,9 @@ public class Road
 	}
 
 	public WorldPosition[] WorldPositions { get; private set; }
+
+	/// <summary>
+	/// Gets or sets what moves on the road: ground units, unless it is a sea lane.
+	/// </summary>
+	public PathfindingMovementCapacity PathfindingMovementCapacity { get; set; } = PathfindingMovementCapacity.Ground;
 }

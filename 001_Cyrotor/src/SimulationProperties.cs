@@ -7,6 +7,8 @@ public static class SimulationProperties
 {
 	public static readonly StaticString ActionPointsSpent = new StaticString("ActionPointsSpent");
 
+	public static readonly StaticString CreepingNodeTimesUpgraded = new StaticString("CreepingNodeTimesUpgraded");
+
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
 
 	public static readonly StaticString CityDefensePoint = new StaticString("CityDefensePoint");

@@ -16,6 +16,14 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 		serviceContainer.AddService<IVisibilityService>(this);
 	}
 
+	/// <summary>
+	/// Every tile of the map is explored, by every empire.
+	/// </summary>
+	public bool IsWorldPositionExploredFor(WorldPosition worldPosition, Empire empire)
+	{
+		return worldPosition.IsValid;
+	}
+
 	public void NotifyVisibilityHasChanged(Empire empire)
 	{
 		if (this.VisibilityRefreshed != null)

@@ -7,8 +7,8 @@ using Cyrotor.IO;
 using Cyrotor.Utilities.Maps;
 
 /// <summary>
-/// The world map: its size, its regions and the layers of its atlas. It is read from a world file,
-/// whose regions list their tiles; the terrain of a tile is its region's.
+/// The world map: its size, its regions, its rivers and the layers of its atlas. It is read from a
+/// world file, whose regions and rivers list their tiles; the terrain of a tile is its region's.
 /// </summary>
 public class World
 {
@@ -16,6 +16,7 @@ public class World
 	{
 		this.WorldParameters = worldParameters;
 		this.Regions = regions;
+		this.Rivers = new WorldRiver[0];
 		this.Atlas = new WorldAtlas();
 		GridMap<short> regionMap = new GridMap<short>(WorldAtlas.Maps.Regions, worldParameters.Rows, worldParameters.Columns);
 		for (int row = 0; row < worldParameters.Rows; row++)
@@ -97,7 +98,10 @@ public class World
 				regions[index] = region;
 			}
 		}
-		return new World(worldParameters, regions);
+		return new World(worldParameters, regions)
+		{
+			Rivers = world.Elements("River").Select((XElement river, int index) => new WorldRiver((short)index, World.ParsePositions((string)river.Attribute("Tiles")))).ToArray()
+		};
 	}
 
 	/// <summary>
@@ -109,6 +113,11 @@ public class World
 	}
 
 	public Region[] Regions { get; private set; }
+
+	/// <summary>
+	/// Gets the rivers of the world file's &lt;River Tiles&gt;, each with its tiles from its source.
+	/// </summary>
+	public WorldRiver[] Rivers { get; private set; }
 
 	public WorldAtlas Atlas { get; private set; }
 }

@@ -21,6 +21,24 @@ public class WorldPath : IXmlSerializable
 
 	public WorldPosition[] WorldPositions { get; private set; }
 
+	/// <summary>
+	/// Gets or sets the context of the mover the path was found for, or null.
+	/// </summary>
+	public PathfindingContext PathfindingContext { get; set; }
+
+	/// <summary>
+	/// Gets or sets the indices of the tiles where the mover's turns end on the way.
+	/// </summary>
+	public int[] ControlPoints { get; set; } = new int[0];
+
+	public int Length
+	{
+		get
+		{
+			return this.WorldPositions.Length;
+		}
+	}
+
 	public WorldPosition Origin
 	{
 		get

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Utilities.Maps;
 
@@ -9,13 +10,24 @@ using Cyrotor.Utilities.Maps;
 /// </summary>
 public class WorldPositionning : GameAncillary, IService, IWorldPositionningService
 {
+	/// <summary>
+	/// The prevention bit of the tiles where no city extends: the water's.
+	/// </summary>
+	public const int PreventsDistrictTypeExtensionConstruction = 1;
+
 	private GridMap<short> regionMap;
+
+	private IGameEntityRepositoryService gameEntityRepositoryService;
 
 	public World World { get; private set; }
 
 	public override IEnumerator BindServices(IServiceContainer serviceContainer)
 	{
 		yield return base.BindServices(serviceContainer);
+		yield return base.BindService<IGameEntityRepositoryService>(serviceContainer, delegate(IGameEntityRepositoryService service)
+		{
+			this.gameEntityRepositoryService = service;
+		});
 		serviceContainer.AddService<IWorldPositionningService>(this);
 	}
 
@@ -96,6 +108,40 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 	public bool IsFrozenWaterTile(WorldPosition worldPosition)
 	{
 		return this.IsWaterTile(worldPosition) && Cyrotor.Unity.Simulation.SimulationGlobal.GlobalTagsContains(DownloadableContent13.FrozenTile);
+	}
+
+	public District GetDistrict(WorldPosition worldPosition)
+	{
+		return this.gameEntityRepositoryService.GetEntitiesAtWorldPositionAsEnumerable(worldPosition).OfType<District>().FirstOrDefault();
+	}
+
+	/// <summary>
+	/// The world file gives no relief: every tile of the map stands at height 0.
+	/// </summary>
+	public sbyte GetTerrainHeight(WorldPosition worldPosition)
+	{
+		return 0;
+	}
+
+	public bool IsConstructible(WorldPosition worldPosition, int preventionBits)
+	{
+		if (!this.World.WorldParameters.Contains(worldPosition))
+		{
+			return false;
+		}
+		int tileBits = this.IsWaterTile(worldPosition) ? WorldPositionning.PreventsDistrictTypeExtensionConstruction : 0;
+		return (tileBits & preventionBits) == 0;
+	}
+
+	public short GetRiverId(WorldPosition worldPosition)
+	{
+		WorldRiver river = this.World.Rivers.FirstOrDefault((WorldRiver item) => item.RiverPositions.Contains(worldPosition));
+		return (river == null) ? (short)-1 : river.Id;
+	}
+
+	public WorldRiver GetRiver(short riverId)
+	{
+		return (riverId >= 0 && riverId < this.World.Rivers.Length) ? this.World.Rivers[riverId] : null;
 	}
 
 	public bool IsWaterTile(WorldPosition worldPosition)

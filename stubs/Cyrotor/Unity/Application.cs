@@ -26,6 +26,18 @@ namespace Cyrotor.Unity.Framework
         public static uint SteamAppID { get; set; }
 
         /// <summary>
+        /// Gets the id of the signed-in user: the account number of the Steam user, zero when
+        /// none is signed in.
+        /// </summary>
+        public static uint UserUniqueID
+        {
+            get
+            {
+                return Cyrotor.Interop.Steamworks.SteamAPI.SteamUser == null ? 0u : Cyrotor.Interop.Steamworks.SteamAPI.SteamUser.SteamID.AccountID;
+            }
+        }
+
+        /// <summary>
         /// Gets whether every manager of the scene has bound its services.
         /// </summary>
         public static bool ServicesBound { get; private set; }

@@ -8,13 +8,6 @@ namespace Cyrotor.Unity.Behaviours
     }
 }
 
-namespace Cyrotor.Unity.Session
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Cyrotor.Unity.DownloadableContent
 {
     internal static class NamespaceMarker
@@ -106,14 +99,105 @@ namespace Cyrotor.Unity.Presentation
     }
 }
 
-namespace Cyrotor.Unity.Math
+namespace Cyrotor.Unity.Xml.Serialization
 {
     internal static class NamespaceMarker
     {
     }
 }
 
-namespace Cyrotor.Unity.Xml.Serialization
+namespace Cyrotor.Gui
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Geometry
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Graphics.Tools
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.StringManipulation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Native.Mouse
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Xml.Serialization.UnityAdapters
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.WorldGenerator
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.WorldGenerator.Embedded
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.WorldGenerator.Generator
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Graphics.Rendering
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Framework.World
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Game.Network
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.AI.BehaviorTree
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.UserInterface
 {
     internal static class NamespaceMarker
     {

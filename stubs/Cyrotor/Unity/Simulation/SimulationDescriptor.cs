@@ -93,7 +93,7 @@ namespace Cyrotor.Unity.Simulation
     public class SimulationModifierDescriptor
     {
         [XmlAttribute("TargetProperty")]
-        public string TargetProperty { get; set; }
+        public string TargetPropertyName { get; set; }
 
         [XmlAttribute("Operation")]
         public SimulationModifierOperation Operation { get; set; }

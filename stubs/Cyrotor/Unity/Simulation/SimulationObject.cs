@@ -283,7 +283,7 @@ namespace Cyrotor.Unity.Simulation
             return holder.descriptors
                 .Where(descriptor => descriptor.SimulationModifierDescriptors != null)
                 .SelectMany(descriptor => descriptor.SimulationModifierDescriptors)
-                .Where(modifier => modifier.TargetProperty == propertyName);
+                .Where(modifier => modifier.TargetPropertyName == propertyName);
         }
 
         private void MarkDirty()

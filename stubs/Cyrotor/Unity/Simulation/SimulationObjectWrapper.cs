@@ -3,6 +3,7 @@
 namespace Cyrotor.Unity.Simulation
 {
     using System;
+    using System.ComponentModel;
     using System.Linq;
 
     using Cyrotor.Unity.Framework;
@@ -31,6 +32,11 @@ namespace Cyrotor.Unity.Simulation
         /// Raised after each refresh that is not silent.
         /// </summary>
         public event PropertiesRefreshedEventHandler Refreshed;
+
+        /// <summary>
+        /// Raised when a descriptor is added or removed.
+        /// </summary>
+        public event CollectionChangeEventHandler DescriptorCollectionChanged;
 
         public SimulationObject SimulationObject { get; private set; }
 
@@ -73,16 +79,36 @@ namespace Cyrotor.Unity.Simulation
             }
 
             this.SimulationObject.AddDescriptor(descriptor);
+            this.OnDescriptorCollectionChanged(CollectionChangeAction.Add, descriptor);
         }
 
         public void RemoveDescriptor(SimulationDescriptor descriptor)
         {
             this.SimulationObject.RemoveDescriptor(descriptor);
+            this.OnDescriptorCollectionChanged(CollectionChangeAction.Remove, descriptor);
         }
 
         public void RemoveDescriptorByName(StaticString name)
         {
             this.SimulationObject.RemoveDescriptorByName(name);
+            this.OnDescriptorCollectionChanged(CollectionChangeAction.Remove, name);
+        }
+
+        /// <summary>
+        /// Gets the first descriptor held of that type, or null.
+        /// </summary>
+        public SimulationDescriptor GetDescriptorFromType(string type)
+        {
+            return this.SimulationObject.Descriptors.FirstOrDefault(descriptor => descriptor.Type == type);
+        }
+
+        /// <summary>
+        /// Gets the name of the first descriptor held of that type, or the empty string.
+        /// </summary>
+        public string GetDescriptorNameFromType(string type)
+        {
+            SimulationDescriptor descriptor = this.GetDescriptorFromType(type);
+            return descriptor == null ? string.Empty : (string)descriptor.Name;
         }
 
         /// <summary>
@@ -96,6 +122,14 @@ namespace Cyrotor.Unity.Simulation
             }
 
             this.AddDescriptor(descriptor, true);
+        }
+
+        protected virtual void OnDescriptorCollectionChanged(CollectionChangeAction action, object element)
+        {
+            if (this.DescriptorCollectionChanged != null)
+            {
+                this.DescriptorCollectionChanged(this, new CollectionChangeEventArgs(action, element));
+            }
         }
 
         public void AddChild(SimulationObjectWrapper child)

@@ -1,0 +1,14 @@
+/// <summary>
+/// A village of a minor empire, on a point of interest; a major empire may pacify it.
+/// </summary>
+public class Village
+{
+	public Village(PointOfInterest pointOfInterest)
+	{
+		this.PointOfInterest = pointOfInterest;
+	}
+
+	public PointOfInterest PointOfInterest { get; private set; }
+
+	public bool HasBeenPacified { get; set; }
+}

@@ -1,0 +1,66 @@
+using System.Collections;
+using Cyrotor;
+using Cyrotor.Unity.Framework;
+using UnityEngine;
+
+/// <summary>
+/// The view of the world map. Entering it loads its world view technique, "3D" unless another
+/// was loaded before: the technique is made from its prefab among the resources
+/// (WorldViewTechniques/name); leaving it unloads the technique.
+/// </summary>
+public class WorldView : Cyrotor.Unity.View.View
+{
+	public const string DefaultWorldViewTechniqueName = "3D";
+
+	public WorldViewTechnique CurrentWorldViewTechnique { get; private set; }
+
+	public string CurrentWorldViewTechniqueName { get; private set; }
+
+	/// <summary>
+	/// Unloads the current technique and loads the one of that name.
+	/// </summary>
+	public void ReloadWorldViewTechnique(string worldViewTechniqueName)
+	{
+		base.StartCoroutine(this.LoadWorldViewTechnique(worldViewTechniqueName));
+	}
+
+	protected override IEnumerator OnViewEnter()
+	{
+		yield return base.OnViewEnter();
+		yield return this.LoadWorldViewTechnique(this.CurrentWorldViewTechniqueName ?? WorldView.DefaultWorldViewTechniqueName);
+	}
+
+	protected override IEnumerator OnViewLeave()
+	{
+		this.UnloadWorldViewTechnique();
+		yield return base.OnViewLeave();
+	}
+
+	private IEnumerator LoadWorldViewTechnique(string worldViewTechniqueName)
+	{
+		GameObject prefab = Resources.Load("WorldViewTechniques/" + worldViewTechniqueName) as GameObject;
+		if (prefab == null || prefab.GetComponent<WorldViewTechnique>() == null)
+		{
+			Diagnostics.LogError("There is no world view technique named '{0}'.", worldViewTechniqueName);
+			yield break;
+		}
+		this.UnloadWorldViewTechnique();
+		GameObject instance = Object.Instantiate<GameObject>(prefab);
+		instance.name = worldViewTechniqueName;
+		instance.transform.SetParent(base.transform, false);
+		instance.SetActive(true);
+		this.CurrentWorldViewTechniqueName = worldViewTechniqueName;
+		this.CurrentWorldViewTechnique = instance.GetComponent<WorldViewTechnique>();
+		yield return this.CurrentWorldViewTechnique.Load(this);
+	}
+
+	private void UnloadWorldViewTechnique()
+	{
+		if (this.CurrentWorldViewTechnique != null)
+		{
+			this.CurrentWorldViewTechnique.Unload();
+			Object.Destroy(this.CurrentWorldViewTechnique.gameObject);
+			this.CurrentWorldViewTechnique = null;
+		}
+	}
+}
