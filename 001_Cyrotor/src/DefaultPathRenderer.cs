@@ -182,7 +182,7 @@ public class DefaultPathRenderer : WorldViewTechniqueAncillary, IService, IPathR
                     {
                         // Water transitions are built by name through the mapping service, so the
                         // enum names must match mapped entries.
-                        newPointGameObject = wordEntityMappingService.Instantiate("DefaultPathRenderer." + pathPointType, null, null);
+                        newPointGameObject = wordEntityMappingService.Instantiate(null, "DefaultPathRenderer." + pathPointType, null);
                     }
                 }
                 break;

@@ -8,7 +8,8 @@ using Cyrotor.Unity.Game;
 
 /// <summary>
 /// Launches the game: its world, its services and empires, and the player controllers that give
-/// each empire's orders; then tells the server that the game is launched. When the settings name
+/// each empire's orders; then has the scene show the world view, and tells the server that the
+/// game is launched. When the settings name
 /// a save that can be read, the game is loaded from it instead of the world file.
 /// </summary>
 public class GameClientState_LaunchGame : GameClientState
@@ -64,6 +65,11 @@ public class GameClientState_LaunchGame : GameClientState
 		if (player != null)
 		{
 			playerControllerRepository.SetActivePlayerController(player.PlayerControllers.Client);
+		}
+		IViewService viewService = Services.GetService<IViewService>();
+		if (viewService != null)
+		{
+			viewService.PostViewChange(typeof(WorldView));
 		}
 		Cyrotor.Unity.Messaging.Message message = new GameClientStateMessage(typeof(GameClientState_LaunchGame).Name);
 		base.GameClient.SendMessageToServer(ref message);

@@ -48,8 +48,8 @@ public class OGV_Flames_SceneEventFxControl : MonoBehaviour
         _animation.AddClip(cameraClip01, "clip01");
         _animation.AddClip(cameraClip02, "clip02");
         //Set animation speed
-        _animation["OGV_Flames_Camera_01"].speed = clip01Speed;
-        _animation["OGV_Flames_Camera_02"].speed = clip02Speed;
+        _animation["clip01"].speed = clip01Speed;
+        _animation["clip02"].speed = clip02Speed;
 
         _animation.clip = cameraClip01;
         _animation.Play();
