@@ -36,6 +36,14 @@ public class WorldView : Cyrotor.Unity.View.View
 		yield return base.OnViewLeave();
 	}
 
+	/// <summary>
+	/// The technique lets its world entities go before the scene is destroyed.
+	/// </summary>
+	protected virtual void OnApplicationQuit()
+	{
+		this.UnloadWorldViewTechnique();
+	}
+
 	private IEnumerator LoadWorldViewTechnique(string worldViewTechniqueName)
 	{
 		GameObject prefab = Resources.Load("WorldViewTechniques/" + worldViewTechniqueName) as GameObject;

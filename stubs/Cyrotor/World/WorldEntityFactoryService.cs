@@ -41,6 +41,7 @@ public class WorldEntityFactoryService : IWorldEntityFactoryService
         GameObject prefab = (GameObject)Resources.Load(typeof(T).Name);
         GameObject gameObject = Object.Instantiate<GameObject>(prefab);
         gameObject.name = string.Format("{0} {1}", typeof(T).Name, guid);
+        gameObject.SetActive(true);
         if (parent != null)
         {
             gameObject.transform.SetParent(parent, false);
