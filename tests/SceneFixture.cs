@@ -92,7 +92,10 @@ namespace Tests
             Assert.True(condition());
         }
 
-        private void RunUntil(Func<bool> condition)
+        /// <summary>
+        /// Runs the player's frames until the condition holds.
+        /// </summary>
+        public void RunUntil(Func<bool> condition)
         {
             for (int frame = 0; frame < 1000 && !condition(); frame++)
             {

@@ -141,7 +141,10 @@ public partial class DefaultWorldPathRepresentation
         }
 
         PathPointInstance pathPointInstance = this.pathPointProvider.GetPathPointInstance(pathPointType, variationIndex);
-        this.pointInstancesPool.Add(pathPointInstance);
+        if (pathPointInstance != null)
+        {
+            this.pointInstancesPool.Add(pathPointInstance);
+        }
         return pathPointInstance;
     }
 
