@@ -30,6 +30,7 @@ public class GameClientState_LaunchGame : GameClientState
 			new WorldPositionning(),
 			new PathfindingManager(),
 			new EncounterRepository(),
+			new BattleEncounterRepository(),
 			new TradeManager(),
 			new FastTravelNodeRepository(),
 			playerControllerRepository,
@@ -39,7 +40,8 @@ public class GameClientState_LaunchGame : GameClientState
 			new RegionalEffectsManager(),
 			new KaijuTechsManager(),
 			new DiplomacyManager(),
-			new GameSerializationManager()
+			new GameSerializationManager(),
+			new GuiNotificationManager()
 		};
 		GameSaveDescriptor gameSaveDescriptor = null;
 		string gameSaveFilePath = base.GameClient.Settings.GameSaveFilePath;
