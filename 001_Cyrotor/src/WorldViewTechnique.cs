@@ -8,8 +8,9 @@ using Cyrotor.Unity.Game;
 /// A way for the world view to show the world: it holds the view's services (the entity factory,
 /// mapping and culling services, and those its ancillaries register), the world controller, and
 /// the ancillaries that are components of its game object. Loading waits for the launched game
-/// (the active player's), binds and loads the ancillaries, then has the world controller show the
-/// game's entities.
+/// (the active player's), binds the ancillaries' services and starts their loading (each at its
+/// own pace: one may wait for a game service), then has the world controller show the game's
+/// entities.
 /// </summary>
 public class WorldViewTechnique : Behaviour
 {
@@ -67,11 +68,16 @@ public class WorldViewTechnique : Behaviour
 		}
 		foreach (WorldViewTechniqueAncillary ancillary in this.ancillaries)
 		{
-			yield return ancillary.Load();
+			ancillary.StartCoroutine(ancillary.Load(), this.Ancillary_Load_ExceptionHandler);
 		}
 		yield return this.WorldController.Load(this, game);
 		this.IsLoaded = true;
 		Diagnostics.Log("[View] The world view technique '{0}' is loaded.", base.name);
+	}
+
+	private void Ancillary_Load_ExceptionHandler(object sender, CoroutineExceptionEventArgs e)
+	{
+		Diagnostics.LogError("A world view technique ancillary could not be loaded: {0}", e.Exception.ToString());
 	}
 
 	public virtual void Unload()
