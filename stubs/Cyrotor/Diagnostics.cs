@@ -79,7 +79,7 @@ namespace Cyrotor
         {
             if (!condition)
             {
-                Diagnostics.Write("Assertion failed: ", null, Diagnostics.Format(format, args) + Environment.StackTrace);
+                Diagnostics.Write("Assertion failed: ", null, Diagnostics.Format(format, args));
             }
         }
 
