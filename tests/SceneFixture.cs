@@ -68,12 +68,15 @@ namespace Tests
         }
 
         /// <summary>
-        /// Ends the turn as the player would, and runs the game until the next one is played.
+        /// Ends the turn as the player would, once the AI has played it, and runs the game until
+        /// the next one is played.
         /// </summary>
         public void PlayTurn()
         {
             int turn = this.GameClient.Game.Turn;
-            Assert.True(this.GameClient.Game.Services.GetService<IEndTurnService>().TryToEndTurn());
+            IEndTurnService endTurnService = this.GameClient.Game.Services.GetService<IEndTurnService>();
+            this.RunGame(endTurnService.CanEndTurn);
+            Assert.True(endTurnService.TryToEndTurn());
             this.RunGame(() => this.GameClient.Game.Turn > turn && this.GameClient.CurrentState is GameClientState_Turn_Main);
         }
 

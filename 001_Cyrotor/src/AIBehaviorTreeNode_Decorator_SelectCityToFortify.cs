@@ -69,9 +69,9 @@ public class AIBehaviorTreeNode_Decorator_SelectCityToFortify : AIBehaviorTreeNo
 		float propertyValue = army.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
 		float propertyValue2 = army.GetPropertyValue(SimulationProperties.ActionPointsSpent);
 		float costInActionPoints = this.armyActionFortify.GetCostInActionPoints();
-		// Needs action points left strictly beyond the fortify cost. Maximum 3, spent 1 and cost 2
-		// give 3 <= 3, so the node fails with ErrorCode 33.
-		if (propertyValue <= propertyValue2 + costInActionPoints)
+		// Needs action points left for the fortify cost, as the army action does. Maximum 3, spent
+		// 2 and cost 2 give 3 < 4, so the node fails with ErrorCode 33.
+		if (propertyValue < propertyValue2 + costInActionPoints)
 		{
 			aiBehaviorTree.ErrorCode = 33;
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;

@@ -155,7 +155,7 @@ public class AICommanderMission_AttackAndTameKaijuDefault : AICommanderMissionWi
 		{
 			AICommander_KaijuAdquisition commanderObjective = this.Commander as AICommander_KaijuAdquisition;
 			// Marks the matching blackboard request obtained, matched on region and kaiju GUID.
-			EvaluableMessage_AttackAndTameKaiju evaluableMessage_AttackAndTameKaiju = commanderObjective.AIPlayer.Blackboard.FindFirst<EvaluableMessage_AttackAndTameKaiju>(BlackboardLayerID.Empire, (EvaluableMessage_AttackAndTameKaiju match) => match.RegionIndex == commanderObjective.RegionIndex && match.KaijuGUID == commanderObjective.Kaiju.GUID);
+			EvaluableMessage_AttackAndTameKaiju evaluableMessage_AttackAndTameKaiju = commanderObjective.AIPlayer.Blackboard.FindFirst<EvaluableMessage_AttackAndTameKaiju>(BlackboardLayerID.Empire, (EvaluableMessage_AttackAndTameKaiju match) => match.RegionIndex == commanderObjective.RegionIndex && match.KaijuGUID == this.Kaiju.GUID);
 			if (evaluableMessage_AttackAndTameKaiju != null)
 			{
 				evaluableMessage_AttackAndTameKaiju.SetObtained();

@@ -42,7 +42,7 @@ public class AICommanderMission_MantaResource : AICommanderMission
 
         // No zone is passed; the parameter list stays empty.
         var missionParametersAsList = new List<object>();
-        if (this.TryCreateArmyMission("MantaExploration", missionParametersAsList))
+        if (this.TryCreateArmyMission("MantaResource", missionParametersAsList))
             return true;
         return false;
     }

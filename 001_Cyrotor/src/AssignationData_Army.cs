@@ -80,7 +80,10 @@ public class AssignationData_Army : AssignationData
 		{
 			// Example: power 60 against a best of 120 boosts by 0.25; 4 units against a maximum of
 			// 8 boosts by another 0.25.
-			num = AILayer.Boost(num, propertyValue2 / b * 0.5f);
+			if (b > 0f)
+			{
+				num = AILayer.Boost(num, propertyValue2 / b * 0.5f);
+			}
 			num = AILayer.Boost(num, (float)count2 / num2 * 0.5f);
 		}
 		base.GarrisonSpecialtyNeed[3] = num;

@@ -9,7 +9,7 @@ using Cyrotor.Xml.Serialization;
 /// A city: its garrison's units, its districts, its militia and camp, and who holds how much of
 /// its ownership. It is a child of its empire in the simulation.
 /// </summary>
-public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire
+public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire, IWorldPositionable
 {
 	public static readonly StaticString TagCityStatusRazed = new StaticString("CityStatusRazed");
 

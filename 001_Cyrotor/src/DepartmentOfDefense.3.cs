@@ -171,6 +171,24 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	}
 
 	/// <summary>
+	/// Gets the design of a model that the database holds, in its latest revision, or null.
+	/// </summary>
+	public static UnitDesign GetClosestUnitDesign(IUnitDesignDatabase unitDesignDatabase, uint model)
+	{
+		return unitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable().Where((UnitDesign match) => match.Model == model).OrderByDescending((UnitDesign match) => match.ModelRevision).FirstOrDefault();
+	}
+
+	/// <summary>
+	/// Tells whether units heal on a tile: one of the empire's cities that no empire besieges
+	/// (its garrison heals there each turn).
+	/// </summary>
+	public bool CanBeHealedAtWorldPosition(WorldPosition worldPosition)
+	{
+		District district = base.WorldPositionningService.GetDistrict(worldPosition);
+		return district != null && district.City.Empire == base.Empire && district.City.BesiegingEmpire == null;
+	}
+
+	/// <summary>
 	/// Heals a unit by its regeneration per turn, a share of its maximum health, made greater by
 	/// the garrison's modifier and each rebuilt pacified village.
 	/// </summary>

@@ -72,4 +72,13 @@ public class DepartmentOfForeignAffairs : Agency
 		StaticString state = this.GetDiplomaticRelation(entityWithEmpire.Empire).State.Name;
 		return !new StaticString[] { DiplomaticRelationState.Names.Peace, DiplomaticRelationState.Names.Truce, DiplomaticRelationState.Names.Alliance }.Contains(state);
 	}
+
+	/// <summary>
+	/// Whether another empire is a friend of this one: at peace or allied with it.
+	/// </summary>
+	public bool IsFriend(Empire empire)
+	{
+		StaticString state = this.GetDiplomaticRelation(empire).State.Name;
+		return state == DiplomaticRelationState.Names.Peace || state == DiplomaticRelationState.Names.Alliance;
+	}
 }

@@ -38,6 +38,14 @@ public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
 	/// </summary>
 	public int EmpireEarthquakeBits { get; set; }
 
+	/// <summary>
+	/// Tells whether a district is a tile of the city proper: its centre or an extension.
+	/// </summary>
+	public static bool IsACityTile(District district)
+	{
+		return district.Type == DistrictType.Center || district.Type == DistrictType.Extension;
+	}
+
 	public override void ReadXml(Cyrotor.Xml.XmlReader reader)
 	{
 		this.Level = reader.GetAttribute<int>("Level");

@@ -322,7 +322,7 @@ public class EvaluableMessage : BlackboardMessage
 		this.Interest.Reset();
 		if (globalMotivation < 0f || globalMotivation > 1f || localOpportunity < 0f || localOpportunity > 1f)
 		{
-			Diagnostics.LogWarning("[SCORING] One or more component of score are wrong (glob: {0} loc: {1}), setting Interest to 0.12345", new object[]
+			Diagnostics.LogWarning("[SCORING] One or more component of score are wrong (glob: {0} loc: {1}), setting Interest to 0.1234", new object[]
 			{
 				globalMotivation,
 				localOpportunity

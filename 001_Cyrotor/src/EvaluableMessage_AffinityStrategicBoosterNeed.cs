@@ -6,7 +6,7 @@ using Cyrotor.Unity.Framework;
 /// </summary>
 public class EvaluableMessage_AffinityStrategicBoosterNeed : EvaluableMessage
 {
-	public EvaluableMessage_AffinityStrategicBoosterNeed() : base(BlackboardLayerID.City)
+	public EvaluableMessage_AffinityStrategicBoosterNeed() : base(BlackboardLayerID.Empire)
 	{
 	}
 

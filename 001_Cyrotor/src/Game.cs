@@ -15,7 +15,8 @@ using UnityEngine;
 /// their services and tells them when the world is loaded; then it makes the empires and gives
 /// each major empire the city and army that the world file starts it with. Its XML holds its
 /// turn, its world file, the entity registry's counter, the regions, the empires, the researched
-/// kaiju technologies and the diplomatic contracts; a saved game is loaded from it.
+/// kaiju technologies, the diplomatic contracts and the AI's blackboards; a saved game is loaded
+/// from it.
 /// </summary>
 public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 {
@@ -138,7 +139,7 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 
 	/// <summary>
 	/// Reads the turn, the entity registry's counter, the regions, each empire, then the
-	/// researched kaiju technologies and the diplomacy's contracts.
+	/// researched kaiju technologies, the diplomacy's contracts and the AI's blackboards.
 	/// </summary>
 	public void ReadXml(Cyrotor.Xml.XmlReader reader)
 	{
@@ -165,6 +166,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 		reader.ReadElementSerializable(ref kaijuTechs);
 		IXmlSerializable diplomacy = this.ancillaries.OfType<DiplomacyManager>().Single();
 		reader.ReadElementSerializable(ref diplomacy);
+		IXmlSerializable aiScheduler = this.ancillaries.OfType<AIScheduler>().Single();
+		reader.ReadElementSerializable(ref aiScheduler);
 	}
 
 	public void WriteXml(Cyrotor.Xml.XmlWriter writer)
@@ -194,6 +197,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 		writer.WriteElementSerializable(ref kaijuTechs);
 		IXmlSerializable diplomacy = this.ancillaries.OfType<DiplomacyManager>().Single();
 		writer.WriteElementSerializable(ref diplomacy);
+		IXmlSerializable aiScheduler = this.ancillaries.OfType<AIScheduler>().Single();
+		writer.WriteElementSerializable(ref aiScheduler);
 	}
 
 	public override void Dispose()

@@ -7,8 +7,8 @@ using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 
 /// <summary>
-/// Launches the game: its world, its services and empires, and the player controllers that give
-/// each empire's orders; then tells the server that the game is launched. When the settings name
+/// Launches the game: its world, its services (the AI's among them) and empires, and the player
+/// controllers that give each empire's orders; then tells the server that the game is launched. When the settings name
 /// a save that can be read, the game is loaded from it instead of the world file.
 /// </summary>
 public class GameClientState_LaunchGame : GameClientState
@@ -33,6 +33,7 @@ public class GameClientState_LaunchGame : GameClientState
 			new FastTravelNodeRepository(),
 			playerControllerRepository,
 			new EndTurnService(base.GameClient),
+			new AIScheduler(game),
 			new SeasonManager(),
 			new VisibilityManager(),
 			new RegionalEffectsManager(),

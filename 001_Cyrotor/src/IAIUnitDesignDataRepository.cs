@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using Cyrotor;
 using Cyrotor.Unity.Framework;
 
 public

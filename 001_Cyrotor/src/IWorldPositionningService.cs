@@ -15,6 +15,8 @@ public interface IWorldPositionningService : IService
 
 	Army GetArmyAtPosition(WorldPosition worldPosition);
 
+	District GetDistrict(WorldPosition worldPosition);
+
 	Region GetRegion(WorldPosition worldPosition);
 
 	Region GetRegion(int regionIndex);

@@ -7,7 +7,7 @@ using Cyrotor.Unity.Simulation;
 /// major empire owns it and it may walk as an army. Where it stands, it provides regional
 /// effects.
 /// </summary>
-public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProviderGameEntity
+public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProviderGameEntity, IWorldPositionable
 {
 	public static readonly StaticString MonsterUnitTag = new StaticString("UnitTypeKaijuMonster");
 

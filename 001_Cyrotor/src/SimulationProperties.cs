@@ -27,6 +27,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString FoodPopulation = new StaticString("FoodPopulation");
 
+	public static readonly StaticString FortificationPower = new StaticString("FortificationPower");
+
 	public static readonly StaticString Health = new StaticString("Health");
 
 	public static readonly StaticString InGarrisonRegenModifier = new StaticString("InGarrisonRegenModifier");
@@ -54,6 +56,8 @@ public static class SimulationProperties
 	public static readonly StaticString MaximumNumberOfActionPoints = new StaticString("MaximumNumberOfActionPoints");
 
 	public static readonly StaticString MaximumUnitSlotCount = new StaticString("MaximumUnitSlotCount");
+
+	public static readonly StaticString MilitaryPower = new StaticString("MilitaryPower");
 
 	public static readonly StaticString Movement = new StaticString("Movement");
 

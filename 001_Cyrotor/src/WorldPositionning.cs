@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Utilities.Maps;
 
@@ -74,6 +75,15 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 	{
 		short regionIndex = this.GetRegionIndex(worldPosition);
 		return (regionIndex < 0) ? null : this.World.Regions[regionIndex];
+	}
+
+	/// <summary>
+	/// Gets the district of the region's city on the tile, if any.
+	/// </summary>
+	public District GetDistrict(WorldPosition worldPosition)
+	{
+		Region region = this.GetRegion(worldPosition);
+		return (region == null || region.City == null) ? null : region.City.Districts.FirstOrDefault((District district) => district.WorldPosition == worldPosition);
 	}
 
 	public Region GetRegion(int regionIndex)

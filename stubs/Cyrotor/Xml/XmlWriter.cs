@@ -1,5 +1,7 @@
 // Framework replacement: Cyrotor.Xml.XmlWriter, a writer of game XML over System.Xml's writer,
-// with typed attributes and elements and the elements of IXmlSerializable objects.
+// with typed attributes and elements and the elements of IXmlSerializable objects. A class and
+// its base may each write the version of the element they share: it is written once, with the
+// version asked last (the base's), when the element's content begins or the element ends.
 namespace Cyrotor.Xml
 {
     using Cyrotor.Xml.Serialization;
@@ -9,27 +11,41 @@ namespace Cyrotor.Xml
     /// </summary>
     public class XmlWriter
     {
+        private readonly System.Xml.XmlWriter writer;
+
+        private int? version;
+
         public XmlWriter(System.Xml.XmlWriter writer)
         {
-            this.Writer = writer;
+            this.writer = writer;
         }
 
-        public System.Xml.XmlWriter Writer { get; private set; }
+        /// <summary>
+        /// Gets the underlying writer, for content written directly.
+        /// </summary>
+        public System.Xml.XmlWriter Writer
+        {
+            get
+            {
+                this.WritePendingVersion();
+                return this.writer;
+            }
+        }
 
         public int WriteVersionAttribute(int version)
         {
-            this.WriteAttributeString<int>("Version", version);
+            this.version = version;
             return version;
         }
 
         public void WriteAttributeString(string name, string value)
         {
-            this.Writer.WriteAttributeString(name, value);
+            this.writer.WriteAttributeString(name, value);
         }
 
         public void WriteAttributeString<T>(string name, T value)
         {
-            this.Writer.WriteAttributeString(name, XmlValue.Format(value));
+            this.writer.WriteAttributeString(name, XmlValue.Format(value));
         }
 
         public void WriteStartElement(string name)
@@ -69,6 +85,15 @@ namespace Cyrotor.Xml
             }
 
             this.Writer.WriteEndElement();
+        }
+
+        private void WritePendingVersion()
+        {
+            if (this.version != null)
+            {
+                this.writer.WriteAttributeString("Version", XmlValue.Format(this.version.Value));
+                this.version = null;
+            }
         }
     }
 }

@@ -1,5 +1,5 @@
 // Framework replacement: Cyrotor.Unity.Runtime, the application's runtime: a state machine that
-// the runtime service creates and steps once a frame.
+// the runtime service creates and steps once a frame, and the registry of its settings.
 namespace Cyrotor.Unity.Runtime
 {
     using System;
@@ -15,12 +15,25 @@ namespace Cyrotor.Unity.Runtime
     /// </summary>
     public class Runtime
     {
+        private static Registry registry;
+
         public Runtime()
         {
             this.FiniteStateMachine = new FiniteStateMachine();
         }
 
         public FiniteStateMachine FiniteStateMachine { get; private set; }
+
+        /// <summary>
+        /// Gets the application's registry: the data folder's Registry.xml, read when first asked.
+        /// </summary>
+        public static Registry Registry
+        {
+            get
+            {
+                return Runtime.registry ?? (Runtime.registry = Registry.Load(System.IO.Path.Combine(UnityEngine.Application.dataPath, "Registry.xml")));
+            }
+        }
     }
 
     /// <summary>

@@ -54,7 +54,7 @@ namespace Cyrotor.Unity.Simulation
         public float BaseValue { get; set; }
 
         /// <summary>
-        /// Gets how the property's values add up; only the default composition is used here.
+        /// Gets how the property's value takes in the values of the object's children.
         /// </summary>
         [XmlAttribute("Composition")]
         public SimulationPropertyComposition Composition { get; set; }
@@ -66,7 +66,15 @@ namespace Cyrotor.Unity.Simulation
     public enum SimulationPropertyComposition
     {
         None,
+
+        /// <summary>The children's values are added to the object's own.</summary>
         Sum,
+
+        /// <summary>The largest of the children's values, when a child holds the property.</summary>
+        Maximum,
+
+        /// <summary>The smallest of the children's values, when a child holds the property.</summary>
+        Minimum,
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 // Framework replacement: Cyrotor.Unity.Simulation.SimulationObject, a node of the simulation
 // tree. A property's value is its base value, plus the additions, times the multiplications of
-// the modifiers that reach it (a force sets it outright). Values are worked out again when read
-// after a change.
+// the modifiers that reach it (a force sets it outright); a composed property then takes in its
+// children's values. Values are worked out again when read after a change.
 namespace Cyrotor.Unity.Simulation
 {
     using System;
@@ -244,11 +244,31 @@ namespace Cyrotor.Unity.Simulation
                     }
                 }
 
-                return force ?? ((property.BaseValue + addition) * multiplication);
+                return this.Compose(property, force ?? ((property.BaseValue + addition) * multiplication));
             }
             finally
             {
                 this.computing.Remove(property.Name);
+            }
+        }
+
+        /// <summary>
+        /// Takes in the values of the children that hold the property, as its composition says.
+        /// </summary>
+        private float Compose(SimulationProperty property, float value)
+        {
+            SimulationPropertyComposition composition = property.PropertyDescriptor == null ? SimulationPropertyComposition.None : property.PropertyDescriptor.Composition;
+            float[] values = this.children.Where(child => child.properties.ContainsKey(property.Name)).Select(child => child.GetPropertyValue(property.Name)).ToArray();
+            switch (composition)
+            {
+                case SimulationPropertyComposition.Sum:
+                    return value + values.Sum();
+                case SimulationPropertyComposition.Maximum:
+                    return values.Length > 0 ? values.Max() : value;
+                case SimulationPropertyComposition.Minimum:
+                    return values.Length > 0 ? values.Min() : value;
+                default:
+                    return value;
             }
         }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// The network of a strategic agent; named only in the strategic agent's contract.
+/// </summary>
+public class StrategicNetwork
+{
+}
