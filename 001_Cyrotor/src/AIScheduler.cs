@@ -22,6 +22,8 @@ public class AIScheduler : GameAncillary, IService, IXmlSerializable
 
 	private TickableRepositoryAIHelper tickableRepository;
 
+	private ServiceContainer services;
+
 	private int turn = -1;
 
 	public AIScheduler(Game game)
@@ -30,7 +32,7 @@ public class AIScheduler : GameAncillary, IService, IXmlSerializable
 	}
 
 	/// <summary>
-	/// Gets the AI's helper services.
+	/// Gets the helper services of the AI that runs.
 	/// </summary>
 	public static IServiceContainer Services { get; private set; }
 
@@ -51,9 +53,10 @@ public class AIScheduler : GameAncillary, IService, IXmlSerializable
 		this.aiDataRepository.RegisterAIDataType(typeof(City), typeof(AIData_City));
 		this.aiDataRepository.RegisterAIDataType(typeof(Unit), typeof(AIData_Unit));
 		this.tickableRepository = new TickableRepositoryAIHelper();
-		AIScheduler.Services = new ServiceContainer();
-		AIScheduler.Services.AddService<IAIDataRepositoryAIHelper>(this.aiDataRepository);
-		AIScheduler.Services.AddService<ITickableRepositoryAIHelper>(this.tickableRepository);
+		this.services = new ServiceContainer();
+		this.services.AddService<IAIDataRepositoryAIHelper>(this.aiDataRepository);
+		this.services.AddService<ITickableRepositoryAIHelper>(this.tickableRepository);
+		AIScheduler.Services = this.services;
 		serviceContainer.AddService<AIScheduler>(this);
 	}
 
@@ -62,6 +65,7 @@ public class AIScheduler : GameAncillary, IService, IXmlSerializable
 	/// </summary>
 	public void Tick()
 	{
+		AIScheduler.Services = this.services;
 		if (this.turn != this.game.Turn)
 		{
 			this.turn = this.game.Turn;
@@ -100,7 +104,10 @@ public class AIScheduler : GameAncillary, IService, IXmlSerializable
 			aiPlayer.Release();
 		}
 		this.aiPlayers.Clear();
-		AIScheduler.Services = null;
+		if (AIScheduler.Services == this.services)
+		{
+			AIScheduler.Services = null;
+		}
 		base.Releasing();
 	}
 
