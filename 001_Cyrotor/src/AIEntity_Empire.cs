@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Cyrotor;
 
 /// <summary>
 /// The AI of an empire: its layers (hero assignation, kaiju, mantas, military) and the commanders
@@ -32,6 +33,7 @@ public class AIEntity_Empire : AIEntity
 	{
 		commander.AIPlayer = base.AIPlayer;
 		this.commanders.Add(commander);
+		Diagnostics.Log("[AI] {0}: a commander of the category {1} takes on its missions.", commander.Empire.Name, commander.Category);
 		commander.Initialize();
 		commander.PopulateMission();
 		commander.EvaluateMission();
