@@ -15,6 +15,8 @@ public interface IWorldPositionningService : IService
 
 	Army GetArmyAtPosition(WorldPosition worldPosition);
 
+	District GetDistrict(WorldPosition worldPosition);
+
 	Region GetRegion(WorldPosition worldPosition);
 
 	Region GetRegion(int regionIndex);
@@ -24,8 +26,6 @@ public interface IWorldPositionningService : IService
 	bool IsWaterTile(WorldPosition worldPosition);
 
 	bool IsFrozenWaterTile(WorldPosition worldPosition);
-
-	District GetDistrict(WorldPosition worldPosition);
 
 	sbyte GetTerrainHeight(WorldPosition worldPosition);
 

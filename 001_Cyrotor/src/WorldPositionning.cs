@@ -88,6 +88,15 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 		return (regionIndex < 0) ? null : this.World.Regions[regionIndex];
 	}
 
+	/// <summary>
+	/// Gets the district of the region's city on the tile, if any.
+	/// </summary>
+	public District GetDistrict(WorldPosition worldPosition)
+	{
+		Region region = this.GetRegion(worldPosition);
+		return (region == null || region.City == null) ? null : region.City.Districts.FirstOrDefault((District district) => district.WorldPosition == worldPosition);
+	}
+
 	public Region GetRegion(int regionIndex)
 	{
 		return (regionIndex >= 0 && regionIndex < this.World.Regions.Length) ? this.World.Regions[regionIndex] : null;
@@ -108,11 +117,6 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 	public bool IsFrozenWaterTile(WorldPosition worldPosition)
 	{
 		return this.IsWaterTile(worldPosition) && Cyrotor.Unity.Simulation.SimulationGlobal.GlobalTagsContains(DownloadableContent13.FrozenTile);
-	}
-
-	public District GetDistrict(WorldPosition worldPosition)
-	{
-		return this.gameEntityRepositoryService.GetEntitiesAtWorldPositionAsEnumerable(worldPosition).OfType<District>().FirstOrDefault();
 	}
 
 	/// <summary>
