@@ -32,8 +32,8 @@ namespace Tests
         [Fact]
         public void AnArmyAttackingAWeakerOneWinsTheLosersUnitsAreGoneAndTheDamageAddsUpToTheHealthLost()
         {
-            Army attacker = this.CreateArmy(this.Game.Empires[0], 2, new WorldPosition(4, 3));
-            Army defender = this.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(4, 4));
+            Army attacker = this.scene.CreateArmy(this.Game.Empires[0], 2, new WorldPosition(4, 3));
+            Army defender = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(4, 4));
             Unit[] units = attacker.StandardUnits.Concat(defender.StandardUnits).ToArray();
             float health = units.Sum(unit => unit.GetPropertyValue(SimulationProperties.Health));
             float damage = 0f;
@@ -62,8 +62,8 @@ namespace Tests
         [Fact]
         public void AChosenBattleActionAppliesItsEffectsThenGoesOnCooldownAndCannotBeChosenAgainUntilThen()
         {
-            Army attacker = this.CreateArmy(this.Game.Empires[0], 1, new WorldPosition(3, 3));
-            Army defender = this.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(3, 4));
+            Army attacker = this.scene.CreateArmy(this.Game.Empires[0], 1, new WorldPosition(3, 3));
+            Army defender = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(3, 4));
             Encounter encounter = null;
             List<float> damages = new List<float>();
             EventHandler<EventRaiseEventArgs> handler = (sender, e) =>
@@ -109,7 +109,7 @@ namespace Tests
         {
             City city = this.scene.City;
             District district = city.Districts.First(match => match.Type == DistrictType.Center);
-            Army attacker = this.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(district.WorldPosition.Row - 1, district.WorldPosition.Column));
+            Army attacker = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(district.WorldPosition.Row - 1, district.WorldPosition.Column));
             attacker.StandardUnits[0].SetPropertyBaseValue(SimulationProperties.Health, 10f);
             List<IGarrison> contenders = null;
             EventHandler<EventRaiseEventArgs> handler = (sender, e) =>
@@ -125,21 +125,6 @@ namespace Tests
             Assert.Equal(new IGarrison[] { attacker, city, city.Militia }, contenders);
             Assert.Equal(0, attacker.UnitsCount);
             Assert.False(city.IsInEncounter || city.Militia.IsInEncounter);
-        }
-
-        private Army CreateArmy(Empire empire, int unitCount, WorldPosition worldPosition)
-        {
-            IGameEntityRepositoryService repository = this.Game.Services.GetService<IGameEntityRepositoryService>();
-            DepartmentOfDefense defense = empire.GetAgency<DepartmentOfDefense>();
-            Unit[] units = Enumerable.Range(0, unitCount).Select(index => DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), Databases.GetDatabase<UnitDesign>().GetValue("UnitDesignInfantry"))).ToArray();
-            foreach (Unit unit in units)
-            {
-                repository.Register(unit);
-            }
-
-            Army army;
-            Assert.True(defense.CreateArmy(repository.GenerateGUID(), units, worldPosition, out army, true, true));
-            return army;
         }
 
         /// <summary>

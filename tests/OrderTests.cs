@@ -77,11 +77,8 @@ namespace Tests
         public void AnAttackOnAnAdjacentArmyOpensAnEncounterThatTheRepositoryHoldsUntilItEnds()
         {
             Empire empire = this.Game.Empires[0];
-            DepartmentOfDefense defense = empire.GetAgency<DepartmentOfDefense>();
-            Army attacker = defense.Armies[0];
-            Army defender = this.Game.Empires[1].GetAgency<DepartmentOfDefense>().Armies[0];
-            attacker.SetWorldPositionAndTeleport(new WorldPosition(5, 1));
-            defender.SetWorldPositionAndTeleport(new WorldPosition(5, 2));
+            Army attacker = this.scene.CreateArmy(empire, 1, new WorldPosition(5, 1));
+            Army defender = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(5, 2));
             IEncounterRepositoryService encounters = this.Game.Services.GetService<IEncounterRepositoryService>();
             IEventService eventService = Services.GetService<IEventService>();
             bool held = false;
@@ -109,10 +106,7 @@ namespace Tests
             Assert.False(attacker.IsInEncounter || defender.IsInEncounter);
 
             // An army of the same empire may not be attacked.
-            Unit unit = DepartmentOfDefense.CreateUnitByDesign(this.Game.Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), attacker.StandardUnits[0].UnitDesign);
-            this.Game.Services.GetService<IGameEntityRepositoryService>().Register(unit);
-            Army friend;
-            Assert.True(defense.CreateArmy(this.Game.Services.GetService<IGameEntityRepositoryService>().GenerateGUID(), new[] { unit }, new WorldPosition(5, 0), out friend, true, true));
+            Army friend = this.scene.CreateArmy(empire, 1, new WorldPosition(5, 0));
             Assert.Equal(PostOrderResponse.PreprocessHasFailed, this.Post(empire, new OrderAttack(0, attacker.GUID, friend.GUID)));
         }
 

@@ -75,12 +75,33 @@ namespace Tests
         }
 
         /// <summary>
-        /// Ends the turn as the player would, and runs the game until the next one is played.
+        /// Raises an army of infantry for an empire, on a tile.
+        /// </summary>
+        public Army CreateArmy(Empire empire, int unitCount, WorldPosition worldPosition)
+        {
+            IGameEntityRepositoryService repository = this.GameClient.Game.Services.GetService<IGameEntityRepositoryService>();
+            DepartmentOfDefense defense = empire.GetAgency<DepartmentOfDefense>();
+            Unit[] units = Enumerable.Range(0, unitCount).Select(index => DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), Databases.GetDatabase<UnitDesign>().GetValue("UnitDesignInfantry"))).ToArray();
+            foreach (Unit unit in units)
+            {
+                repository.Register(unit);
+            }
+
+            Army army;
+            Assert.True(defense.CreateArmy(repository.GenerateGUID(), units, worldPosition, out army, true, true));
+            return army;
+        }
+
+        /// <summary>
+        /// Ends the turn as the player would, once the AI has played it, and runs the game until
+        /// the next one is played.
         /// </summary>
         public void PlayTurn()
         {
             int turn = this.GameClient.Game.Turn;
-            Assert.True(this.GameClient.Game.Services.GetService<IEndTurnService>().TryToEndTurn());
+            IEndTurnService endTurnService = this.GameClient.Game.Services.GetService<IEndTurnService>();
+            this.RunGame(endTurnService.CanEndTurn);
+            Assert.True(endTurnService.TryToEndTurn());
             this.RunGame(() => this.GameClient.Game.Turn > turn && this.GameClient.CurrentState is GameClientState_Turn_Main);
         }
 
@@ -99,7 +120,10 @@ namespace Tests
             Assert.True(condition());
         }
 
-        private void RunUntil(Func<bool> condition)
+        /// <summary>
+        /// Runs the player's frames until the condition holds.
+        /// </summary>
+        public void RunUntil(Func<bool> condition)
         {
             for (int frame = 0; frame < 1000 && !condition(); frame++)
             {

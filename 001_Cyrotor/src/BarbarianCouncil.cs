@@ -1,7 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
-/// The council of a minor empire: the villages of its faction.
+/// The agency of a minor empire that holds its villages.
 /// </summary>
 public class BarbarianCouncil : Agency
 {
@@ -11,4 +12,9 @@ public class BarbarianCouncil : Agency
 	}
 
 	public List<Village> Villages { get; private set; }
+
+	public Village GetVillageAt(WorldPosition worldPosition)
+	{
+		return this.Villages.FirstOrDefault((Village village) => village.PointOfInterest.WorldPosition == worldPosition);
+	}
 }

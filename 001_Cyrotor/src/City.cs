@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using Cyrotor;
@@ -12,7 +13,7 @@ using Cyrotor.Xml.Serialization;
 /// its ownership. It is a child of its empire in the simulation. The regional effects of its
 /// region reach it.
 /// </summary>
-public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire, IRegionalEffectsConcernedGameEntity, IPropertyEffectFeatureProvider
+public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire, IWorldPositionable, IRegionalEffectsConcernedGameEntity, IPropertyEffectFeatureProvider
 {
 	public static readonly StaticString TagCityStatusRazed = new StaticString("CityStatusRazed");
 
@@ -21,6 +22,8 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	public static readonly StaticString MimicsCity = new StaticString("MimicsCity");
 
 	private readonly GameEntityGUID guid;
+
+	private Empire besiegingEmpire;
 
 	private readonly List<RegionalEffect> regionalEffects = new List<RegionalEffect>();
 
@@ -35,6 +38,14 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 		this.CadastralMap = new CadastralMap();
 		this.LastNonInfectedOwnerIndex = -1;
 	}
+
+	public event EventHandler CitySiegeChange;
+
+	public event EventHandler CityOwnerChange;
+
+	public event CollectionChangeEventHandler CityDistrictCollectionChange;
+
+	public event EventHandler CityCadastralChange;
 
 	public override GameEntityGUID GUID
 	{
@@ -63,7 +74,28 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	/// </summary>
 	public float[] Ownership { get; private set; }
 
-	public Empire BesiegingEmpire { get; set; }
+	/// <summary>
+	/// Gets or sets the empire that besieges the city, or null; a change is told to the
+	/// listeners.
+	/// </summary>
+	public Empire BesiegingEmpire
+	{
+		get
+		{
+			return this.besiegingEmpire;
+		}
+		set
+		{
+			if (this.besiegingEmpire != value)
+			{
+				this.besiegingEmpire = value;
+				if (this.CitySiegeChange != null)
+				{
+					this.CitySiegeChange(this, EventArgs.Empty);
+				}
+			}
+		}
+	}
 
 	public int BesiegingEmpireIndex
 	{
@@ -93,6 +125,15 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	}
 
 	public int LastNonInfectedOwnerIndex { get; set; }
+
+	public Empire LastNonInfectedOwner
+	{
+		get
+		{
+			Game game = Cyrotor.Unity.Framework.Services.GetService<Cyrotor.Unity.Game.IGameService>().Game as Game;
+			return game.GetEmpireByIndex<Empire>(this.LastNonInfectedOwnerIndex);
+		}
+	}
 
 	public int TurnWhenToProceedWithRazing { get; set; }
 

@@ -151,6 +151,16 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
 	/// maximum health.
 	/// </summary>
+	/// <summary>
+	/// Gets whether the tile hurts the army that stands on it: its units cannot move over the tile
+	/// (land units at sea, ships on land).
+	/// </summary>
+	public bool IsTileHarmfulForArmy(Army army, WorldPosition worldPosition)
+	{
+		PathfindingMovementCapacity tileMovementCapacity = base.PathfindingService.GetTileMovementCapacity(worldPosition, PathfindingFlags.None);
+		return tileMovementCapacity != PathfindingMovementCapacity.None && (tileMovementCapacity & army.GenerateContext().MovementCapacities) == PathfindingMovementCapacity.None;
+	}
+
 	public static Unit CreateUnitByDesign(GameEntityGUID guid, UnitDesign unitDesign)
 	{
 		Unit unit = new Unit(guid, unitDesign);
@@ -168,6 +178,24 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 		unit.SetPropertyBaseValue(SimulationProperties.Health, unit.GetPropertyValue(SimulationProperties.MaximumHealth));
 		unit.Refresh(false);
 		return unit;
+	}
+
+	/// <summary>
+	/// Gets the design of a model that the database holds, in its latest revision, or null.
+	/// </summary>
+	public static UnitDesign GetClosestUnitDesign(IUnitDesignDatabase unitDesignDatabase, uint model)
+	{
+		return unitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable().Where((UnitDesign match) => match.Model == model).OrderByDescending((UnitDesign match) => match.ModelRevision).FirstOrDefault();
+	}
+
+	/// <summary>
+	/// Tells whether units heal on a tile: one of the empire's cities that no empire besieges
+	/// (its garrison heals there each turn).
+	/// </summary>
+	public bool CanBeHealedAtWorldPosition(WorldPosition worldPosition)
+	{
+		District district = base.WorldPositionningService.GetDistrict(worldPosition);
+		return district != null && district.City.Empire == base.Empire && district.City.BesiegingEmpire == null;
 	}
 
 	/// <summary>

@@ -14,6 +14,22 @@ public class DepartmentOfForeignAffairs : Agency
 	{
 	}
 
+	/// <summary>
+	/// The faction trait with which an empire sees the orbs.
+	/// </summary>
+	public static readonly StaticString OrbHunterTrait = new StaticString("FactionTraitOrbHunter");
+
+	/// <summary>
+	/// Gets whether the empire sees the orbs through its faction's trait.
+	/// </summary>
+	public bool CanSeeOrbWithOrbHunterTrait
+	{
+		get
+		{
+			return base.Empire.SimulationObject.Tags.Contains(DepartmentOfForeignAffairs.OrbHunterTrait);
+		}
+	}
+
 	public DiplomaticRelation GetDiplomaticRelation(Empire empire)
 	{
 		DiplomaticRelation diplomaticRelation;
@@ -80,5 +96,14 @@ public class DepartmentOfForeignAffairs : Agency
 		}
 		StaticString state = this.GetDiplomaticRelation(entityWithEmpire.Empire).State.Name;
 		return !new StaticString[] { DiplomaticRelationState.Names.Peace, DiplomaticRelationState.Names.Truce, DiplomaticRelationState.Names.Alliance }.Contains(state);
+	}
+
+	/// <summary>
+	/// Whether another empire is a friend of this one: at peace or allied with it.
+	/// </summary>
+	public bool IsFriend(Empire empire)
+	{
+		StaticString state = this.GetDiplomaticRelation(empire).State.Name;
+		return state == DiplomaticRelationState.Names.Peace || state == DiplomaticRelationState.Names.Alliance;
 	}
 }

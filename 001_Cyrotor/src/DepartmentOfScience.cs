@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,11 +27,13 @@ public class DepartmentOfScience : Agency
 
 	private SimulationObjectWrapper research;
 
+	public delegate void ConstructibleElementEventHandler(object sender, ConstructibleElementEventArgs e);
+
+	public event DepartmentOfScience.ConstructibleElementEventHandler TechnologyUnlocked;
+
 	public DepartmentOfScience(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
 	}
-
-	public event EventHandler<ConstructibleElementEventArgs> TechnologyUnlocked;
 
 	/// <summary>
 	/// Gives the technology's image of that size, from its GUI element; null when it has none.
@@ -104,6 +105,14 @@ public class DepartmentOfScience : Agency
 	}
 
 	public ConstructibleElement.State GetTechnologyState(StaticString technologyName)
+	{
+		return this.researchedTechnologies.Contains(technologyName) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
+	}
+
+	/// <summary>
+	/// Gets the state of the technology of that name.
+	/// </summary>
+	public ConstructibleElement.State GetTechnologyState(string technologyName)
 	{
 		return this.researchedTechnologies.Contains(technologyName) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
 	}

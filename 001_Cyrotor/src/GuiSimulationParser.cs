@@ -94,7 +94,7 @@ public class GuiSimulationParser : IGuiSimulationParser
 			foreach (SimulationModifierDescriptor modifier in holder.Descriptors.Where((SimulationDescriptor descriptor) => descriptor.SimulationModifierDescriptors != null).SelectMany((SimulationDescriptor descriptor) => descriptor.SimulationModifierDescriptors))
 			{
 				bool reaches = (holder == propertySource) ? string.IsNullOrEmpty(modifier.Path) : (!string.IsNullOrEmpty(modifier.Path) && propertySource.Tags.Contains(modifier.Path));
-				if (reaches && modifier.TargetProperty == propertyName)
+				if (reaches && modifier.TargetPropertyName == propertyName)
 				{
 					this.ParseModifier(modifier, effectDescriptions, StaticString.Empty, propertySource, false, invertOperation);
 				}
@@ -149,7 +149,7 @@ public class GuiSimulationParser : IGuiSimulationParser
 		{
 			valueText = ((modifier.Operation == SimulationModifierOperation.Multiplication) ? "x" : (modifier.Operation == SimulationModifierOperation.Force ? "=" : "+")) + "(" + modifier.Value + ")";
 		}
-		string description = valueText + " " + this.guiService.FormatSymbol(modifier.TargetProperty);
+		string description = valueText + " " + this.guiService.FormatSymbol(modifier.TargetPropertyName);
 		string scope = defaultClass;
 		if (!string.IsNullOrEmpty(modifier.Path))
 		{

@@ -8,6 +8,8 @@ public interface IVisibilityService : IService
 {
 	event EventHandler<VisibilityRefreshedEventArgs> VisibilityRefreshed;
 
+	bool IsWorldPositionExploredFor(WorldPosition worldPosition, Empire empire);
+
 	void NotifyVisibilityHasChanged(Empire empire);
 
 	bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire);

@@ -7,6 +7,8 @@ public static class SimulationProperties
 {
 	public static readonly StaticString ActionPointsSpent = new StaticString("ActionPointsSpent");
 
+	public static readonly StaticString CreepingNodeTimesUpgraded = new StaticString("CreepingNodeTimesUpgraded");
+
 	public static readonly StaticString Attack = new StaticString("Attack");
 
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
@@ -32,6 +34,8 @@ public static class SimulationProperties
 	public static readonly StaticString EmpireMoneyUpkeep = new StaticString("EmpireMoneyUpkeep");
 
 	public static readonly StaticString FoodPopulation = new StaticString("FoodPopulation");
+
+	public static readonly StaticString FortificationPower = new StaticString("FortificationPower");
 
 	public static readonly StaticString Health = new StaticString("Health");
 
@@ -66,6 +70,8 @@ public static class SimulationProperties
 	public static readonly StaticString MaximumPillageDefense = new StaticString("MaximumPillageDefense");
 
 	public static readonly StaticString MaximumUnitSlotCount = new StaticString("MaximumUnitSlotCount");
+
+	public static readonly StaticString MilitaryPower = new StaticString("MilitaryPower");
 
 	public static readonly StaticString MilitaryUpkeep = new StaticString("MilitaryUpkeep");
 

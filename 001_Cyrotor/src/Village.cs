@@ -1,6 +1,6 @@
 /// <summary>
-/// A village of a minor faction: its point of interest, and whether an empire has pacified or
-/// converted it.
+/// A village of a minor empire, on a point of interest; a major empire may pacify it, or convert
+/// it.
 /// </summary>
 public class Village
 {

@@ -16,9 +16,20 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 		serviceContainer.AddService<IVisibilityService>(this);
 	}
 
+	/// <summary>
+	/// Every tile of the map is explored, by every empire.
+	/// </summary>
+	public bool IsWorldPositionExploredFor(WorldPosition worldPosition, Empire empire)
+	{
+		return worldPosition.IsValid;
+	}
+
+	/// <summary>
+	/// Every tile of the map is seen, by every empire.
+	/// </summary>
 	public bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire)
 	{
-		return true;
+		return worldPosition.IsValid;
 	}
 
 	public void NotifyVisibilityHasChanged(Empire empire)

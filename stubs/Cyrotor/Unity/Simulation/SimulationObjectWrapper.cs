@@ -34,7 +34,7 @@ namespace Cyrotor.Unity.Simulation
         public event PropertiesRefreshedEventHandler Refreshed;
 
         /// <summary>
-        /// Raised when a descriptor is added to the object or removed from it.
+        /// Raised when a descriptor is added or removed.
         /// </summary>
         public event CollectionChangeEventHandler DescriptorCollectionChanged;
 
@@ -103,6 +103,23 @@ namespace Cyrotor.Unity.Simulation
         }
 
         /// <summary>
+        /// Gets the first descriptor held of that type, or null.
+        /// </summary>
+        public SimulationDescriptor GetDescriptorFromType(string type)
+        {
+            return this.SimulationObject.Descriptors.FirstOrDefault(descriptor => descriptor.Type == type);
+        }
+
+        /// <summary>
+        /// Gets the name of the first descriptor held of that type, or the empty string.
+        /// </summary>
+        public string GetDescriptorNameFromType(string type)
+        {
+            SimulationDescriptor descriptor = this.GetDescriptorFromType(type);
+            return descriptor == null ? string.Empty : (string)descriptor.Name;
+        }
+
+        /// <summary>
         /// Puts the descriptor in place of those of the same type.
         /// </summary>
         public void SwapDescriptor(SimulationDescriptor descriptor)
@@ -115,6 +132,14 @@ namespace Cyrotor.Unity.Simulation
             this.AddDescriptor(descriptor, true);
         }
 
+        protected virtual void OnDescriptorCollectionChanged(CollectionChangeAction action, object element)
+        {
+            if (this.DescriptorCollectionChanged != null)
+            {
+                this.DescriptorCollectionChanged(this, new CollectionChangeEventArgs(action, element));
+            }
+        }
+
         public void AddChild(SimulationObjectWrapper child)
         {
             this.SimulationObject.AddChild(child.SimulationObject);
@@ -123,14 +148,6 @@ namespace Cyrotor.Unity.Simulation
         public void RemoveChild(SimulationObjectWrapper child)
         {
             this.SimulationObject.RemoveChild(child.SimulationObject);
-        }
-
-        private void OnDescriptorCollectionChanged(CollectionChangeAction action, object element)
-        {
-            if (this.DescriptorCollectionChanged != null)
-            {
-                this.DescriptorCollectionChanged(this, new CollectionChangeEventArgs(action, element));
-            }
         }
 
         /// <summary>
