@@ -101,6 +101,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ALabelStandsOverEachPointOfInterestOfTheWorldViewWithItsPillageBadge()
+        {
+            PointOfInterestLayerPanel panel = CityScreenTests.GuiService.GetGuiPanel<PointOfInterestLayerPanel>();
+            Assert.True(panel.IsVisible);
+
+            PointOfInterest[] points = this.scene.GameClient.Game.World.Regions.SelectMany(region => region.PointOfInterests ?? new PointOfInterest[0]).ToArray();
+            PointOfInterestLabel[] labels = panel.LabelsTable.GetChildren<PointOfInterestLabel>(false).ToArray();
+            Assert.NotEmpty(points);
+            Assert.Equal(points, labels.Select(label => label.PointOfInterest));
+            foreach (PointOfInterestLabel label in labels)
+            {
+                bool pillage = label.PointOfInterest.ArmyPillaging.IsValid || label.PointOfInterest.SimulationObject.Tags.Contains(DepartmentOfDefense.PillageStatusDescriptor);
+                Assert.Equal(pillage, label.PillageSubLabel.AgeTransform.Visible);
+            }
+        }
+
+        [Fact]
         public void APropertiesValueFeatureGivesEachPropertyItsOwnSymbolWhenANameIsEmpty()
         {
             City city = this.scene.City;

@@ -350,6 +350,14 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	}
 
 	/// <summary>
+	/// A point of interest can be pillaged when it stands in a region with a city.
+	/// </summary>
+	public static bool IsPointOfInterestSuitableForPillage(PointOfInterest pointOfInterest)
+	{
+		return pointOfInterest.Region != null && pointOfInterest.Region.City != null;
+	}
+
+	/// <summary>
 	/// An army may pillage a point of interest that is not being pillaged, in a region owned by
 	/// another empire.
 	/// </summary>

@@ -8,8 +8,9 @@ using Cyrotor.Unity.Game;
 
 /// <summary>
 /// Launches the game: its world, its services (the AI's among them) and empires, and the player
-/// controllers that give each empire's orders; then has the scene show the world view, and tells
-/// the server that the game is launched. When the settings name
+/// controllers that give each empire's orders; then has the scene show the world view, and, once
+/// the view shows the world, the GUI its world screen; and tells the server that the game is
+/// launched. When the settings name
 /// a save that can be read, the game is loaded from it instead of the world file.
 /// </summary>
 public class GameClientState_LaunchGame : GameClientState
@@ -73,6 +74,13 @@ public class GameClientState_LaunchGame : GameClientState
 		if (viewService != null)
 		{
 			viewService.PostViewChange(typeof(WorldView));
+			WorldView worldView = null;
+			while (worldView == null || worldView.CurrentWorldViewTechnique == null || !worldView.CurrentWorldViewTechnique.IsLoaded)
+			{
+				yield return null;
+				worldView = viewService.FindByType(typeof(WorldView)) as WorldView;
+			}
+			Services.GetService<IGuiService>().Show(typeof(GameWorldScreen));
 		}
 		Cyrotor.Unity.Messaging.Message message = new GameClientStateMessage(typeof(GameClientState_LaunchGame).Name);
 		base.GameClient.SendMessageToServer(ref message);

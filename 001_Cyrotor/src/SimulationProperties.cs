@@ -95,6 +95,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString PillageDefense = new StaticString("PillageDefense");
 
+	public static readonly StaticString PillageDefenseRecovery = new StaticString("PillageDefenseRecovery");
+
 	public static readonly StaticString PillagePower = new StaticString("PillagePower");
 
 	public static readonly StaticString Population = new StaticString("Population");

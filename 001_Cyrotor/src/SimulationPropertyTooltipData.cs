@@ -1,8 +1,8 @@
 using Cyrotor;
 
 /// <summary>
-/// Tooltip data of a property that the GUI shows: the property (its title) and the object whose
-/// property it is (its context).
+/// The data of a tooltip over a simulation property: the property, the property of its total,
+/// and what holds them.
 /// </summary>
 public class SimulationPropertyTooltipData
 {
@@ -15,9 +15,6 @@ public class SimulationPropertyTooltipData
 
 	public StaticString Title { get; private set; }
 
-	/// <summary>
-	/// Gets the property that the tooltip gives as the total.
-	/// </summary>
 	public StaticString Total { get; private set; }
 
 	public IPropertyEffectFeatureProvider Context { get; set; }

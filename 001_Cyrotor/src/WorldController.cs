@@ -10,7 +10,8 @@ using UnityEngine;
 /// Holds the world that a world view technique shows: its patches, squares of tiles whose
 /// transforms root what stands on them, and the world entities of the game's entities. Each game
 /// entity of a type that has a world entity gets one from the technique's entity factory when the
-/// technique loads or when the entity is registered, and loses it when the entity goes.
+/// technique loads or when the entity is registered, and loses it when the entity goes. Once
+/// ignited, a world entity with culling is told to the technique's culling service.
 /// </summary>
 public class WorldController : Behaviour
 {
@@ -134,7 +135,16 @@ public class WorldController : Behaviour
 		}
 		WorldEntity worldEntity = create(this.worldViewTechnique.GetService<IWorldEntityFactoryService>(), gameEntity.GUID, base.transform);
 		this.worldEntities.Add(gameEntity.GUID, worldEntity);
-		base.StartCoroutine(worldEntity.Ignite(gameEntity, this.worldViewTechnique.Services), this.WorldEntity_Ignite_ExceptionHandler);
+		base.StartCoroutine(this.IgniteWorldEntity(worldEntity, gameEntity), this.WorldEntity_Ignite_ExceptionHandler);
+	}
+
+	private IEnumerator IgniteWorldEntity(WorldEntity worldEntity, IGameEntity gameEntity)
+	{
+		yield return worldEntity.Ignite(gameEntity, this.worldViewTechnique.Services);
+		if (worldEntity is IWorldEntityWithCulling)
+		{
+			this.worldViewTechnique.GetService<IWorldEntityCullingService>().Touch((IWorldEntityWithCulling)worldEntity);
+		}
 	}
 
 	private void ReleaseWorldEntity(GameEntityGUID guid)

@@ -6,11 +6,14 @@ using UnityEngine;
 /// <summary>
 /// The view of the world map. Entering it loads its world view technique, "3D" unless another
 /// was loaded before: the technique is made from its prefab among the resources
-/// (WorldViewTechniques/name); leaving it unloads the technique.
+/// (WorldViewTechniques/name); leaving it unloads the technique. Each technique loaded, and
+/// released, is told to the listeners. The view looks through the scene's camera.
 /// </summary>
 public class WorldView : Cyrotor.Unity.View.View
 {
 	public const string DefaultWorldViewTechniqueName = "3D";
+
+	public event System.EventHandler<WorldViewTechniqueChangeEventArgs> WorldViewTechniqueChange;
 
 	public WorldViewTechnique CurrentWorldViewTechnique { get; private set; }
 
@@ -27,6 +30,7 @@ public class WorldView : Cyrotor.Unity.View.View
 	protected override IEnumerator OnViewEnter()
 	{
 		yield return base.OnViewEnter();
+		base.CameraController = new WorldViewCameraController(Object.FindObjectOfType<Camera>());
 		yield return this.LoadWorldViewTechnique(this.CurrentWorldViewTechniqueName ?? WorldView.DefaultWorldViewTechniqueName);
 	}
 
@@ -60,15 +64,26 @@ public class WorldView : Cyrotor.Unity.View.View
 		this.CurrentWorldViewTechniqueName = worldViewTechniqueName;
 		this.CurrentWorldViewTechnique = instance.GetComponent<WorldViewTechnique>();
 		yield return this.CurrentWorldViewTechnique.Load(this);
+		this.OnWorldViewTechniqueChange(WorldViewTechniqueChangeAction.Loaded, this.CurrentWorldViewTechnique);
 	}
 
 	private void UnloadWorldViewTechnique()
 	{
 		if (this.CurrentWorldViewTechnique != null)
 		{
+			this.OnWorldViewTechniqueChange(WorldViewTechniqueChangeAction.Releasing, this.CurrentWorldViewTechnique);
 			this.CurrentWorldViewTechnique.Unload();
 			Object.Destroy(this.CurrentWorldViewTechnique.gameObject);
 			this.CurrentWorldViewTechnique = null;
+			this.OnWorldViewTechniqueChange(WorldViewTechniqueChangeAction.Released, null);
+		}
+	}
+
+	private void OnWorldViewTechniqueChange(WorldViewTechniqueChangeAction action, WorldViewTechnique worldViewTechnique)
+	{
+		if (this.WorldViewTechniqueChange != null)
+		{
+			this.WorldViewTechniqueChange(this, new WorldViewTechniqueChangeEventArgs(action, worldViewTechnique));
 		}
 	}
 }

@@ -217,3 +217,10 @@ namespace Cyrotor.Unity.Content
     {
     }
 }
+
+namespace Cyrotor.Unity.Message
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
