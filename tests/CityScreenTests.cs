@@ -105,6 +105,7 @@ namespace Tests
         {
             PointOfInterestLayerPanel panel = CityScreenTests.GuiService.GetGuiPanel<PointOfInterestLayerPanel>();
             Assert.True(panel.IsVisible);
+            Player.RunFrame();
 
             PointOfInterest[] points = this.scene.GameClient.Game.World.Regions.SelectMany(region => region.PointOfInterests ?? new PointOfInterest[0]).ToArray();
             PointOfInterestLabel[] labels = panel.LabelsTable.GetChildren<PointOfInterestLabel>(false).ToArray();
