@@ -11,11 +11,19 @@ using Cyrotor.Unity.Messaging;
 /// <summary>
 /// The game's client: it launches the game, runs the client's turn states and sends the
 /// players' orders to the server; the orders the server accepts come back and are processed by
-/// their department.
+/// their department. Its chat commands send the player's chat messages, and the messages the
+/// server hands on are raised.
 /// </summary>
 public class GameClient : GameInterface, IGameClient
 {
 	private readonly Dictionary<int, KeyValuePair<Ticket, EventHandler<TicketRaisedEventArgs>>> tickets = new Dictionary<int, KeyValuePair<Ticket, EventHandler<TicketRaisedEventArgs>>>();
+
+	private readonly Command[] chatCommands;
+
+	/// <summary>
+	/// Raised when a chat message comes from the server.
+	/// </summary>
+	public event EventHandler<ChatMessageDescriptor> OnChatMessageReceived;
 
 	/// <summary>
 	/// Connects to the server and launches the game described by the settings.
@@ -29,6 +37,20 @@ public class GameClient : GameInterface, IGameClient
 		base.FiniteStateMachine.RegisterState(new GameClientState_Turn_Begin(this));
 		base.FiniteStateMachine.RegisterState(new GameClientState_Turn_Main(this));
 		base.FiniteStateMachine.RegisterState(new GameClientState_Turn_End(this));
+		this.chatCommands = new Command[]
+		{
+			new Command("/w", (string[] arguments) => this.SendChatMessage(ChatMessageType.Player, arguments)),
+			new Command("/e", (string[] arguments) => this.SendChatMessage(ChatMessageType.Empire, arguments))
+		};
+		// A chat command that another client of this process has registered stays its own.
+		ICommandService commandService = Services.GetService<ICommandService>();
+		if (commandService != null)
+		{
+			foreach (Command command in this.chatCommands.Where((Command chatCommand) => !commandService.Commands.Any((Command registered) => registered.Name == chatCommand.Name)))
+			{
+				commandService.RegisterCommand(command);
+			}
+		}
 	}
 
 	public GameSettings Settings { get; private set; }
@@ -57,6 +79,14 @@ public class GameClient : GameInterface, IGameClient
 
 	public override void Dispose()
 	{
+		ICommandService commandService = Services.GetService<ICommandService>();
+		if (commandService != null)
+		{
+			foreach (Command command in this.chatCommands)
+			{
+				commandService.UnregisterCommand(command);
+			}
+		}
 		this.Disconnect(GameDisconnectionReason.Default, 0);
 		base.Dispose();
 	}
@@ -69,6 +99,15 @@ public class GameClient : GameInterface, IGameClient
 			GameServerPostOrderResponseMessage message = new GameServerPostOrderResponseMessage();
 			message.Unpack(bytes);
 			this.Process(message);
+		}
+		else if (messageID == (short)GameServerMessageID.Chat)
+		{
+			GameServerChatMessage message = new GameServerChatMessage();
+			message.Unpack(bytes);
+			if (this.OnChatMessageReceived != null)
+			{
+				this.OnChatMessageReceived(this, message.Descriptor);
+			}
 		}
 		else if (messageID == (short)GameServerMessageID.PostStateChange)
 		{
@@ -87,6 +126,26 @@ public class GameClient : GameInterface, IGameClient
 			endTurnControl.NotifyOnGameClientStateChange((GameClientState)e.NewState);
 		}
 		base.OnStateChange(e);
+	}
+
+	/// <summary>
+	/// The chat commands: "/w name text" whispers to the player of that name, "/e name text"
+	/// writes to that player's empire. It prints nothing, unless no player has the name.
+	/// </summary>
+	private string SendChatMessage(ChatMessageType type, string[] arguments)
+	{
+		IPlayerRepositoryService playerRepositoryService = base.Game.Services.GetService<IPlayerRepositoryService>();
+		Player receiver = (playerRepositoryService == null || arguments.Length == 0) ? null : playerRepositoryService.FirstOrDefault((Player player) => string.Equals(player.LocalizedName, arguments[0], StringComparison.OrdinalIgnoreCase));
+		if (receiver == null)
+		{
+			return AgeLocalizer.Instance.LocalizeString("%ChatMessageUnknownPlayer").Replace("$Name", (arguments.Length == 0) ? string.Empty : arguments[0]);
+		}
+		Message message = new GameClientChatMessage(type, string.Join(" ", arguments.Skip(1)))
+		{
+			To = receiver.SteamID
+		};
+		this.SendMessageToServer(ref message);
+		return string.Empty;
 	}
 
 	private void CreateEncounterProcessor(OrderCreateEncounter order)

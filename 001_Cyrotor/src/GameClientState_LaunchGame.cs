@@ -3,12 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Cyrotor;
+using Cyrotor.Interop.Steamworks;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 
 /// <summary>
 /// Launches the game: its world, its services and empires, and the player controllers that give
-/// each empire's orders; then tells the server that the game is launched. When the settings name
+/// each empire's orders, and the players; then tells the server that the game is launched. When the settings name
 /// a save that can be read, the game is loaded from it instead of the world file.
 /// </summary>
 public class GameClientState_LaunchGame : GameClientState
@@ -23,6 +24,7 @@ public class GameClientState_LaunchGame : GameClientState
 		GameManager gameManager = Services.GetService<IGameService>() as GameManager;
 		gameManager.Game = game;
 		PlayerControllerRepository playerControllerRepository = new PlayerControllerRepository();
+		PlayerRepository playerRepository = new PlayerRepository();
 		GameAncillary[] ancillaries = new GameAncillary[]
 		{
 			new GameEntityRepository(),
@@ -32,6 +34,7 @@ public class GameClientState_LaunchGame : GameClientState
 			new TradeManager(),
 			new FastTravelNodeRepository(),
 			playerControllerRepository,
+			playerRepository,
 			new EndTurnService(base.GameClient),
 			new SeasonManager(),
 			new VisibilityManager(),
@@ -59,6 +62,14 @@ public class GameClientState_LaunchGame : GameClientState
 			empire.PlayerControllers.Client = new PlayerController("client#" + empire.Index, empire, base.GameClient);
 			empire.PlayerControllers.Server = new PlayerController("server", empire, base.GameClient.GameServer);
 			playerControllerRepository.Register(empire.PlayerControllers.Client);
+			// The player of this client is its Steam user; an AI player has no Steam account, and
+			// goes by an id of its own out of Steam's universes: its empire's number. Each is named
+			// after its empire's number.
+			if (empire is MajorEmpire)
+			{
+				SteamID steamID = empire.IsControlledByAI ? new SteamID((ulong)empire.Index + 1UL) : base.GameClient.SteamIDUser;
+				playerRepository.Register(new Player(empire, steamID, (empire.IsControlledByAI ? "AI" : "Player") + (empire.Index + 1)));
+			}
 		}
 		playerControllerRepository.Register(game.Empires[0].PlayerControllers.Server);
 		Empire player = game.Empires.FirstOrDefault((Empire empire) => !empire.IsControlledByAI);

@@ -1,13 +1,15 @@
 // A plain stand-in for the game's server, run in this process beside the game client: a game's
 // server is not rebuilt here. It takes the clients' orders, checks each with its department's
-// preprocessor and hands the accepted ones back to the clients; it runs the server's turn
-// states, and the agencies' server per-turn methods, and tells the clients when a turn begins.
+// preprocessor and hands the accepted ones back to the clients; it hands their chat messages on;
+// it runs the server's turn states, and the agencies' server per-turn methods, and tells the
+// clients when a turn begins.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Reflection;
 using Cyrotor;
+using Cyrotor.Interop.Steamworks;
 using Cyrotor.Unity.Messaging;
 
 /// <summary>
@@ -121,6 +123,12 @@ public class GameServer : GameInterface, IGameServer
 			message.Unpack(bytes);
 			this.Preprocess(message.Order, message.TicketNumber);
 		}
+		else if (messageID == (short)GameClientMessageID.Chat)
+		{
+			GameClientChatMessage message = new GameClientChatMessage();
+			message.Unpack(bytes);
+			this.RelayChatMessage(message);
+		}
 		else if (messageID == (short)GameClientMessageID.State)
 		{
 			GameClientStateMessage message = new GameClientStateMessage();
@@ -157,6 +165,28 @@ public class GameServer : GameInterface, IGameServer
 	private bool CreateCityAssaultEncounterPreprocessor(OrderCreateCityAssaultEncounter order)
 	{
 		return this.CreateEncounterPreprocessor(order);
+	}
+
+	/// <summary>
+	/// Hands a chat message on to the clients of its players: a global or server message to all,
+	/// a whisper to its sender and its receiver, an empire message to its sender and the players
+	/// of the receiver's empire.
+	/// </summary>
+	private void RelayChatMessage(GameClientChatMessage chatMessage)
+	{
+		IPlayerRepositoryService playerRepositoryService = base.Game.Services.GetService<IPlayerRepositoryService>();
+		List<SteamID> recipients = new List<SteamID> { chatMessage.From, chatMessage.To };
+		Player receiver = playerRepositoryService.GetPlayerBySteamID(chatMessage.To);
+		if (chatMessage.Type == ChatMessageType.Empire && receiver != null)
+		{
+			recipients.AddRange(playerRepositoryService.GetPlayersByEmpireIndex(receiver.Empire.Index).Select((Player player) => player.SteamID));
+		}
+		bool toAll = chatMessage.Type == ChatMessageType.Global || chatMessage.Type == ChatMessageType.Server;
+		byte[] bytes = new GameServerChatMessage(new ChatMessageDescriptor(chatMessage.Type, chatMessage.From, chatMessage.To, chatMessage.Text)).Pack();
+		foreach (GameClient client in this.clients.Where((GameClient client) => toAll || recipients.Contains(client.SteamIDUser)))
+		{
+			client.Receive(bytes);
+		}
 	}
 
 	/// <summary>

@@ -12,8 +12,9 @@ using UnityEngine;
 /// <summary>
 /// The GUI service of the scene. It makes a panel the first time it is asked for, as the panel's
 /// prefab would: a game object with the panel's component, whose control fields hold blank
-/// controls of their declared types (no layout is shipped); then it loads the panel, with the
-/// running game if there is one, shows and hides it, and unloads the panels at the end.
+/// controls of their declared types (no layout is shipped), the prefab of a table's item holding
+/// the item's component; then it loads the panel, with the running game if there is one, shows
+/// and hides it, and unloads the panels at the end.
 /// </summary>
 public class GuiManager : Manager, IGuiService
 {
@@ -81,6 +82,13 @@ public class GuiManager : Manager, IGuiService
 				control.transform.parent = component.transform;
 				control.AddComponent<AgeTransform>();
 				control.AddComponent<AgeTooltip>();
+				// The prefab of a table's item (a "<Item>Prefab" field) holds the item's component.
+				Type itemType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? component.GetType().Assembly.GetType(field.Name.Substring(0, field.Name.Length - "Prefab".Length)) : null;
+				if (itemType != null && typeof(MonoBehaviour).IsAssignableFrom(itemType) && filling.Add(itemType))
+				{
+					GuiManager.FillControls(control.AddComponent(itemType), filling);
+					filling.Remove(itemType);
+				}
 				Component value = control.GetComponents<Component>().FirstOrDefault(field.FieldType.IsInstanceOfType) ?? control.AddComponent(field.FieldType);
 				field.SetValue(component, value);
 				// A control of the game's own is a prefab of its own: its controls are filled too.

@@ -16,6 +16,16 @@ public class GuiPanel : MonoBehaviour
 
 	public bool IsVisible { get; private set; }
 
+	public bool HasBeenInitialized { get; private set; }
+
+	/// <summary>
+	/// Gets or sets whether the content waits to be refreshed: with the refresh loop on, a
+	/// visible panel refreshes it at the next frame.
+	/// </summary>
+	public bool NeedRefresh { get; set; }
+
+	protected bool UseRefreshLoop { get; set; }
+
 	public AgeTransform AgeTransform
 	{
 		get
@@ -24,9 +34,14 @@ public class GuiPanel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Loads the panel: it is initialized, then loaded.
+	/// </summary>
 	public IEnumerator Load(IGuiService guiService)
 	{
 		this.GuiService = guiService;
+		yield return this.OnInitialize();
+		this.HasBeenInitialized = true;
 		yield return this.OnLoad();
 	}
 
@@ -69,6 +84,20 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// Answers a request to close the panel (escape, right click): by default the panel hides.
+	/// </summary>
+	public virtual bool HandleCancelRequest()
+	{
+		this.Hide(false);
+		return true;
+	}
+
+	protected virtual IEnumerator OnInitialize()
+	{
+		yield break;
+	}
+
 	protected virtual IEnumerator OnLoad()
 	{
 		yield break;
@@ -95,6 +124,15 @@ public class GuiPanel : MonoBehaviour
 
 	protected virtual void OnUnloadGame(IGame game)
 	{
+	}
+
+	private void Update()
+	{
+		if (this.UseRefreshLoop && this.IsVisible && this.NeedRefresh)
+		{
+			this.NeedRefresh = false;
+			this.RefreshContent();
+		}
 	}
 
 	private IEnumerator ShowAndRefresh(object[] parameters)

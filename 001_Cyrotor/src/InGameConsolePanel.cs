@@ -369,14 +369,14 @@ public class InGameConsolePanel : ConsolePanel
 		}
 		// History keeps at most 20 entries, dropping the oldest first; a repeated entry is moved
 		// to the end rather than stored twice.
-		if (this.previousCommands.Count >= 20)
-		{
-			this.previousCommands.RemoveAt(0);
-		}
 		int num = this.previousCommands.FindIndex((string command) => command == this.InputLabel.Text);
 		if (num != -1)
 		{
 			this.previousCommands.RemoveAt(num);
+		}
+		if (this.previousCommands.Count >= 20)
+		{
+			this.previousCommands.RemoveAt(0);
 		}
 		this.previousCommands.Add(this.InputLabel.Text);
 		// The caret is set one past the last entry, so the first history-up recalls the most
@@ -465,7 +465,7 @@ public class InGameConsolePanel : ConsolePanel
 		{
 			// With several matches, the input is extended to the longest prefix they share,
 			// measured against the shortest match. For "re" with "reset" and "reload", it becomes
-			// "re".
+			// "re"; with "reset" and "resetall", "reset".
 			string text = possibilities.OrderBy((string command) => command.Length).First<string>();
 			for (int i = textToComplete.Length; i < text.Length; i++)
 			{
@@ -478,6 +478,7 @@ public class InGameConsolePanel : ConsolePanel
 					}
 				}
 			}
+			this.InputTextfield.ReplaceInputText(text);
 		}
 	}
 

@@ -12,6 +12,8 @@ public class MajorEmpire : Empire
 {
 	private readonly List<Kaiju> tamedKaijus = new List<Kaiju>();
 
+	private readonly List<Player> players = new List<Player>();
+
 	public MajorEmpire(StaticString name, Faction faction, int color) : base(name, faction, color)
 	{
 	}
@@ -25,6 +27,17 @@ public class MajorEmpire : Empire
 		get
 		{
 			return this.tamedKaijus.AsReadOnly();
+		}
+	}
+
+	/// <summary>
+	/// Gets the players who play the empire.
+	/// </summary>
+	public List<Player> Players
+	{
+		get
+		{
+			return this.players;
 		}
 	}
 

@@ -44,6 +44,7 @@ public class RuntimeState_Lobby : FiniteState
 		Diagnostics.Log("[Runtime] Launching a game of {0} empires for {1} turns.", empireCount, this.turns);
 		this.gameServer = new GameServer(new Game());
 		this.gameClient = new GameClient(this.gameServer, settings);
+		Services.GetService<Cyrotor.Unity.Session.ISessionService>().OpenSession(new Session(this.gameServer, this.gameClient));
 		yield break;
 	}
 

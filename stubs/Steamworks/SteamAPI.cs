@@ -133,9 +133,40 @@ namespace Cyrotor.Interop.Steamworks
             }
         }
 
+        /// <summary>
+        /// Gets the nil id, which no account has.
+        /// </summary>
+        public static SteamID Zero
+        {
+            get
+            {
+                return default(SteamID);
+            }
+        }
+
         public static explicit operator ulong(SteamID steamID)
         {
             return steamID.value;
+        }
+
+        public static bool operator ==(SteamID left, SteamID right)
+        {
+            return left.value == right.value;
+        }
+
+        public static bool operator !=(SteamID left, SteamID right)
+        {
+            return left.value != right.value;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is SteamID && ((SteamID)obj).value == this.value;
+        }
+
+        public override int GetHashCode()
+        {
+            return this.value.GetHashCode();
         }
 
         public override string ToString()

@@ -43,6 +43,8 @@ namespace UnityEngine
         Z = 122,
         KeypadMinus = 269,
         KeypadPlus = 270,
+        UpArrow = 273,
+        DownArrow = 274,
         LeftShift = 304,
         LeftControl = 306,
         AltGr = 313,

@@ -1,12 +1,45 @@
 // Framework replacement: the framework's scene managers and audio components that the project
-// derives under its own names. Those whose service no built file asks for bind none.
+// derives under its own names. Those whose service no built file asks for bind none; the
+// localization manager serves the texts of the data's localization files.
 namespace Cyrotor.Unity.Localization
 {
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Xml.Linq;
+
+    using Cyrotor.Unity.Framework;
+
     /// <summary>
-    /// The localization manager of the scene.
+    /// The localization manager of the scene: the localization service, whose texts are the
+    /// &lt;LocalizationPair Name="%Key"&gt;text&lt;/LocalizationPair&gt; of the files in the data's
+    /// Localization folder.
     /// </summary>
-    public class LocalizationManager : Cyrotor.Unity.Framework.Manager
+    public class LocalizationManager : Manager, ILocalizationService
     {
+        private readonly Dictionary<string, string> texts = new Dictionary<string, string>();
+
+        public override IEnumerator BindServices()
+        {
+            yield return base.BindServices();
+            string directory = Path.Combine(UnityEngine.Application.dataPath, "Localization");
+            if (Directory.Exists(directory))
+            {
+                foreach (XElement pair in Directory.GetFiles(directory, "*.xml").SelectMany(path => XDocument.Load(path).Root.Elements("LocalizationPair")))
+                {
+                    this.texts[(string)pair.Attribute("Name")] = pair.Value;
+                }
+            }
+
+            Services.AddService<ILocalizationService>(this);
+        }
+
+        public string Localize(string key, string defaultValue)
+        {
+            string text;
+            return this.texts.TryGetValue(key, out text) ? text : defaultValue;
+        }
     }
 }
 
@@ -62,11 +95,32 @@ namespace Cyrotor.Unity.Debug
 
 namespace Cyrotor.Unity.Audio
 {
+    using System.Collections;
+
+    using Cyrotor.Unity.Framework;
+
     /// <summary>
-    /// A sound source; nothing is played.
+    /// Plays the GUI's sound events.
     /// </summary>
-    public class AudioEmitter : UnityEngine.MonoBehaviour
+    public interface IAudioEventService : IService
     {
+        void Play2DEvent(string eventName);
+    }
+
+    /// <summary>
+    /// The sound source of the scene, which serves the sound events; nothing is played.
+    /// </summary>
+    public class AudioEmitter : Manager, IAudioEventService
+    {
+        public override IEnumerator BindServices()
+        {
+            yield return base.BindServices();
+            Services.AddService<IAudioEventService>(this);
+        }
+
+        public void Play2DEvent(string eventName)
+        {
+        }
     }
 
     /// <summary>

@@ -8,13 +8,6 @@ namespace Cyrotor.Unity.Behaviours
     }
 }
 
-namespace Cyrotor.Unity.Session
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Cyrotor.Unity.DownloadableContent
 {
     internal static class NamespaceMarker

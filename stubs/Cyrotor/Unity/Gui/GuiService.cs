@@ -74,6 +74,15 @@ namespace Cyrotor.Unity.Gui
     }
 
     /// <summary>
+    /// A GUI element with a colour of its own.
+    /// </summary>
+    public class ExtendedGuiElement : GuiElement
+    {
+        [XmlElement]
+        public Color Color { get; set; }
+    }
+
+    /// <summary>
     /// The image of a GUI element at one size.
     /// </summary>
     public class GuiElementIcon
@@ -116,6 +125,15 @@ namespace Cyrotor.Unity.Gui.SimulationEffect
     /// </summary>
     public class EffectDescription
     {
+        public EffectDescription()
+        {
+        }
+
+        public EffectDescription(string description)
+        {
+            this.Description = description;
+        }
+
         public string Description { get; set; }
     }
 }
