@@ -1,8 +1,10 @@
 namespace Tests
 {
+    using System;
     using System.Linq;
 
     using Cyrotor.Interop.Steamworks;
+    using Cyrotor.Unity.Event;
     using Cyrotor.Unity.Framework;
 
     using UnityEngine;
@@ -22,6 +24,14 @@ namespace Tests
             this.scene = scene;
         }
 
+        private static IGuiService Gui
+        {
+            get
+            {
+                return Services.GetService<IGuiService>();
+            }
+        }
+
         private static InGameConsolePanel Console
         {
             get
@@ -35,6 +45,158 @@ namespace Tests
             get
             {
                 return Console.LinesContainer.GetChildren().Last().GetComponent<ConsoleLine>().Label.Text;
+            }
+        }
+
+        [Fact]
+        public void TheEspionageScreenSendsASpyToAForeignCityThenRunsItsAction()
+        {
+            Empire player = this.scene.GameClient.Game.Empires[0];
+            City city = this.scene.ForeignCity;
+            DepartmentOfIntelligence intelligence = player.GetAgency<DepartmentOfIntelligence>();
+            GameEspionageScreen screen = Gui.GetGuiPanel<GameEspionageScreen>();
+            Unit hero = this.GenerateHero(player);
+            EventAntiSpyResult antiSpyResult = null;
+            EventHandler<EventRaiseEventArgs> handler = (sender, e) => antiSpyResult = (e.RaisedEvent as EventAntiSpyResult) ?? antiSpyResult;
+            Services.GetService<IEventService>().EventRaise += handler;
+
+            // Pack 11 has no store id of its own.
+            SteamAPI.SteamApps.Subscribe(uint.MaxValue);
+            try
+            {
+                screen.Bind(player);
+                screen.Show();
+                Assert.True(screen.IsVisible);
+
+                // The spy is picked, then its city; the spy is on its way.
+                screen.gameObject.SendMessage("OnAssignSpyCB", null);
+                Gui.GetGuiPanel<HeroSelectionModalPanel>().HeroesTable.GetChildren<HeroCard>(false).Single(card => card.Hero == hero).HeroToggle.Switch();
+                ForeignCitiesModalPanel foreignCities = Gui.GetGuiPanel<ForeignCitiesModalPanel>();
+                this.scene.RunUntil(() => foreignCities.IsVisible);
+                foreignCities.CitiesTable.GetChildren<InfiltrationActionsSummaryLine>(false).Single(line => line.City == city).gameObject.SendMessage("OnSwitchLine", null);
+                this.scene.RunGame(() => intelligence.GetHeroInfiltrationProcessusState(hero.GUID) == InfiltrationProcessus.InfiltrationState.OnGoing);
+                screen.RefreshContent();
+                SpyCard spyCard = screen.ActiveSpiesTable.GetChildren<SpyCard>(false).Single();
+                Assert.Same(hero, spyCard.Spy);
+                Assert.Equal("2 turns to infiltrate", spyCard.InfiltrationProgress.Text);
+
+                // Two turns later it is infiltrated, at level 1: its action of that level runs.
+                this.scene.PlayTurn();
+                this.scene.PlayTurn();
+                screen.RefreshContent();
+                Assert.Equal("1", spyCard.InfiltrationLevel.Rank.Text);
+                EspionageActionPanel actions = Gui.GetGuiPanel<EspionageActionPanel>();
+                Assert.Same(city, actions.City);
+                Assert.Equal(new[] { true, false }, actions.ActionsTable.GetChildren().Select(line => line.Enable));
+                float money = player.GetPropertyValue("EmpireMoney");
+                actions.gameObject.SendMessage("OnActionCB", actions.ActionsTable.GetChildren()[0].gameObject);
+                this.scene.RunGame(() => antiSpyResult != null);
+                Assert.Equal(money + 10f, player.GetPropertyValue("EmpireMoney"));
+                Assert.Same(city.Empire, antiSpyResult.Empire);
+                Assert.Same(city, antiSpyResult.City);
+                Assert.Same(player, antiSpyResult.EmpireWhoSpy);
+                Assert.Equal(DepartmentOfIntelligence.AntiSpyResult.Nothing, antiSpyResult.AntiSpyResult);
+            }
+            finally
+            {
+                SteamAPI.SteamApps.Unsubscribe(uint.MaxValue);
+                Services.GetService<IEventService>().EventRaise -= handler;
+                screen.Hide(true);
+            }
+        }
+
+        [Fact]
+        public void TheEspionageScreenDoesNotOpenWithoutItsPack()
+        {
+            GameEspionageScreen screen = Gui.GetGuiPanel<GameEspionageScreen>();
+
+            screen.Bind(this.scene.GameClient.Game.Empires[0]);
+            screen.Show();
+
+            Assert.False(screen.IsVisible);
+            Assert.NotEqual(GameScreenType.Espionage, Gui.GetGuiPanel<ControlBanner>().CurrentScreen);
+        }
+
+        [Fact]
+        public void ACityIsInfiltratedByOneSpyOfAnEmpireAndNeverByItsOwn()
+        {
+            Empire player = this.scene.GameClient.Game.Empires[0];
+            City city = this.scene.ForeignCity;
+            Unit spy = this.GenerateHero(player);
+            Unit other = this.GenerateHero(player);
+
+            Assert.Equal(PostOrderResponse.PreprocessHasFailed, this.Post(player, new OrderToggleInfiltration(0, spy.GUID, this.scene.City.GUID, false, true)));
+            Assert.Equal(PostOrderResponse.Processed, this.Post(player, new OrderToggleInfiltration(0, spy.GUID, city.GUID, false, true)));
+            Assert.Equal(PostOrderResponse.PreprocessHasFailed, this.Post(player, new OrderToggleInfiltration(0, other.GUID, city.GUID, false, true)));
+
+            // Called back, the spy is locked for a turn.
+            Assert.Equal(PostOrderResponse.Processed, this.Post(player, new OrderChangeHeroAssignment(0, spy.GUID, Cyrotor.Unity.Game.GameEntityGUID.Zero)));
+            Assert.Equal(InfiltrationProcessus.InfiltrationState.None, player.GetAgency<DepartmentOfIntelligence>().GetHeroInfiltrationProcessusState(spy.GUID));
+            Assert.Equal(PostOrderResponse.PreprocessHasFailed, this.Post(player, new OrderToggleInfiltration(0, spy.GUID, city.GUID, false, true)));
+        }
+
+        [Fact]
+        public void TheAntiSpyFeatureWeighsTheResultsOfACitysAntiSpyValueAndShowsItsOwnerTheRoundUpToCome()
+        {
+            City city = this.scene.City;
+            PanelFeatureAntiSpyResume feature = Gui.GetGuiPanel<PanelFeatureAntiSpyResume>();
+            city.SetPropertyBaseValue("CityAntiSpy", 40f);
+            city.SetPropertyBaseValue("RoundUpProgress", 0f);
+            city.Refresh(false);
+            try
+            {
+                feature.Show(new SimulationPropertyTooltipData("CityAntiSpy", "CityAntiSpy", city));
+
+                Assert.Equal(
+                    new[] { "%NothingTitle: 60.0% #12CA00#(-10.0%)#REVERT#", "%WoundedTitle: 20.0% #12CA00#(+5.0%)#REVERT#", "%CapturedTitle: 20.0% #12CA00#(+5.0%)#REVERT#" },
+                    feature.EffectMapper.Effects.Select(effect => effect.Description));
+            }
+            finally
+            {
+                city.SetPropertyBaseValue("CityAntiSpy", 0f);
+                city.SetPropertyBaseValue("RoundUpProgress", -1f);
+                city.Refresh(false);
+                feature.Hide(true);
+            }
+        }
+
+        [Fact]
+        public void AnOvergrownCitysLineQueuesItsRazeThenCancelsIt()
+        {
+            Empire player = this.scene.GameClient.Game.Empires[0];
+            City city = this.scene.City;
+            ConstructionQueue queue = player.GetAgency<DepartmentOfIndustry>().GetConstructionQueue(city);
+            InfectedCitiesListPanel panel = Gui.GetGuiPanel<InfectedCitiesListPanel>();
+            city.IsInfected = true;
+            city.LastNonInfectedOwnerIndex = player.Index;
+            try
+            {
+                panel.Bind(player, null);
+                panel.Show();
+                InfectedCityLine line = panel.InfectedCitiesTable.GetChildren<InfectedCityLine>(false).Single();
+                Assert.Same(city, line.InfectedCity);
+                Assert.Equal(city.Region.LocalizedName, line.RegionTitle.Text);
+                Assert.True(line.RazeOvergrownCityButton.AgeTransform.Enable);
+                Assert.Equal(InfectedCityLine.FidsTypes.Count, InfectedCityLine.FidsColors.Count);
+
+                // Razing asks first; the raze is queued in the city's construction queue.
+                line.gameObject.SendMessage("OnRazeOvergrownCityCB", null);
+                MessagePanel.Instance.gameObject.SendMessage("OnYesCB", null);
+                this.scene.RunGame(() => queue.Length == 1);
+                Assert.Equal("CityConstructibleActionInfectedRaze", queue.Peek().ConstructibleElement.Name.ToString());
+                Assert.True(line.ActionToogle.State);
+
+                // Clicked again, the queued raze is cancelled.
+                line.gameObject.SendMessage("OnRazeOvergrownCityCB", null);
+                this.scene.RunGame(() => queue.Length == 0);
+                Assert.False(line.ActionToogle.State);
+            }
+            finally
+            {
+                panel.Hide(true);
+                panel.Unbind();
+                city.IsInfected = false;
+                city.LastNonInfectedOwnerIndex = -1;
             }
         }
 
@@ -115,6 +277,20 @@ namespace Tests
         {
             this.scene.GameClient.Receive(new GameServerChatMessage(new ChatMessageDescriptor(type, new SteamID(2), this.scene.GameClient.SteamIDUser, text)).Pack());
             this.scene.RunGame(() => LastLine.EndsWith(text));
+        }
+
+        private Unit GenerateHero(Empire empire)
+        {
+            Assert.Equal(PostOrderResponse.Processed, this.Post(empire, new OrderGenerateHero(empire.Index)));
+            return empire.GetAgency<DepartmentOfEducation>().Heroes.Last();
+        }
+
+        private PostOrderResponse Post(Empire empire, Cyrotor.Unity.Game.Orders.Order order)
+        {
+            Ticket ticket;
+            empire.PlayerControllers.Client.PostOrder(order, out ticket, null);
+            this.scene.RunGame(() => ticket.Raised);
+            return ticket.Result;
         }
 
         private static void Enter(string line)

@@ -7,6 +7,7 @@ namespace Tests
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Xml.Linq;
 
     using Cyrotor.Unity.Event;
     using Cyrotor.Unity.Framework;
@@ -68,6 +69,25 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Gets the second empire's main city; when it has none (a test razed it), one is founded
+        /// where its start puts it.
+        /// </summary>
+        public City ForeignCity
+        {
+            get
+            {
+                Empire empire = this.GameClient.Game.Empires[1];
+                DepartmentOfTheInterior interior = empire.GetAgency<DepartmentOfTheInterior>();
+                if (interior.MainCity == null)
+                {
+                    this.GameClient.Game.FoundStartingCity(empire, XDocument.Load(this.GameClient.Settings.WorldFilePath).Root.Elements("Empire").ElementAt(1));
+                }
+
+                return interior.MainCity;
+            }
+        }
+
         public void Dispose()
         {
             Player.Quit();
@@ -99,7 +119,11 @@ namespace Tests
             Assert.True(condition());
         }
 
-        private void RunUntil(Func<bool> condition)
+        /// <summary>
+        /// Runs the scene's frames until the condition holds (the lobby stops running the game
+        /// once its turns are played).
+        /// </summary>
+        public void RunUntil(Func<bool> condition)
         {
             for (int frame = 0; frame < 1000 && !condition(); frame++)
             {

@@ -9,7 +9,7 @@ using Cyrotor.Xml.Serialization;
 /// A city: its garrison's units, its districts, its militia and camp, and who holds how much of
 /// its ownership. It is a child of its empire in the simulation.
 /// </summary>
-public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire
+public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpire, IPropertyEffectFeatureProvider
 {
 	public static readonly StaticString TagCityStatusRazed = new StaticString("CityStatusRazed");
 
@@ -84,11 +84,36 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 
 	public int LastNonInfectedOwnerIndex { get; set; }
 
+	public Empire LastNonInfectedOwner
+	{
+		get
+		{
+			Game game = Cyrotor.Unity.Framework.Services.GetService<Cyrotor.Unity.Game.IGameService>().Game as Game;
+			return game.GetEmpireByIndex<Empire>(this.LastNonInfectedOwnerIndex);
+		}
+	}
+
+	/// <summary>
+	/// Gets whether a round-up of the spies runs in the city.
+	/// </summary>
+	public bool IsRoundingUp
+	{
+		get
+		{
+			return base.GetPropertyValue(SimulationProperties.RoundUpProgress) >= 0f;
+		}
+	}
+
 	public int TurnWhenToProceedWithRazing { get; set; }
 
 	public bool ShouldRazeRegionBuildingWithSelf { get; set; }
 
 	public bool ShouldInjureSpyOnRaze { get; set; }
+
+	Cyrotor.Unity.Simulation.SimulationObject IPropertyEffectFeatureProvider.GetSimulationObject()
+	{
+		return base.SimulationObject;
+	}
 
 	public District GetDistrictCenter()
 	{

@@ -8,5 +8,12 @@ public class Construction
 		this.ConstructibleElement = constructibleElement;
 	}
 
+	public Construction(GameEntityGUID guid, ConstructibleElement constructibleElement) : this(constructibleElement)
+	{
+		this.GUID = guid;
+	}
+
+	public GameEntityGUID GUID { get; private set; }
+
 	public ConstructibleElement ConstructibleElement { get; private set; }
 }

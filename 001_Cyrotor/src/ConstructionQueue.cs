@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 
 /// <summary>
@@ -16,6 +17,14 @@ public class ConstructionQueue
 		get
 		{
 			return this.constructions.Count;
+		}
+	}
+
+	public ReadOnlyCollection<Construction> PendingConstructions
+	{
+		get
+		{
+			return this.constructions.AsReadOnly();
 		}
 	}
 

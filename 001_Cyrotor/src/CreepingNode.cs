@@ -20,6 +20,11 @@ public class CreepingNode : SimulationObjectWrapper, IFastTravelNodeGameEntity, 
 
 	public PointOfInterest PointOfInterest { get; private set; }
 
+	/// <summary>
+	/// Gets or sets whether the node still grows: its point of interest is not yet exploited.
+	/// </summary>
+	public bool IsUnderConstruction { get; set; }
+
 	public WorldPosition WorldPosition
 	{
 		get

@@ -151,6 +151,17 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
 	/// maximum health.
 	/// </summary>
+	/// <summary>
+	/// Finds the nearest tile, at most that far from the garrison, where a new army of its units
+	/// could stand: land (for units that go on the ground) with no army on it; else an invalid
+	/// position.
+	/// </summary>
+	public static WorldPosition GetFirstAvailablePositionToTransferGarrisonUnits(IWorldPositionable garrison, int maximumDistance, PathfindingMovementCapacity movementCapacity, PathfindingFlags flags)
+	{
+		IWorldPositionningService worldPositionningService = Services.GetService<IGameService>().Game.Services.GetService<IWorldPositionningService>();
+		return worldPositionningService.World.Regions.SelectMany((Region region) => region.WorldPositions).Where((WorldPosition tile) => worldPositionningService.GetDistance(garrison.WorldPosition, tile) <= maximumDistance && ((movementCapacity & PathfindingMovementCapacity.Ground) == 0 || !worldPositionningService.IsWaterTile(tile)) && worldPositionningService.GetArmyAtPosition(tile) == null).OrderBy((WorldPosition tile) => worldPositionningService.GetDistance(garrison.WorldPosition, tile)).DefaultIfEmpty(WorldPosition.Invalid).First();
+	}
+
 	public static Unit CreateUnitByDesign(GameEntityGUID guid, UnitDesign unitDesign)
 	{
 		Unit unit = new Unit(guid, unitDesign);

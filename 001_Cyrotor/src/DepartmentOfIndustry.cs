@@ -1,16 +1,30 @@
 using System.Collections.Generic;
 using System.Linq;
+using Cyrotor;
+using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 
 /// <summary>
-/// The empire's constructions, and the armies raised from a city's garrison.
+/// The empire's constructions, queued in its cities, and the armies raised from a city's garrison.
 /// </summary>
-public class DepartmentOfIndustry : Agency
+public class DepartmentOfIndustry : Agency, IConstructibleElementDatabase
 {
 	private readonly Dictionary<GameEntityGUID, ConstructionQueue> constructionQueues = new Dictionary<GameEntityGUID, ConstructionQueue>();
 
 	public DepartmentOfIndustry(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
+	}
+
+	/// <summary>
+	/// Gets the constructibles of the industry, those available being the ones whose
+	/// prerequisites the empire meets.
+	/// </summary>
+	public IConstructibleElementDatabase ConstructibleElementDatabase
+	{
+		get
+		{
+			return this;
+		}
 	}
 
 	public ConstructionQueue GetConstructionQueue(City city)
@@ -30,6 +44,71 @@ public class DepartmentOfIndustry : Agency
 			this.constructionQueues.Add(cityGUID, constructionQueue);
 		}
 		return constructionQueue;
+	}
+
+	public DepartmentOfIndustry.ConstructibleElement[] GetAvailableConstructibleElements(params StaticString[] categories)
+	{
+		return this.GetAvailableConstructibleElementsAsEnumerable(categories).ToArray();
+	}
+
+	public void FillAvailableConstructibleElements(ref List<DepartmentOfIndustry.ConstructibleElement> list, params StaticString[] categories)
+	{
+		list.AddRange(this.GetAvailableConstructibleElementsAsEnumerable(categories));
+	}
+
+	public void GetAvailableConstructibleElements(StaticString[] categories, out DepartmentOfIndustry.ConstructibleElement[][] collections)
+	{
+		collections = categories.Select((StaticString category) => this.GetAvailableConstructibleElements(category)).ToArray();
+	}
+
+	/// <summary>
+	/// The available constructibles of the categories, or of all when none is given.
+	/// </summary>
+	public IEnumerable<DepartmentOfIndustry.ConstructibleElement> GetAvailableConstructibleElementsAsEnumerable(params StaticString[] categories)
+	{
+		IDatabase<DepartmentOfIndustry.ConstructibleElement> database = Databases.GetDatabase<DepartmentOfIndustry.ConstructibleElement>(false);
+		return (database == null) ? Enumerable.Empty<DepartmentOfIndustry.ConstructibleElement>() : database.Where((DepartmentOfIndustry.ConstructibleElement element) => (categories.Length == 0 || categories.Contains(element.Category)) && DepartmentOfTheTreasury.CheckConstructiblePrerequisites(base.Empire, element, ConstructionFlags.None));
+	}
+
+	public bool TryGetValue(StaticString constructibleElementName, out DepartmentOfIndustry.ConstructibleElement constructibleElement)
+	{
+		constructibleElement = this.GetAvailableConstructibleElementsAsEnumerable().FirstOrDefault((DepartmentOfIndustry.ConstructibleElement element) => element.Name == constructibleElementName);
+		return constructibleElement != null;
+	}
+
+	/// <summary>
+	/// An available constructible goes to the queue of a city of the empire; the server names
+	/// the construction.
+	/// </summary>
+	private bool QueueConstructionPreprocessor(OrderQueueConstruction order)
+	{
+		IGameEntity gameEntity;
+		DepartmentOfIndustry.ConstructibleElement constructibleElement;
+		if (!base.GameEntityRepositoryService.TryGetValue(order.CityGUID, out gameEntity) || !(gameEntity is City) || ((City)gameEntity).Empire != base.Empire || !this.TryGetValue(order.ConstructibleElementName, out constructibleElement))
+		{
+			Diagnostics.LogWarning("Order preprocessing failed because '{0}' cannot be queued in the city {1:X8}.", order.ConstructibleElementName, order.CityGUID);
+			return false;
+		}
+		order.ConstructionGUID = base.GameEntityRepositoryService.GenerateGUID();
+		return true;
+	}
+
+	private void QueueConstructionProcessor(OrderQueueConstruction order)
+	{
+		DepartmentOfIndustry.ConstructibleElement constructibleElement;
+		this.TryGetValue(order.ConstructibleElementName, out constructibleElement);
+		this.GetConstructionQueue(order.CityGUID).Enqueue(new Construction(order.ConstructionGUID, constructibleElement));
+	}
+
+	private bool CancelConstructionPreprocessor(OrderCancelConstruction order)
+	{
+		return this.GetConstructionQueue(order.CityGUID).PendingConstructions.Any((Construction construction) => construction.GUID == order.ConstructionGUID);
+	}
+
+	private void CancelConstructionProcessor(OrderCancelConstruction order)
+	{
+		ConstructionQueue constructionQueue = this.GetConstructionQueue(order.CityGUID);
+		constructionQueue.Remove(constructionQueue.PendingConstructions.First((Construction construction) => construction.GUID == order.ConstructionGUID));
 	}
 
 	/// <summary>

@@ -23,6 +23,16 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 
 	public event EventHandler<BoosterCollectionChangeEventArgs> BoosterCollectionChange;
 
+	/// <summary>
+	/// Whether the empire has integrated the faction: it holds the faction's integration
+	/// descriptors, and the faction has some.
+	/// </summary>
+	public bool HasIntegratedFaction(Faction faction)
+	{
+		SimulationDescriptor[] descriptors = faction.GetIntegrationDescriptors().ToArray();
+		return descriptors.Length > 0 && descriptors.All((SimulationDescriptor descriptor) => base.Empire.SimulationObject.Descriptors.Contains(descriptor));
+	}
+
 	public Booster[] GetActiveBoosters()
 	{
 		return this.boosters.ToArray();

@@ -71,6 +71,14 @@ public class DepartmentOfScience : Agency
 		return this.researchedTechnologies.Contains(technology.Name) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
 	}
 
+	/// <summary>
+	/// Gets the state of the technology of that name.
+	/// </summary>
+	public ConstructibleElement.State GetTechnologyState(string technologyName)
+	{
+		return this.researchedTechnologies.Contains(technologyName) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
+	}
+
 	public bool HaveResearchedShipTechnology()
 	{
 		return this.researchedTechnologies.Contains(DepartmentOfScience.ShipTechnologyName);

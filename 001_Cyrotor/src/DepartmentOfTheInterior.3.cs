@@ -87,6 +87,25 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 
 	public City MainCity { get; private set; }
 
+	public GameEntityGUID MainCityGUID
+	{
+		get
+		{
+			return (this.MainCity == null) ? GameEntityGUID.Zero : this.MainCity.GUID;
+		}
+	}
+
+	/// <summary>
+	/// Gets the empire's overgrown cities.
+	/// </summary>
+	public ReadOnlyCollection<City> InfectedCities
+	{
+		get
+		{
+			return this.cities.Where((City city) => city.IsInfected).ToList().AsReadOnly();
+		}
+	}
+
 	public List<Fortress> OccupiedFortresses { get; private set; }
 
 	public int TurnWhenMilitiaWasLastUpdated { get; private set; }

@@ -98,14 +98,19 @@ public class DepartmentOfTheTreasury : Agency
 		this.AddResource(order.ResourceName, order.Amount);
 	}
 
+	/// <summary>
+	/// A transfer through an infiltrated city is an action of the empire's spy there: it meets
+	/// the city's anti-spy check.
+	/// </summary>
 	private bool TransferResourcesByInfiltrationPreprocessor(OrderTransferResourcesByInfiltration order)
 	{
-		return this.TransferResourcesPreprocessor(order);
+		return this.TransferResourcesPreprocessor(order) && base.Empire.GetAgency<DepartmentOfIntelligence>().PreprocessInfiltrationOrder(order);
 	}
 
 	private void TransferResourcesByInfiltrationProcessor(OrderTransferResourcesByInfiltration order)
 	{
 		this.TransferResourcesProcessor(order);
+		base.Empire.GetAgency<DepartmentOfIntelligence>().ProcessInfiltrationOrder(order, order.Amount);
 	}
 
 	private void AddResource(StaticString resourceName, float amount)

@@ -8,6 +8,9 @@ public class EventAntiSpyResult : GameEvent
 {
     public EventAntiSpyResult(Empire empire, City city, DepartmentOfIntelligence.AntiSpyResult antiSpyResult, Empire empireWhoSpy) : base(empire, EventAntiSpyResult.Name, new object[0])
 	{
+		this.City = city;
+		this.AntiSpyResult = antiSpyResult;
+		this.EmpireWhoSpy = empireWhoSpy;
     }
 
     /// <summary>

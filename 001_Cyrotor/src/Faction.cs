@@ -1,6 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Simulation;
 using Cyrotor.Unity.Xml;
 
 /// <summary>
@@ -27,6 +30,12 @@ public class Faction : IDatatableElement
 	[XmlElement("Descriptor")]
 	public XmlNamedReference[] Descriptors { get; set; }
 
+	/// <summary>
+	/// The descriptors that an empire which integrates the faction gains.
+	/// </summary>
+	[XmlElement("IntegrationDescriptor")]
+	public XmlNamedReference[] IntegrationDescriptors { get; set; }
+
 	[XmlIgnore]
 	public StaticString Name
 	{
@@ -34,5 +43,11 @@ public class Faction : IDatatableElement
 		{
 			return this.XmlSerializableName;
 		}
+	}
+
+	public IEnumerable<SimulationDescriptor> GetIntegrationDescriptors()
+	{
+		IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>(true);
+		return (this.IntegrationDescriptors ?? new XmlNamedReference[0]).Select((XmlNamedReference reference) => database.GetValue(reference.Name)).Where((SimulationDescriptor descriptor) => descriptor != null);
 	}
 }

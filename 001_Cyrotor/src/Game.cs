@@ -233,7 +233,7 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 	/// tiles, the rest of its region exploited; with its garrison and militia, and its ownership
 	/// starting as the file says.
 	/// </summary>
-	private void FoundStartingCity(Empire empire, XElement start)
+	internal void FoundStartingCity(Empire empire, XElement start)
 	{
 		IGameEntityRepositoryService repository = base.Services.GetService<IGameEntityRepositoryService>();
 		IWorldPositionningService worldPositionning = base.Services.GetService<IWorldPositionningService>();

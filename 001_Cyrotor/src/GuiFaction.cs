@@ -16,6 +16,17 @@ public class GuiFaction
 	public Faction Faction { get; private set; }
 
 	/// <summary>
+	/// Gets the faction's symbol, as a text key that the localizer turns into its glyph.
+	/// </summary>
+	public string Icon
+	{
+		get
+		{
+			return (this.Faction == null) ? string.Empty : ("%" + this.Faction.Name + "Symbol");
+		}
+	}
+
+	/// <summary>
 	/// Gives the faction's image of that size, kept loaded when it is permanent; null when the
 	/// faction's GUI element has none.
 	/// </summary>

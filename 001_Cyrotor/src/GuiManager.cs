@@ -12,8 +12,8 @@ using UnityEngine;
 /// <summary>
 /// The GUI service of the scene. It makes a panel the first time it is asked for, as the panel's
 /// prefab would: a game object with the panel's component, whose control fields hold blank
-/// controls of their declared types (no layout is shipped), the prefab of a table's item holding
-/// the item's component; then it loads the panel, with the running game if there is one, shows
+/// controls of their declared types (no layout is shipped: a list of controls is empty), the
+/// prefab of a table's item holding the item's component; then it loads the panel, with the running game if there is one, shows
 /// and hides it, and unloads the panels at the end.
 /// </summary>
 public class GuiManager : Manager, IGuiService
@@ -74,7 +74,17 @@ public class GuiManager : Manager, IGuiService
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || !typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract || field.GetValue(component) != null)
+				if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
+				{
+					continue;
+				}
+				// A list of controls is empty, as no layout is shipped.
+				if (field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
+				{
+					field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					continue;
+				}
+				if (!typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract)
 				{
 					continue;
 				}

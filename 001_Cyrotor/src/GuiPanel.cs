@@ -160,6 +160,8 @@ public class GuiPanel : MonoBehaviour
 
 		public static readonly StaticString Large = "Large";
 
+		public static readonly StaticString LogoLarge = "LogoLarge";
+
 		public static readonly StaticString Mood = "Mood";
 
 		public static readonly StaticString MoodDefeat = "MoodDefeat";

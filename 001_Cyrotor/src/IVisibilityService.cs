@@ -8,5 +8,10 @@ public interface IVisibilityService : IService
 {
 	event EventHandler<VisibilityRefreshedEventArgs> VisibilityRefreshed;
 
+	/// <summary>
+	/// Whether one of the empires of the bits sees the tile.
+	/// </summary>
+	bool IsWorldPositionVisible(WorldPosition worldPosition, int empireBits);
+
 	void NotifyVisibilityHasChanged(Empire empire);
 }

@@ -24,4 +24,9 @@ public interface IWorldPositionningService : IService
 	bool IsWaterTile(WorldPosition worldPosition);
 
 	bool IsFrozenWaterTile(WorldPosition worldPosition);
+
+	/// <summary>
+	/// Gets the bits of the empires that have explored the tile.
+	/// </summary>
+	int GetExplorationBits(WorldPosition worldPosition);
 }

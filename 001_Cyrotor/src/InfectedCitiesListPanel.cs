@@ -141,8 +141,8 @@ public class InfectedCitiesListPanel : GuiPanel
 	{
 		yield return base.OnLoad();
 		InfectedCityLine.ResourceLeechPrefab = this.ResourceLeechPrefab;
-		// Colours are appended only for elements that were found, so FidsColors can be shorter
-		// than FidsTypes and indices may not line up.
+		// Each type gets the colour of its element, white when it has no coloured element, so
+		// FidsColors lines up with FidsTypes.
 		InfectedCityLine.FidsTypes = new List<string>();
 		InfectedCityLine.FidsTypes.Add(SimulationProperties.DistrictFood);
 		InfectedCityLine.FidsTypes.Add(SimulationProperties.DistrictIndustry);
@@ -155,14 +155,8 @@ public class InfectedCitiesListPanel : GuiPanel
 		{
 			GuiElement guiElement;
 			base.GuiService.GuiPanelHelper.TryGetGuiElement(InfectedCityLine.FidsTypes[i], out guiElement);
-			if (guiElement != null)
-			{
-				ExtendedGuiElement extendedGuiElement = (ExtendedGuiElement)guiElement;
-				if (extendedGuiElement != null)
-				{
-					InfectedCityLine.FidsColors.Add(extendedGuiElement.Color);
-				}
-			}
+			ExtendedGuiElement extendedGuiElement = guiElement as ExtendedGuiElement;
+			InfectedCityLine.FidsColors.Add((extendedGuiElement != null) ? extendedGuiElement.Color : Color.white);
 			i++;
 		}
 		yield break;
@@ -212,8 +206,7 @@ public class InfectedCitiesListPanel : GuiPanel
 	{
 		tableitem.StartNewMesh = true;
 		InfectedCityLine component = tableitem.GetComponent<InfectedCityLine>();
-		// selectionClient must be set through the show parameters before rows refresh.
-		component.Bind(city, this.selectionClient.gameObject);
+		component.Bind(city, this.selectionClient);
 		component.RefreshContent();
 		component.AgeTransform.Enable = true;
 	}

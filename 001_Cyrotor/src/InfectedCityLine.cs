@@ -161,7 +161,7 @@ public class InfectedCityLine : SortedLine
 			this.Unbind();
 		}
 		this.InfectedCity = city;
-		this.InfectedCity.Refreshed += new PropertiesRefreshedEventHandler(Village_Refreshed);
+		this.InfectedCity.Refreshed += new SimulationObjectWrapper.PropertiesRefreshedEventHandler(Village_Refreshed);
 		(this.InfectedCity as IGarrison).StandardUnitCollectionChange += new CollectionChangeEventHandler(this.Garrison_Refreshed);
 
 		DepartmentOfIndustry agency = this.InfectedCity.Empire.GetAgency<DepartmentOfIndustry>();
@@ -171,7 +171,7 @@ public class InfectedCityLine : SortedLine
 		departmentOfCreepingNode = InfectedCity.Empire.GetAgency<DepartmentOfCreepingNodes>();
 		if (this.InfectedCity.Empire != null)
 		{
-			this.InfectedCity.Empire.Refreshed += new PropertiesRefreshedEventHandler(this.Simulation_Refreshed);
+			this.InfectedCity.Empire.Refreshed += new SimulationObjectWrapper.PropertiesRefreshedEventHandler(this.Simulation_Refreshed);
 		}
 		this.selectionClient = client;
 		if (GarrisonShortcutButton != null)
@@ -234,10 +234,10 @@ public class InfectedCityLine : SortedLine
 			this.updateResourceDelegate = null;
 			if (this.InfectedCity.Empire != null)
 			{
-				this.InfectedCity.Empire.Refreshed -= new PropertiesRefreshedEventHandler(this.Simulation_Refreshed);
+				this.InfectedCity.Empire.Refreshed -= new SimulationObjectWrapper.PropertiesRefreshedEventHandler(this.Simulation_Refreshed);
 			}
 			(this.InfectedCity as IGarrison).StandardUnitCollectionChange -= new CollectionChangeEventHandler(this.Garrison_Refreshed);
-			this.InfectedCity.Refreshed -= new PropertiesRefreshedEventHandler(this.Village_Refreshed);
+			this.InfectedCity.Refreshed -= new SimulationObjectWrapper.PropertiesRefreshedEventHandler(this.Village_Refreshed);
 			this.InfectedCity = null;
 		}
 		this.ConstructionQueue = null;

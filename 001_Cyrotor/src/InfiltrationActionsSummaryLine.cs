@@ -124,8 +124,9 @@ public class InfiltrationActionsSummaryLine : MonoBehaviour
 			Diagnostics.Assert(guiPanelHelper != null, "Unable to access GuiPanelHelper");
 			Region region = City.Region;
 			DepartmentOfTheInterior agency = City.Empire.GetAgency<DepartmentOfTheInterior>();
-			// The label gets the fraction 0.62, while the gauge takes a percentage, so it gets 62.
-			float num = 62f / 100f;
+			// The label gets the fraction of the city's anti-spy value (62 gives 0.62), while the
+			// gauge takes a percentage, so it gets 62.
+			float num = DepartmentOfIntelligence.GetCityAntiSpyValue(City) / 100f;
 			AntiSpyLevelLabel.Text = GuiFormater.FormatGui(num, true, true, false, 0);
 			AntiSpyLevelGauge.AgeTransform.PercentRight = 100f * num;
 			GuiFaction guiFaction = new GuiFaction(City.Empire.Faction);
@@ -165,7 +166,7 @@ public class InfiltrationActionsSummaryLine : MonoBehaviour
 	}
 	private void OnDoubleClickLineCB(GameObject obj)
 	{
-		EspionageCityLine.CurrentCity = City;
+		InfiltrationActionsSummaryLine.CurrentCity = City;
 		SelectionToggle.State = true;
 		if (selectionClient != null)
 		{
@@ -174,7 +175,7 @@ public class InfiltrationActionsSummaryLine : MonoBehaviour
 	}
 	private void OnSwitchLine(GameObject obj)
 	{
-		EspionageCityLine.CurrentCity = City;
+		InfiltrationActionsSummaryLine.CurrentCity = City;
 		SelectionToggle.State = true;
 		if (selectionClient != null)
 		{

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Gui;
@@ -10,7 +11,7 @@ using UnityEngine;
 
 public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPanel, IComparer<AgeTransform>
 {
-	public delegate int CompareLine(EspionageCityLine l, EspionageCityLine r);
+	public delegate int CompareLine(InfiltrationActionsSummaryLine l, InfiltrationActionsSummaryLine r);
 
 	/// <summary>
 	/// Placeholder for rows with no hero or no profile title, so they group together when sorting
@@ -55,6 +56,10 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 	public override void Bind(Empire observerEmpire)
 	{
 		base.Bind(observerEmpire);
+		// The foreign major empires are all shown until a filter is chosen.
+		foreignMajorEmpires.AddRange(((global::Game)base.Game).Empires.OfType<MajorEmpire>().Where((MajorEmpire empire) => empire != observerEmpire).Cast<Empire>());
+		empireIndexesToShow.Clear();
+		empireIndexesToShow.AddRange(foreignMajorEmpires.Select((Empire empire) => empire.Index));
 		// Subscribes for each empire in foreignMajorEmpires. Unbind removes the same handlers and
 		// then clears the list.
 		for (int i = 0; i < foreignMajorEmpires.Count; i++)
@@ -66,14 +71,14 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 	}
 
 	/// <summary>
-	/// Rows with no EspionageCityLine, or hidden or fully transparent, sort before shown rows; two
+	/// Rows with no InfiltrationActionsSummaryLine, or hidden or fully transparent, sort before shown rows; two
 	/// such rows tie. When descendingSorting is true, text is ordered ascending and other values
 	/// are reversed. For example, populations 3 and 5 give -1 * (-1) = 1, so 5 comes first.
 	/// </summary>
 	public int Compare(AgeTransform x, AgeTransform y)
 	{
-		EspionageCityLine component = x.GetComponent<EspionageCityLine>();
-		EspionageCityLine component2 = y.GetComponent<EspionageCityLine>();
+		InfiltrationActionsSummaryLine component = x.GetComponent<InfiltrationActionsSummaryLine>();
+		InfiltrationActionsSummaryLine component2 = y.GetComponent<InfiltrationActionsSummaryLine>();
 		if ((component == null && component2 == null) || ((!x.Visible || !(x.Alpha > 0f)) && (!y.Visible || !(y.Alpha > 0f))))
 		{
 			return 0;
@@ -108,8 +113,8 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 		for (int i = 0; i < InfiltratedCitiesTable.GetChildren().Count; i++)
 		{
 			AgeTransform ageTransform = InfiltratedCitiesTable.GetChildren()[i];
-			EspionageCityLine component = ageTransform.GetComponent<EspionageCityLine>();
-			component.SelectionToggle.State = component.City == EspionageCityLine.CurrentCity;
+			InfiltrationActionsSummaryLine component = ageTransform.GetComponent<InfiltrationActionsSummaryLine>();
+			component.SelectionToggle.State = component.City == InfiltrationActionsSummaryLine.CurrentCity;
 			if (component.SelectionToggle.State)
 			{
 				flag = true;
@@ -117,7 +122,7 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 		}
 		if (!flag)
 		{
-			EspionageCityLine.CurrentCity = null;
+			InfiltrationActionsSummaryLine.CurrentCity = null;
 		}
 	}
 
@@ -165,7 +170,7 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 			}
 		}
 		InfiltratedCitiesTable.Height = 0f;
-		InfiltratedCitiesTable.ReserveChildren(FilteredCities.Count, InfiltrationActionsSummaryLinePrefab, "EspionageCityLine");
+		InfiltratedCitiesTable.ReserveChildren(FilteredCities.Count, InfiltrationActionsSummaryLinePrefab, "InfiltrationActionsSummaryLine");
 		InfiltratedCitiesTable.RefreshChildrenIList(FilteredCities, refreshCityLineDelegate, true, false);
 		// Sorting must follow the rebind, because rebinding lines replaces what they show. The
 		// previous sort header is reused.
@@ -177,13 +182,13 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 	public override void Unbind()
 	{
 		// Lines are untoggled and unbound before the shared CurrentCity is reset.
-		List<EspionageCityLine> children = InfiltratedCitiesTable.GetChildren<EspionageCityLine>(true);
+		List<InfiltrationActionsSummaryLine> children = InfiltratedCitiesTable.GetChildren<InfiltrationActionsSummaryLine>(true);
 		for (int i = 0; i < children.Count; i++)
 		{
 			children[i].SelectionToggle.State = false;
 			children[i].Unbind();
 		}
-		EspionageCityLine.CurrentCity = null;
+		InfiltrationActionsSummaryLine.CurrentCity = null;
 		if (FilteredCities != null)
 		{
 			FilteredCities.Clear();
@@ -249,7 +254,7 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 		yield return base.OnShow(parameters);
 		Empire observerEmpire = base.PlayerController.Empire as Empire;
 		Bind(observerEmpire);
-		EspionageCityLine.CurrentCity = null;
+		InfiltrationActionsSummaryLine.CurrentCity = null;
 		RefreshContent();
 	}
 
@@ -327,58 +332,57 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 
 	private void SortTableBy(GameObject sender)
 	{
-		// Each line's Comparable is set from the chosen column before Sort(). A sender that
+		// Each line's Comparable is set from the chosen column before Sort(): the text the column
+		// shows (LastSortString when it shows none), or the city's anti-spy value. A sender that
 		// matches no header leaves the old values in place.
-		List<EspionageCityLine> children = InfiltratedCitiesTable.GetChildren<EspionageCityLine>(true);
-		if (sender == CityHeader.gameObject)
+		List<InfiltrationActionsSummaryLine> children = InfiltratedCitiesTable.GetChildren<InfiltrationActionsSummaryLine>(true);
+		if (sender == SpyHeader.gameObject)
+		{
+			for (int h = 0; h < children.Count; h++)
+			{
+				children[h].Comparable = SortString(children[h].SpyCard.HeroName);
+			}
+		}
+		else if (sender == CityHeader.gameObject)
 		{
 			for (int i = 0; i < children.Count; i++)
 			{
-				children[i].Comparable = children[i].CityTitle.Text;
+				children[i].Comparable = SortString(children[i].CityNameLabel);
 			}
 		}
 		else if (sender == OwnerHeader.gameObject)
 		{
 			for (int j = 0; j < children.Count; j++)
 			{
-				children[j].Comparable = (IComparable)children[j].City.GetPropertyValue(SimulationProperties.Population);
+				children[j].Comparable = SortString(children[j].OwnerLabel);
 			}
 		}
 		else if (sender == AntiSpyLevelHeader.gameObject)
 		{
 			for (int k = 0; k < children.Count; k++)
 			{
-				children[k].Comparable = (IComparable)children[k].City.GetPropertyValue(SimulationProperties.NetCityApproval);
+				children[k].Comparable = DepartmentOfIntelligence.GetCityAntiSpyValue(children[k].City);
 			}
 		}
 		else if (sender == EffectNameHeader.gameObject)
 		{
 			for (int l = 0; l < children.Count; l++)
 			{
-				EspionageCityLine espionageCityLine = children[l];
-				espionageCityLine.Comparable = LastSortString;
-				if (espionageCityLine.City.Hero != null)
-				{
-					UnitProfile unitProfile = espionageCityLine.City.Hero.UnitDesign as UnitProfile;
-					if (base.GuiService.GuiPanelHelper.TryGetGuiElement(unitProfile.ProfileGuiElementName, out GuiElement item))
-					{
-						espionageCityLine.Comparable = AgeLocalizer.Instance.LocalizeString(item.Title);
-					}
-				}
+				children[l].Comparable = SortString(children[l].EffectNameLabel);
 			}
 		}
 		else if (sender == EffectDescriptionHeader.gameObject)
 		{
 			for (int m = 0; m < children.Count; m++)
 			{
-				children[m].Comparable = children[m].City.CurrentUnitSlot;
+				children[m].Comparable = SortString(children[m].EffectDescriptionLabel);
 			}
 		}
 		else if (sender == DurationHeader.gameObject)
 		{
 			for (int n = 0; n < children.Count; n++)
 			{
-				children[n].Comparable = (IComparable)children[n].City.GetPropertyValue(SimulationProperties.DistrictCityPoint);
+				children[n].Comparable = SortString(children[n].DurationLabel);
 			}
 		}
 		InfiltratedCitiesTable.Sort();
@@ -386,11 +390,16 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 		InfiltratedCitiesTable.ApplyDirtyStructure();
 	}
 
+	private static string SortString(AgePrimitiveLabel label)
+	{
+		return string.IsNullOrEmpty(label.Text) ? LastSortString : label.Text;
+	}
+
 	private void RefreshCityLine(AgeTransform tableitem, City city, int index)
 	{
 		// Each row starts its own mesh, and the row is enabled after its content is refreshed.
 		tableitem.StartNewMesh = true;
-		EspionageCityLine component = tableitem.GetComponent<EspionageCityLine>();
+		InfiltrationActionsSummaryLine component = tableitem.GetComponent<InfiltrationActionsSummaryLine>();
 		component.Bind(city, Empire, base.gameObject);
 		component.RefreshContent();
 		component.AgeTransform.Enable = true;

@@ -25,5 +25,6 @@ public class MinorEmpire : Empire
 	{
 		base.CreateAgencies();
 		base.AddAgency(new DepartmentOfDefense(this));
+		base.AddAgency(new BarbarianCouncil(this));
 	}
 }

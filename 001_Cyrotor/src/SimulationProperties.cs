@@ -9,6 +9,10 @@ public static class SimulationProperties
 
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
 
+	public static readonly StaticString AssignmentCooldown = new StaticString("AssignmentCooldown");
+
+	public static readonly StaticString CityAntiSpy = new StaticString("CityAntiSpy");
+
 	public static readonly StaticString CityDefensePoint = new StaticString("CityDefensePoint");
 
 	public static readonly StaticString CityDefensePointLossPerTurn = new StaticString("CityDefensePointLossPerTurn");
@@ -21,7 +25,19 @@ public static class SimulationProperties
 
 	public static readonly StaticString CityIndustryPerPopulation = new StaticString("CityIndustryPerPopulation");
 
+	public static readonly StaticString CityOwnedTurn = new StaticString("CityOwnedTurn");
+
 	public static readonly StaticString DetectionRange = new StaticString("DetectionRange");
+
+	public static readonly StaticString DistrictCityPoint = new StaticString("DistrictCityPoint");
+
+	public static readonly StaticString DistrictDust = new StaticString("DistrictDust");
+
+	public static readonly StaticString DistrictFood = new StaticString("DistrictFood");
+
+	public static readonly StaticString DistrictIndustry = new StaticString("DistrictIndustry");
+
+	public static readonly StaticString DistrictScience = new StaticString("DistrictScience");
 
 	public static readonly StaticString EarthquakePower = new StaticString("EarthquakePower");
 
@@ -33,17 +49,23 @@ public static class SimulationProperties
 
 	public static readonly StaticString IndustryPopulation = new StaticString("IndustryPopulation");
 
+	public static readonly StaticString InfiltrationDuration = new StaticString("InfiltrationDuration");
+
 	public static readonly StaticString KaijuLeechPerTurn = new StaticString("KaijuLeechPerTurn");
 
 	public static readonly StaticString Level = new StaticString("Level");
 
 	public static readonly StaticString MarketSalesTaxRate = new StaticString("MarketSalesTaxRate");
 
+	public static readonly StaticString MaximumAssignmentCooldown = new StaticString("MaximumAssignmentCooldown");
+
 	public static readonly StaticString MaximumCityDefensePoint = new StaticString("MaximumCityDefensePoint");
 
 	public static readonly StaticString MaximumDistrictLevel = new StaticString("MaximumDistrictLevel");
 
 	public static readonly StaticString MaximumHealth = new StaticString("MaximumHealth");
+
+	public static readonly StaticString MaximumInfiltrationLevel = new StaticString("MaximumInfiltrationLevel");
 
 	public static readonly StaticString MaximumMovement = new StaticString("MaximumMovement");
 
@@ -67,6 +89,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString NumberOfRebuildPacifiedVillage = new StaticString("NumberOfRebuildPacifiedVillage");
 
+	public static readonly StaticString OvergrownCityRazeCityCooldownInTurns = new StaticString("OvergrownCityRazeCityCooldownInTurns");
+
 	public static readonly StaticString OwnershipRecoveryPerTurn = new StaticString("OwnershipRecoveryPerTurn");
 
 	public static readonly StaticString PillageDefense = new StaticString("PillageDefense");
@@ -76,6 +100,8 @@ public static class SimulationProperties
 	public static readonly StaticString Population = new StaticString("Population");
 
 	public static readonly StaticString PopulationBuyoutCooldown = new StaticString("PopulationBuyoutCooldown");
+
+	public static readonly StaticString RoundUpBonusPerTurn = new StaticString("RoundUpBonusPerTurn");
 
 	public static readonly StaticString RoundUpProgress = new StaticString("RoundUpProgress");
 

@@ -16,6 +16,11 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 		serviceContainer.AddService<IVisibilityService>(this);
 	}
 
+	public bool IsWorldPositionVisible(WorldPosition worldPosition, int empireBits)
+	{
+		return empireBits != 0;
+	}
+
 	public void NotifyVisibilityHasChanged(Empire empire)
 	{
 		if (this.VisibilityRefreshed != null)

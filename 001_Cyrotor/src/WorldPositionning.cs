@@ -93,6 +93,14 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 	/// <summary>
 	/// Water freezes while the frozen-tile tag holds for the whole simulation.
 	/// </summary>
+	/// <summary>
+	/// Every empire has explored the whole map: the tile's bits are all of them.
+	/// </summary>
+	public int GetExplorationBits(WorldPosition worldPosition)
+	{
+		return ~0;
+	}
+
 	public bool IsFrozenWaterTile(WorldPosition worldPosition)
 	{
 		return this.IsWaterTile(worldPosition) && Cyrotor.Unity.Simulation.SimulationGlobal.GlobalTagsContains(DownloadableContent13.FrozenTile);

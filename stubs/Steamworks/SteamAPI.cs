@@ -100,6 +100,14 @@ namespace Cyrotor.Interop.Steamworks
         {
             this.subscribedApps.Add(appID);
         }
+
+        /// <summary>
+        /// For tests only: the user no longer owns the given app.
+        /// </summary>
+        public void Unsubscribe(uint appID)
+        {
+            this.subscribedApps.Remove(appID);
+        }
     }
 
     /// <summary>

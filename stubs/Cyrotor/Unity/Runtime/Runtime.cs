@@ -15,6 +15,8 @@ namespace Cyrotor.Unity.Runtime
     /// </summary>
     public class Runtime
     {
+        private static Registry registry;
+
         public Runtime()
         {
             this.FiniteStateMachine = new FiniteStateMachine();
@@ -22,6 +24,17 @@ namespace Cyrotor.Unity.Runtime
         }
 
         public FiniteStateMachine FiniteStateMachine { get; private set; }
+
+        /// <summary>
+        /// Gets the application's registry: the data folder's Registry.xml, read when first asked.
+        /// </summary>
+        public static Registry Registry
+        {
+            get
+            {
+                return Runtime.registry ?? (Runtime.registry = Registry.Load(System.IO.Path.Combine(UnityEngine.Application.dataPath, "Registry.xml")));
+            }
+        }
 
         /// <summary>
         /// Gets the key of this runtime: what was cached for another runtime is out of date.

@@ -1,0 +1,59 @@
+using System.IO;
+using Cyrotor;
+using Cyrotor.Unity.Game.Orders;
+
+/// <summary>
+/// Queues a constructible of the industry at the end of a city's construction queue.
+/// </summary>
+public class OrderQueueConstruction : Order
+{
+	public static StaticString AuthenticationPath = "DepartmentOfIndustry/OrderQueueConstruction";
+
+	public OrderQueueConstruction(int empireIndex, GameEntityGUID cityGUID, DepartmentOfIndustry.ConstructibleElement constructibleElement, string tag) : base(empireIndex)
+	{
+		this.CityGUID = cityGUID;
+		this.ConstructibleElementName = (constructibleElement == null) ? StaticString.Empty : constructibleElement.Name;
+		this.Tag = tag ?? string.Empty;
+	}
+
+	[Order.Flow(Order.Control.GameEntity)]
+	public GameEntityGUID CityGUID { get; private set; }
+
+	[Order.Flow(Order.Control.Mutable)]
+	public StaticString ConstructibleElementName { get; private set; }
+
+	[Order.Flow(Order.Control.Mutable)]
+	public string Tag { get; private set; }
+
+	/// <summary>
+	/// Gets or sets the GUID of the construction, which the server gives.
+	/// </summary>
+	[Order.Flow(Order.Control.Both)]
+	public GameEntityGUID ConstructionGUID { get; set; }
+
+	public override StaticString Path
+	{
+		get
+		{
+			return OrderQueueConstruction.AuthenticationPath;
+		}
+	}
+
+	public override void Pack(BinaryWriter writer)
+	{
+		base.Pack(writer);
+		writer.Write(this.CityGUID);
+		writer.Write(this.ConstructibleElementName.ToString());
+		writer.Write(this.Tag);
+		writer.Write(this.ConstructionGUID);
+	}
+
+	public override void Unpack(BinaryReader reader)
+	{
+		base.Unpack(reader);
+		this.CityGUID = reader.ReadUInt64();
+		this.ConstructibleElementName = reader.ReadString();
+		this.Tag = reader.ReadString();
+		this.ConstructionGUID = reader.ReadUInt64();
+	}
+}
