@@ -136,6 +136,35 @@ namespace Tests
         }
 
         [Fact]
+        public void TheInfiltrationSummaryListsTheForeignCitiesAndSortsThemByTheChosenColumn()
+        {
+            City city = this.scene.ForeignCity;
+            InfiltrationActionsSummaryModalPanel summary = Gui.GetGuiPanel<InfiltrationActionsSummaryModalPanel>();
+            city.SetPropertyBaseValue("CityAntiSpy", 30f);
+            city.Refresh(false);
+            try
+            {
+                summary.Show();
+
+                InfiltrationActionsSummaryLine line = summary.InfiltratedCitiesTable.GetChildren<InfiltrationActionsSummaryLine>(false).Single();
+                Assert.Same(city, line.City);
+                Assert.Equal("30%", line.AntiSpyLevelLabel.Text);
+                Assert.EndsWith(city.Region.LocalizedName, line.CityNameLabel.Text);
+                Assert.Equal(line.CityNameLabel.Text, line.Comparable);
+                summary.gameObject.SendMessage("ChangeSortMethod", summary.AntiSpyLevelHeader.gameObject);
+                Assert.Equal(30f, line.Comparable);
+                summary.gameObject.SendMessage("ChangeSortMethod", summary.OwnerHeader.gameObject);
+                Assert.Equal(line.OwnerLabel.Text, line.Comparable);
+            }
+            finally
+            {
+                city.SetPropertyBaseValue("CityAntiSpy", 0f);
+                city.Refresh(false);
+                summary.Hide(true);
+            }
+        }
+
+        [Fact]
         public void TheAntiSpyFeatureWeighsTheResultsOfACitysAntiSpyValueAndShowsItsOwnerTheRoundUpToCome()
         {
             City city = this.scene.City;
