@@ -1,22 +1,20 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
+using System.Linq;
 
 /// <summary>
-/// The council of a minor faction: its villages in its region.
+/// The agency of a minor empire that holds its villages.
 /// </summary>
 public class BarbarianCouncil : Agency
 {
-	private readonly List<Village> villages = new List<Village>();
-
 	public BarbarianCouncil(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
+		this.Villages = new List<Village>();
 	}
 
-	public ReadOnlyCollection<Village> Villages
+	public List<Village> Villages { get; private set; }
+
+	public Village GetVillageAt(WorldPosition worldPosition)
 	{
-		get
-		{
-			return this.villages.AsReadOnly();
-		}
+		return this.Villages.FirstOrDefault((Village village) => village.PointOfInterest.WorldPosition == worldPosition);
 	}
 }

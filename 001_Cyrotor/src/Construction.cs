@@ -16,4 +16,9 @@ public class Construction
 	public GameEntityGUID GUID { get; private set; }
 
 	public ConstructibleElement ConstructibleElement { get; private set; }
+
+	/// <summary>
+	/// Gets or sets the tile where the construction stands, when it stands on one.
+	/// </summary>
+	public WorldPosition WorldPosition { get; set; } = WorldPosition.Invalid;
 }

@@ -148,10 +148,6 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	public bool LandUnitBuildOrPurchased { get; set; }
 
 	/// <summary>
-	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
-	/// maximum health.
-	/// </summary>
-	/// <summary>
 	/// Finds the nearest tile, at most that far from the garrison, where a new army of its units
 	/// could stand: land (for units that go on the ground) with no army on it; else an invalid
 	/// position.
@@ -162,6 +158,20 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 		return worldPositionningService.World.Regions.SelectMany((Region region) => region.WorldPositions).Where((WorldPosition tile) => worldPositionningService.GetDistance(garrison.WorldPosition, tile) <= maximumDistance && ((movementCapacity & PathfindingMovementCapacity.Ground) == 0 || !worldPositionningService.IsWaterTile(tile)) && worldPositionningService.GetArmyAtPosition(tile) == null).OrderBy((WorldPosition tile) => worldPositionningService.GetDistance(garrison.WorldPosition, tile)).DefaultIfEmpty(WorldPosition.Invalid).First();
 	}
 
+	/// <summary>
+	/// Gets whether the tile hurts the army that stands on it: its units cannot move over the tile
+	/// (land units at sea, ships on land).
+	/// </summary>
+	public bool IsTileHarmfulForArmy(Army army, WorldPosition worldPosition)
+	{
+		PathfindingMovementCapacity tileMovementCapacity = base.PathfindingService.GetTileMovementCapacity(worldPosition, PathfindingFlags.None);
+		return tileMovementCapacity != PathfindingMovementCapacity.None && (tileMovementCapacity & army.GenerateContext().MovementCapacities) == PathfindingMovementCapacity.None;
+	}
+
+	/// <summary>
+	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
+	/// maximum health.
+	/// </summary>
 	public static Unit CreateUnitByDesign(GameEntityGUID guid, UnitDesign unitDesign)
 	{
 		Unit unit = new Unit(guid, unitDesign);
@@ -179,6 +189,24 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 		unit.SetPropertyBaseValue(SimulationProperties.Health, unit.GetPropertyValue(SimulationProperties.MaximumHealth));
 		unit.Refresh(false);
 		return unit;
+	}
+
+	/// <summary>
+	/// Gets the design of a model that the database holds, in its latest revision, or null.
+	/// </summary>
+	public static UnitDesign GetClosestUnitDesign(IUnitDesignDatabase unitDesignDatabase, uint model)
+	{
+		return unitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable().Where((UnitDesign match) => match.Model == model).OrderByDescending((UnitDesign match) => match.ModelRevision).FirstOrDefault();
+	}
+
+	/// <summary>
+	/// Tells whether units heal on a tile: one of the empire's cities that no empire besieges
+	/// (its garrison heals there each turn).
+	/// </summary>
+	public bool CanBeHealedAtWorldPosition(WorldPosition worldPosition)
+	{
+		District district = base.WorldPositionningService.GetDistrict(worldPosition);
+		return district != null && district.City.Empire == base.Empire && district.City.BesiegingEmpire == null;
 	}
 
 	/// <summary>

@@ -6,8 +6,8 @@ using Cyrotor;
 using Cyrotor.Unity.Framework;
 
 /// <summary>
-/// The empire's heroes and their assignments. A hero whose assignment changes is locked for its
-/// assignment cooldown, in turns.
+/// The empire's heroes and their skills: a hero of the empire is assigned to one of its garrisons,
+/// or to none. A hero whose assignment changes is locked for its assignment cooldown, in turns.
 /// </summary>
 public class DepartmentOfEducation : Agency
 {
@@ -66,13 +66,13 @@ public class DepartmentOfEducation : Agency
 	}
 
 	/// <summary>
-	/// A hero of the empire that is not locked goes to a garrison of the empire that has no hero
-	/// and takes one, or to none (the zero GUID).
+	/// A hero of the empire (one of its heroes, or in one of its garrisons) that is not locked goes
+	/// to a garrison of the empire that has no hero and takes one, or to none (the zero GUID).
 	/// </summary>
 	private bool ChangeHeroAssignmentPreprocessor(OrderChangeHeroAssignment order)
 	{
-		Unit hero = this.heroes.FirstOrDefault((Unit item) => item.GUID == order.HeroGUID);
-		if (hero == null || DepartmentOfEducation.IsLocked(hero))
+		Unit hero;
+		if (!base.GameEntityRepositoryService.TryGetValue<Unit>(order.HeroGUID, out hero) || !hero.IsHero() || (!this.heroes.Contains(hero) && (hero.Garrison == null || hero.Garrison.Empire != base.Empire)) || DepartmentOfEducation.IsLocked(hero))
 		{
 			Diagnostics.LogWarning("Order preprocessing failed because the hero (guid = {0:X8}) is not the empire's, or is locked.", order.HeroGUID);
 			return false;
@@ -88,11 +88,15 @@ public class DepartmentOfEducation : Agency
 	/// </summary>
 	private void ChangeHeroAssignmentProcessor(OrderChangeHeroAssignment order)
 	{
-		Unit hero = this.heroes.First((Unit item) => item.GUID == order.HeroGUID);
+		Unit hero = (Unit)base.GameEntityRepositoryService[order.HeroGUID];
 		base.Empire.GetAgency<DepartmentOfIntelligence>().StopInfiltration(hero);
-		if (hero.Garrison != null)
+		if (hero.Garrison != null && hero.Garrison.Hero == hero)
 		{
 			hero.Garrison.SetHero(null);
+		}
+		else if (hero.Garrison != null)
+		{
+			hero.Garrison.RemoveUnit(hero);
 		}
 		IGarrison garrison;
 		if (base.GameEntityRepositoryService.TryGetValue<IGarrison>(order.GarrisonGUID, out garrison))

@@ -25,6 +25,10 @@ public class DepartmentOfScience : Agency
 
 	private SimulationObjectWrapper research;
 
+	public delegate void ConstructibleElementEventHandler(object sender, ConstructibleElementEventArgs e);
+
+	public event DepartmentOfScience.ConstructibleElementEventHandler TechnologyUnlocked;
+
 	public DepartmentOfScience(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
 	}
@@ -101,6 +105,10 @@ public class DepartmentOfScience : Agency
 			this.research.AddDescriptor(descriptor, false);
 		}
 		base.Empire.Refresh(false);
+		if (this.TechnologyUnlocked != null)
+		{
+			this.TechnologyUnlocked(this, new ConstructibleElementEventArgs(technology));
+		}
 		return true;
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using Cyrotor;
 using Cyrotor.Unity.Simulation;
 
@@ -14,6 +15,8 @@ public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
 		this.Type = type;
 		this.WorldPosition = worldPosition;
 	}
+
+	public event EventHandler LevelChange;
 
 	public GameEntityGUID GUID { get; private set; }
 
@@ -37,6 +40,14 @@ public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
 	/// Gets or sets the bits of the empires whose armies shake this district with an earthquake.
 	/// </summary>
 	public int EmpireEarthquakeBits { get; set; }
+
+	/// <summary>
+	/// Tells whether a district is a tile of the city proper: its centre or an extension.
+	/// </summary>
+	public static bool IsACityTile(District district)
+	{
+		return district.Type == DistrictType.Center || district.Type == DistrictType.Extension;
+	}
 
 	public override void ReadXml(Cyrotor.Xml.XmlReader reader)
 	{
@@ -63,6 +74,10 @@ public class District : SimulationObjectWrapper, IGameEntityWithWorldPosition
 		if (!silent)
 		{
 			this.Refresh(false);
+			if (this.LevelChange != null)
+			{
+				this.LevelChange(this, EventArgs.Empty);
+			}
 		}
 	}
 }

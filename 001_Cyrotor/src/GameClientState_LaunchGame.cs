@@ -8,8 +8,9 @@ using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 
 /// <summary>
-/// Launches the game: its world, its services and empires, and the player controllers that give
-/// each empire's orders, and the players; then tells the server that the game is launched. When the settings name
+/// Launches the game: its world, its services (the AI's among them) and empires, the player
+/// controllers that give each empire's orders, and the players; then has the scene show the world
+/// view, and tells the server that the game is launched. When the settings name
 /// a save that can be read, the game is loaded from it instead of the world file.
 /// </summary>
 public class GameClientState_LaunchGame : GameClientState
@@ -31,11 +32,13 @@ public class GameClientState_LaunchGame : GameClientState
 			new WorldPositionning(),
 			new PathfindingManager(),
 			new EncounterRepository(),
+			new BattleEncounterRepository(),
 			new TradeManager(),
 			new FastTravelNodeRepository(),
 			playerControllerRepository,
 			playerRepository,
 			new EndTurnService(base.GameClient),
+			new AIScheduler(game),
 			new SeasonManager(),
 			new VisibilityManager(),
 			new RegionalEffectsManager(),
@@ -76,6 +79,11 @@ public class GameClientState_LaunchGame : GameClientState
 		if (player != null)
 		{
 			playerControllerRepository.SetActivePlayerController(player.PlayerControllers.Client);
+		}
+		IViewService viewService = Services.GetService<IViewService>();
+		if (viewService != null)
+		{
+			viewService.PostViewChange(typeof(WorldView));
 		}
 		Cyrotor.Unity.Messaging.Message message = new GameClientStateMessage(typeof(GameClientState_LaunchGame).Name);
 		base.GameClient.SendMessageToServer(ref message);

@@ -8,6 +8,8 @@ public interface IVisibilityService : IService
 {
 	event EventHandler<VisibilityRefreshedEventArgs> VisibilityRefreshed;
 
+	bool IsWorldPositionExploredFor(WorldPosition worldPosition, Empire empire);
+
 	/// <summary>
 	/// Whether one of the empires of the bits sees the tile.
 	/// </summary>

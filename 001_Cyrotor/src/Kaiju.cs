@@ -8,7 +8,7 @@ using Cyrotor.Unity.Simulation;
 /// major empire owns it and it may walk as an army. Where it stands, it provides regional
 /// effects.
 /// </summary>
-public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProviderGameEntity
+public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProviderGameEntity, IWorldPositionable
 {
 	public static readonly StaticString MonsterUnitTag = new StaticString("UnitTypeKaijuMonster");
 
@@ -21,6 +21,11 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 	}
 
 	public event Action<IRegionalEffectsProviderGameEntity> RefreshProvidedRegionEffects;
+
+	/// <summary>
+	/// Raised as the kaiju's garrison is about to become an army.
+	/// </summary>
+	public event Action OnPrepareToConvertToArmyDelegate;
 
 	public GameEntityGUID GUID { get; private set; }
 
@@ -61,6 +66,17 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 		get
 		{
 			return this.OnArmyMode() ? this.KaijuArmy.WorldPosition : ((this.KaijuGarrison == null) ? WorldPosition.Invalid : this.KaijuGarrison.WorldPosition);
+		}
+	}
+
+	/// <summary>
+	/// Gets the way the kaiju faces: its garrison's.
+	/// </summary>
+	public WorldOrientation WorldOrientation
+	{
+		get
+		{
+			return (this.KaijuGarrison == null) ? WorldOrientation.East : this.KaijuGarrison.WorldOrientation;
 		}
 	}
 

@@ -3,7 +3,7 @@
 /// </summary>
 public class Session : Cyrotor.Unity.Session.Session
 {
-	public Session(IGameServer gameServer, IGameClient gameClient) : base(gameClient.SteamIDUser)
+	public Session(IGameServer gameServer, IGameClient gameClient)
 	{
 		this.GameServer = gameServer;
 		this.GameClient = gameClient;

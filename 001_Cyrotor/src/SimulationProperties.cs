@@ -7,6 +7,10 @@ public static class SimulationProperties
 {
 	public static readonly StaticString ActionPointsSpent = new StaticString("ActionPointsSpent");
 
+	public static readonly StaticString CreepingNodeTimesUpgraded = new StaticString("CreepingNodeTimesUpgraded");
+
+	public static readonly StaticString Attack = new StaticString("Attack");
+
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
 
 	public static readonly StaticString AssignmentCooldown = new StaticString("AssignmentCooldown");
@@ -27,6 +31,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString CityOwnedTurn = new StaticString("CityOwnedTurn");
 
+	public static readonly StaticString Defense = new StaticString("Defense");
+
 	public static readonly StaticString DetectionRange = new StaticString("DetectionRange");
 
 	public static readonly StaticString DistrictCityPoint = new StaticString("DistrictCityPoint");
@@ -42,6 +48,8 @@ public static class SimulationProperties
 	public static readonly StaticString EarthquakePower = new StaticString("EarthquakePower");
 
 	public static readonly StaticString FoodPopulation = new StaticString("FoodPopulation");
+
+	public static readonly StaticString FortificationPower = new StaticString("FortificationPower");
 
 	public static readonly StaticString Health = new StaticString("Health");
 
@@ -76,6 +84,8 @@ public static class SimulationProperties
 	public static readonly StaticString MaximumNumberOfActionPoints = new StaticString("MaximumNumberOfActionPoints");
 
 	public static readonly StaticString MaximumUnitSlotCount = new StaticString("MaximumUnitSlotCount");
+
+	public static readonly StaticString MilitaryPower = new StaticString("MilitaryPower");
 
 	public static readonly StaticString Movement = new StaticString("Movement");
 

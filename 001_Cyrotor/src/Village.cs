@@ -1,7 +1,22 @@
 /// <summary>
-/// A village of a minor faction, a target the AI may check an army's target against.
+/// A village of a minor empire, on a point of interest; a major empire may pacify it.
 /// </summary>
-public class Village : IWorldPositionable
+public class Village
 {
-	public WorldPosition WorldPosition { get; set; }
+	public Village(PointOfInterest pointOfInterest)
+	{
+		this.PointOfInterest = pointOfInterest;
+	}
+
+	public PointOfInterest PointOfInterest { get; private set; }
+
+	public WorldPosition WorldPosition
+	{
+		get
+		{
+			return this.PointOfInterest.WorldPosition;
+		}
+	}
+
+	public bool HasBeenPacified { get; set; }
 }

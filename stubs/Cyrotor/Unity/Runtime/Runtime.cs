@@ -1,5 +1,5 @@
 // Framework replacement: Cyrotor.Unity.Runtime, the application's runtime: a state machine that
-// the runtime service creates and steps once a frame.
+// the runtime service creates and steps once a frame, and the registry of its settings.
 namespace Cyrotor.Unity.Runtime
 {
     using System;
@@ -26,6 +26,11 @@ namespace Cyrotor.Unity.Runtime
         public FiniteStateMachine FiniteStateMachine { get; private set; }
 
         /// <summary>
+        /// Gets the key of this runtime: what was cached for another runtime is out of date.
+        /// </summary>
+        public string HashKey { get; private set; }
+
+        /// <summary>
         /// Gets the application's registry: the data folder's Registry.xml, read when first asked.
         /// </summary>
         public static Registry Registry
@@ -35,11 +40,6 @@ namespace Cyrotor.Unity.Runtime
                 return Runtime.registry ?? (Runtime.registry = Registry.Load(System.IO.Path.Combine(UnityEngine.Application.dataPath, "Registry.xml")));
             }
         }
-
-        /// <summary>
-        /// Gets the key of this runtime: what was cached for another runtime is out of date.
-        /// </summary>
-        public string HashKey { get; private set; }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
-// Framework replacement: Cyrotor.Unity.Session, the session of a game: the Steam user who plays
-// it, opened when the game is set up; the session service holds the open one.
+// Framework replacement: Cyrotor.Unity.Session, the network session of a game that the user
+// opens with the others: who the user is in it and whether it is open; the session service
+// holds the session that was opened.
 namespace Cyrotor.Unity.Session
 {
     using System.Collections;
@@ -8,33 +9,42 @@ namespace Cyrotor.Unity.Session
     using Cyrotor.Unity.Framework;
 
     /// <summary>
-    /// A game's session, played by the local Steam user.
-    /// </summary>
-    public class Session
-    {
-        public Session(SteamID steamIDUser)
-        {
-            this.SteamIDUser = steamIDUser;
-        }
-
-        public SteamID SteamIDUser { get; private set; }
-
-        public bool IsOpened { get; private set; }
-
-        public void Open()
-        {
-            this.IsOpened = true;
-        }
-    }
-
-    /// <summary>
-    /// The session service.
+    /// Gives the session the user is in.
     /// </summary>
     public interface ISessionService : IService
     {
         Session Session { get; }
 
+        /// <summary>
+        /// Opens a session, which becomes the user's.
+        /// </summary>
         void OpenSession(Session session);
+    }
+
+    /// <summary>
+    /// A game's network session, opened by the signed-in Steam user.
+    /// </summary>
+    public class Session
+    {
+        public bool IsOpened { get; private set; }
+
+        public SteamID SteamIDUser
+        {
+            get
+            {
+                return SteamAPI.SteamUser == null ? default(SteamID) : SteamAPI.SteamUser.SteamID;
+            }
+        }
+
+        public void Open()
+        {
+            this.IsOpened = true;
+        }
+
+        public void Close()
+        {
+            this.IsOpened = false;
+        }
     }
 
     /// <summary>
