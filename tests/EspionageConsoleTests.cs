@@ -174,11 +174,11 @@ namespace Tests
             city.Refresh(false);
             try
             {
-                feature.Show(new SimulationPropertyTooltipData("CityAntiSpy", "CityAntiSpy", city));
+                feature.Show(null, new SimulationPropertyTooltipData("CityAntiSpy", "CityAntiSpy", city));
 
                 Assert.Equal(
                     new[] { "%NothingTitle: 60.0% #12CA00#(-10.0%)#REVERT#", "%WoundedTitle: 20.0% #12CA00#(+5.0%)#REVERT#", "%CapturedTitle: 20.0% #12CA00#(+5.0%)#REVERT#" },
-                    feature.EffectMapper.Effects.Select(effect => effect.Description));
+                    feature.EffectMapper.EffectsList.GetChildren<AgePrimitiveLabel>(false).Select(label => label.Text));
             }
             finally
             {

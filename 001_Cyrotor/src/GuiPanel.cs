@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// A panel of the GUI, on the game object that the GUI service makes for it. The service loads
 /// it (and with the game, when one runs), shows it (OnShow, then RefreshContent), hides it and
-/// unloads it.
+/// unloads it. With its refresh loop on, a visible panel that needs a refresh refreshes its
+/// content on its next frame.
 /// </summary>
 public class GuiPanel : MonoBehaviour
 {
@@ -16,15 +17,11 @@ public class GuiPanel : MonoBehaviour
 
 	public bool IsVisible { get; private set; }
 
-	public bool HasBeenInitialized { get; private set; }
-
-	/// <summary>
-	/// Gets or sets whether the content waits to be refreshed: with the refresh loop on, a
-	/// visible panel refreshes it at the next frame.
-	/// </summary>
 	public bool NeedRefresh { get; set; }
 
 	protected bool UseRefreshLoop { get; set; }
+
+	public bool HasBeenInitialized { get; private set; }
 
 	public AgeTransform AgeTransform
 	{
@@ -126,9 +123,9 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
-	private void Update()
+	protected virtual void Update()
 	{
-		if (this.UseRefreshLoop && this.IsVisible && this.NeedRefresh)
+		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
 		{
 			this.NeedRefresh = false;
 			this.RefreshContent();

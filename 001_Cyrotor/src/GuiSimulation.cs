@@ -4,9 +4,8 @@ using System.Linq;
 using Cyrotor;
 
 /// <summary>
-/// What the GUI keeps of the simulation for its panels: the properties of the totals of a city's
-/// outputs (food, industry, science, dust, city points), and the resource deposits of the
-/// regions, found once until it is cleared.
+/// What the GUI keeps of the simulation while a game is shown: the resource deposits of each
+/// region, found once (Clear forgets them), and the totals of a city's outputs.
 /// </summary>
 public class GuiSimulation
 {
@@ -22,6 +21,10 @@ public class GuiSimulation
 		}
 	}
 
+	/// <summary>
+	/// Gets the properties of the totals of a city's outputs: food, industry, science, dust and
+	/// city points.
+	/// </summary>
 	public StaticString[] FIMSTooltipTotal
 	{
 		get

@@ -1,14 +1,15 @@
-using Cyrotor.Unity.Framework;
-using Cyrotor.Unity.Gui;
+using System;
 using UnityEngine;
 
 /// <summary>
-/// A resource deposit of a region, as the GUI shows it: its icon, dimmed while the deposit is not
-/// exploited, with the deposit in its tooltip.
+/// A resource deposit in the list of a region's resources: its resource's name, dimmed while the
+/// deposit is not exploited. Deposits are ordered by resource name.
 /// </summary>
-public class ResourceOccurence : MonoBehaviour
+public class ResourceOccurence : MonoBehaviour, IComparable<ResourceOccurence>
 {
-	public AgePrimitiveImage Icon;
+	public AgePrimitiveLabel ResourceName;
+
+	public PointOfInterest PointOfInterest { get; private set; }
 
 	public AgeTransform AgeTransform
 	{
@@ -18,20 +19,16 @@ public class ResourceOccurence : MonoBehaviour
 		}
 	}
 
-	public PointOfInterest PointOfInterest { get; private set; }
-
-	public void RefreshContent(PointOfInterest resourcePoint, bool enable, Empire empire, City city)
+	public void RefreshContent(PointOfInterest pointOfInterest, bool exploited, Empire empire, City city)
 	{
-		this.PointOfInterest = resourcePoint;
-		this.AgeTransform.Alpha = enable ? 1f : 0.5f;
-		this.AgeTransform.AgeTooltip.ClientData = resourcePoint;
-		GuiElement guiElement;
-		Texture2D texture = null;
-		IGuiPanelHelper guiPanelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
-		if (guiPanelHelper.TryGetGuiElement(resourcePoint.Type, out guiElement))
-		{
-			guiPanelHelper.TryGetTextureFromIcon(guiElement, GuiPanel.IconSize.Small, out texture);
-		}
-		this.Icon.Image = texture;
+		this.PointOfInterest = pointOfInterest;
+		string resourceName;
+		this.ResourceName.Text = pointOfInterest.PointOfInterestDefinition.TryGetValue("ResourceName", out resourceName) ? resourceName : string.Empty;
+		this.AgeTransform.Alpha = exploited ? 1f : 0.5f;
+	}
+
+	public int CompareTo(ResourceOccurence other)
+	{
+		return string.CompareOrdinal(this.ResourceName.Text, other.ResourceName.Text);
 	}
 }

@@ -74,7 +74,7 @@ namespace Cyrotor.Unity.Gui
     }
 
     /// <summary>
-    /// A GUI element with a colour of its own.
+    /// A GUI element that also has a colour, for the texts and images that show it.
     /// </summary>
     public class ExtendedGuiElement : GuiElement
     {
