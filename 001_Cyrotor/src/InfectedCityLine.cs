@@ -838,9 +838,8 @@ public class InfectedCityLine : SortedLine
 				DepartmentOfIndustry.ConstructibleElement constructibleInfected = construction.ConstructibleElement as DepartmentOfIndustry.ConstructibleElement;
 				if (constructibleInfected != null)
 				{
-					// Compares against OvergrownCityPanel's constant, not this class's
-					// CityConstructibleActionInfectedRaze used when queuing, so the two must keep
-					// the same value.
+					// Compares against OvergrownCityPanel's constant, which is this class's
+					// CityConstructibleActionInfectedRaze used when queuing.
 					if (constructibleInfected.Name == OvergrownCityPanel.CityConstructibleActionInfectedRaze)
 					{
 						return construction;

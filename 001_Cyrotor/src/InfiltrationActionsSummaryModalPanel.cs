@@ -14,8 +14,8 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 	public delegate int CompareLine(InfiltrationActionsSummaryLine l, InfiltrationActionsSummaryLine r);
 
 	/// <summary>
-	/// Placeholder for rows with no hero or no profile title, so they group together when sorting
-	/// by effect name.
+	/// Placeholder for rows whose column shows no text, so they group together when sorting by
+	/// that column.
 	/// </summary>
 	public const string LastSortString = "ZZZZZZZ";
 
