@@ -135,6 +135,17 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 		}
 	}
 
+	/// <summary>
+	/// Gets whether a round-up of the spies runs in the city.
+	/// </summary>
+	public bool IsRoundingUp
+	{
+		get
+		{
+			return base.GetPropertyValue(SimulationProperties.RoundUpProgress) >= 0f;
+		}
+	}
+
 	public int TurnWhenToProceedWithRazing { get; set; }
 
 	public bool ShouldRazeRegionBuildingWithSelf { get; set; }

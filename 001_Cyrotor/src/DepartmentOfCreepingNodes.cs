@@ -8,11 +8,12 @@ public class DepartmentOfCreepingNodes : Agency
 	}
 
 	/// <summary>
-	/// Gets the empire's node of that GUID, or null.
+	/// Gets the empire's creeping node of that GUID, or null.
 	/// </summary>
 	public CreepingNode GetNodeByGUID(GameEntityGUID guid)
 	{
-		CreepingNode node;
-		return (base.GameEntityRepositoryService.TryGetValue<CreepingNode>(guid, out node) && node.Empire == base.Empire) ? node : null;
+		IGameEntity gameEntity;
+		CreepingNode creepingNode = base.GameEntityRepositoryService.TryGetValue(guid, out gameEntity) ? (gameEntity as CreepingNode) : null;
+		return (creepingNode != null && creepingNode.Empire == base.Empire) ? creepingNode : null;
 	}
 }

@@ -95,6 +95,17 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 		}
 	}
 
+	/// <summary>
+	/// Gets the empire's overgrown cities.
+	/// </summary>
+	public ReadOnlyCollection<City> InfectedCities
+	{
+		get
+		{
+			return this.cities.Where((City city) => city.IsInfected).ToList().AsReadOnly();
+		}
+	}
+
 	public List<Fortress> OccupiedFortresses { get; private set; }
 
 	public int TurnWhenMilitiaWasLastUpdated { get; private set; }

@@ -14,7 +14,8 @@ using UnityEngine;
 /// <summary>
 /// The GUI service of the scene. It makes a panel the first time it is asked for, as the panel's
 /// prefab would: a game object with the panel's component, whose control fields hold blank
-/// controls of their declared types (no layout is shipped); then it loads the panel, with the
+/// controls of their declared types (no layout is shipped: a list of controls is empty), the
+/// prefab of a table's item holding the item's component; then it loads the panel, with the
 /// running game if there is one, shows and hides it, and unloads the panels at the end.
 /// It is the tooltip service too: the tooltip of the element under the mouse is shown by the
 /// features that its class lists in Gui/Tooltips.xml, each made as a panel the first time and read
@@ -145,7 +146,17 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || !typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract || field.GetValue(component) != null)
+				if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
+				{
+					continue;
+				}
+				// A list of controls is empty, as no layout is shipped.
+				if (field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
+				{
+					field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					continue;
+				}
+				if (!typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract)
 				{
 					continue;
 				}
@@ -153,6 +164,13 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 				control.transform.parent = component.transform;
 				control.AddComponent<AgeTransform>();
 				control.AddComponent<AgeTooltip>();
+				// The prefab of a table's item (a "<Item>Prefab" field) holds the item's component.
+				Type itemType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? component.GetType().Assembly.GetType(field.Name.Substring(0, field.Name.Length - "Prefab".Length)) : null;
+				if (itemType != null && typeof(MonoBehaviour).IsAssignableFrom(itemType) && filling.Add(itemType))
+				{
+					GuiManager.FillControls(control.AddComponent(itemType), filling);
+					filling.Remove(itemType);
+				}
 				Component value = control.GetComponents<Component>().FirstOrDefault(field.FieldType.IsInstanceOfType) ?? control.AddComponent(field.FieldType);
 				field.SetValue(component, value);
 				Type companion;

@@ -21,6 +21,8 @@ public class GuiPanel : MonoBehaviour
 
 	protected bool UseRefreshLoop { get; set; }
 
+	public bool HasBeenInitialized { get; private set; }
+
 	public AgeTransform AgeTransform
 	{
 		get
@@ -29,9 +31,14 @@ public class GuiPanel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Loads the panel: it is initialized, then loaded.
+	/// </summary>
 	public IEnumerator Load(IGuiService guiService)
 	{
 		this.GuiService = guiService;
+		yield return this.OnInitialize();
+		this.HasBeenInitialized = true;
 		yield return this.OnLoad();
 	}
 
@@ -74,13 +81,18 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
-	protected virtual void Update()
+	/// <summary>
+	/// Answers a request to close the panel (escape, right click): by default the panel hides.
+	/// </summary>
+	public virtual bool HandleCancelRequest()
 	{
-		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
-		{
-			this.NeedRefresh = false;
-			this.RefreshContent();
-		}
+		this.Hide(false);
+		return true;
+	}
+
+	protected virtual IEnumerator OnInitialize()
+	{
+		yield break;
 	}
 
 	protected virtual IEnumerator OnLoad()
@@ -111,6 +123,15 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
+	protected virtual void Update()
+	{
+		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
+		{
+			this.NeedRefresh = false;
+			this.RefreshContent();
+		}
+	}
+
 	private IEnumerator ShowAndRefresh(object[] parameters)
 	{
 		yield return this.OnShow(parameters);
@@ -135,6 +156,8 @@ public class GuiPanel : MonoBehaviour
 		public static readonly StaticString Small = "Small";
 
 		public static readonly StaticString Large = "Large";
+
+		public static readonly StaticString LogoLarge = "LogoLarge";
 
 		public static readonly StaticString LogoSmall = "LogoSmall";
 

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Cyrotor;
 
 /// <summary>
 /// What the GUI keeps of the simulation while a game is shown: the resource deposits of each
-/// region, found once. Clear forgets them.
+/// region, found once (Clear forgets them), and the totals of a city's outputs.
 /// </summary>
 public class GuiSimulation
 {
@@ -17,6 +18,18 @@ public class GuiSimulation
 		get
 		{
 			return GuiSimulation.instance;
+		}
+	}
+
+	/// <summary>
+	/// Gets the properties of the totals of a city's outputs: food, industry, science, dust and
+	/// city points.
+	/// </summary>
+	public StaticString[] FIMSTooltipTotal
+	{
+		get
+		{
+			return new StaticString[] { "NetCityFood", "NetCityProduction", "NetCityResearch", "NetCityMoney", "NetCityEmpirePoint" };
 		}
 	}
 

@@ -23,11 +23,6 @@ public interface IWorldPositionningService : IService
 
 	short GetRegionIndex(WorldPosition worldPosition);
 
-	/// <summary>
-	/// Gets the bits of the empires that have explored the tile.
-	/// </summary>
-	int GetExplorationBits(WorldPosition worldPosition);
-
 	bool IsWaterTile(WorldPosition worldPosition);
 
 	bool IsFrozenWaterTile(WorldPosition worldPosition);
@@ -46,4 +41,9 @@ public interface IWorldPositionningService : IService
 	short GetRiverId(WorldPosition worldPosition);
 
 	WorldRiver GetRiver(short riverId);
+
+	/// <summary>
+	/// Gets the bits of the empires that have explored the tile.
+	/// </summary>
+	int GetExplorationBits(WorldPosition worldPosition);
 }

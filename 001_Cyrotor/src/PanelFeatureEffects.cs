@@ -13,6 +13,11 @@ public class PanelFeatureEffects : GuiPanelFeature
 	protected IGuiSimulationParser simulationEffectParser;
 
 	/// <summary>
+	/// The title of the effects, when the feature gives one.
+	/// </summary>
+	protected string defaultEffects;
+
+	/// <summary>
 	/// Gets or sets how many turns the listed effects last.
 	/// </summary>
 	public int TurnDuration { get; set; }
@@ -22,5 +27,14 @@ public class PanelFeatureEffects : GuiPanelFeature
 		yield return base.OnLoad();
 		this.simulationEffectParser = base.GuiService.GuiSimulationParser;
 		this.EffectMapper.Initialize(base.GuiService, true);
+	}
+
+	protected override IEnumerator OnShow(params object[] parameters)
+	{
+		yield return base.OnShow(parameters);
+		if (!string.IsNullOrEmpty(this.defaultEffects))
+		{
+			this.Title.Text = this.defaultEffects;
+		}
 	}
 }

@@ -3,7 +3,7 @@ using System.Linq;
 using Cyrotor.Unity.Framework;
 
 /// <summary>
-/// The list of the technologies that the active player's empire can research (those the list
+/// The list of the technologies that the active player's empire (its panel's) can research (those the list
 /// shows; the kaiju technologies have their own), one line each, with the one it picks
 /// (TechnologyLine.CurrentTechnology) marked; a double click on a line researches the picked
 /// technology.
@@ -44,6 +44,12 @@ public class TechnologyListPanel : GuiPlayerControllerPanel
 			TechnologyLine.CurrentTechnology = null;
 		}
 		this.NeedRefresh = true;
+	}
+
+	protected override IEnumerator OnLoadGame()
+	{
+		yield return base.OnLoadGame();
+		this.Bind(base.PlayerController.Empire as Empire);
 	}
 
 	protected override IEnumerator OnLoad()

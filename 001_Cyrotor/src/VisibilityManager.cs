@@ -32,6 +32,11 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 		return worldPosition.IsValid;
 	}
 
+	public bool IsWorldPositionVisible(WorldPosition worldPosition, int empireBits)
+	{
+		return empireBits != 0;
+	}
+
 	public void NotifyVisibilityHasChanged(Empire empire)
 	{
 		if (this.VisibilityRefreshed != null)

@@ -102,14 +102,6 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 		return (regionIndex >= 0 && regionIndex < this.World.Regions.Length) ? this.World.Regions[regionIndex] : null;
 	}
 
-	/// <summary>
-	/// Each empire sees the whole map (see VisibilityManager): every empire has explored each tile.
-	/// </summary>
-	public int GetExplorationBits(WorldPosition worldPosition)
-	{
-		return ~0;
-	}
-
 	public short GetRegionIndex(WorldPosition worldPosition)
 	{
 		if (!this.World.WorldParameters.Contains(worldPosition))
@@ -122,6 +114,14 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 	/// <summary>
 	/// Water freezes while the frozen-tile tag holds for the whole simulation.
 	/// </summary>
+	/// <summary>
+	/// Every empire has explored the whole map: the tile's bits are all of them.
+	/// </summary>
+	public int GetExplorationBits(WorldPosition worldPosition)
+	{
+		return ~0;
+	}
+
 	public bool IsFrozenWaterTile(WorldPosition worldPosition)
 	{
 		return this.IsWaterTile(worldPosition) && Cyrotor.Unity.Simulation.SimulationGlobal.GlobalTagsContains(DownloadableContent13.FrozenTile);
