@@ -26,14 +26,6 @@ public abstract class MetaPanel : GuiPanel
 		return default(AgeTooltipAnchorMode);
 	}
 
-	/// <summary>
-	/// Whether the panel took the player's cancel request.
-	/// </summary>
-	public virtual bool HandleCancelRequest()
-	{
-		return false;
-	}
-
 	public override void Show(params object[] parameters)
 	{
 		GameWorldScreen gameWorldScreen = base.GuiService.GetGuiPanel<GameWorldScreen>();
