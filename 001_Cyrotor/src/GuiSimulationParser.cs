@@ -135,13 +135,13 @@ public class GuiSimulationParser : IGuiSimulationParser
 			switch (modifier.Operation)
 			{
 			case SimulationModifierOperation.Addition:
-				valueText = GuiFormater.FormatGui(invertOperation ? -value : value, false, false, true, 1);
+				valueText = GuiFormater.FormatGui(invertOperation ? -value : value, false, true, true, 1);
 				break;
 			case SimulationModifierOperation.Multiplication:
-				valueText = GuiFormater.FormatGui((invertOperation ? 1f / value : value) - 1f, true, false, true, 0);
+				valueText = GuiFormater.FormatGui((invertOperation ? 1f / value : value) - 1f, true, true, true, 0);
 				break;
 			default:
-				valueText = "=" + GuiFormater.FormatGui(value, false, false, false, 1);
+				valueText = "=" + GuiFormater.FormatGui(value, false, true, false, 1);
 				break;
 			}
 		}

@@ -1,4 +1,3 @@
-using Cyrotor.Unity.Gui;
 using Cyrotor.Unity.Simulation;
 using UnityEngine;
 

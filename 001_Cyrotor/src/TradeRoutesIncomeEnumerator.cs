@@ -42,7 +42,7 @@ public class TradeRoutesIncomeEnumerator : MonoBehaviour
 			IGuiService guiService = Services.GetService<IGuiService>();
 			foreach (GuiTradeRouteIncomesDefinition.TradeRouteIncomeDescription income in definition.TradeRouteIncomes)
 			{
-				incomes.AppendFormat("{0}{1} {2}", (incomes.Length > 0) ? "  " : string.Empty, Cyrotor.Unity.Gui.GuiFormater.FormatGui(city.GetPropertyValue(income.Value)), guiService.FormatSymbol(income.Value));
+				incomes.AppendFormat("{0}{1} {2}", (incomes.Length > 0) ? "  " : string.Empty, GuiFormater.FormatGui(city.GetPropertyValue(income.Value)), guiService.FormatSymbol(income.Value));
 			}
 		}
 		this.IncomesLabel.Text = incomes.ToString();
