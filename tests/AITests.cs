@@ -252,7 +252,7 @@ namespace Tests
                 client.Dispose();
                 client.GameServer.Dispose();
                 loaded.Dispose();
-                SimulationGlobal.AddGlobalTag(game.Services.GetService<ISeasonService>().GetCurrentSeason().SeasonType);
+                SimulationGlobal.AddGlobalTag(game.Services.GetService<ISeasonService>().GetCurrentSeason().SeasonDefinition.SeasonType);
             }
         }
 

@@ -192,6 +192,14 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 		return base.SimulationObject;
 	}
 
+	/// <summary>
+	/// Gets the districts that a cursor over the city may pick: all of the city's.
+	/// </summary>
+	public District[] GetValidDistrictToTarget()
+	{
+		return this.Districts.ToArray();
+	}
+
 	public District GetDistrictCenter()
 	{
 		return this.Districts.FirstOrDefault((District district) => district.Type == DistrictType.Center);

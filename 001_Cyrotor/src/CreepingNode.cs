@@ -1,6 +1,9 @@
 using System;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Simulation;
+using UnityEngine;
 
 /// <summary>
 /// A creeping node an empire grows on a point of interest; the empire's armies travel fast from
@@ -64,6 +67,70 @@ public class CreepingNode : SimulationObjectWrapper, IFastTravelNodeGameEntity, 
 				this.DismantleStatusChanged(value.IsValid);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Gets the army that dismantles the node, or null.
+	/// </summary>
+	public Army DismantlingArmy
+	{
+		get
+		{
+			IGameEntity army;
+			IGameEntityRepositoryService repository = Services.GetService<IGameService>().Game.Services.GetService<IGameEntityRepositoryService>();
+			return (this.dismantlingArmyGUID.IsValid && repository.TryGetValue(this.dismantlingArmyGUID, out army)) ? (army as Army) : null;
+		}
+	}
+
+	/// <summary>
+	/// Gets or sets what is left of the node while an army dismantles it.
+	/// </summary>
+	public float Life { get; set; }
+
+	public float MaxLife { get; set; }
+
+	/// <summary>
+	/// Gets the turns that the node's construction takes: its improvement's.
+	/// </summary>
+	public int ConstructionTurns
+	{
+		get
+		{
+			return this.NodeDefinition.ConstructionTurns;
+		}
+	}
+
+	/// <summary>
+	/// Gets or sets the turns that the node has been under construction.
+	/// </summary>
+	public int TurnsCounter { get; set; }
+
+	/// <summary>
+	/// The construction waits while an army dismantles the node.
+	/// </summary>
+	public bool IsConstructionPaused()
+	{
+		return this.dismantlingArmyGUID.IsValid;
+	}
+
+	/// <summary>
+	/// Gets the turns left before the dismantling army has taken all the node's life; none when
+	/// no army dismantles it.
+	/// </summary>
+	public int TurnsToDeactivate()
+	{
+		Army army = this.DismantlingArmy;
+		float power = (army == null) ? 0f : army.GetPropertyValue(SimulationProperties.CreepingNodeDismantlePower);
+		return (power > 0f) ? Mathf.CeilToInt(this.Life / power) : 0;
+	}
+
+	/// <summary>
+	/// Gets what buying the node's construction out costs its empire: its improvement's buyout
+	/// cost.
+	/// </summary>
+	public float GetBuyoutCost()
+	{
+		return this.NodeDefinition.BuyoutCost.GetValue(this.Empire.SimulationObject);
 	}
 
 	/// <summary>

@@ -135,7 +135,7 @@ public class CreepingNodeLabelLayerPanel : LabelLayerPanel<CreepingNodeLabelLaye
            }
 
            this.LabelsTable.ReserveChildren(filteredList.Count, LabelPrefab, "CreepingNodeLabel"); 
-           this.LabelsTable.RefreshChildrenIList<IWorldEntityWithCulling>(this.filteredList, new Cyrotor.Unity.Gui.ForEachItem<IWorldEntityWithCulling>(this.RefreshWorldEntityBinding), true, false);
+           this.LabelsTable.RefreshChildrenIList<IWorldEntityWithCulling>(this.filteredList, this.refreshWorldEntityBinding, true, false);
            // Children past the filtered count keep old bindings unless hidden here.
            this.UnbindAndHideLabels(this.filteredList.Count);
         }

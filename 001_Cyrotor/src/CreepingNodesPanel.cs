@@ -114,6 +114,7 @@ public class CreepingNodesPanel : GuiPlayerControllerPanel
 	protected override IEnumerator OnLoadGame()
 	{
 		yield return base.OnLoadGame();
+		this.Bind(base.PlayerController.Empire as Empire);
 		// The handler table is built once and kept across game loads until OnUnloadGame clears it.
 		if (this.eventHandlers == null)
 		{

@@ -150,6 +150,7 @@ public class CurrentQuestPanel : GuiPlayerControllerPanel
 	protected override IEnumerator OnLoadGame()
 	{
 		yield return base.OnLoadGame();
+		this.Bind(base.PlayerController.Empire as Empire);
 		IEventService eventService = Services.GetService<IEventService>();
 		if (eventService != null)
 		{

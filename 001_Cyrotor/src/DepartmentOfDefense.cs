@@ -646,4 +646,24 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
         // order was posted.
         return true;
     }
+
+    /// <summary>
+    /// The tiles next to a garrison where a new army may stand: land tiles of the world where no
+    /// army stands.
+    /// </summary>
+    public static List<WorldPosition> GetAvailablePositionsForArmyCreation(Garrison garrison)
+    {
+        IWorldPositionningService worldPositionningService = Services.GetService<IGameService>().Game.Services.GetService<IWorldPositionningService>();
+        WorldPosition origin = ((IGameEntityWithWorldPosition)garrison).WorldPosition;
+        List<WorldPosition> positions = new List<WorldPosition>();
+        for (int orientation = 0; orientation < (int)WorldOrientation.Count; orientation++)
+        {
+            WorldPosition neighbour = worldPositionningService.GetNeighbourTile(origin, (WorldOrientation)orientation, 1);
+            if (neighbour.IsValid && !worldPositionningService.IsWaterTile(neighbour) && worldPositionningService.GetArmyAtPosition(neighbour) == null)
+            {
+                positions.Add(neighbour);
+            }
+        }
+        return positions;
+    }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cyrotor.Xml;
@@ -13,6 +14,8 @@ public class DepartmentOfForeignAffairs : Agency
 	public DepartmentOfForeignAffairs(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
 	}
+
+	public event EventHandler<DiplomaticRelationStateChangeEventArgs> DiplomaticRelationStateChange;
 
 	/// <summary>
 	/// The faction trait with which an empire sees the orbs.
@@ -96,6 +99,15 @@ public class DepartmentOfForeignAffairs : Agency
 		}
 		StaticString state = this.GetDiplomaticRelation(entityWithEmpire.Empire).State.Name;
 		return !new StaticString[] { DiplomaticRelationState.Names.Peace, DiplomaticRelationState.Names.Truce, DiplomaticRelationState.Names.Alliance }.Contains(state);
+	}
+
+	/// <summary>
+	/// Whether the empire's armies may go on a tile: a tile of a region of the world, whatever the
+	/// army (privateers or camouflaged).
+	/// </summary>
+	public bool CanMoveOn(WorldPosition worldPosition, bool isPrivateers, bool isCamouflaged)
+	{
+		return base.WorldPositionningService.GetRegion(worldPosition) != null;
 	}
 
 	/// <summary>

@@ -117,6 +117,15 @@ public class DepartmentOfScience : Agency
 		return this.researchedTechnologies.Contains(technologyName) ? ConstructibleElement.State.Researched : ConstructibleElement.State.Available;
 	}
 
+	/// <summary>
+	/// Whether the empire has researched the technology of that name.
+	/// </summary>
+	public static bool IsTechnologyResearched(Empire empire, StaticString technologyName)
+	{
+		DepartmentOfScience departmentOfScience = empire.GetAgency<DepartmentOfScience>();
+		return departmentOfScience != null && departmentOfScience.GetTechnologyState(technologyName) == ConstructibleElement.State.Researched;
+	}
+
 	public bool HaveResearchedShipTechnology()
 	{
 		return this.researchedTechnologies.Contains(DepartmentOfScience.ShipTechnologyName);

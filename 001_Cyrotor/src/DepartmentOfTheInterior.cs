@@ -626,4 +626,12 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		city.Region = null;
 		city.Empire = null;
 	}
+
+	/// <summary>
+	/// Whether the empire can turn lava into ground: its simulation keeps a stock of lava pool.
+	/// </summary>
+	public static bool CanPerformLavaformation(Empire empire)
+	{
+		return empire.SimulationObject.GetProperty(DepartmentOfTheTreasury.Resources.Lavapool) != null;
+	}
 }

@@ -37,6 +37,16 @@ public class DepartmentOfTheTreasury : Agency
 		return true;
 	}
 
+	/// <summary>
+	/// Whether the empire's stock of a resource can take a transfer of that amount: a negative
+	/// amount is taken from it, and the stock may not go below zero.
+	/// </summary>
+	public bool IsTransferOfResourcePossible(Empire empire, StaticString resourceName, ref float amount)
+	{
+		float stock;
+		return this.TryGetResourceStockValue(empire.SimulationObject, resourceName, out stock, true) && stock + amount >= 0f;
+	}
+
 	public bool CanAfford(float cost, StaticString resourceName)
 	{
 		float stock;
@@ -113,7 +123,7 @@ public class DepartmentOfTheTreasury : Agency
 		base.Empire.GetAgency<DepartmentOfIntelligence>().ProcessInfiltrationOrder(order, order.Amount);
 	}
 
-	private void AddResource(StaticString resourceName, float amount)
+	public void AddResource(StaticString resourceName, float amount)
 	{
 		base.Empire.SetPropertyBaseValue(resourceName, base.Empire.GetPropertyBaseValue(resourceName) + amount);
 		base.Empire.Refresh(false);
@@ -125,6 +135,8 @@ public class DepartmentOfTheTreasury : Agency
 	public static class Resources
 	{
 		public static readonly StaticString EmpireMoney = new StaticString("EmpireMoney");
+
+		public static readonly StaticString Lavapool = new StaticString("Lavapool");
 
 		public static readonly StaticString CityGrowth = new StaticString("CityGrowth");
 

@@ -13,5 +13,6 @@ public class GameWorldScreen : GuiPanel
 	{
 		yield return base.OnLoadGame();
 		base.GuiService.GetGuiPanel<PointOfInterestLayerPanel>();
+		base.GuiService.GetGuiPanel<CreepingNodeConstructionLabelLayerPanel>();
 	}
 }

@@ -16,6 +16,21 @@ public static class GuiFormater
 	}
 
 	/// <summary>
+	/// Formats the cost of an instant purchase: the amount with the given decimals, followed by
+	/// the resource's symbol (the text of "%" + resource + "Symbol"); with colorize, in red when
+	/// the empire cannot afford it.
+	/// </summary>
+	public static string FormatInstantCost(Empire empire, float cost, Cyrotor.StaticString resourceName, bool colorize, int decimals)
+	{
+		string text = GuiFormater.FormatGui(cost, false, true, false, decimals) + " " + AgeLocalizer.Instance.LocalizeString("%" + resourceName + "Symbol");
+		if (colorize && !empire.GetAgency<DepartmentOfTheTreasury>().CanAfford(cost, resourceName))
+		{
+			text = "#FF0000#" + text + "#REVERT#";
+		}
+		return text;
+	}
+
+	/// <summary>
 	/// Formats a value with the given decimals: as a percentage of 1 (0.62 gives "62%"), with
 	/// its trailing zeros dropped, with a plus sign when it is above zero. E.g. 2.50 with one
 	/// decimal and the zeros dropped gives "2.5", and 3 gives "3".

@@ -1,5 +1,6 @@
 using System.Collections;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 using UnityEngine;
 
@@ -23,12 +24,32 @@ public class GuiPanel : MonoBehaviour
 
 	public bool HasBeenInitialized { get; private set; }
 
+	/// <summary>
+	/// Gets or sets the modifier that moves the panel in and out.
+	/// </summary>
+	public AgeModifierPosition PositionModifier { get; set; }
+
 	public AgeTransform AgeTransform
 	{
 		get
 		{
 			return base.GetComponent<AgeTransform>();
 		}
+	}
+
+	/// <summary>
+	/// Whether the panel plays its modifiers again when its content changes (prefab data).
+	/// </summary>
+	[SerializeField]
+	protected bool autoPlayModifiers;
+
+	/// <summary>
+	/// Makes a panel from its prefab, as a child of the parent, named after the prefab unless a
+	/// name is given.
+	/// </summary>
+	public static T Instanciate<T>(AgeTransform parent, Transform prefab, string name) where T : GuiPanel
+	{
+		return parent.InstanciateChild(prefab, name ?? prefab.name).GetComponent<T>();
 	}
 
 	/// <summary>
@@ -46,6 +67,20 @@ public class GuiPanel : MonoBehaviour
 	{
 		this.Game = game;
 		yield return this.OnLoadGame();
+	}
+
+	/// <summary>
+	/// Loads a panel that another panel holds as a part of its prefab: with the GUI service and,
+	/// when one runs, the game.
+	/// </summary>
+	public void Load()
+	{
+		base.StartCoroutine(this.Load(Services.GetService<IGuiService>()));
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService != null && gameService.Game != null)
+		{
+			base.StartCoroutine(this.LoadGame(gameService.Game));
+		}
 	}
 
 	public void Unload()

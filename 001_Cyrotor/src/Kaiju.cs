@@ -14,11 +14,29 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 
 	public static readonly StaticString LiceUnitTag = new StaticString("UnitTypeKaijuLice");
 
+	private MajorEmpire majorEmpire;
+
+	private Region region;
+
 	public Kaiju(GameEntityGUID guid, KaijuEmpire kaijuEmpire) : base("Kaiju#" + guid)
 	{
 		this.GUID = guid;
 		this.KaijuEmpire = kaijuEmpire;
 	}
+
+	public delegate void OwnerChangedSignature(Empire lastOwner, Empire newOwner);
+
+	public delegate void RegionChangedSignature(Region region);
+
+	/// <summary>
+	/// Raised when the kaiju changes hands: tamed, or lost by the empire that tamed it.
+	/// </summary>
+	public event OwnerChangedSignature OnOwnerChanged;
+
+	/// <summary>
+	/// Raised when the kaiju comes to rest in another region.
+	/// </summary>
+	public event RegionChangedSignature OnRegionChanged;
 
 	public event Action<IRegionalEffectsProviderGameEntity> RefreshProvidedRegionEffects;
 
@@ -40,9 +58,25 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 	}
 
 	/// <summary>
-	/// Gets or sets the major empire that tamed the kaiju, if any.
+	/// Gets or sets the major empire that tamed the kaiju, if any; a change of owner is told to
+	/// the listeners.
 	/// </summary>
-	public MajorEmpire MajorEmpire { get; set; }
+	public MajorEmpire MajorEmpire
+	{
+		get
+		{
+			return this.majorEmpire;
+		}
+		set
+		{
+			Empire lastOwner = this.Empire;
+			this.majorEmpire = value;
+			if (lastOwner != this.Empire && this.OnOwnerChanged != null)
+			{
+				this.OnOwnerChanged(lastOwner, this.Empire);
+			}
+		}
+	}
 
 	public Empire Empire
 	{
@@ -56,7 +90,25 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 
 	public KaijuGarrison KaijuGarrison { get; set; }
 
-	public Region Region { get; set; }
+	/// <summary>
+	/// Gets or sets the region where the kaiju rests; a change is told to the listeners.
+	/// </summary>
+	public Region Region
+	{
+		get
+		{
+			return this.region;
+		}
+		set
+		{
+			bool changed = this.region != value;
+			this.region = value;
+			if (changed && this.OnRegionChanged != null)
+			{
+				this.OnRegionChanged(value);
+			}
+		}
+	}
 
 	/// <summary>
 	/// Gets the tile of the troops that stand for the kaiju now.

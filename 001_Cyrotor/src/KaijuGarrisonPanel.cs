@@ -142,7 +142,7 @@ public class KaijuGarrisonPanel : UnitListPanel
 		}
 		if (!DepartmentOfScience.IsTechnologyResearched(KaijuGarrison.Empire, "TechnologyDefinitionMimics1"))
 		{
-			CreateButton.AgeTooltip.Content = "%NoPositionAvailableToCreateNewArmy";
+			CreateButton.AgeTooltip.Content = "%CreateTabMissingTechnologyDescription";
 			return false;
 		}
 		CreateButton.Visible = true;

@@ -322,7 +322,7 @@ public class KaijuLine : SortedLine
 
 	private void UpdateResource(AgeTransform tableitem, PointOfInterest resourcePoint, int index)
 	{
-		ResourceOccurence component = ((Component)tableitem).GetComponent<ResourceOccurence>();
+		ResourceOccurence component = ((UnityEngine.Component)tableitem).GetComponent<ResourceOccurence>();
 		if (component != null)
 		{
 			component.RefreshContent(resourcePoint, true, Kaiju.Empire, null);

@@ -209,8 +209,8 @@ public class KaijuRegionPanel : GuiPanel
             this.NoControlledEmpireImage.AgeTransform.NoOverroll = true;
             this.ControllingEmpireImage.AgeTransform.NoOverroll = false;
             this.ControllingEmpireImage.TintColor = this.Region.Owner.Color;
-            // The logo comes from the Kaiju's empire. The tint and tooltip come from Region.Owner.
-            this.ControllingEmpireImage.Image = this.GuiEmpire.GetImageTexture(IconSize.LogoSmall, this.Empire);
+            // The logo, the tint and the tooltip come from Region.Owner.
+            this.ControllingEmpireImage.Image = new GuiEmpire(this.Region.Owner).GetImageTexture(IconSize.LogoSmall, this.Empire);
             IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
             Diagnostics.Assert(service != null);
             Empire e = service.ActivePlayerController.Empire as Empire;

@@ -47,7 +47,7 @@ public class KaijuUnlocksFrame : MonoBehaviour
 			{
 				continue;
 			}
-			if (kaijuTechnologyDefinition.Visibility == global::Cyrotor.ConstructibleVisibility.Hidden)
+			if (kaijuTechnologyDefinition.Visibility == TechnologyDefinitionVisibility.Hidden)
 			{
 				continue;
 			}

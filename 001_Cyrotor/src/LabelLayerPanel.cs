@@ -75,6 +75,8 @@ public abstract class LabelLayerPanel<T> : GuiPlayerControllerPanel where T : La
     protected override IEnumerator OnLoadGame()
     {
         yield return base.OnLoadGame();
+        // The labels are those the active player's empire sees.
+        this.Bind(base.PlayerController.Empire as Empire);
         IViewService viewService = Cyrotor.Unity.Framework.Services.GetService<IViewService>();
         Diagnostics.Assert(viewService != null);
         WorldView worldView = viewService.FindByType(typeof(WorldView)) as WorldView;

@@ -41,7 +41,7 @@ public class LavapoolStockCounter : MonoBehaviour
 			}
 			if (LavapoolStockCounterValue.AgeTransform.AgeTooltip != null)
 			{
-				SimulationPropertyTooltipData clientData = new SimulationPropertyTooltipData(SimulationProperties.NetLavapool, string.Format("{0}", 0), empire)
+				SimulationPropertyTooltipData clientData = new SimulationPropertyTooltipData(SimulationProperties.NetLavapool, SimulationProperties.NetLavapool, empire)
 				{
 					Context = empire,
 					StockName = SimulationProperties.LavapoolStock

@@ -31,6 +31,17 @@ public class MajorEmpire : Empire
 	}
 
 	/// <summary>
+	/// Gets the tamed kaiju that rest in their garrison, rooted in a region.
+	/// </summary>
+	public ReadOnlyCollection<Kaiju> RootedKaijus
+	{
+		get
+		{
+			return this.tamedKaijus.FindAll((Kaiju kaiju) => kaiju.OnGarrisonMode()).AsReadOnly();
+		}
+	}
+
+	/// <summary>
 	/// Gets the players who play the empire.
 	/// </summary>
 	public List<Player> Players
@@ -61,6 +72,7 @@ public class MajorEmpire : Empire
 		base.AddAgency(new DepartmentOfPlanificationAndDevelopment(this));
 		base.AddAgency(new DepartmentOfCreepingNodes(this));
 		base.AddAgency(new DepartmentOfKaijuTechs(this));
+		base.AddAgency(new DepartmentOfInternalAffairs(this));
 	}
 
 	/// <summary>

@@ -5,4 +5,5 @@ public enum MessagePanelType
 {
 	IMPORTANT,
 	WARNING,
+	INFORMATIVE,
 }

@@ -33,7 +33,7 @@ public class MetaPanelCreepingNode : MetaPanel
 		CreepingNode creepingNode = parameters[0] as CreepingNode;
 		if (creepingNode == null)
 		{
-			Diagnostics.LogWarning("Kaiju selection is null.");
+			Diagnostics.LogWarning("Creeping node selection is null.");
 			return;
 		}
 		this.Node = creepingNode;
@@ -58,10 +58,7 @@ public class MetaPanelCreepingNode : MetaPanel
 			}
 			return;
 		}
-		this.nodeInfoPanel.Bind(new object[]
-		{
-			this.Node
-		});
+		this.nodeInfoPanel.Bind(this.Node);
 	}
 
 	public override void RefreshContent()

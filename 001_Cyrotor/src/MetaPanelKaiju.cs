@@ -76,10 +76,7 @@ public class MetaPanelKaiju : MetaPanel
 			return;
 		}
 		this.Kaiju = kaiju;
-		this.kaijuMonsterPanel.Bind(new object[]
-		{
-			this.Kaiju.KaijuGarrison
-		});
+		this.kaijuMonsterPanel.Bind(this.Kaiju.KaijuGarrison);
 		IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
 		// Compares the active player's empire with the kaiju's owner. It assumes the service and
 		// ActivePlayerController are both present.
@@ -99,10 +96,7 @@ public class MetaPanelKaiju : MetaPanel
 			{
 				this.garrisonControlPanel.Show(new object[0]);
 			}
-			this.kaijuRegionPanel.Bind(new object[]
-			{
-				this.Kaiju
-			});
+			this.kaijuRegionPanel.Bind(this.Kaiju);
 			if (!this.kaijuRegionPanel.IsVisible)
 			{
 				this.kaijuRegionPanel.Show(new object[0]);
@@ -120,10 +114,7 @@ public class MetaPanelKaiju : MetaPanel
 				this.kaijuRegionPanel.Hide(true);
 			}
 		}
-		this.kaijuGarrisonPanel.Bind(new object[]
-		{
-			this.Kaiju.KaijuGarrison
-		});
+		this.kaijuGarrisonPanel.Bind(this.Kaiju.KaijuGarrison);
 		// Unlike the other panels, the handlers are attached on every Bind without a prior Unbind,
 		// so binding twice without unbinding subscribes twice.
 		if (this.Kaiju != null)
@@ -187,8 +178,8 @@ public class MetaPanelKaiju : MetaPanel
 		base.GuiService.Show(typeof(CreepingNodeConstructionLabelLayerPanel), new object[0]);
 		this.kaijuMonsterPanel.Show(new object[0]);
 		// IsOtherEmpire still holds the value from the last Bind. That works only if Bind ran
-		// before this show.
-		if (!this.IsOtherEmpire)
+		// before this show. As in Bind, the owner's column shows only in garrison mode.
+		if (!this.IsOtherEmpire && this.Kaiju.OnGarrisonMode())
 		{
 			float d = (!AgeUtils.HighDefinition) ? 1f : AgeUtils.HighDefinitionFactor;
 			this.garrisonControlPanel.Show(parameters);

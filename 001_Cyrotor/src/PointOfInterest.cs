@@ -8,7 +8,7 @@ using Cyrotor.Xml.Serialization;
 /// A point of interest of a region (a resource deposit, a village, a ruin...): its definition
 /// says what it is; an improvement may be built on it.
 /// </summary>
-public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosition, IXmlSerializable
+public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosition, IXmlSerializable, IPropertyEffectFeatureProvider
 {
 	public PointOfInterest()
 	{
@@ -122,5 +122,10 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 		writer.WriteAttributeString<short>("Row", this.WorldPosition.Row);
 		writer.WriteAttributeString<short>("Column", this.WorldPosition.Column);
 		base.WriteXml(writer);
+	}
+
+	SimulationObject IPropertyEffectFeatureProvider.GetSimulationObject()
+	{
+		return base.SimulationObject;
 	}
 }

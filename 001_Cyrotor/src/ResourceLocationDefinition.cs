@@ -24,8 +24,23 @@ public class ResourceLocationDefinition
 	[XmlAttribute("ResourceStockPropertyName")]
 	public string XmlSerializableResourceStockPropertyName { get; set; }
 
+	[XmlAttribute("NetResourcePropertyName")]
+	public string XmlSerializableNetResourcePropertyName { get; set; }
+
 	[XmlIgnore]
 	public SimulationPath LocationPath { get; private set; }
+
+	/// <summary>
+	/// Gets the property that holds the resource's net income per turn.
+	/// </summary>
+	[XmlIgnore]
+	public StaticString NetResourcePropertyName
+	{
+		get
+		{
+			return this.XmlSerializableNetResourcePropertyName;
+		}
+	}
 
 	[XmlIgnore]
 	public StaticString ResourceStockPropertyName

@@ -19,7 +19,7 @@ public class ResourceOccurence : MonoBehaviour, IComparable<ResourceOccurence>
 		}
 	}
 
-	public void RefreshContent(PointOfInterest pointOfInterest, bool exploited, Empire empire, City city)
+	public void RefreshContent(PointOfInterest pointOfInterest, bool exploited, Empire empire, Garrison garrison)
 	{
 		this.PointOfInterest = pointOfInterest;
 		string resourceName;

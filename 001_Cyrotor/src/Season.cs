@@ -13,12 +13,12 @@ public class Season
 
 	public Season(StaticString seasonType, int startTurn, int endTurn)
 	{
-		this.SeasonType = seasonType;
+		this.SeasonDefinition = new SeasonDefinition(seasonType);
 		this.StartTurn = startTurn;
 		this.EndTurn = endTurn;
 	}
 
-	public StaticString SeasonType { get; private set; }
+	public SeasonDefinition SeasonDefinition { get; private set; }
 
 	public int StartTurn { get; private set; }
 
@@ -26,6 +26,6 @@ public class Season
 
 	public override string ToString()
 	{
-		return string.Format("{0} (turns {1} to {2})", this.SeasonType, this.StartTurn, this.EndTurn);
+		return string.Format("{0} (turns {1} to {2})", this.SeasonDefinition.SeasonType, this.StartTurn, this.EndTurn);
 	}
 }

@@ -46,7 +46,7 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 	{
 		yield return base.OnWorldLoaded(world);
 		this.currentSeason = SeasonManager.SeasonAt(0);
-		SimulationGlobal.AddGlobalTag(this.currentSeason.SeasonType);
+		SimulationGlobal.AddGlobalTag(this.currentSeason.SeasonDefinition.SeasonType);
 		this.eventService = Services.GetService<IEventService>();
 		if (this.eventService != null)
 		{
@@ -113,7 +113,7 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 
 	public Season GetSeasonByName(string seasonName)
 	{
-		return (this.currentSeason.SeasonType == seasonName) ? this.currentSeason : this.GetNextSeason(null);
+		return (this.currentSeason.SeasonDefinition.SeasonType == seasonName) ? this.currentSeason : this.GetNextSeason(null);
 	}
 
 	public string GetSeasonIntensityName()
@@ -123,7 +123,7 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 
 	public Season GetWinterSeason()
 	{
-		return (this.currentSeason.SeasonType == Season.ReadOnlyWinter) ? this.currentSeason : this.GetNextSeason(null);
+		return (this.currentSeason.SeasonDefinition.SeasonType == Season.ReadOnlyWinter) ? this.currentSeason : this.GetNextSeason(null);
 	}
 
 	public int[] GetSeasonEffectDisplayedScoresByEmpireIndex(SeasonEffect seasonEffect)
@@ -173,7 +173,7 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 
 	public bool IsCurrentSeason(Season season)
 	{
-		return season != null && this.currentSeason != null && season.SeasonType == this.currentSeason.SeasonType && season.StartTurn == this.currentSeason.StartTurn;
+		return season != null && this.currentSeason != null && season.SeasonDefinition.SeasonType == this.currentSeason.SeasonDefinition.SeasonType && season.StartTurn == this.currentSeason.StartTurn;
 	}
 
 	public void RefreshDescriptorForImmuneEmpire(Empire empire)
@@ -214,7 +214,7 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 		}
 		if (this.currentSeason != null)
 		{
-			SimulationGlobal.RemoveGlobalTag(this.currentSeason.SeasonType);
+			SimulationGlobal.RemoveGlobalTag(this.currentSeason.SeasonDefinition.SeasonType);
 		}
 	}
 
@@ -241,9 +241,9 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 	{
 		Season oldSeason = this.currentSeason;
 		this.currentSeason = season;
-		SimulationGlobal.RemoveGlobalTag(oldSeason.SeasonType);
-		SimulationGlobal.AddGlobalTag(season.SeasonType);
-		this.UpdateWinterImmunityBids(season.SeasonType == Season.ReadOnlyWinter);
+		SimulationGlobal.RemoveGlobalTag(oldSeason.SeasonDefinition.SeasonType);
+		SimulationGlobal.AddGlobalTag(season.SeasonDefinition.SeasonType);
+		this.UpdateWinterImmunityBids(season.SeasonDefinition.SeasonType == Season.ReadOnlyWinter);
 		Diagnostics.Log("[Seasons] {0} begins.", season);
 		if (this.SeasonChange != null)
 		{

@@ -9,6 +9,12 @@ public static class SimulationProperties
 
 	public static readonly StaticString CreepingNodeTimesUpgraded = new StaticString("CreepingNodeTimesUpgraded");
 
+	public static readonly StaticString CreepingNodeDismantlePower = new StaticString("CreepingNodeDismantlePower");
+
+	public static readonly StaticString LavapoolStock = new StaticString("LavapoolStock");
+
+	public static readonly StaticString NetLavapool = new StaticString("NetLavapool");
+
 	public static readonly StaticString Attack = new StaticString("Attack");
 
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");

@@ -18,4 +18,9 @@ public class SimulationPropertyTooltipData
 	public StaticString Total { get; private set; }
 
 	public IPropertyEffectFeatureProvider Context { get; set; }
+
+	/// <summary>
+	/// Gets or sets the property of the stock that the property fills, if any.
+	/// </summary>
+	public StaticString StockName { get; set; }
 }

@@ -7,7 +7,7 @@ using Cyrotor.Unity.Simulation;
 /// <summary>
 /// A unit: its design's descriptors make its simulation object; it gains experience and levels.
 /// </summary>
-public class Unit : SimulationObjectWrapper, IGameEntity
+public class Unit : SimulationObjectWrapper, IGameEntity, IPathfindingContextProvider
 {
 	public static readonly StaticString ResourceNameActionPoint = new StaticString("ActionPoint");
 
@@ -187,5 +187,13 @@ public class Unit : SimulationObjectWrapper, IGameEntity
 			simulationObject.SetPropertyBaseValue(property.Name, this.GetPropertyValue(property.Name));
 		}
 		return simulationObject;
+	}
+
+	/// <summary>
+	/// A unit goes as its own movement capacities let it, for its garrison's empire.
+	/// </summary>
+	public PathfindingContext GenerateContext()
+	{
+		return new PathfindingContext(this.GUID, (this.Garrison == null) ? null : this.Garrison.Empire, new Unit[] { this });
 	}
 }

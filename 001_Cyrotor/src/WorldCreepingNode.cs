@@ -279,7 +279,7 @@ public class WorldCreepingNode : WorldEntity, IWorldEntityWithCulling, IWorldEnt
         }
     }
 
-    UnityEngine.Vector3 IWorldEntityWithInterfaceConstraintCulling.AnchorPosition
+    public UnityEngine.Vector3 AnchorPosition
     {
         get
         {

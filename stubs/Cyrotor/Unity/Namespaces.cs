@@ -85,6 +85,27 @@ namespace Cyrotor.Unity.Collections
     }
 }
 
+namespace Cyrotor.Unity.Audio.Emitter
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Gui.Tooltips
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Data.Input
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
 namespace Cyrotor.ComponentModel
 {
     internal static class NamespaceMarker

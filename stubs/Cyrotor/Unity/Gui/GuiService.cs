@@ -43,6 +43,8 @@ namespace Cyrotor.Unity.Gui
     {
         bool TryGetGuiElement(StaticString name, out GuiElement guiElement);
 
+        bool TryGetGuiElement(StaticString name, out GuiElement guiElement, StaticString factionName);
+
         bool TryGetTextureFromIcon(GuiElement guiElement, StaticString size, out Texture2D texture);
     }
 
@@ -74,12 +76,16 @@ namespace Cyrotor.Unity.Gui
     }
 
     /// <summary>
-    /// A GUI element that also has a colour, for the texts and images that show it.
+    /// A GUI element that also has a colour, for the texts and images that show it, and a symbol
+    /// that stands for it in texts.
     /// </summary>
     public class ExtendedGuiElement : GuiElement
     {
         [XmlElement]
         public Color Color { get; set; }
+
+        [XmlElement]
+        public string SymbolString { get; set; }
     }
 
     /// <summary>
@@ -104,6 +110,15 @@ namespace Cyrotor.Unity.Gui
             guiElement = null;
             IDatabase<GuiElement> database = Databases.GetDatabase<GuiElement>(false);
             return database != null && database.TryGetValue(name, out guiElement);
+        }
+
+        /// <summary>
+        /// Gives the element of a faction: the one named after the name and the faction's name, else
+        /// the element of the name.
+        /// </summary>
+        public bool TryGetGuiElement(StaticString name, out GuiElement guiElement, StaticString factionName)
+        {
+            return this.TryGetGuiElement((string)name + factionName, out guiElement) || this.TryGetGuiElement(name, out guiElement);
         }
 
         /// <summary>

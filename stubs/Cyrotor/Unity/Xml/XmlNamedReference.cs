@@ -26,6 +26,11 @@ namespace Cyrotor.Unity.Xml
             return reference == null ? null : reference.Name;
         }
 
+        public static explicit operator string(XmlNamedReference reference)
+        {
+            return reference == null ? null : reference.XmlSerializableName;
+        }
+
         public override string ToString()
         {
             return this.XmlSerializableName;

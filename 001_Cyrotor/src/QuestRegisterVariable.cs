@@ -1,0 +1,7 @@
+/// <summary>
+/// A variable that a quest keeps while it runs.
+/// </summary>
+public class QuestRegisterVariable
+{
+	public int Value { get; set; }
+}
