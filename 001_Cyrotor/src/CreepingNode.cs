@@ -20,6 +20,8 @@ public class CreepingNode : SimulationObjectWrapper, IFastTravelNodeGameEntity, 
 
 	private GameEntityGUID dismantlingArmyGUID;
 
+	private CreepingNodeImprovementDefinition nodeDefinition;
+
 	/// <summary>
 	/// Raised when an upgrade of the node is complete.
 	/// </summary>
@@ -33,9 +35,24 @@ public class CreepingNode : SimulationObjectWrapper, IFastTravelNodeGameEntity, 
 	public GameEntityGUID GUID { get; private set; }
 
 	/// <summary>
-	/// Gets or sets the improvement that the node grows.
+	/// Gets or sets the improvement that the node grows; the node holds its descriptors.
 	/// </summary>
-	public CreepingNodeImprovementDefinition NodeDefinition { get; set; }
+	public CreepingNodeImprovementDefinition NodeDefinition
+	{
+		get
+		{
+			return this.nodeDefinition;
+		}
+		set
+		{
+			this.nodeDefinition = value;
+			foreach (SimulationDescriptor descriptor in value.Descriptors)
+			{
+				base.AddDescriptor(descriptor, true);
+			}
+			base.Refresh(false);
+		}
+	}
 
 	/// <summary>
 	/// Gets whether the node is still being built: it has never been upgraded.

@@ -171,6 +171,7 @@ public class KaijuLine : SortedLine
 		}
 		else
 		{
+			AgeTransform.Enable = true;
 			AgeTooltip ageTooltip2 = AgeTransform.AgeTooltip;
 			if (ageTooltip2 != null)
 			{
@@ -195,6 +196,7 @@ public class KaijuLine : SortedLine
 		}
 		else
 		{
+			AgeTransform.Enable = true;
 			GarrisonSize.TintColor = Color.white;
 			AgeTooltip ageTooltip2 = GarrisonShortcutButton.AgeTransform.AgeTooltip;
 			if (ageTooltip2 != null)
