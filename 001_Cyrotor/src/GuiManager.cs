@@ -38,6 +38,8 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 
 	private readonly Dictionary<StaticString, XmlElement> tooltipClasses = new Dictionary<StaticString, XmlElement>();
 
+	private readonly List<XmlElement> tables = new List<XmlElement>();
+
 	private readonly Dictionary<StaticString, GuiPanelFeature[]> tooltipFeatures = new Dictionary<StaticString, GuiPanelFeature[]>();
 
 	private Dictionary<StaticString, Type> featureTypes;
@@ -69,6 +71,13 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 			}
 		}
 		Services.AddService<IGuiTooltipService>(this);
+		path = Path.Combine(UnityEngine.Application.dataPath, "Gui", "Layouts.xml");
+		if (File.Exists(path))
+		{
+			XmlDocument document = new XmlDocument();
+			document.Load(path);
+			this.tables.AddRange(document.DocumentElement.GetElementsByTagName("Table").Cast<XmlElement>());
+		}
 		Services.AddService<Cyrotor.Unity.Gui.IGuiTooltipService>(this);
 	}
 
@@ -164,8 +173,10 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 				control.transform.parent = component.transform;
 				control.AddComponent<AgeTransform>();
 				control.AddComponent<AgeTooltip>();
-				// The prefab of a table's item (a "<Item>Prefab" field) holds the item's component.
-				Type itemType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? component.GetType().Assembly.GetType(field.Name.Substring(0, field.Name.Length - "Prefab".Length)) : null;
+				// The prefab of a table's item (a "<Item>Prefab" field) holds the item's component; the
+				// label prefab of a label layer panel ("<Item>LayerPanel") holds its label.
+				string itemName = (field.Name == "LabelPrefab") ? component.GetType().Name.Replace("LayerPanel", string.Empty) : field.Name.Substring(0, Math.Max(0, field.Name.Length - "Prefab".Length));
+				Type itemType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? component.GetType().Assembly.GetType(itemName) : null;
 				if (itemType != null && typeof(MonoBehaviour).IsAssignableFrom(itemType) && filling.Add(itemType))
 				{
 					GuiManager.FillControls(control.AddComponent(itemType), filling);
@@ -209,6 +220,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 		gameObject.AddComponent<AgeTransform>().Visible = false;
 		GuiPanel guiPanel = (GuiPanel)gameObject.AddComponent(panelType);
 		GuiManager.FillControls(guiPanel, new HashSet<Type> { panelType });
+		this.LayOutTables(guiPanel);
 		if (guiPanel is GuiPanelFeature)
 		{
 			((GuiPanelFeature)guiPanel).FeatureDescription = featureDescription;
@@ -220,6 +232,30 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 			guiPanel.StartCoroutine(guiPanel.LoadGame(gameService.Game));
 		}
 		return guiPanel;
+	}
+
+	/// <summary>
+	/// Lays out the rows that the panel's prefab holds in its tables (Gui/Layouts.xml): each row a
+	/// child of the table, with its controls.
+	/// </summary>
+	private void LayOutTables(GuiPanel guiPanel)
+	{
+		GameObject blank = new GameObject("Blank");
+		blank.AddComponent<AgeTransform>();
+		blank.AddComponent<AgeTooltip>();
+		foreach (XmlElement table in this.tables.Where((XmlElement element) => element.GetAttribute("Panel") == guiPanel.GetType().Name))
+		{
+			AgeTransform tableTransform = (AgeTransform)guiPanel.GetType().GetField(table.GetAttribute("Name")).GetValue(guiPanel);
+			for (int index = 0; index < int.Parse(table.GetAttribute("Rows")); index++)
+			{
+				AgeTransform row = tableTransform.InstanciateChild(blank.transform, "Row" + index);
+				foreach (XmlElement control in table.GetElementsByTagName("Control"))
+				{
+					row.InstanciateChild(blank.transform, control.GetAttribute("Name")).gameObject.AddComponent(typeof(AgeTransform).Assembly.GetType(control.GetAttribute("Type")));
+				}
+			}
+		}
+		UnityEngine.Object.Destroy(blank);
 	}
 
 	/// <summary>

@@ -172,9 +172,8 @@ public class KaijuListPanel : GuiPanel
 	{
 		tableitem.StartNewMesh = true;
 		KaijuLine component = tableitem.GetComponent<KaijuLine>();
-		// selectionClient is dereferenced here, so showing the panel with fewer than two
-		// parameters makes this throw.
-		component.Bind(kaiju, selectionClient.gameObject);
+		// selectionClient is null when the panel is shown with fewer than two parameters.
+		component.Bind(kaiju, selectionClient);
 		component.RefreshContent();
 		component.AgeTransform.Enable = true;
 	}

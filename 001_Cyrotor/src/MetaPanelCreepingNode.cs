@@ -30,6 +30,11 @@ public class MetaPanelCreepingNode : MetaPanel
 	public override void Bind(params object[] parameters)
 	{
 		base.Bind(parameters);
+		// Binding again, as showing the screen again does, first releases the previous binding.
+		if (this.Node != null)
+		{
+			this.Unbind();
+		}
 		CreepingNode creepingNode = parameters[0] as CreepingNode;
 		if (creepingNode == null)
 		{
@@ -38,8 +43,7 @@ public class MetaPanelCreepingNode : MetaPanel
 		}
 		this.Node = creepingNode;
 		// The handler is attached before the game check, so a deferred bind still receives upgrade
-		// refreshes. Unbind detaches it only while Node is set, so binding again without an unbind
-		// attaches it a second time.
+		// refreshes.
 		this.Node.OnUpgradeComplete += this.OnUpgradeComplete;
 		if (base.Game == null)
 		{

@@ -137,6 +137,7 @@ public class MetaPanelFortress : MetaPanel
 		{
 			this.fortressInfoPanel.Unbind();
 			this.fortressGarrisonPanel.Unbind();
+			base.GuiService.GetGuiPanel<OceanicRegionPanel>().Unbind();
 		}
 		this.Fortress = null;
 		base.Unbind();
@@ -146,6 +147,7 @@ public class MetaPanelFortress : MetaPanel
 	{
 		this.fortressInfoPanel.Hide(instant);
 		this.fortressGarrisonPanel.Hide(instant);
+		base.GuiService.GetGuiPanel<OceanicRegionPanel>().Hide(instant);
 		// Unbind clears Fortress, which detaches the Refreshed handler before the base hide runs.
 		this.Unbind();
 		yield return base.OnHide(instant);

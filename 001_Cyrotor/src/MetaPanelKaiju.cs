@@ -56,6 +56,11 @@ public class MetaPanelKaiju : MetaPanel
 	public override void Bind(params object[] parameters)
 	{
 		base.Bind(parameters);
+		// Binding again, as showing the screen again does, first releases the previous binding.
+		if (this.Kaiju != null)
+		{
+			this.Unbind();
+		}
 		Kaiju kaiju = parameters[0] as Kaiju;
 		if (kaiju == null)
 		{
@@ -115,8 +120,6 @@ public class MetaPanelKaiju : MetaPanel
 			}
 		}
 		this.kaijuGarrisonPanel.Bind(this.Kaiju.KaijuGarrison);
-		// Unlike the other panels, the handlers are attached on every Bind without a prior Unbind,
-		// so binding twice without unbinding subscribes twice.
 		if (this.Kaiju != null)
 		{
 			this.Kaiju.Refreshed += new SimulationObjectWrapper.PropertiesRefreshedEventHandler(this.Kaiju_Refreshed);
