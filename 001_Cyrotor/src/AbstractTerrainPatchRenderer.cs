@@ -28,6 +28,26 @@ public abstract class AbstractTerrainPatchRenderer : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Gets where the patch starts in the world, along x: the instances of the patch are laid out
+	/// from there.
+	/// </summary>
+	public float OffsetX
+	{
+		get
+		{
+			return base.transform.position.x;
+		}
+	}
+
+	public float OffsetZ
+	{
+		get
+		{
+			return base.transform.position.z;
+		}
+	}
+
 	public void AddPrimitive(Primitive primitive)
 	{
 		this.primitives.Add(primitive);

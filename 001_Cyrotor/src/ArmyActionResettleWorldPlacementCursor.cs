@@ -12,10 +12,10 @@ public class ArmyActionResettleWorldPlacementCursor : ArmyActionColonizationWorl
 		bool flag = false;
 		bool flag2;
 		bool flag3;
-		flag = this.AcceptDistrictTypeCenter(base.WorldCursor.HighlightedWorldPosition, out flag2, out flag3);
-		// Only the third output of AcceptDistrictTypeCenter takes part in the decision.
+		flag = this.AcceptDistrictTypeCenter(WorldCursor.HighlightedWorldPosition, out flag2, out flag3);
+		// The result and the third output of AcceptDistrictTypeCenter take part in the decision.
 		flag &= flag3;
-		flag &= this.departmentOfTheInterior.CanColonizeRegion(base.WorldCursor.HighlightedWorldPosition, this.ArmyAction, true);
+		flag &= this.departmentOfTheInterior.CanColonizeRegion(WorldCursor.HighlightedWorldPosition, this.ArmyAction, true);
 		if (this.TemporaryWorldPath != null)
 		{
 			// A path longer than one step means the army moves there first. Otherwise it resettles

@@ -143,7 +143,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
         // handler is left behind.
         this.Army.WorldPathChange += new EventHandler<ArmyWorldPathChangeEventArgs>(this.Army_WorldPathChange);
         this.Army.WorldPositionChange += new EventHandler<ArmyWorldPositionChangeEventArgs>(this.Army_WorldPositionChange);
-        base.WorldCursor.HighlightedWorldPositionChange += new EventHandler<HighlightedWorldPositionChangeEventArgs>(this.WorldCursor_HighlightedWorldPositionChange);
+        WorldCursor.HighlightedWorldPositionChange += new EventHandler<HighlightedWorldPositionChangeEventArgs>(this.WorldCursor_HighlightedWorldPositionChange);
         if (this.SettleKaijuCursor == null)
         {
             ArmyAction_SettleKaiju armyActionSettleKaiju = this.ArmyAction as ArmyAction_SettleKaiju;
@@ -177,7 +177,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
 
     protected override void OnCursorDeactivate()
     {
-        base.WorldCursor.HighlightedWorldPositionChange -= new EventHandler<HighlightedWorldPositionChangeEventArgs>(this.WorldCursor_HighlightedWorldPositionChange);
+        WorldCursor.HighlightedWorldPositionChange -= new EventHandler<HighlightedWorldPositionChangeEventArgs>(this.WorldCursor_HighlightedWorldPositionChange);
         if (this.SettleKaijuCursor != null)
         {
             // DestroyImmediate is used so the ghost is gone before any later activation creates a
@@ -215,7 +215,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
         }
         // A click only counts on the army's own tile or on the current path destination. Otherwise
         // a stale path could be validated.
-        if (this.TemporaryWorldPath != null && this.Army.WorldPosition != base.WorldCursor.HighlightedWorldPosition && this.TemporaryWorldPath.Destination != base.WorldCursor.HighlightedWorldPosition)
+        if (this.TemporaryWorldPath != null && this.Army.WorldPosition != WorldCursor.HighlightedWorldPosition && this.TemporaryWorldPath.Destination != WorldCursor.HighlightedWorldPosition)
         {
             return;
         }
@@ -237,7 +237,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
         this.GeneratePath();
         if (this.SettleKaijuCursor != null)
         {
-            WorldPatch worldPatch = GlobalPositionningService.GetWorldPatch(base.WorldCursor.HighlightedWorldPosition);
+            WorldPatch worldPatch = GlobalPositionningService.GetWorldPatch(WorldCursor.HighlightedWorldPosition);
             if (worldPatch == null)
             {
                 return;
@@ -249,7 +249,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
             }
             this.SettleKaijuCursor.SetActive(flag2);
             this.SettleKaijuCursor.transform.parent = worldPatch.RootedTransform;
-            this.SettleKaijuCursor.transform.position = GlobalPositionningService.Get3DPosition(base.WorldCursor.HighlightedWorldPosition);
+            this.SettleKaijuCursor.transform.position = GlobalPositionningService.Get3DPosition(WorldCursor.HighlightedWorldPosition);
             Renderer[] componentsInChildren = this.SettleKaijuCursor.GetComponentsInChildren<Renderer>();
             for (int i = 0; i < (int)componentsInChildren.Length; i++)
             {
@@ -350,7 +350,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
     {
         IAudioEventService service = Services.GetService<IAudioEventService>();
         Diagnostics.Assert(service != null);
-        bool flag = this.AcceptSettleKaijuPosition(base.WorldCursor.HighlightedWorldPosition);
+        bool flag = this.AcceptSettleKaijuPosition(WorldCursor.HighlightedWorldPosition);
         if (this.TemporaryWorldPath != null)
         {
             if (this.TemporaryWorldPath.Length > 1 && flag)
@@ -405,7 +405,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
 
     private void GeneratePath()
     {
-        this.LastHighlightedWorldPosition = base.WorldCursor.HighlightedWorldPosition;
+        this.LastHighlightedWorldPosition = WorldCursor.HighlightedWorldPosition;
         // Hovering the army's own tile clears the path but keeps the ghost visible.
         if (this.Army.WorldPosition == this.LastHighlightedWorldPosition)
         {
@@ -417,7 +417,7 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
         PathfindingResult pathfindingResult = this.PathfindingService.FindPath(this.Army, this.Army.WorldPosition, this.LastHighlightedWorldPosition, PathfindingManager.RequestMode.Default, null, PathfindingFlags.IgnoreArmies, null);
         if (pathfindingResult == null)
         {
-            Diagnostics.Log("Cannot find a path from ({0}) to ({1}).", new object[]{ this.Army.WorldPosition, base.WorldCursor.HighlightedWorldPosition });
+            Diagnostics.Log("Cannot find a path from ({0}) to ({1}).", new object[]{ this.Army.WorldPosition, WorldCursor.HighlightedWorldPosition });
             if (this.TemporaryWorldPath != null)
             {
                 this.PathRendererService.RemovePath(this.TemporaryWorldPath);

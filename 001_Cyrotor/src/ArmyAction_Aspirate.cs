@@ -1,4 +1,5 @@
 using Cyrotor;
+using Cyrotor.Unity.Game.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,5 @@
 using Cyrotor;
+using Cyrotor.Unity.Game.Orders;
 using Cyrotor.Extensions;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;

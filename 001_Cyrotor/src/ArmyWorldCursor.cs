@@ -5,7 +5,7 @@ namespace Cyrotor.Unity.View
 	/// </summary>
 	public class ArmyWorldCursor : WorldCursor
 	{
-		public Army Army { get; private set; }
+		public Army Army { get; protected set; }
 
 		protected override void OnCursorActivate(bool activate, params object[] parameters)
 		{

@@ -56,6 +56,11 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 
 	public Militia Militia { get; set; }
 
+	/// <summary>
+	/// Gets or sets the sea district where the city's dry dock stands, or the invalid position.
+	/// </summary>
+	public WorldPosition DryDockWorldPosition { get; set; } = WorldPosition.Invalid;
+
 	public Camp Camp { get; set; }
 
 	public CadastralMap CadastralMap { get; private set; }
@@ -135,6 +140,15 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 	public District GetDistrictCenter()
 	{
 		return this.Districts.FirstOrDefault((District district) => district.Type == DistrictType.Center);
+	}
+
+	/// <summary>
+	/// Gets the district that a cursor on the city targets: the given one, if it is the city's,
+	/// else the city's centre.
+	/// </summary>
+	public District GetValidDistrictToTarget(District district = null)
+	{
+		return (district != null && this.Districts.Contains(district)) ? district : this.GetDistrictCenter();
 	}
 
 	/// <summary>

@@ -10,6 +10,20 @@ public class DepartmentOfEducation : Agency
 	}
 
 	/// <summary>
+	/// A hero whose assignment changed lately is locked for the turns its assignment cooldown
+	/// has left.
+	/// </summary>
+	public static bool IsLocked(Unit hero)
+	{
+		return hero.GetPropertyValue(SimulationProperties.AssignmentCooldown) > 0f;
+	}
+
+	public static bool CanAssignHero(Unit hero)
+	{
+		return hero != null && !DepartmentOfEducation.IsLocked(hero);
+	}
+
+	/// <summary>
 	/// A hero of the empire may go to a garrison of the empire that has no hero and takes one.
 	/// </summary>
 	private bool ChangeHeroAssignmentPreprocessor(OrderChangeHeroAssignment order)

@@ -99,6 +99,14 @@ public class DepartmentOfForeignAffairs : Agency
 	}
 
 	/// <summary>
+	/// Whether diplomacy lets this empire besiege a city: it may attack it.
+	/// </summary>
+	public bool CanBesiegeCity(City city)
+	{
+		return this.CanAttack(city);
+	}
+
+	/// <summary>
 	/// Whether another empire is a friend of this one: at peace or allied with it.
 	/// </summary>
 	public bool IsFriend(Empire empire)

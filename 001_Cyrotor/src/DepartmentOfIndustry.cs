@@ -73,5 +73,10 @@ public class DepartmentOfIndustry : Agency
 	/// </summary>
 	public class ConstructibleElement : global::ConstructibleElement
 	{
+		/// <summary>
+		/// Gets or sets whether a city holds one of it at most.
+		/// </summary>
+		[System.Xml.Serialization.XmlAttribute]
+		public bool IsUnique { get; set; }
 	}
 }

@@ -1,4 +1,6 @@
 using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Game;
 
 /// <summary>
 /// The empire's spies.
@@ -38,6 +40,29 @@ public class DepartmentOfIntelligence : Agency
 		spy = null;
 		infiltrationState = InfiltrationProcessus.InfiltrationState.None;
 		return false;
+	}
+
+	/// <summary>
+	/// Whether a spy of the empire infiltrates the garrison, or is on its way.
+	/// </summary>
+	public static bool IsGarrisonAlreadyUnderInfiltrationProcessus(GameEntityGUID garrisonGUID, Cyrotor.Unity.Game.Empire empire)
+	{
+		IGameService gameService = Services.GetService<IGameService>();
+		City city;
+		Unit spy;
+		InfiltrationProcessus.InfiltrationState infiltrationState;
+		DepartmentOfIntelligence departmentOfIntelligence = empire.GetAgency<DepartmentOfIntelligence>();
+		return departmentOfIntelligence != null && gameService.Game.Services.GetService<IGameEntityRepositoryService>().TryGetValue<City>(garrisonGUID, out city) && departmentOfIntelligence.TryGetSpyOnGarrison(city, out spy, out infiltrationState);
+	}
+
+	/// <summary>
+	/// Whether the hero may stop infiltrating the city: it is the empire's spy there.
+	/// </summary>
+	public bool IsStopInfiltrationValid(Unit hero, City city)
+	{
+		IGarrison garrison;
+		InfiltrationProcessus.InfiltrationState infiltrationState;
+		return hero != null && city != null && this.TryGetGarrisonForSpy(hero.GUID, out garrison, out infiltrationState) && garrison == city;
 	}
 
 	/// <summary>

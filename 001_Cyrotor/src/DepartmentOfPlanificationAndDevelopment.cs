@@ -71,6 +71,40 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 	}
 
 	/// <summary>
+	/// An army of the empire may activate boosters of the database on a city, by an army action
+	/// that it can run there (on the city, with its action points, cooled down).
+	/// </summary>
+	private bool BuyoutAndActivateBoosterThroughArmyPreprocessor(OrderBuyoutAndActivateBoosterThroughArmy order)
+	{
+		Army army;
+		City city;
+		ArmyAction armyAction;
+		IDatabase<BoosterDefinition> boosterDefinitions = Databases.GetDatabase<BoosterDefinition>(false);
+		List<StaticString> failureFlags = new List<StaticString>();
+		if (!base.GameEntityRepositoryService.TryGetValue<Army>(order.ArmyGUID, out army) || army.Empire != base.Empire || !base.GameEntityRepositoryService.TryGetValue<City>(order.CityGUID, out city) || city.Empire.Index != order.CityEmpireIndex || boosterDefinitions == null || !order.BoosterDeclarations.All((OrderBuyoutAndActivateBoosterThroughArmy.BoosterDeclaration declaration) => boosterDefinitions.GetValue(declaration.BoosterDefinitionName) != null))
+		{
+			return false;
+		}
+		return Databases.GetDatabase<ArmyAction>(true).TryGetValue(order.ArmyActionName, out armyAction) && armyAction.CanExecute(army, ref failureFlags) && failureFlags.Count == 0;
+	}
+
+	/// <summary>
+	/// The city's owner activates the boosters on it; the army spends the action's points and
+	/// the action cools down.
+	/// </summary>
+	private void BuyoutAndActivateBoosterThroughArmyProcessor(OrderBuyoutAndActivateBoosterThroughArmy order)
+	{
+		Army army = (Army)base.GameEntityRepositoryService[order.ArmyGUID];
+		DepartmentOfPlanificationAndDevelopment cityOwner = ((Game)base.GameService.Game).GetEmpireByIndex<Empire>(order.CityEmpireIndex).GetAgency<DepartmentOfPlanificationAndDevelopment>();
+		foreach (OrderBuyoutAndActivateBoosterThroughArmy.BoosterDeclaration declaration in order.BoosterDeclarations)
+		{
+			cityOwner.ActivateBooster(Databases.GetDatabase<BoosterDefinition>(true).GetValue(declaration.BoosterDefinitionName), order.CityGUID);
+		}
+		ArmyAction.SpendSomeNumberOfActionPoints(army, order.NumberOfActionPointsToSpend);
+		GarrisonActionWithCooldown.ApplyCooldown(army, order.ArmyActionCooldownDuration);
+	}
+
+	/// <summary>
 	/// Reads the boosters at work; their targets' simulation objects already hold their
 	/// descriptors.
 	/// </summary>

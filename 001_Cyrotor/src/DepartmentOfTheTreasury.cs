@@ -124,5 +124,7 @@ public class DepartmentOfTheTreasury : Agency
 		public static readonly StaticString CityGrowth = new StaticString("CityGrowth");
 
 		public static readonly StaticString ActionPoint = new StaticString("ActionPoint");
+
+		public static readonly StaticString QueuedFreeBorough = new StaticString("QueuedFreeBorough");
 	}
 }

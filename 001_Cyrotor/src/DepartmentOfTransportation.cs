@@ -1,10 +1,15 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Game.Orders;
+using Cyrotor.Unity.Simulation.Advanced;
 
 /// <summary>
 /// The empire's army movements: an army ordered to go somewhere follows its path, a turn's
-/// movement points at a time, and does what its order says on arrival.
+/// movement points at a time, and does what its order says on arrival; an army teleports, or
+/// travels fast between the nodes of the fast-travel network that its empire may use.
 /// </summary>
 public class DepartmentOfTransportation : Agency
 {
@@ -16,13 +21,18 @@ public class DepartmentOfTransportation : Agency
 	public List<ArmyGoToInstruction> ArmiesWithPendingGoToInstructions { get; private set; }
 
 	/// <summary>
-	/// Gives the armies their movement points for the turn, and moves on those still under way.
+	/// Gives the armies their movement points and their units their action points for the turn,
+	/// and moves on those still under way.
 	/// </summary>
 	private IEnumerator GameClientState_Turn_Begin_MoveArmies(string context, string name)
 	{
 		foreach (Army army in base.Empire.GetAgency<DepartmentOfDefense>().Armies)
 		{
 			army.SetPropertyBaseValue(SimulationProperties.Movement, army.GetPropertyValue(SimulationProperties.MaximumMovement));
+			foreach (Unit unit in army.Units)
+			{
+				unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, 0f);
+			}
 			army.Refresh(false);
 		}
 		foreach (ArmyGoToInstruction instruction in this.ArmiesWithPendingGoToInstructions.ToArray())
@@ -73,6 +83,98 @@ public class DepartmentOfTransportation : Agency
 		this.ArmiesWithPendingGoToInstructions.Add(instruction);
 		army.SetWorldPathWithEstimatedTimeOfArrival(order.WorldPath, Game.Time);
 		this.Move(instruction);
+	}
+
+	/// <summary>
+	/// The nodes that the army may enter the network at: those its empire may use, whose
+	/// entrance is the army's tile and which meet the prerequisites.
+	/// </summary>
+	public IFastTravelNodeGameEntity[] GetEntryTravelNodesFor(Army army, Prerequisite[] prerequisites)
+	{
+		return this.GetTravelNodesFor(army, prerequisites).Where((IFastTravelNodeGameEntity node) => node.GetTravelEntrancePositions().Contains(army.WorldPosition)).ToArray();
+	}
+
+	/// <summary>
+	/// The nodes that the army may leave the network at: those its empire may use, with an exit,
+	/// and which meet the prerequisites.
+	/// </summary>
+	public IFastTravelNodeGameEntity[] GetExitTravelNodesFor(Army army, Prerequisite[] prerequisites)
+	{
+		return this.GetTravelNodesFor(army, prerequisites).Where((IFastTravelNodeGameEntity node) => node.GetTravelExitPositions().Length > 0).ToArray();
+	}
+
+	/// <summary>
+	/// An army of the empire at an entry node may travel to an exit node, if it has the action
+	/// points: the server picks the exit tile it may stop on.
+	/// </summary>
+	private bool FastTravelPreprocessor(OrderFastTravel order)
+	{
+		Army army;
+		IFastTravelNodeGameEntity node;
+		if (!base.GameEntityRepositoryService.TryGetValue<Army>(order.ArmyGUID, out army) || army.Empire != base.Empire || !army.HasEnoughActionPoint(order.ActionPointsCost) || !base.GameService.Game.Services.GetService<IFastTravelNodeRepositoryService>().TryGetNode(order.DestinationNodeGUID, out node) || !this.GetExitTravelNodesFor(army, null).Contains(node) || this.GetEntryTravelNodesFor(army, null).Length == 0)
+		{
+			return false;
+		}
+		WorldPosition[] exits = node.GetTravelExitPositions().Where((WorldPosition exit) => base.WorldPositionningService.GetArmyAtPosition(exit) == null && base.PathfindingService.IsTileStopable(exit, army, PathfindingFlags.None, null)).ToArray();
+		if (exits.Length == 0)
+		{
+			return false;
+		}
+		order.ValidatedDestination = exits[0];
+		return true;
+	}
+
+	private void FastTravelProcessor(OrderFastTravel order)
+	{
+		Army army = (Army)base.GameEntityRepositoryService[order.ArmyGUID];
+		this.ArmiesWithPendingGoToInstructions.RemoveAll((ArmyGoToInstruction match) => match.ArmyGUID == army.GUID);
+		army.SetWorldPositionAndTeleport(order.ValidatedDestination, true);
+		ArmyAction.SpendSomeNumberOfActionPoints(army, order.ActionPointsCost);
+	}
+
+	/// <summary>
+	/// An army of the empire may teleport by its action to a tile the action lets it reach, if
+	/// it has the action points and the action has cooled down.
+	/// </summary>
+	private bool TeleportArmyPreprocessor(OrderTeleportArmy order)
+	{
+		Army army;
+		ArmyAction_TeleportInRange armyAction = Databases.GetDatabase<ArmyAction>(true).GetValue(order.ArmyActionName) as ArmyAction_TeleportInRange;
+		List<StaticString> failureFlags = new List<StaticString>();
+		return base.GameEntityRepositoryService.TryGetValue<Army>(order.ArmyGUID, out army) && army.Empire == base.Empire && armyAction != null && armyAction.CanExecute(army, ref failureFlags) && armyAction.CanTeleportTo(army, order.Destination);
+	}
+
+	/// <summary>
+	/// The army appears on the tile, spends the action's points and the action cools down.
+	/// </summary>
+	private void TeleportArmyProcessor(OrderTeleportArmy order)
+	{
+		Army army = (Army)base.GameEntityRepositoryService[order.ArmyGUID];
+		this.ArmiesWithPendingGoToInstructions.RemoveAll((ArmyGoToInstruction match) => match.ArmyGUID == army.GUID);
+		army.SetWorldPositionAndTeleport(order.Destination, true);
+		ArmyAction.SpendSomeNumberOfActionPoints(army, order.NumberOfActionPointsToSpend);
+		GarrisonActionWithCooldown.ApplyCooldown(army, order.ArmyActionCooldownDuration);
+	}
+
+	internal bool GoToAndSettleKaijuPreprocessor(OrderGoToAndSettleKaiju order)
+	{
+		KaijuArmy kaijuArmy;
+		return base.GameEntityRepositoryService.TryGetValue<KaijuArmy>(order.GameEntityGUID, out kaijuArmy) && KaijuCouncil.IsPositionValidForSettleKaiju(order.Destination, kaijuArmy.Kaiju) && this.GoToPreprocessor(order);
+	}
+
+	internal void GoToAndSettleKaijuProcessor(OrderGoToAndSettleKaiju order)
+	{
+		this.GoToProcessor(order);
+	}
+
+	private bool GoToAndResettlePreprocessor(OrderGoToAndResettle order)
+	{
+		return base.Empire.GetAgency<DepartmentOfTheInterior>().CanColonizeRegion(order.Destination, null, true) && this.GoToPreprocessor(order);
+	}
+
+	private void GoToAndResettleProcessor(OrderGoToAndResettle order)
+	{
+		this.GoToProcessor(order);
 	}
 
 	private bool GoToAndAttackPreprocessor(OrderGoToAndAttack order)
@@ -142,5 +244,25 @@ public class DepartmentOfTransportation : Agency
 		{
 			((Empire)base.Empire).PlayerControllers.Client.PostOrder(new OrderAttack(base.Empire.Index, army.GUID, orderGoToAndAttack.DefenderGUID));
 		}
+		OrderGoToAndResettle orderGoToAndResettle = instruction.Order as OrderGoToAndResettle;
+		if (orderGoToAndResettle != null && instruction.HasArrived)
+		{
+			((Empire)base.Empire).PlayerControllers.Client.PostOrder(new OrderResettle(base.Empire.Index, army.GUID, orderGoToAndResettle.ArmyActionName));
+		}
+		KaijuArmy kaijuArmy = army as KaijuArmy;
+		if (instruction.Order is OrderGoToAndSettleKaiju && instruction.HasArrived && kaijuArmy != null)
+		{
+			((Empire)base.Empire).PlayerControllers.Client.PostOrder(new OrderKaijuChangeMode(kaijuArmy.Kaiju, true, false, true));
+		}
+	}
+
+	/// <summary>
+	/// The nodes of the fast-travel network that the army's empire may use and that meet the
+	/// prerequisites (none when null).
+	/// </summary>
+	private IEnumerable<IFastTravelNodeGameEntity> GetTravelNodesFor(Army army, Prerequisite[] prerequisites)
+	{
+		IFastTravelNodeRepositoryService fastTravelNodeRepositoryService = base.GameService.Game.Services.GetService<IFastTravelNodeRepositoryService>();
+		return fastTravelNodeRepositoryService.Nodes.Where((IFastTravelNodeGameEntity node) => (node.TravelAllowedBitsMask & army.Empire.Bits) != 0 && (prerequisites ?? new Prerequisite[0]).All((Prerequisite prerequisite) => prerequisite.Check(node.GetTravelNodeContext())));
 	}
 }

@@ -57,11 +57,11 @@ public class DryDockDistrictWorldPlacementCursor : WorldCursor, IWorldPlacementC
 
         if (game != null)
         {
-            this.WorldPositionningService = ((IServiceProvider)GameService.Game.Services).GetService<IWorldPositionningService>();
+            this.WorldPositionningService = ((Cyrotor.Unity.Framework.IServiceProvider)GameService.Game.Services).GetService<IWorldPositionningService>();
         }
         else
         {
-            this.WorldEntityMappingService = null;
+            this.WorldPositionningService = null;
         }
     }
 

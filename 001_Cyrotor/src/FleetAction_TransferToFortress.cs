@@ -359,7 +359,7 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 		}
 		if (invalid != GameEntityGUID.Zero)
 		{
-			Order order = new OrderTransferUnits(army.Empire.Index, army.GUID, invalid, units.ToArray(), cargoTransfer: false);
+			Order order = new OrderTransferUnits(army.Empire.Index, army.GUID, invalid, units.ToArray(), false);
 			playerController.PostOrder(order, out ticket, ticketRaisedEventHandler);
 			return true;
 		}

@@ -240,38 +240,12 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 	/// </summary>
 	private void FoundStartingCity(Empire empire, XElement start)
 	{
-		IGameEntityRepositoryService repository = base.Services.GetService<IGameEntityRepositoryService>();
-		IWorldPositionningService worldPositionning = base.Services.GetService<IWorldPositionningService>();
-		IDatabase<SimulationDescriptor> descriptors = Databases.GetDatabase<SimulationDescriptor>(true);
-		WorldPosition cityPosition = World.ParsePositions((string)start.Attribute("City"))[0];
-		City city = new City(repository.GenerateGUID(), this.Empires.Length)
-		{
-			Region = worldPositionning.GetRegion(cityPosition),
-			WorldPosition = cityPosition
-		};
-		city.AddDescriptor(descriptors.GetValue("ClassCity"), true);
-		city.Ownership[empire.Index] = (float?)start.Attribute("Ownership") ?? 1f;
-		city.Militia = new Militia(repository.GenerateGUID());
-		city.Militia.AddDescriptor(descriptors.GetValue("ClassMilitia"), true);
-		city.AddChild(city.Militia);
 		WorldPosition[] extensions = World.ParsePositions((string)start.Attribute("Extensions") ?? string.Empty);
-		foreach (WorldPosition tile in city.Region.WorldPositions)
-		{
-			DistrictType type = (tile == cityPosition) ? DistrictType.Center : (extensions.Contains(tile) ? DistrictType.Extension : DistrictType.Exploitation);
-			District district = new District(repository.GenerateGUID(), city, type, tile);
-			district.AddDescriptor(descriptors.GetValue("District" + type), true);
-			city.Districts.Add(district);
-			city.AddChild(district);
-			repository.Register(district);
-		}
+		City city = empire.GetAgency<DepartmentOfTheInterior>().FoundCity(World.ParsePositions((string)start.Attribute("City"))[0], extensions, (float?)start.Attribute("Ownership") ?? 1f);
 		foreach (Unit unit in this.CreateUnits(empire, (string)start.Attribute("Garrison")))
 		{
 			city.AddUnit(unit);
 		}
-		repository.Register(city);
-		repository.Register(city.Militia);
-		empire.GetAgency<DepartmentOfTheInterior>().AddCity(city);
-		city.SetPropertyBaseValue(SimulationProperties.CityDefensePoint, city.GetPropertyValue(SimulationProperties.MaximumCityDefensePoint));
 		city.Refresh(false);
 	}
 

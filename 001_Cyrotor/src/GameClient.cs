@@ -124,6 +124,11 @@ public class GameClient : GameInterface, IGameClient
 		encounter.SetEncounterState(EncounterState.Setup);
 	}
 
+	private void GoToAndSettleKaijuProcessor(OrderGoToAndSettleKaiju order)
+	{
+		base.Game.GetEmpireByIndex<Empire>(order.EmpireIndex).GetAgency<DepartmentOfTransportation>().GoToAndSettleKaijuProcessor(order);
+	}
+
 	/// <summary>
 	/// The units are deployed; the contenders tell the server that they are ready for the battle.
 	/// </summary>

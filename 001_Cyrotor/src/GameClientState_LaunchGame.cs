@@ -41,6 +41,8 @@ public class GameClientState_LaunchGame : GameClientState
 			new RegionalEffectsManager(),
 			new KaijuTechsManager(),
 			new DiplomacyManager(),
+			new CooldownManager(),
+			new QuestManager(),
 			new GameSerializationManager(),
 			new GuiNotificationManager()
 		};

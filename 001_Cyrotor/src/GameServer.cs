@@ -179,6 +179,15 @@ public class GameServer : GameInterface, IGameServer
 	}
 
 	/// <summary>
+	/// A kaiju's army that goes to settle is moved by its empire's transportation.
+	/// </summary>
+	private bool GoToAndSettleKaijuPreprocessor(OrderGoToAndSettleKaiju order)
+	{
+		Empire empire = base.Game.GetEmpireByIndex<Empire>(order.EmpireIndex);
+		return empire != null && empire.GetAgency<DepartmentOfTransportation>().GoToAndSettleKaijuPreprocessor(order);
+	}
+
+	/// <summary>
 	/// The units of the battle are deployed.
 	/// </summary>
 	private bool BeginEncounterPreprocessor(OrderBeginEncounter order)

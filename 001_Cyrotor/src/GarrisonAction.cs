@@ -95,9 +95,9 @@ public class GarrisonAction : ConstructibleElement
             if (gameEntity is Garrison)
             {
                 Garrison garrison = (Garrison)gameEntity;
-                for (int i = 0; i < garrison.Units.Count; i++)
+                for (int i = 0; i < garrison.Units.Count(); i++)
                 {
-                    Unit unit = garrison.Units[i];
+                    Unit unit = garrison.Units.ElementAt(i);
                     float num = unit.GetPropertyValue(SimulationProperties.ActionPointsSpent);
                     num += numberOfActionPointsToSpend;
                     unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, num);

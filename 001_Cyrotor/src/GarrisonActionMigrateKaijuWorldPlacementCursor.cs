@@ -265,11 +265,11 @@ public class GarrisonActionMigrateKaijuWorldPlacementCursor : GarrisonActionWorl
     }
 
     /// <summary>
-    /// The validity test uses the given position, but the exploration test always reads the current
-    /// highlighted position.
+    /// The garrison's kaiju may settle on the position, which the active player has explored.
     /// </summary>
     private bool AcceptMigratePosition(WorldPosition position)
     {
-        return KaijuCouncil.IsPositionValidForSettleKaiju(position, null) && this.VisibilityService.IsWorldPositionExploredFor(WorldCursor.HighlightedWorldPosition, this.PlayerControllerRepositoryService.ActivePlayerController.Empire as Empire);
+        KaijuGarrison kaijuGarrison = this.Garrison as KaijuGarrison;
+        return KaijuCouncil.IsPositionValidForSettleKaiju(position, (kaijuGarrison == null) ? null : kaijuGarrison.Kaiju) && this.VisibilityService.IsWorldPositionExploredFor(position, this.PlayerControllerRepositoryService.ActivePlayerController.Empire as Empire);
     }
 }

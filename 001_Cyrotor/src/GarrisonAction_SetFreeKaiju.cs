@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Order = Cyrotor.Unity.Game.Orders.Order;
 
 public class GarrisonAction_SetFreeKaiju : GarrisonAction
 {

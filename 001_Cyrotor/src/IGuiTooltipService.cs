@@ -7,4 +7,10 @@ public interface IGuiTooltipService : Cyrotor.Unity.Gui.IGuiTooltipService, Cyro
 	AgeTransform GetCursorTooltipAnchor();
 
 	AgeTooltipAnchorMode GetCursorTooltipAnchorMode();
+
+	/// <summary>
+	/// Shows the tooltip of a class with its content and context (a cursor's tile), after the
+	/// delay.
+	/// </summary>
+	void ShowTooltip(string tooltipClass, string content, object context, float delay, bool keepAnchor);
 }

@@ -10,5 +10,7 @@ public interface IVisibilityService : IService
 
 	bool IsWorldPositionExploredFor(WorldPosition worldPosition, Empire empire);
 
+	bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire);
+
 	void NotifyVisibilityHasChanged(Empire empire);
 }

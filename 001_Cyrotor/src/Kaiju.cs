@@ -90,6 +90,16 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 		return this.KaijuArmy != null;
 	}
 
+	public bool OnGarrisonMode()
+	{
+		return !this.OnArmyMode();
+	}
+
+	public bool IsWild()
+	{
+		return !this.IsTamed();
+	}
+
 	/// <summary>
 	/// Gets the localized name of the design of the kaiju's monster unit; empty when its troops
 	/// hold none.

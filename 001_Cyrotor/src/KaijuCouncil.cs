@@ -54,6 +54,41 @@ public class KaijuCouncil : Agency
 	}
 
 	/// <summary>
+	/// A kaiju may settle on a land tile of a region that holds no city and no other kaiju, where
+	/// no district stands and no army but its own.
+	/// </summary>
+	public static bool IsPositionValidForSettleKaiju(WorldPosition worldPosition, Kaiju kaiju)
+	{
+		IWorldPositionningService worldPositionningService = Services.GetService<Cyrotor.Unity.Game.IGameService>().Game.Services.GetService<IWorldPositionningService>();
+		Region region = worldPositionningService.GetRegion(worldPosition);
+		if (region == null || worldPositionningService.IsWaterTile(worldPosition) || region.City != null || worldPositionningService.GetDistrict(worldPosition) != null)
+		{
+			return false;
+		}
+		if (region.KaijuEmpire != null && (kaiju == null || region.KaijuEmpire != kaiju.KaijuEmpire))
+		{
+			return false;
+		}
+		Army army = worldPositionningService.GetArmyAtPosition(worldPosition);
+		return army == null || (kaiju != null && army == kaiju.KaijuArmy);
+	}
+
+	/// <summary>
+	/// The empire's kaiju rests on another tile: its garrison goes there, and the tile's region
+	/// becomes the kaiju's and the empire's.
+	/// </summary>
+	public void MoveKaiju(WorldPosition worldPosition)
+	{
+		KaijuEmpire kaijuEmpire = (KaijuEmpire)base.Empire;
+		this.Kaiju.Region.OnKaijuMovingOut(this.Kaiju);
+		this.Kaiju.KaijuGarrison.MoveTo(worldPosition);
+		this.Kaiju.Region = base.WorldPositionningService.GetRegion(worldPosition);
+		kaijuEmpire.Region = this.Kaiju.Region;
+		this.Kaiju.Region.OnKaijuMovingIn(this.Kaiju);
+		this.Kaiju.CallRefreshProvidedRegionEffects();
+	}
+
+	/// <summary>
 	/// Reads the empire's kaiju, if it has one: it rests in its region again, registered in the
 	/// game, and goes back to the major empire that had tamed it.
 	/// </summary>

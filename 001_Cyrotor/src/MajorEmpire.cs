@@ -72,6 +72,31 @@ public class MajorEmpire : Empire
 	}
 
 	/// <summary>
+	/// Moves a tamed kaiju to rest on another tile, by a garrison action of the database: its
+	/// garrison spends the action's points and the action cools down; the move goes out.
+	/// </summary>
+	public void RelocateKaiju(Kaiju kaiju, WorldPosition worldPosition, StaticString garrisonActionName)
+	{
+		kaiju.KaijuEmpire.GetAgency<KaijuCouncil>().MoveKaiju(worldPosition);
+		IDatabase<GarrisonAction> garrisonActions = Databases.GetDatabase<GarrisonAction>(false);
+		GarrisonAction garrisonAction;
+		if (garrisonActions != null && garrisonActions.TryGetValue(garrisonActionName, out garrisonAction))
+		{
+			GarrisonAction.SpendSomeNumberOfActionPoints(kaiju.KaijuGarrison, garrisonAction.GetCostInActionPoints());
+			GarrisonActionWithCooldown garrisonActionWithCooldown = garrisonAction as GarrisonActionWithCooldown;
+			if (garrisonActionWithCooldown != null)
+			{
+				GarrisonActionWithCooldown.ApplyCooldown(kaiju.KaijuGarrison, garrisonActionWithCooldown.ComputeCooldownDuration(kaiju.KaijuGarrison));
+			}
+		}
+		IEventService eventService = Services.GetService<IEventService>();
+		if (eventService != null)
+		{
+			eventService.Notify(new EventKaijuRelocated(kaiju));
+		}
+	}
+
+	/// <summary>
 	/// Loses a tamed kaiju, set free or stunned: it goes back to the wild, to its kaiju empire.
 	/// </summary>
 	public void UntameKaiju(Kaiju kaiju, EventKaijuLost.KaijuLostReason reason, int instigatorEmpireIndex)

@@ -40,6 +40,11 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 
 	public GameEntityGUID ArmyPillaging { get; private set; }
 
+	/// <summary>
+	/// Gets what the empires did with the point: the bits of those that interacted with it.
+	/// </summary>
+	public PointOfInterest.InteractionData Interaction { get; private set; } = new PointOfInterest.InteractionData();
+
 	public ConstructibleElement PointOfInterestImprovement { get; set; }
 
 	/// <summary>
@@ -122,5 +127,13 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 		writer.WriteAttributeString<short>("Row", this.WorldPosition.Row);
 		writer.WriteAttributeString<short>("Column", this.WorldPosition.Column);
 		base.WriteXml(writer);
+	}
+
+	/// <summary>
+	/// The empires that interacted with a point of interest.
+	/// </summary>
+	public class InteractionData
+	{
+		public int Bits { get; set; }
 	}
 }

@@ -13,6 +13,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
 
+	public static readonly StaticString AssignmentCooldown = new StaticString("AssignmentCooldown");
+
 	public static readonly StaticString CityDefensePoint = new StaticString("CityDefensePoint");
 
 	public static readonly StaticString CityDefensePointLossPerTurn = new StaticString("CityDefensePointLossPerTurn");
@@ -25,6 +27,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString CityIndustryPerPopulation = new StaticString("CityIndustryPerPopulation");
 
+	public static readonly StaticString CooldownReduction = new StaticString("CooldownReduction");
+
 	public static readonly StaticString Defense = new StaticString("Defense");
 
 	public static readonly StaticString DetectionRange = new StaticString("DetectionRange");
@@ -35,9 +39,13 @@ public static class SimulationProperties
 
 	public static readonly StaticString FortificationPower = new StaticString("FortificationPower");
 
+	public static readonly StaticString GameSpeedMultiplier = new StaticString("GameSpeedMultiplier");
+
 	public static readonly StaticString Health = new StaticString("Health");
 
 	public static readonly StaticString InGarrisonRegenModifier = new StaticString("InGarrisonRegenModifier");
+
+	public static readonly StaticString IsInteractionBlocked = new StaticString("IsInteractionBlocked");
 
 	public static readonly StaticString IndustryPopulation = new StaticString("IndustryPopulation");
 
@@ -101,6 +109,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString SpawnedKaijusCounter = new StaticString("SpawnedKaijusCounter");
 
+	public static readonly StaticString TeleportationRange = new StaticString("TeleportationRange");
+
 	public static readonly StaticString TemplesSearchedThisSeason = new StaticString("TemplesSearchedThisSeason");
 
 	public static readonly StaticString UnitAccumulatedExperience = new StaticString("UnitAccumulatedExperience");
@@ -112,6 +122,8 @@ public static class SimulationProperties
 	public static readonly StaticString UnitNextLevelExperience = new StaticString("UnitNextLevelExperience");
 
 	public static readonly StaticString UnitRegenPerTurn = new StaticString("UnitRegenPerTurn");
+
+	public static readonly StaticString UnitSlotCount = new StaticString("UnitSlotCount");
 
 	public static readonly StaticString VisionHeight = new StaticString("VisionHeight");
 

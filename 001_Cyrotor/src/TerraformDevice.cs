@@ -1,7 +1,7 @@
 using Cyrotor;
 
 /// <summary>
-/// A device that terraforms the land around it.
+/// A device that terraforms the land around it: the empire that placed it, on its tile.
 /// </summary>
 public class TerraformDevice : IGameEntity
 {
@@ -11,4 +11,8 @@ public class TerraformDevice : IGameEntity
 	}
 
 	public GameEntityGUID GUID { get; private set; }
+
+	public Empire Empire { get; set; }
+
+	public WorldPosition WorldPosition { get; set; }
 }

@@ -11,4 +11,17 @@ public class Village
 	public PointOfInterest PointOfInterest { get; private set; }
 
 	public bool HasBeenPacified { get; set; }
+
+	/// <summary>
+	/// Gets or sets the empire that converted the village, if any.
+	/// </summary>
+	public Empire HasBeenConvertedBy { get; set; }
+
+	public WorldPosition WorldPosition
+	{
+		get
+		{
+			return this.PointOfInterest.WorldPosition;
+		}
+	}
 }

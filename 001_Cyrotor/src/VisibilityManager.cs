@@ -24,6 +24,14 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 		return worldPosition.IsValid;
 	}
 
+	/// <summary>
+	/// Every tile of the map is in sight, of every empire.
+	/// </summary>
+	public bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire)
+	{
+		return worldPosition.IsValid;
+	}
+
 	public void NotifyVisibilityHasChanged(Empire empire)
 	{
 		if (this.VisibilityRefreshed != null)

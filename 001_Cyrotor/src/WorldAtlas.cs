@@ -33,4 +33,12 @@ public class WorldAtlas
 
 		public static readonly string PointOfInterest = "PointOfInterest";
 	}
+
+	/// <summary>
+	/// The names of the atlas's tables, which name the values of a layer.
+	/// </summary>
+	public static class Tables
+	{
+		public static readonly string Terrains = "Terrains";
+	}
 }

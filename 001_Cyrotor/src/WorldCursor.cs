@@ -1,6 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Cyrotor;
+using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Game;
+using Cyrotor.Unity.View;
+using UnityEngine;
+
 /// <summary>
-/// Base of the world view's cursors: what a click on the world map does.
+/// Base of the world view's cursors: what a click on the world map does. The tile under the
+/// mouse is the highlighted world position, shared by the cursors; the cursor targets that stand
+/// on it are the highlighted ones. A cursor learns the running game and the world view's
+/// technique as it is activated.
 /// </summary>
 public class WorldCursor : Cyrotor.Unity.View.Cursor
 {
+	private static WorldPosition highlightedWorldPosition = WorldPosition.Invalid;
+
+	private readonly HashSet<StaticString> mouseCursorKeys = new HashSet<StaticString>();
+
+	private IGame game;
+
+	private WorldViewTechnique worldViewTechnique;
+
+	protected IGuiTooltipService guiTooltipService;
+
+	public WorldCursor()
+	{
+		this.IsAbleToBackOnLeftClick = true;
+	}
+
+	public static event EventHandler<HighlightedWorldPositionChangeEventArgs> HighlightedWorldPositionChange;
+
+	/// <summary>
+	/// Gets or sets the tile under the mouse (the engine's picking is not rebuilt: the player or a
+	/// test sets it, as it sets the input); the cursor targets on that tile become the highlighted
+	/// ones, then the change goes out.
+	/// </summary>
+	public static WorldPosition HighlightedWorldPosition
+	{
+		get
+		{
+			return WorldCursor.highlightedWorldPosition;
+		}
+		set
+		{
+			if (value == WorldCursor.highlightedWorldPosition)
+			{
+				return;
+			}
+			WorldCursor.highlightedWorldPosition = value;
+			ICursorTargetService cursorTargetService = Services.GetService<ICursorTargetService>();
+			if (cursorTargetService != null)
+			{
+				cursorTargetService.Highlight(UnityEngine.Object.FindObjectsOfType<CursorTarget>().Where((CursorTarget cursorTarget) => cursorTarget is IWorldPositionable && ((IWorldPositionable)cursorTarget).WorldPosition == value).ToArray());
+			}
+			if (WorldCursor.HighlightedWorldPositionChange != null)
+			{
+				WorldCursor.HighlightedWorldPositionChange(null, new HighlightedWorldPositionChangeEventArgs(value));
+			}
+		}
+	}
+
+	public static Region SelectedRegion { get; set; }
+
+	/// <summary>
+	/// Gets whether a left click that picks nothing takes the cursor back.
+	/// </summary>
+	public bool IsAbleToBackOnLeftClick { get; protected set; }
+
+	/// <summary>
+	/// Gets whether the camera stays where it is while the cursor is active.
+	/// </summary>
+	public bool IsStatic { get; protected set; }
+
+	/// <summary>
+	/// Gets the layers that the cursor picks in.
+	/// </summary>
+	public LayerMask LayerMask { get; protected set; }
+
+	protected IGameService GameService
+	{
+		get
+		{
+			return Services.GetService<IGameService>();
+		}
+	}
+
+	protected IGlobalPositionningService GlobalPositionningService { get; private set; }
+
+	protected IVisibilityService VisibilityService { get; private set; }
+
+	protected IViewService ViewService
+	{
+		get
+		{
+			return Services.GetService<IViewService>();
+		}
+	}
+
+	protected override void OnCursorActivate(bool activate, params object[] parameters)
+	{
+		base.OnCursorActivate(activate, parameters);
+		if (!activate)
+		{
+			return;
+		}
+		IGame currentGame = (this.GameService == null) ? null : this.GameService.Game;
+		if (currentGame != this.game)
+		{
+			this.game = currentGame;
+			this.GameChange(currentGame);
+		}
+		WorldView worldView = (this.ViewService == null) ? null : (this.ViewService.CurrentView as WorldView);
+		WorldViewTechnique currentTechnique = (worldView == null) ? null : worldView.CurrentWorldViewTechnique;
+		if (currentTechnique != this.worldViewTechnique)
+		{
+			this.worldViewTechnique = currentTechnique;
+			this.WorldViewTechniqueChange(currentTechnique);
+		}
+	}
+
+	protected virtual void GameChange(IGame game)
+	{
+		this.VisibilityService = (game == null) ? null : game.Services.GetService<IVisibilityService>();
+		this.guiTooltipService = Services.GetService<IGuiTooltipService>();
+	}
+
+	protected virtual void WorldViewTechniqueChange(WorldViewTechnique technique)
+	{
+		this.GlobalPositionningService = (technique == null) ? null : technique.GetService<IGlobalPositionningService>();
+	}
+
+	/// <summary>
+	/// Centres the view on a target and, if asked, selects it.
+	/// </summary>
+	protected void Focus(object target, bool select)
+	{
+		if (this.ViewService != null)
+		{
+			this.ViewService.SelectAndCenter(target, select);
+		}
+	}
+
+	/// <summary>
+	/// Adds or removes a key of the mouse cursor's look.
+	/// </summary>
+	protected void SetMouseCursorKeyStatus(StaticString key, bool status)
+	{
+		if (status)
+		{
+			this.AddMouseCursorKey(key);
+		}
+		else
+		{
+			this.RemoveMouseCursorKeyIFN(key);
+		}
+	}
+
+	protected void AddMouseCursorKey(StaticString key)
+	{
+		IMouseCursorService mouseCursorService = Services.GetService<IMouseCursorService>();
+		if (this.mouseCursorKeys.Add(key) && mouseCursorService != null)
+		{
+			mouseCursorService.AddKey(key);
+		}
+	}
+
+	/// <summary>
+	/// Removes a key of the mouse cursor's look, if the cursor added it.
+	/// </summary>
+	protected void RemoveMouseCursorKeyIFN(StaticString key)
+	{
+		IMouseCursorService mouseCursorService = Services.GetService<IMouseCursorService>();
+		if (this.mouseCursorKeys.Remove(key) && mouseCursorService != null)
+		{
+			mouseCursorService.RemoveKey(key);
+		}
+	}
+
+	/// <summary>
+	/// Shows the tooltip of a tile; the world cursor has none of its own.
+	/// </summary>
+	protected virtual void ShowTooltip(WorldPosition worldPosition)
+	{
+	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -57,12 +58,15 @@ public static class WorldEntityHelper
 		public WorldEntityHelperContent()
 		{
 			this.Renderers = new List<MeshRenderer>();
+			this.InstanciedMeshBlocks = new List<InstanciedMeshBlock>();
 			this.Protections = new List<KeyValuePair<WorldPosition, float>>();
 			this.WinterProtections = new List<WorldPosition>();
 			this.Visible = true;
 		}
 
 		public List<MeshRenderer> Renderers { get; private set; }
+
+		public List<InstanciedMeshBlock> InstanciedMeshBlocks { get; private set; }
 
 		public List<KeyValuePair<WorldPosition, float>> Protections { get; private set; }
 
@@ -111,8 +115,40 @@ public static class WorldEntityHelper
 			}
 		}
 
+		/// <summary>
+		/// Gets the open block of instances of a layer, made the first time.
+		/// </summary>
+		public InstanciedMeshBlock GetOrCreateInstanciedMeshBlock(InstanciedMeshHolders instanciedMeshHolders, PrimitiveLayerMask primitiveLayerMask, int pixelsPerInstance)
+		{
+			InstanciedMeshBlock block = this.InstanciedMeshBlocks.FirstOrDefault((InstanciedMeshBlock item) => !item.IsClosed && item.PrimitiveLayerMask == primitiveLayerMask && item.PixelsPerInstance == pixelsPerInstance);
+			if (block == null)
+			{
+				block = new InstanciedMeshBlock(primitiveLayerMask, pixelsPerInstance);
+				this.InstanciedMeshBlocks.Add(block);
+			}
+			this.PrimitiveLayerMask |= primitiveLayerMask;
+			return block;
+		}
+
+		/// <summary>
+		/// Closes the blocks that hold instances: they are handed to the patch.
+		/// </summary>
+		public void CloseInstanciedMeshBlockIFN(AbstractTerrainPatchRenderer patchRenderer)
+		{
+			foreach (InstanciedMeshBlock block in this.InstanciedMeshBlocks.Where((InstanciedMeshBlock item) => item.Positions.Count > 0))
+			{
+				block.IsClosed = true;
+			}
+		}
+
+		public void Show()
+		{
+			this.SetVisible(true);
+		}
+
 		public void Clear()
 		{
+			this.InstanciedMeshBlocks.Clear();
 			this.Renderers.Clear();
 			this.Protections.Clear();
 			this.WinterProtections.Clear();

@@ -39,6 +39,12 @@ public class WorldPatch : Behaviour
 		return patchRenderer != null;
 	}
 
+	public bool TryGetPatchRenderer<T>(out T patchRenderer) where T : AbstractTerrainPatchRenderer
+	{
+		patchRenderer = base.GetComponent<T>();
+		return patchRenderer != null;
+	}
+
 	/// <summary>
 	/// The parts of a patch's content.
 	/// </summary>

@@ -56,6 +56,36 @@ public class WorldPath : IXmlSerializable
 	}
 
 	/// <summary>
+	/// Takes the tiles of a path that the pathfinding found, with the tiles where the mover's
+	/// turns end.
+	/// </summary>
+	public void Build(PathfindingResult pathfindingResult, float movementRatio, int maximumNumberOfTurns, bool ignoreControlPoints)
+	{
+		this.WorldPositions = pathfindingResult.WorldPath.WorldPositions;
+		this.ControlPoints = ignoreControlPoints ? new int[0] : pathfindingResult.WorldPath.ControlPoints;
+	}
+
+	/// <summary>
+	/// Keeps what is left of the path from the tile the mover stands on; a tile off the path
+	/// leaves it whole.
+	/// </summary>
+	public void Rebuild(WorldPosition currentPosition, IPathfindingContextProvider pathfindingContextProvider, float movementRatio, int maximumNumberOfTurns, PathfindingFlags flags, bool ignoreControlPoints)
+	{
+		int index = System.Array.IndexOf(this.WorldPositions, currentPosition);
+		if (index > 0)
+		{
+			this.WorldPositions = this.WorldPositions.Skip(index).ToArray();
+			this.ControlPoints = this.ControlPoints.Where((int controlPoint) => controlPoint >= index).Select((int controlPoint) => controlPoint - index).ToArray();
+		}
+	}
+
+	public void Clear()
+	{
+		this.WorldPositions = new WorldPosition[0];
+		this.ControlPoints = new int[0];
+	}
+
+	/// <summary>
 	/// Writes the tiles: their count, then each tile's row and column.
 	/// </summary>
 	public void Pack(BinaryWriter writer)

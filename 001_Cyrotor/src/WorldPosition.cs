@@ -29,6 +29,23 @@ public struct WorldPosition : IEquatable<WorldPosition>, IXmlSerializable
 		}
 	}
 
+	/// <summary>
+	/// Gets the tiles next to this one that lie on the map, in the order of the orientations.
+	/// </summary>
+	public System.Collections.Generic.List<WorldPosition> GetNeighbours(WorldParameters worldParameters)
+	{
+		System.Collections.Generic.List<WorldPosition> neighbours = new System.Collections.Generic.List<WorldPosition>();
+		for (int orientation = 0; orientation < (int)WorldOrientation.Count; orientation++)
+		{
+			WorldPosition neighbour = worldParameters.GetNeighbourTile(this, (WorldOrientation)orientation);
+			if (worldParameters.Contains(neighbour))
+			{
+				neighbours.Add(neighbour);
+			}
+		}
+		return neighbours;
+	}
+
 	public static bool operator ==(WorldPosition left, WorldPosition right)
 	{
 		return left.Row == right.Row && left.Column == right.Column;

@@ -3,6 +3,7 @@ namespace Cyrotor
 {
     using System.Collections;
     using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>
     /// A set of tags; each tag is held once.
@@ -16,6 +17,25 @@ namespace Cyrotor
             get
             {
                 return this.tags.Count;
+            }
+        }
+
+        public int Length
+        {
+            get
+            {
+                return this.tags.Count;
+            }
+        }
+
+        /// <summary>
+        /// Gets a tag by its place among the tags, in the order they were added.
+        /// </summary>
+        public StaticString this[int index]
+        {
+            get
+            {
+                return this.tags.ElementAt(index);
             }
         }
 

@@ -408,6 +408,21 @@ namespace UnityEngine
         private static readonly List<string> Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null };
 
         /// <summary>
+        /// Gets or sets the bits of the layers in the mask.
+        /// </summary>
+        public int value { get; set; }
+
+        public static implicit operator int(LayerMask mask)
+        {
+            return mask.value;
+        }
+
+        public static implicit operator LayerMask(int value)
+        {
+            return new LayerMask { value = value };
+        }
+
+        /// <summary>
         /// Gets the layer's number, or -1 for no name or once the 32 layers are taken.
         /// </summary>
         public static int NameToLayer(string layerName)

@@ -62,11 +62,32 @@ namespace Cyrotor.Unity.Debug
 
 namespace Cyrotor.Unity.Audio
 {
+    using System.Collections;
+
+    using Cyrotor.Unity.Framework;
+
     /// <summary>
-    /// A sound source; nothing is played.
+    /// Plays the GUI's sound events.
     /// </summary>
-    public class AudioEmitter : UnityEngine.MonoBehaviour
+    public interface IAudioEventService : IService
     {
+        void Play2DEvent(string eventName);
+    }
+
+    /// <summary>
+    /// The sound source of the scene, which serves the sound events; nothing is played.
+    /// </summary>
+    public class AudioEmitter : Manager, IAudioEventService
+    {
+        public override IEnumerator BindServices()
+        {
+            yield return base.BindServices();
+            Services.AddService<IAudioEventService>(this);
+        }
+
+        public void Play2DEvent(string eventName)
+        {
+        }
     }
 
     /// <summary>

@@ -50,6 +50,13 @@ namespace Cyrotor.Unity.Sound
     }
 }
 
+namespace Cyrotor.Graphics.Profile
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
 namespace Cyrotor.Graphics.Text
 {
     internal static class NamespaceMarker

@@ -15,12 +15,43 @@ namespace Cyrotor.Utilities.Maps
     }
 
     /// <summary>
-    /// A layer of values of one type.
+    /// A layer of values of one type, with the names of the values its tiles hold.
     /// </summary>
     public abstract class Map<T> : Map
     {
         protected Map(string name) : base(name)
         {
+            this.Data = new MapData();
+        }
+
+        public MapData Data { get; private set; }
+    }
+
+    /// <summary>
+    /// The names of the values that a map's tiles hold.
+    /// </summary>
+    public class MapData
+    {
+        private readonly System.Collections.Generic.Dictionary<int, StaticString> names = new System.Collections.Generic.Dictionary<int, StaticString>();
+
+        public void SetValue(int value, StaticString name)
+        {
+            this.names[value] = name;
+        }
+
+        /// <summary>
+        /// Gets the name of a value; the name is left as it was when the value has none.
+        /// </summary>
+        public bool TryGetValue(int value, ref StaticString name)
+        {
+            StaticString found;
+            if (!this.names.TryGetValue(value, out found))
+            {
+                return false;
+            }
+
+            name = found;
+            return true;
         }
     }
 

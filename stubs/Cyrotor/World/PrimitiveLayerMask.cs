@@ -15,4 +15,5 @@ public enum PrimitiveLayerMask
     POIIcon = 1 << 6,
     Marker = 1 << 7,
     Decal = 1 << 8,
+    Fids = 1 << 9,
 }

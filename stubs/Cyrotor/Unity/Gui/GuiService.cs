@@ -74,6 +74,19 @@ namespace Cyrotor.Unity.Gui
     }
 
     /// <summary>
+    /// A GUI element that also has a colour, for the texts and images that show it, and a symbol
+    /// that stands for it in texts.
+    /// </summary>
+    public class ExtendedGuiElement : GuiElement
+    {
+        [XmlElement]
+        public Color Color { get; set; }
+
+        [XmlElement]
+        public string SymbolString { get; set; }
+    }
+
+    /// <summary>
     /// The image of a GUI element at one size.
     /// </summary>
     public class GuiElementIcon

@@ -40,6 +40,14 @@ namespace Cyrotor.Unity.Simulation
 
         public SimulationObject SimulationObject { get; private set; }
 
+        /// <summary>
+        /// A wrapper stands for its simulation object where one is expected.
+        /// </summary>
+        public static implicit operator SimulationObject(SimulationObjectWrapper wrapper)
+        {
+            return wrapper == null ? null : wrapper.SimulationObject;
+        }
+
         public virtual StaticString Name
         {
             get

@@ -1,0 +1,6 @@
+/// <summary>
+/// An army action that acts on the units selected in the army.
+/// </summary>
+public interface IArmyActionWithUnitSelection
+{
+}

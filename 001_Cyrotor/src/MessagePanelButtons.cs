@@ -1,0 +1,7 @@
+/// <summary>
+/// The buttons a message panel offers.
+/// </summary>
+public enum MessagePanelButtons
+{
+	YesNo,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How much a message panel's message weighs.
+/// </summary>
+public enum MessagePanelType
+{
+	IMPORTANT,
+	WARNING,
+	INFORMATIVE,
+}

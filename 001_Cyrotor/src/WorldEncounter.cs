@@ -1,0 +1,6 @@
+/// <summary>
+/// Shows an encounter in the world view.
+/// </summary>
+public class WorldEncounter : WorldEntity
+{
+}
