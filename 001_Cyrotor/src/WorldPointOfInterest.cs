@@ -742,7 +742,7 @@ public class WorldPointOfInterest : WorldEntity, IWorldEntityWithCulling, IWorld
             else if (isBasicPointOfInterestVisible)
             {
                 string tooltipClass = string.Empty;
-                if (this.PointOfInterest.PointOfInterestDefinition.PointOfInterestTemplate.Properties.TryGetValue("TooltipClass", out tooltipClass))
+                if (this.PointOfInterest.PointOfInterestDefinition.TryGetValue("TooltipClass", out tooltipClass))
                 {
                     cursorTarget.EditableTooltipClass = tooltipClass;
                 }

@@ -24,10 +24,19 @@ public class WorldView : Cyrotor.Unity.View.View
 		base.StartCoroutine(this.LoadWorldViewTechnique(worldViewTechniqueName));
 	}
 
+	/// <summary>
+	/// Entering the view loads its technique; the world cursor is then the cursor, unless another
+	/// is active.
+	/// </summary>
 	protected override IEnumerator OnViewEnter()
 	{
 		yield return base.OnViewEnter();
 		yield return this.LoadWorldViewTechnique(this.CurrentWorldViewTechniqueName ?? WorldView.DefaultWorldViewTechniqueName);
+		Cyrotor.Unity.View.ICursorService cursorService = Services.GetService<Cyrotor.Unity.View.ICursorService>();
+		if (cursorService != null && cursorService.CurrentCursor == null)
+		{
+			cursorService.ChangeCursor(typeof(WorldCursor));
+		}
 	}
 
 	protected override IEnumerator OnViewLeave()
