@@ -77,10 +77,6 @@ public class ArmyAction_DetachLeader : ArmyAction
 				}
 			}
 		}
-		if (result)
-		{
-			failureFlags.Add(ArmyAction_TransferUnits.NotEnoughSlotsInNeighbouringGarrisonForTransfer);
-		}
 		Army armyAtPosition = service2.GetArmyAtPosition(neighbourTile);
 		if (armyAtPosition != null && armyAtPosition.Empire == army.Empire)
 		{
@@ -95,8 +91,12 @@ public class ArmyAction_DetachLeader : ArmyAction
 			return true;
 		}
 	}
-	// The slot flag for neighbouring armies is added once, after every neighbour has been
-	// rejected.
+	// The slot flags for neighbouring cities and armies are added once, after every neighbour
+	// has been rejected.
+	if (result)
+	{
+		failureFlags.Add(ArmyAction_TransferUnits.NotEnoughSlotsInNeighbouringGarrisonForTransfer);
+	}
 	if (result2)
 	{
 		failureFlags.Add(ArmyAction_TransferUnits.NotEnoughSlotsInNeighbouringArmyForTransfer);

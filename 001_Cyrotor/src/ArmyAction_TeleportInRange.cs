@@ -53,9 +53,9 @@ public class ArmyAction_TeleportInRange : ArmyActionWithCooldown, IArmyActionWit
         }
 
         // GetTeleportationRange returns -1 when any unit lacks the property, so this check also
-        // catches that case.
+        // catches that case. A jump covers two tiles at least, as CanTeleportTo requires.
         float teleportationRange = this.GetTeleportationRange(army);
-        if (teleportationRange < 1)
+        if (teleportationRange < 2)
         {
             failureFlags.Add(NotEnoughRange);
             return false;

@@ -21,14 +21,14 @@ public class DepartmentOfTransportation : Agency
 	public List<ArmyGoToInstruction> ArmiesWithPendingGoToInstructions { get; private set; }
 
 	/// <summary>
-	/// Gives the armies their movement points and their units their action points for the turn,
-	/// and moves on those still under way.
+	/// Gives the armies and their units their movement points, and the units their action
+	/// points, for the turn, and moves on those still under way.
 	/// </summary>
 	private IEnumerator GameClientState_Turn_Begin_MoveArmies(string context, string name)
 	{
 		foreach (Army army in base.Empire.GetAgency<DepartmentOfDefense>().Armies)
 		{
-			army.SetPropertyBaseValue(SimulationProperties.Movement, army.GetPropertyValue(SimulationProperties.MaximumMovement));
+			this.SetMovement(army, army.GetPropertyValue(SimulationProperties.MaximumMovement));
 			foreach (Unit unit in army.Units)
 			{
 				unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, 0f);
@@ -226,7 +226,7 @@ public class DepartmentOfTransportation : Agency
 					instruction.PathIndex++;
 				}
 			}
-			army.SetPropertyBaseValue(SimulationProperties.Movement, movement);
+			this.SetMovement(army, movement);
 			army.Refresh(false);
 		}
 		if (!instruction.IsCancelled && !instruction.HasArrived)
@@ -253,6 +253,18 @@ public class DepartmentOfTransportation : Agency
 		if (instruction.Order is OrderGoToAndSettleKaiju && instruction.HasArrived && kaijuArmy != null)
 		{
 			((Empire)base.Empire).PlayerControllers.Client.PostOrder(new OrderKaijuChangeMode(kaijuArmy.Kaiju, true, false, true));
+		}
+	}
+
+	/// <summary>
+	/// The army and its units have that movement left.
+	/// </summary>
+	private void SetMovement(Army army, float movement)
+	{
+		army.SetPropertyBaseValue(SimulationProperties.Movement, movement);
+		foreach (Unit unit in army.Units)
+		{
+			unit.SetPropertyBaseValue(SimulationProperties.Movement, movement);
 		}
 	}
 

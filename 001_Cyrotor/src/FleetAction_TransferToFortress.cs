@@ -177,8 +177,9 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 	}
 
 	/// <summary>
-	/// Recounts slots without the hero or simulation-object filter used in CanExecute. The first
-	/// target with room is used, and ticket stays null when none fits.
+	/// Recounts slots: the whole army's with the hero and simulation-object filter used in
+	/// CanExecute, or the given units'. The first target with room is used, and ticket stays null
+	/// when none fits.
 	/// </summary>
 	public override void Execute(Army army, PlayerController playerController, out Ticket ticket, System.EventHandler<TicketRaisedEventArgs> ticketRaisedEventHandler, params object[] parameters)
 	{
@@ -192,6 +193,10 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 		{
 			foreach (Unit unit in army.Units)
 			{
+				if (unit.SimulationObject == null || unit.IsHero())
+				{
+					continue;
+				}
 				num += (int)unit.GetPropertyValue(SimulationProperties.UnitSlotCount);
 				list.Add(unit.GUID);
 			}

@@ -56,7 +56,7 @@ public class GarrisonAction_MigrateKaiju : GarrisonActionWithCooldown
         // first failure.
         if (!CheckPrerequisites(garrison))
         {
-            failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+            failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
             return false;
         }
         if (!CheckActionPointsPrerequisites(garrison))
@@ -86,7 +86,7 @@ public class GarrisonAction_MigrateKaiju : GarrisonActionWithCooldown
             }
         }
 
-        failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+        failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
         return false;
     }
 

@@ -26,7 +26,7 @@ public class GarrisonAction_RiseKaiju : GarrisonAction
         }
         if (!CheckPrerequisites(garrison))
         {
-            failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+            failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
             return false;
         }
         if (!CheckActionPointsPrerequisites(garrison))
@@ -48,7 +48,7 @@ public class GarrisonAction_RiseKaiju : GarrisonAction
                 return true;
             }
         }
-        failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+        failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
         return false;
     }
 

@@ -24,7 +24,7 @@ public class GarrisonAction_SetFreeKaiju : GarrisonAction
         }
         if (!CheckPrerequisites(garrison))
         {
-            failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+            failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
             return false;
         }
         if (!CheckActionPointsPrerequisites(garrison))
@@ -45,7 +45,7 @@ public class GarrisonAction_SetFreeKaiju : GarrisonAction
                 return true;
             }
         }
-        failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+        failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
         return false;
     }
 

@@ -53,7 +53,7 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 			ICursorTargetService cursorTargetService = Services.GetService<ICursorTargetService>();
 			if (cursorTargetService != null)
 			{
-				cursorTargetService.Highlight(UnityEngine.Object.FindObjectsOfType<CursorTarget>().Where((CursorTarget cursorTarget) => cursorTarget is IWorldPositionable && ((IWorldPositionable)cursorTarget).WorldPosition == value).ToArray());
+				cursorTargetService.Highlight(UnityEngine.Object.FindObjectsOfType<CursorTarget>().Where((CursorTarget cursorTarget) => value.IsValid && cursorTarget.gameObject.activeInHierarchy && cursorTarget is IWorldPositionable && ((IWorldPositionable)cursorTarget).WorldPosition == value).ToArray());
 			}
 			if (WorldCursor.HighlightedWorldPositionChange != null)
 			{
