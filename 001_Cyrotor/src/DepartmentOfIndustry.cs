@@ -33,14 +33,14 @@ public class DepartmentOfIndustry : Agency
 	}
 
 	/// <summary>
-	/// The units must stand in the empire's city, and the army's tile must be free; the server
-	/// names the new army.
+	/// The units must stand in a garrison of the empire (a city, an army, a kaiju's garrison), and
+	/// the army's tile must be free; the server names the new army.
 	/// </summary>
 	private bool TransferGarrisonToNewArmyPreprocessor(OrderTransferGarrisonToNewArmy order)
 	{
 		IGameEntity gameEntity;
-		City city = base.GameEntityRepositoryService.TryGetValue(order.GarrisonGuid, out gameEntity) ? (gameEntity as City) : null;
-		if (city == null || city.Empire != base.Empire || order.TransferedUnitGUIDs.Length == 0 || !order.TransferedUnitGUIDs.All(city.ContainsUnit))
+		Garrison garrison = base.GameEntityRepositoryService.TryGetValue(order.GarrisonGuid, out gameEntity) ? (gameEntity as Garrison) : null;
+		if (garrison == null || garrison.Empire != base.Empire || order.TransferedUnitGUIDs.Length == 0 || !order.TransferedUnitGUIDs.All((GameEntityGUID guid) => garrison.Units.Any((Unit unit) => unit.GUID == guid)))
 		{
 			return false;
 		}
@@ -53,19 +53,23 @@ public class DepartmentOfIndustry : Agency
 	}
 
 	/// <summary>
-	/// Raises the new army on its tile with the units taken from the city.
+	/// Raises the new army on its tile with the units taken from the garrison.
 	/// </summary>
 	private void TransferGarrisonToNewArmyProcessor(OrderTransferGarrisonToNewArmy order)
 	{
-		City city = (City)base.GameEntityRepositoryService[order.GarrisonGuid];
-		Unit[] units = city.StandardUnits.Where((Unit unit) => order.TransferedUnitGUIDs.Contains(unit.GUID)).ToArray();
+		Garrison garrison = (Garrison)base.GameEntityRepositoryService[order.GarrisonGuid];
+		Unit[] units = garrison.Units.Where((Unit unit) => order.TransferedUnitGUIDs.Contains(unit.GUID)).ToArray();
 		foreach (Unit unit in units)
 		{
-			city.RemoveUnit(unit);
+			if (unit == garrison.Hero)
+			{
+				garrison.SetHero(null);
+			}
+			garrison.RemoveUnit(unit);
 		}
 		Army army;
 		base.Empire.GetAgency<DepartmentOfDefense>().CreateArmy(order.ArmyGuid, units, order.ArmyWorldPosition, out army, true, true);
-		city.Refresh(false);
+		garrison.Refresh(false);
 	}
 
 	/// <summary>
