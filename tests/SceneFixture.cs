@@ -7,6 +7,7 @@ namespace Tests
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Xml.Linq;
 
     using Cyrotor.Unity.Event;
     using Cyrotor.Unity.Framework;
@@ -65,6 +66,25 @@ namespace Tests
             get
             {
                 return this.GameClient.Game.Empires[0].GetAgency<DepartmentOfTheInterior>().MainCity;
+            }
+        }
+
+        /// <summary>
+        /// Gets the second empire's main city; when it has none (a test razed it), one is founded
+        /// where its start puts it.
+        /// </summary>
+        public City ForeignCity
+        {
+            get
+            {
+                Empire empire = this.GameClient.Game.Empires[1];
+                DepartmentOfTheInterior interior = empire.GetAgency<DepartmentOfTheInterior>();
+                if (interior.MainCity == null)
+                {
+                    this.GameClient.Game.FoundStartingCity(empire, XDocument.Load(this.GameClient.Settings.WorldFilePath).Root.Elements("Empire").ElementAt(1));
+                }
+
+                return interior.MainCity;
             }
         }
 

@@ -238,7 +238,7 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 	/// tiles, the rest of its region exploited; with its garrison and militia, and its ownership
 	/// starting as the file says.
 	/// </summary>
-	private void FoundStartingCity(Empire empire, XElement start)
+	internal void FoundStartingCity(Empire empire, XElement start)
 	{
 		WorldPosition[] extensions = World.ParsePositions((string)start.Attribute("Extensions") ?? string.Empty);
 		City city = empire.GetAgency<DepartmentOfTheInterior>().FoundCity(World.ParsePositions((string)start.Attribute("City"))[0], extensions, (float?)start.Attribute("Ownership") ?? 1f);

@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// A panel of the GUI, on the game object that the GUI service makes for it. The service loads
 /// it (and with the game, when one runs), shows it (OnShow, then RefreshContent), hides it and
-/// unloads it.
+/// unloads it. With its refresh loop on, a visible panel that needs a refresh refreshes its
+/// content on its next frame.
 /// </summary>
 public class GuiPanel : MonoBehaviour
 {
@@ -16,6 +17,12 @@ public class GuiPanel : MonoBehaviour
 
 	public bool IsVisible { get; private set; }
 
+	public bool NeedRefresh { get; set; }
+
+	protected bool UseRefreshLoop { get; set; }
+
+	public bool HasBeenInitialized { get; private set; }
+
 	public AgeTransform AgeTransform
 	{
 		get
@@ -24,9 +31,14 @@ public class GuiPanel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Loads the panel: it is initialized, then loaded.
+	/// </summary>
 	public IEnumerator Load(IGuiService guiService)
 	{
 		this.GuiService = guiService;
+		yield return this.OnInitialize();
+		this.HasBeenInitialized = true;
 		yield return this.OnLoad();
 	}
 
@@ -69,6 +81,20 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// Answers a request to close the panel (escape, right click): by default the panel hides.
+	/// </summary>
+	public virtual bool HandleCancelRequest()
+	{
+		this.Hide(false);
+		return true;
+	}
+
+	protected virtual IEnumerator OnInitialize()
+	{
+		yield break;
+	}
+
 	protected virtual IEnumerator OnLoad()
 	{
 		yield break;
@@ -97,6 +123,15 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
+	protected virtual void Update()
+	{
+		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
+		{
+			this.NeedRefresh = false;
+			this.RefreshContent();
+		}
+	}
+
 	private IEnumerator ShowAndRefresh(object[] parameters)
 	{
 		yield return this.OnShow(parameters);
@@ -121,6 +156,10 @@ public class GuiPanel : MonoBehaviour
 		public static readonly StaticString Small = "Small";
 
 		public static readonly StaticString Large = "Large";
+
+		public static readonly StaticString LogoLarge = "LogoLarge";
+
+		public static readonly StaticString LogoSmall = "LogoSmall";
 
 		public static readonly StaticString Mood = "Mood";
 

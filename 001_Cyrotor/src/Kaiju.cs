@@ -90,14 +90,14 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 		return this.KaijuArmy != null;
 	}
 
-	public bool OnGarrisonMode()
-	{
-		return !this.OnArmyMode();
-	}
-
 	public bool IsWild()
 	{
 		return !this.IsTamed();
+	}
+
+	public bool OnGarrisonMode()
+	{
+		return !this.OnArmyMode();
 	}
 
 	/// <summary>

@@ -15,6 +15,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString AssignmentCooldown = new StaticString("AssignmentCooldown");
 
+	public static readonly StaticString CityAntiSpy = new StaticString("CityAntiSpy");
+
 	public static readonly StaticString CityDefensePoint = new StaticString("CityDefensePoint");
 
 	public static readonly StaticString CityDefensePointLossPerTurn = new StaticString("CityDefensePointLossPerTurn");
@@ -27,13 +29,27 @@ public static class SimulationProperties
 
 	public static readonly StaticString CityIndustryPerPopulation = new StaticString("CityIndustryPerPopulation");
 
+	public static readonly StaticString CityOwnedTurn = new StaticString("CityOwnedTurn");
+
 	public static readonly StaticString CooldownReduction = new StaticString("CooldownReduction");
 
 	public static readonly StaticString Defense = new StaticString("Defense");
 
 	public static readonly StaticString DetectionRange = new StaticString("DetectionRange");
 
+	public static readonly StaticString DistrictCityPoint = new StaticString("DistrictCityPoint");
+
+	public static readonly StaticString DistrictDust = new StaticString("DistrictDust");
+
+	public static readonly StaticString DistrictFood = new StaticString("DistrictFood");
+
+	public static readonly StaticString DistrictIndustry = new StaticString("DistrictIndustry");
+
+	public static readonly StaticString DistrictScience = new StaticString("DistrictScience");
+
 	public static readonly StaticString EarthquakePower = new StaticString("EarthquakePower");
+
+	public static readonly StaticString EmpireMoneyUpkeep = new StaticString("EmpireMoneyUpkeep");
 
 	public static readonly StaticString FoodPopulation = new StaticString("FoodPopulation");
 
@@ -49,17 +65,23 @@ public static class SimulationProperties
 
 	public static readonly StaticString IndustryPopulation = new StaticString("IndustryPopulation");
 
+	public static readonly StaticString InfiltrationDuration = new StaticString("InfiltrationDuration");
+
 	public static readonly StaticString KaijuLeechPerTurn = new StaticString("KaijuLeechPerTurn");
 
 	public static readonly StaticString Level = new StaticString("Level");
 
 	public static readonly StaticString MarketSalesTaxRate = new StaticString("MarketSalesTaxRate");
 
+	public static readonly StaticString MaximumAssignmentCooldown = new StaticString("MaximumAssignmentCooldown");
+
 	public static readonly StaticString MaximumCityDefensePoint = new StaticString("MaximumCityDefensePoint");
 
 	public static readonly StaticString MaximumDistrictLevel = new StaticString("MaximumDistrictLevel");
 
 	public static readonly StaticString MaximumHealth = new StaticString("MaximumHealth");
+
+	public static readonly StaticString MaximumInfiltrationLevel = new StaticString("MaximumInfiltrationLevel");
 
 	public static readonly StaticString MaximumMovement = new StaticString("MaximumMovement");
 
@@ -69,9 +91,17 @@ public static class SimulationProperties
 
 	public static readonly StaticString MaximumNumberOfActionPoints = new StaticString("MaximumNumberOfActionPoints");
 
+	public static readonly StaticString MaximumNumberOfTradeRoutes = new StaticString("MaximumNumberOfTradeRoutes");
+
+	public static readonly StaticString MaximumPillageCooldown = new StaticString("MaximumPillageCooldown");
+
+	public static readonly StaticString MaximumPillageDefense = new StaticString("MaximumPillageDefense");
+
 	public static readonly StaticString MaximumUnitSlotCount = new StaticString("MaximumUnitSlotCount");
 
 	public static readonly StaticString MilitaryPower = new StaticString("MilitaryPower");
+
+	public static readonly StaticString MilitaryUpkeep = new StaticString("MilitaryUpkeep");
 
 	public static readonly StaticString Movement = new StaticString("Movement");
 
@@ -85,15 +115,27 @@ public static class SimulationProperties
 
 	public static readonly StaticString NumberOfRebuildPacifiedVillage = new StaticString("NumberOfRebuildPacifiedVillage");
 
+	public static readonly StaticString OvergrownCityRazeCityCooldownInTurns = new StaticString("OvergrownCityRazeCityCooldownInTurns");
+
+	public static readonly StaticString Ownership = new StaticString("Ownership");
+
 	public static readonly StaticString OwnershipRecoveryPerTurn = new StaticString("OwnershipRecoveryPerTurn");
 
+	public static readonly StaticString PillageCooldown = new StaticString("PillageCooldown");
+
 	public static readonly StaticString PillageDefense = new StaticString("PillageDefense");
+
+	public static readonly StaticString PillageDefenseRecovery = new StaticString("PillageDefenseRecovery");
 
 	public static readonly StaticString PillagePower = new StaticString("PillagePower");
 
 	public static readonly StaticString Population = new StaticString("Population");
 
+	public static readonly StaticString PopulationBonus = new StaticString("PopulationBonus");
+
 	public static readonly StaticString PopulationBuyoutCooldown = new StaticString("PopulationBuyoutCooldown");
+
+	public static readonly StaticString RoundUpBonusPerTurn = new StaticString("RoundUpBonusPerTurn");
 
 	public static readonly StaticString RoundUpProgress = new StaticString("RoundUpProgress");
 

@@ -1,5 +1,6 @@
 /// <summary>
-/// A village of a minor empire, on a point of interest; a major empire may pacify it.
+/// A village of a minor empire, on a point of interest; a major empire may pacify it, or convert
+/// it.
 /// </summary>
 public class Village
 {
@@ -10,13 +11,6 @@ public class Village
 
 	public PointOfInterest PointOfInterest { get; private set; }
 
-	public bool HasBeenPacified { get; set; }
-
-	/// <summary>
-	/// Gets or sets the empire that converted the village, if any.
-	/// </summary>
-	public Empire HasBeenConvertedBy { get; set; }
-
 	public WorldPosition WorldPosition
 	{
 		get
@@ -24,4 +18,13 @@ public class Village
 			return this.PointOfInterest.WorldPosition;
 		}
 	}
+
+	public bool HasBeenPacified { get; set; }
+
+	public bool HasBeenConverted { get; set; }
+
+	/// <summary>
+	/// Gets or sets the empire that converted the village, if any.
+	/// </summary>
+	public Empire HasBeenConvertedBy { get; set; }
 }

@@ -25,11 +25,16 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 	}
 
 	/// <summary>
-	/// Every tile of the map is in sight, of every empire.
+	/// Every tile of the map is seen, by every empire.
 	/// </summary>
 	public bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire)
 	{
 		return worldPosition.IsValid;
+	}
+
+	public bool IsWorldPositionVisible(WorldPosition worldPosition, int empireBits)
+	{
+		return empireBits != 0;
 	}
 
 	public void NotifyVisibilityHasChanged(Empire empire)

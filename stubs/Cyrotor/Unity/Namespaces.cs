@@ -210,3 +210,24 @@ namespace Cyrotor.Unity.UserInterface
     {
     }
 }
+
+namespace Cyrotor.Graphics.Map
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Content
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Cyrotor.Unity.Message
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

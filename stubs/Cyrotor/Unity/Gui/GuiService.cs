@@ -74,14 +74,16 @@ namespace Cyrotor.Unity.Gui
     }
 
     /// <summary>
-    /// A GUI element that also has a colour, for the texts and images that show it, and a symbol
-    /// that stands for it in texts.
+    /// A GUI element that also has a colour, for the texts and images that show it.
     /// </summary>
     public class ExtendedGuiElement : GuiElement
     {
         [XmlElement]
         public Color Color { get; set; }
 
+        /// <summary>
+        /// Gets or sets the symbol that stands for the element in texts.
+        /// </summary>
         [XmlElement]
         public string SymbolString { get; set; }
     }
@@ -129,6 +131,15 @@ namespace Cyrotor.Unity.Gui.SimulationEffect
     /// </summary>
     public class EffectDescription
     {
+        public EffectDescription()
+        {
+        }
+
+        public EffectDescription(string description)
+        {
+            this.Description = description;
+        }
+
         public string Description { get; set; }
     }
 }
