@@ -29,6 +29,12 @@ public class BattleEffectUpdateInstruction : IUnitReportInstruction, IReportInst
 
 	public bool IsCumulable { get; private set; }
 
+	/// <summary>
+	/// Gets the level of the unit ability that the effect comes from: 0, since the effects come
+	/// from battle actions, which have a single level.
+	/// </summary>
+	public int UnitAbilityLevel { get; private set; }
+
 	public void Pack(BinaryWriter writer)
 	{
 		writer.Write(this.UnitGUID);

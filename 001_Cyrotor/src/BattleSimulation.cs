@@ -179,6 +179,7 @@ public class BattleSimulation
 		BattleUnitState attackState = this.CreateState(unit, states);
 		attackState.IsAction = true;
 		attackState.IsMainState = true;
+		attackState.AdditiveInstructions.Add(new UnitTargetUpdateInstruction(unit.Unit.GUID, targetPosition));
 		target.Health -= damage;
 		BattleUnitState hitState = this.CreateState(target, states);
 		hitState.SyncWithStateID(attackState.StateID, BattleUnitState.StateSynchronization.StateSyncMode.End);

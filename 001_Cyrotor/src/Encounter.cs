@@ -63,6 +63,30 @@ public class Encounter : IGameEntity, IDisposable
 	}
 
 	/// <summary>
+	/// Gets whether the contenders deploy their units.
+	/// </summary>
+	public bool IsInDeploymentPhase()
+	{
+		return this.Contenders.Any((Contender contender) => contender.ContenderState == ContenderState.Deployment);
+	}
+
+	/// <summary>
+	/// Gets whether the contenders choose their targets for the next round: between two rounds.
+	/// </summary>
+	public bool IsInTargetingPhase()
+	{
+		return this.Contenders.Count > 0 && this.Contenders.All((Contender contender) => contender.ContenderState == ContenderState.TargetingPhaseInProgress || contender.ContenderState == ContenderState.ReadyForNextRound);
+	}
+
+	/// <summary>
+	/// Gets whether a round is being fought.
+	/// </summary>
+	public bool IsInResolutionPhase()
+	{
+		return this.Contenders.Any((Contender contender) => contender.ContenderState == ContenderState.RoundInProgress);
+	}
+
+	/// <summary>
 	/// The battle begins: the units are deployed on their tiles, then the contenders are ready
 	/// and the battle is pending.
 	/// </summary>
@@ -91,6 +115,10 @@ public class Encounter : IGameEntity, IDisposable
 			this.SetEncounterState(EncounterState.BattleIsInProgress);
 		}
 		this.SetContenderStates(ContenderState.RoundInProgress);
+		foreach (EncounterUnit encounterUnit in this.Contenders.SelectMany((Contender contender) => contender.EncounterUnits))
+		{
+			encounterUnit.TargetedPosition = WorldPosition.Invalid;
+		}
 		foreach (IUnitReportInstruction instruction in order.ReportInstructions)
 		{
 			EncounterUnit encounterUnit = this.Contenders.SelectMany((Contender contender) => contender.EncounterUnits).FirstOrDefault((EncounterUnit match) => match.Unit.GUID == instruction.UnitGUID);

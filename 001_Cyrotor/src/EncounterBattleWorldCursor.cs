@@ -4,7 +4,6 @@ using System.Linq;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 using Cyrotor.Unity.Gui;
-using Cyrotor.Unity.Diagnostics;
 using Cyrotor.Unity.Simulation;
 using Cyrotor.Unity.Simulation.Advanced;
 using Cyrotor.Unity.View;
@@ -33,7 +32,7 @@ public class EncounterBattleWorldCursor : EncounterWorldCursor
         GameObject asset = Resources.Load("Prefabs/Encounters/EncounterBattleWorldCursor_UnitTarget") as GameObject;
         // A new marker is made on each activation and destroyed on deactivation, so none outlives
         // the cursor.
-        this.unitSelectionGameObject = UnityEngine.Object.Instantiate<GameObject>(asset);
+        this.unitSelectionGameObject = (asset == null) ? null : UnityEngine.Object.Instantiate<GameObject>(asset);
         if (this.unitSelectionGameObject == null)
         {
             Cyrotor.Diagnostics.LogError("Can't load the unit selection prefab resources.");

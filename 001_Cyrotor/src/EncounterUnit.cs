@@ -16,6 +16,7 @@ public class EncounterUnit
 		this.Unit = unit;
 		this.UnitDuplicatedSimulationObject = unit.DuplicateSimulationObject();
 		this.WorldPosition = WorldPosition.Invalid;
+		this.TargetedPosition = WorldPosition.Invalid;
 		this.ActiveBattleActions = new List<ActiveBattleAction>();
 		this.ActiveBattleEffects = new List<BattleEffectUpdateInstruction>();
 	}
@@ -29,6 +30,12 @@ public class EncounterUnit
 	public SimulationObject UnitDuplicatedSimulationObject { get; private set; }
 
 	public WorldPosition WorldPosition { get; set; }
+
+	/// <summary>
+	/// Gets or sets the tile that the unit targeted in the last round, or the invalid position
+	/// when it targeted none.
+	/// </summary>
+	public WorldPosition TargetedPosition { get; set; }
 
 	public List<ActiveBattleAction> ActiveBattleActions { get; private set; }
 
@@ -53,6 +60,11 @@ public class EncounterUnit
 			{
 				this.SimulationPropertyChanged(this, new EncounterUnitPropertyChangedEventArgs(unitPropertyUpdateInstruction.PropertyName, unitPropertyUpdateInstruction.Value, unitPropertyUpdateInstruction.Value - oldValue));
 			}
+		}
+		UnitTargetUpdateInstruction unitTargetUpdateInstruction = instruction as UnitTargetUpdateInstruction;
+		if (unitTargetUpdateInstruction != null)
+		{
+			this.TargetedPosition = unitTargetUpdateInstruction.TargetedPosition;
 		}
 		BattleActionUpdateInstruction battleActionUpdateInstruction = instruction as BattleActionUpdateInstruction;
 		if (battleActionUpdateInstruction != null)

@@ -1,12 +1,14 @@
 using System.Collections;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 using UnityEngine;
 
 /// <summary>
 /// A panel of the GUI, on the game object that the GUI service makes for it. The service loads
 /// it (and with the game, when one runs), shows it (OnShow, then RefreshContent), hides it and
-/// unloads it.
+/// unloads it. With its refresh loop on, a visible panel that needs a refresh refreshes its
+/// content on its next frame.
 /// </summary>
 public class GuiPanel : MonoBehaviour
 {
@@ -15,6 +17,10 @@ public class GuiPanel : MonoBehaviour
 	public IGame Game { get; private set; }
 
 	public bool IsVisible { get; private set; }
+
+	public bool NeedRefresh { get; set; }
+
+	protected bool UseRefreshLoop { get; set; }
 
 	public AgeTransform AgeTransform
 	{
@@ -34,6 +40,20 @@ public class GuiPanel : MonoBehaviour
 	{
 		this.Game = game;
 		yield return this.OnLoadGame();
+	}
+
+	/// <summary>
+	/// Loads a panel that another panel holds as a part of its prefab: with the GUI service and,
+	/// when one runs, the game.
+	/// </summary>
+	public void Load()
+	{
+		base.StartCoroutine(this.Load(Services.GetService<IGuiService>()));
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService != null && gameService.Game != null)
+		{
+			base.StartCoroutine(this.LoadGame(gameService.Game));
+		}
 	}
 
 	public void Unload()
@@ -67,6 +87,15 @@ public class GuiPanel : MonoBehaviour
 
 	public virtual void RefreshContent()
 	{
+	}
+
+	protected virtual void Update()
+	{
+		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
+		{
+			this.NeedRefresh = false;
+			this.RefreshContent();
+		}
 	}
 
 	protected virtual IEnumerator OnLoad()
@@ -121,6 +150,10 @@ public class GuiPanel : MonoBehaviour
 		public static readonly StaticString Small = "Small";
 
 		public static readonly StaticString Large = "Large";
+
+		public static readonly StaticString LogoSmall = "LogoSmall";
+
+		public static readonly StaticString ShiftedLarge = "ShiftedLarge";
 
 		public static readonly StaticString Mood = "Mood";
 

@@ -25,6 +25,13 @@ public class OrderBeginEncounter : Order
 	[Order.Flow(Order.Control.Server)]
 	public Dictionary<GameEntityGUID, WorldPosition> DeploymentPositions { get; private set; }
 
+	/// <summary>
+	/// Gets or sets whether the client only watches the battle, none of its empires taking part;
+	/// the server stand-in's one client plays every empire, so it is never a spectator.
+	/// </summary>
+	[Order.Flow(Order.Control.Server)]
+	public bool Spectator { get; set; }
+
 	public override StaticString Path
 	{
 		get
@@ -37,6 +44,7 @@ public class OrderBeginEncounter : Order
 	{
 		base.Pack(writer);
 		writer.Write(this.EncounterGUID);
+		writer.Write(this.Spectator);
 		writer.Write(this.DeploymentPositions.Count);
 		foreach (KeyValuePair<GameEntityGUID, WorldPosition> deploymentPosition in this.DeploymentPositions)
 		{
@@ -50,6 +58,7 @@ public class OrderBeginEncounter : Order
 	{
 		base.Unpack(reader);
 		this.EncounterGUID = reader.ReadUInt64();
+		this.Spectator = reader.ReadBoolean();
 		this.DeploymentPositions = new Dictionary<GameEntityGUID, WorldPosition>();
 		for (int count = reader.ReadInt32(); count > 0; count--)
 		{

@@ -9,7 +9,11 @@ public static class SimulationProperties
 
 	public static readonly StaticString CreepingNodeTimesUpgraded = new StaticString("CreepingNodeTimesUpgraded");
 
+	public static readonly StaticString Armor = new StaticString("Armor");
+
 	public static readonly StaticString Attack = new StaticString("Attack");
+
+	public static readonly StaticString BattleMorale = new StaticString("BattleMorale");
 
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
 

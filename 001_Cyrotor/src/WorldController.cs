@@ -8,9 +8,10 @@ using UnityEngine;
 
 /// <summary>
 /// Holds the world that a world view technique shows: its patches, squares of tiles whose
-/// transforms root what stands on them, and the world entities of the game's entities. Each game
-/// entity of a type that has a world entity gets one from the technique's entity factory when the
-/// technique loads or when the entity is registered, and loses it when the entity goes.
+/// transforms root what stands on them, and the world entities of the game's entities and of its
+/// encounters. Each game entity of a type that has a world entity gets one from the technique's
+/// entity factory when the technique loads or when the entity (or the encounter) is registered,
+/// and loses it when the entity goes.
 /// </summary>
 public class WorldController : Behaviour
 {
@@ -27,7 +28,8 @@ public class WorldController : Behaviour
 		{ typeof(KaijuGarrison), (factory, guid, parent) => factory.Create<WorldKaiju>(guid, parent) },
 		{ typeof(CreepingNode), (factory, guid, parent) => factory.Create<WorldCreepingNode>(guid, parent) },
 		{ typeof(MapBoost), (factory, guid, parent) => factory.Create<WorldMapBoost>(guid, parent) },
-		{ typeof(QuestMarker), (factory, guid, parent) => factory.Create<WorldMarker>(guid, parent) }
+		{ typeof(QuestMarker), (factory, guid, parent) => factory.Create<WorldMarker>(guid, parent) },
+		{ typeof(Encounter), (factory, guid, parent) => factory.Create<WorldEncounter>(guid, parent) }
 	};
 
 	private readonly Dictionary<GameEntityGUID, WorldEntity> worldEntities = new Dictionary<GameEntityGUID, WorldEntity>();
@@ -37,6 +39,8 @@ public class WorldController : Behaviour
 	private WorldViewTechnique worldViewTechnique;
 
 	private IGameEntityRepositoryService gameEntityRepositoryService;
+
+	private IEncounterRepositoryService encounterRepositoryService;
 
 	public World World { get; private set; }
 
@@ -105,7 +109,9 @@ public class WorldController : Behaviour
 		this.worldViewTechnique = worldViewTechnique;
 		this.gameEntityRepositoryService = game.Services.GetService<IGameEntityRepositoryService>();
 		this.gameEntityRepositoryService.GameEntityRepositoryChange += this.GameEntityRepositoryService_GameEntityRepositoryChange;
-		foreach (IGameEntity gameEntity in ((IEnumerable<IGameEntity>)this.gameEntityRepositoryService).ToList())
+		this.encounterRepositoryService = game.Services.GetService<IEncounterRepositoryService>();
+		this.encounterRepositoryService.EncounterRepositoryChange += this.EncounterRepositoryService_EncounterRepositoryChange;
+		foreach (IGameEntity gameEntity in ((IEnumerable<IGameEntity>)this.gameEntityRepositoryService).Concat(this.encounterRepositoryService).ToList())
 		{
 			this.CreateWorldEntity(gameEntity);
 		}
@@ -118,6 +124,11 @@ public class WorldController : Behaviour
 		{
 			this.gameEntityRepositoryService.GameEntityRepositoryChange -= this.GameEntityRepositoryService_GameEntityRepositoryChange;
 			this.gameEntityRepositoryService = null;
+		}
+		if (this.encounterRepositoryService != null)
+		{
+			this.encounterRepositoryService.EncounterRepositoryChange -= this.EncounterRepositoryService_EncounterRepositoryChange;
+			this.encounterRepositoryService = null;
 		}
 		foreach (GameEntityGUID guid in this.worldEntities.Keys.ToList())
 		{
@@ -160,6 +171,19 @@ public class WorldController : Behaviour
 			break;
 		case GameEntityRepositoryChangeAction.Remove:
 			this.ReleaseWorldEntity(e.GameEntityGuid);
+			break;
+		}
+	}
+
+	private void EncounterRepositoryService_EncounterRepositoryChange(object sender, EncounterRepositoryChangeEventArgs e)
+	{
+		switch (e.Action)
+		{
+		case EncounterRepositoryChangeAction.Add:
+			this.CreateWorldEntity(this.encounterRepositoryService[e.EncounterGUID]);
+			break;
+		case EncounterRepositoryChangeAction.Remove:
+			this.ReleaseWorldEntity(e.EncounterGUID);
 			break;
 		}
 	}

@@ -11,6 +11,12 @@ public class WorldParameters
 	[XmlAttribute]
 	public int Columns { get; set; }
 
+	/// <summary>
+	/// Gets or sets whether the columns wrap around, the east edge touching the west one.
+	/// </summary>
+	[XmlAttribute]
+	public bool IsCyclicWorld { get; set; }
+
 	public bool Contains(WorldPosition worldPosition)
 	{
 		return worldPosition.IsValid && worldPosition.Row < this.Rows && worldPosition.Column < this.Columns;

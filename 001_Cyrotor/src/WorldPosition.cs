@@ -29,6 +29,22 @@ public struct WorldPosition : IEquatable<WorldPosition>, IXmlSerializable
 		}
 	}
 
+	/// <summary>
+	/// The number of tiles from one position to another; in a cyclic world, the columns wrap
+	/// around, and the shorter way counts.
+	/// </summary>
+	public static int GetDistance(WorldPosition start, WorldPosition end, bool isCyclicWorld, int columns)
+	{
+		int deltaX = (end.Column - (end.Row - (end.Row & 1)) / 2) - (start.Column - (start.Row - (start.Row & 1)) / 2);
+		int deltaZ = end.Row - start.Row;
+		int distance = (Math.Abs(deltaX) + Math.Abs(deltaZ) + Math.Abs(deltaX + deltaZ)) / 2;
+		if (isCyclicWorld)
+		{
+			distance = Math.Min(distance, Math.Min(WorldPosition.GetDistance(start, new WorldPosition(end.Row, end.Column + columns), false, columns), WorldPosition.GetDistance(start, new WorldPosition(end.Row, end.Column - columns), false, columns)));
+		}
+		return distance;
+	}
+
 	public static bool operator ==(WorldPosition left, WorldPosition right)
 	{
 		return left.Row == right.Row && left.Column == right.Column;

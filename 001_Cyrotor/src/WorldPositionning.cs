@@ -40,11 +40,7 @@ public class WorldPositionning : GameAncillary, IService, IWorldPositionningServ
 
 	public int GetDistance(WorldPosition start, WorldPosition end)
 	{
-		int startX = start.Column - (start.Row - (start.Row & 1)) / 2;
-		int endX = end.Column - (end.Row - (end.Row & 1)) / 2;
-		int deltaX = endX - startX;
-		int deltaZ = end.Row - start.Row;
-		return (Math.Abs(deltaX) + Math.Abs(deltaZ) + Math.Abs(deltaX + deltaZ)) / 2;
+		return WorldPosition.GetDistance(start, end, this.World.WorldParameters.IsCyclicWorld, this.World.WorldParameters.Columns);
 	}
 
 	public WorldPosition GetNeighbourTile(WorldPosition worldPosition, WorldOrientation orientation, int distance = 1)

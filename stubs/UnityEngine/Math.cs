@@ -210,6 +210,19 @@ namespace UnityEngine
             return new Vector3(left.x * right.x, left.y * right.y, left.z * right.z);
         }
 
+        public static float Distance(Vector3 left, Vector3 right)
+        {
+            return (left - right).magnitude;
+        }
+
+        /// <summary>
+        /// The point at t (clamped between 0 and 1) of the way from one point to another.
+        /// </summary>
+        public static Vector3 Lerp(Vector3 start, Vector3 end, float t)
+        {
+            return start + ((end - start) * Mathf.Clamp01(t));
+        }
+
         public void Normalize()
         {
             this = this.normalized;

@@ -133,6 +133,11 @@ namespace UnityEngine
             }
 
             root.name = gameObject.name + "(Clone)";
+            if (Resources.IsActivePrefab(gameObject))
+            {
+                root.SetActive(true);
+            }
+
             return component is object ? copies[component] : root;
         }
 

@@ -1,7 +1,9 @@
-// Framework replacement: Cyrotor.Unity.UnityCoroutine, which starts a coroutine on a scene
-// component so that an exception thrown in it is caught there and logged, and ends only it.
+// Framework replacement: Cyrotor.Unity.UnityCoroutine, a coroutine started on a scene component
+// so that an exception thrown in it is caught there and logged (or handed to the caller's
+// handler), and ends only it; it tells when it is finished.
 namespace Cyrotor.Unity
 {
+    using System;
     using System.Collections;
 
     using Cyrotor.Unity.Framework;
@@ -9,19 +11,39 @@ namespace Cyrotor.Unity
     using UnityEngine;
 
     /// <summary>
-    /// Starts coroutines whose exceptions are logged.
+    /// A coroutine whose exceptions are logged.
     /// </summary>
-    public static class UnityCoroutine
+    public class UnityCoroutine
     {
-        public static UnityEngine.Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        private UnityCoroutine()
         {
+        }
+
+        public bool IsFinished { get; private set; }
+
+        /// <summary>
+        /// Starts the coroutine on the component and runs it up to its first wait.
+        /// </summary>
+        public static UnityCoroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, EventHandler<CoroutineExceptionEventArgs> exceptionHandler = null)
+        {
+            UnityCoroutine coroutine = new UnityCoroutine();
             Framework.Behaviour behaviour = owner as Framework.Behaviour;
             if (behaviour != null)
             {
-                return behaviour.StartCoroutine(routine, (sender, e) => Diagnostics.LogError("The coroutine has caught an exception: {0}", e.Exception));
+                behaviour.StartCoroutine(coroutine.Run(routine), exceptionHandler ?? new EventHandler<CoroutineExceptionEventArgs>((sender, e) => Diagnostics.LogError("The coroutine has caught an exception: {0}", e.Exception)));
+            }
+            else
+            {
+                owner.StartCoroutine(coroutine.Run(routine));
             }
 
-            return owner.StartCoroutine(routine);
+            return coroutine;
+        }
+
+        private IEnumerator Run(IEnumerator routine)
+        {
+            yield return routine;
+            this.IsFinished = true;
         }
     }
 }
