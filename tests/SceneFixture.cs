@@ -75,13 +75,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// Raises an army of infantry for an empire, on a tile.
+        /// Raises an army for an empire, on a tile: of infantry, unless another design is named.
         /// </summary>
-        public Army CreateArmy(Empire empire, int unitCount, WorldPosition worldPosition)
+        public Army CreateArmy(Empire empire, int unitCount, WorldPosition worldPosition, string unitDesign = "UnitDesignInfantry")
         {
             IGameEntityRepositoryService repository = this.GameClient.Game.Services.GetService<IGameEntityRepositoryService>();
             DepartmentOfDefense defense = empire.GetAgency<DepartmentOfDefense>();
-            Unit[] units = Enumerable.Range(0, unitCount).Select(index => DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), Databases.GetDatabase<UnitDesign>().GetValue("UnitDesignInfantry"))).ToArray();
+            Unit[] units = Enumerable.Range(0, unitCount).Select(index => DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), Databases.GetDatabase<UnitDesign>().GetValue(unitDesign))).ToArray();
             foreach (Unit unit in units)
             {
                 repository.Register(unit);

@@ -17,6 +17,8 @@ public class AlterationController : MonoBehaviour
 
 	private readonly List<BattleVisualEffectChain> battleVisualEffectChains = new List<BattleVisualEffectChain>();
 
+	private readonly List<GameObject> projectiles = new List<GameObject>();
+
 	public WorldBattleUnit WorldBattleUnit { get; set; }
 
 	/// <summary>
@@ -51,6 +53,20 @@ public class AlterationController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Ends the unit's alterations: its chains stop, and its projectiles still in flight are
+	/// destroyed where they are.
+	/// </summary>
+	public void Release()
+	{
+		foreach (GameObject projectile in this.projectiles)
+		{
+			Object.Destroy(projectile);
+		}
+		this.projectiles.Clear();
+		this.battleVisualEffectChains.Clear();
+	}
+
+	/// <summary>
 	/// Throws a projectile at another battle unit; once it arrives, the target takes the events.
 	/// </summary>
 	public void Throw(BattleActionData_Projectile projectileData, WorldBattleUnit target, BattleVisualEffect.AlterationEvent[] transitionEndAlterationEvents)
@@ -68,6 +84,7 @@ public class AlterationController : MonoBehaviour
 		Vector3 end = target.transform.position;
 		GameObject projectile = (GameObject)Object.Instantiate(Resources.Load(projectileData.Prefab), start, Quaternion.LookRotation(end - start));
 		projectile.SetActive(true);
+		this.projectiles.Add(projectile);
 		float duration = Vector3.Distance(start, end) / Mathf.Max(projectileData.Speed, 0.01f);
 		float time = 0f;
 		do
@@ -77,6 +94,7 @@ public class AlterationController : MonoBehaviour
 			projectile.transform.position = Vector3.Lerp(start, end, time / duration);
 		}
 		while (time < duration);
+		this.projectiles.Remove(projectile);
 		Object.Destroy(projectile);
 		target.AlterationController.NotifyEvents(transitionEndAlterationEvents);
 	}

@@ -110,6 +110,7 @@ public class WorldBattleUnit : WorldEntity
 			this.EncounterUnit.SimulationPropertyChanged -= this.EncounterUnit_SimulationPropertyChanged;
 			this.WorldEncounter.Encounter.ContenderStateChange -= this.Encounter_ContenderStateChange;
 		}
+		this.AlterationController.Release();
 	}
 
 	/// <summary>

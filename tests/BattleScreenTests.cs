@@ -1,0 +1,118 @@
+namespace Tests
+{
+    using System;
+    using System.Linq;
+
+    using Cyrotor.Unity.Framework;
+    using Cyrotor.Unity.Game.Orders;
+    using Cyrotor.Unity.View;
+
+    using UnityEngine;
+
+    using UnityPlayer;
+
+    using Xunit;
+
+    /// <summary>
+    /// The battles of a launched game as the player sees them: in the world view, and on the
+    /// battle screen.
+    /// </summary>
+    [Collection("Scene")]
+    public class BattleScreenTests
+    {
+        private readonly SceneFixture scene;
+
+        public BattleScreenTests(SceneFixture scene)
+        {
+            this.scene = scene;
+        }
+
+        private global::Game Game
+        {
+            get
+            {
+                return this.scene.GameClient.Game;
+            }
+        }
+
+        private WorldViewTechnique Technique
+        {
+            get
+            {
+                return ((WorldView)Services.GetService<IViewService>().CurrentView).CurrentWorldViewTechnique;
+            }
+        }
+
+        [Fact]
+        public void AKaijuThrowsItsProjectileAtTheUnitItTargetsWhichTheBattleCursorMarksOnceTheKaijuIsSelected()
+        {
+            Army kaiju = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(1, 7), "UnitDesignKaiju1");
+            Army army = this.scene.CreateArmy(this.Game.Empires[0], 1, new WorldPosition(1, 8));
+            IGlobalPositionningService globalPositionning = this.Technique.GetService<IGlobalPositionningService>();
+            WorldEncounter worldEncounter = this.Attack(kaiju, army);
+            ICursorService cursorService = Services.GetService<ICursorService>();
+
+            // The player's army is in the encounter: the battle cursor is current; each unit stands
+            // on its tile of the battle.
+            Assert.IsType<EncounterBattleWorldCursor>(cursorService.CurrentCursor);
+            Assert.Equal(2, worldEncounter.WorldBattleUnits.Count);
+            Assert.All(worldEncounter.WorldBattleUnits, unit => Assert.Equal(globalPositionning.Get3DPosition(unit.EncounterUnit.WorldPosition), unit.transform.position));
+            WorldBattleUnit kaijuUnit = worldEncounter.WorldBattleUnits.Single(unit => unit.Unit == kaiju.StandardUnits[0]);
+            WorldBattleUnit target = worldEncounter.WorldBattleUnits.Single(unit => unit.Unit == army.StandardUnits[0]);
+
+            // After a round, the kaiju's projectile flies to its target; there, it bursts and its
+            // trail runs back to the kaiju.
+            this.RunFrames(() => UnityEngine.Object.FindObjectsOfType<GameObject>().Any(item => item.name == "Prefabs/Battle/KaijuImpact(Clone)"));
+            GameObject impact = UnityEngine.Object.FindObjectsOfType<GameObject>().First(item => item.name == "Prefabs/Battle/KaijuImpact(Clone)");
+            LineRenderer trail = UnityEngine.Object.FindObjectsOfType<LineRenderer>().First(item => item.name == "Prefabs/Battle/KaijuTrail(Clone)");
+            Assert.True(impact.activeInHierarchy);
+            Assert.True((impact.transform.position - target.transform.position).magnitude < 1e-3f);
+            Assert.True((trail.transform.Find("Impact_Circles_3").position - ((kaijuUnit.transform.position + target.transform.position) / 2f)).magnitude < 1e-3f);
+
+            // Selected, the kaiju's target tile is marked.
+            Assert.Equal(target.WorldPosition, kaijuUnit.EncounterUnit.TargetedPosition);
+            Services.GetService<ICursorTargetService>().Select(kaijuUnit.CursorTarget);
+            GameObject marker = UnityEngine.Object.FindObjectsOfType<GameObject>().Single(item => item.name == "EncounterBattleWorldCursor_UnitTarget(Clone)");
+            Assert.True(marker.activeSelf);
+            Assert.Equal(globalPositionning.Get3DPosition(target.WorldPosition), marker.transform.position);
+
+            // Once the battle is over, the world encounter goes and the cursor is the world's again.
+            this.RunFrames(() => worldEncounter.Encounter == null);
+            Assert.IsType<WorldCursor>(cursorService.CurrentCursor);
+            Assert.False(marker);
+        }
+
+        /// <summary>
+        /// The attacker attacks the defender; the game runs until the encounter's battle is fought
+        /// in the world view.
+        /// </summary>
+        private WorldEncounter Attack(Army attacker, Army defender)
+        {
+            Ticket ticket;
+            attacker.Empire.PlayerControllers.Client.PostOrder(new OrderAttack(attacker.Empire.Index, attacker.GUID, defender.GUID), out ticket, null);
+            WorldEncounter worldEncounter = null;
+            this.RunFrames(() =>
+            {
+                worldEncounter = this.Technique.WorldController.WorldEntities.OfType<WorldEncounter>().FirstOrDefault(item => item.Encounter != null && item.Encounter.Garrisons.Contains(attacker));
+                return worldEncounter != null && worldEncounter.Encounter.EncounterState == EncounterState.BattleIsInProgress;
+            });
+            return worldEncounter;
+        }
+
+        /// <summary>
+        /// Runs the player's frames, and the game's server and client with them, until the
+        /// condition holds.
+        /// </summary>
+        private void RunFrames(Func<bool> condition)
+        {
+            for (int frame = 0; frame < 600 && !condition(); frame++)
+            {
+                Player.RunFrame();
+                this.scene.GameClient.GameServer.Update();
+                this.scene.GameClient.Update();
+            }
+
+            Assert.True(condition());
+        }
+    }
+}
