@@ -82,6 +82,28 @@ namespace Tests
             Assert.False(marker);
         }
 
+        [Fact]
+        public void ARallyRunsItsEffectFromItsUserTowardsTheOtherUnitItReached()
+        {
+            Army kaiju = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(2, 7), "UnitDesignKaiju1");
+            Army army = this.scene.CreateArmy(this.Game.Empires[0], 2, new WorldPosition(2, 8));
+            WorldEncounter worldEncounter = this.Attack(kaiju, army);
+
+            Ticket ticket;
+            army.Empire.PlayerControllers.Client.PostOrder(new OrderSelectBattleAction(army.Empire.Index, worldEncounter.Encounter.GUID, army.GUID, "BattleActionUserRally"), out ticket, null);
+            Func<GameObject[]> effects = () => UnityEngine.Object.FindObjectsOfType<GameObject>().Where(item => item.name == "Rally(Clone)").ToArray();
+            this.RunFrames(() => effects().Length > 0);
+
+            // The first user's effect reached both units: hop by hop, its chain goes from the user
+            // to the other one.
+            WorldBattleUnit user = worldEncounter.WorldBattleUnits.Single(unit => unit.transform.position == effects()[0].transform.position);
+            WorldBattleUnit other = worldEncounter.WorldBattleUnits.Single(unit => unit != user && unit.Unit.Garrison == army);
+            this.RunFrames(() => effects().Any(fx => (fx.transform.forward - (other.transform.position - user.transform.position).normalized).magnitude < 1e-3f));
+            Assert.All(effects(), fx => Assert.Equal(user.transform.position, fx.transform.position));
+
+            this.RunFrames(() => worldEncounter.Encounter == null);
+        }
+
         /// <summary>
         /// The attacker attacks the defender; the game runs until the encounter's battle is fought
         /// in the world view.
