@@ -46,9 +46,10 @@ namespace Tests
         [Fact]
         public void AKaijuThrowsItsProjectileAtTheUnitItTargetsWhichTheBattleCursorMarksOnceTheKaijuIsSelected()
         {
-            Army kaiju = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(1, 7), "UnitDesignKaiju1");
+            Army kaiju = this.CreateKaiju(new WorldPosition(1, 7), 60f);
             Army army = this.scene.CreateArmy(this.Game.Empires[0], 1, new WorldPosition(1, 8));
             IGlobalPositionningService globalPositionning = this.Technique.GetService<IGlobalPositionningService>();
+            GameObject[] impacts = BattleScreenTests.Find("Prefabs/Battle/KaijuImpact(Clone)");
             WorldEncounter worldEncounter = this.Attack(kaiju, army);
             ICursorService cursorService = Services.GetService<ICursorService>();
 
@@ -62,9 +63,10 @@ namespace Tests
 
             // After a round, the kaiju's projectile flies to its target; there, it bursts and its
             // trail runs back to the kaiju.
-            this.RunFrames(() => UnityEngine.Object.FindObjectsOfType<GameObject>().Any(item => item.name == "Prefabs/Battle/KaijuImpact(Clone)"));
-            GameObject impact = UnityEngine.Object.FindObjectsOfType<GameObject>().First(item => item.name == "Prefabs/Battle/KaijuImpact(Clone)");
-            LineRenderer trail = UnityEngine.Object.FindObjectsOfType<LineRenderer>().First(item => item.name == "Prefabs/Battle/KaijuTrail(Clone)");
+            GameObject[] trails = BattleScreenTests.Find("Prefabs/Battle/KaijuTrail(Clone)");
+            this.RunFrames(() => BattleScreenTests.Find("Prefabs/Battle/KaijuImpact(Clone)").Except(impacts).Any());
+            GameObject impact = BattleScreenTests.Find("Prefabs/Battle/KaijuImpact(Clone)").Except(impacts).First();
+            LineRenderer trail = BattleScreenTests.Find("Prefabs/Battle/KaijuTrail(Clone)").Except(trails).First().GetComponent<LineRenderer>();
             Assert.True(impact.activeInHierarchy);
             Assert.True((impact.transform.position - target.transform.position).magnitude < 1e-3f);
             Assert.True((trail.transform.Find("Impact_Circles_3").position - ((kaijuUnit.transform.position + target.transform.position) / 2f)).magnitude < 1e-3f);
@@ -72,7 +74,7 @@ namespace Tests
             // Selected, the kaiju's target tile is marked.
             Assert.Equal(target.WorldPosition, kaijuUnit.EncounterUnit.TargetedPosition);
             Services.GetService<ICursorTargetService>().Select(kaijuUnit.CursorTarget);
-            GameObject marker = UnityEngine.Object.FindObjectsOfType<GameObject>().Single(item => item.name == "EncounterBattleWorldCursor_UnitTarget(Clone)");
+            GameObject marker = BattleScreenTests.Find("EncounterBattleWorldCursor_UnitTarget(Clone)").Single();
             Assert.True(marker.activeSelf);
             Assert.Equal(globalPositionning.Get3DPosition(target.WorldPosition), marker.transform.position);
 
@@ -85,13 +87,14 @@ namespace Tests
         [Fact]
         public void ARallyRunsItsEffectFromItsUserTowardsTheOtherUnitItReached()
         {
-            Army kaiju = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(2, 7), "UnitDesignKaiju1");
+            Army kaiju = this.CreateKaiju(new WorldPosition(2, 7), 160f);
             Army army = this.scene.CreateArmy(this.Game.Empires[0], 2, new WorldPosition(2, 8));
             WorldEncounter worldEncounter = this.Attack(kaiju, army);
 
             Ticket ticket;
             army.Empire.PlayerControllers.Client.PostOrder(new OrderSelectBattleAction(army.Empire.Index, worldEncounter.Encounter.GUID, army.GUID, "BattleActionUserRally"), out ticket, null);
-            Func<GameObject[]> effects = () => UnityEngine.Object.FindObjectsOfType<GameObject>().Where(item => item.name == "Rally(Clone)").ToArray();
+            GameObject[] before = BattleScreenTests.Find("Rally(Clone)");
+            Func<GameObject[]> effects = () => BattleScreenTests.Find("Rally(Clone)").Except(before).ToArray();
             this.RunFrames(() => effects().Length > 0);
 
             // The first user's effect reached both units: hop by hop, its chain goes from the user
@@ -102,6 +105,22 @@ namespace Tests
             Assert.All(effects(), fx => Assert.Equal(user.transform.position, fx.transform.position));
 
             this.RunFrames(() => worldEncounter.Encounter == null);
+        }
+
+        private static GameObject[] Find(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(item => item.name == name).ToArray();
+        }
+
+        /// <summary>
+        /// Raises a kaiju for the other empire, with the health given, so that it falls in the
+        /// battle, as the shared game's other empire keeps no army as strong as a kaiju.
+        /// </summary>
+        private Army CreateKaiju(WorldPosition worldPosition, float health)
+        {
+            Army kaiju = this.scene.CreateArmy(this.Game.Empires[1], 1, worldPosition, "UnitDesignKaiju1");
+            kaiju.StandardUnits[0].SetPropertyBaseValue(SimulationProperties.Health, health);
+            return kaiju;
         }
 
         /// <summary>

@@ -104,7 +104,8 @@ public class BattleEffectsEnumerator : MonoBehaviour
 		this.BattleEffectsTable.RefreshChildrenIList(this.filteredBattleEffectInstructions, this.refreshBattleEffectInstructionDelegate, true, false);
 		this.BattleEffectsTable.ArrangeChildren();
 		this.AgeTransform.Height = this.BattleEffectsTable.Y + this.BattleEffectsTable.Height;
-		if (this.filteredBattleEffectInstructions.Count > 0)
+		// The morale entry is always there: the list holds effects when it holds more than it.
+		if (this.filteredBattleEffectInstructions.Count > 1)
 		{
 			this.Title.Text = "%BattleEffectsEnumeratorTitle";
 			this.Title.AgeTransform.AgeTooltip.Content = "%BattleEffectsEnumeratorDescription";

@@ -153,4 +153,12 @@ public partial class DepartmentOfTheInterior
 		EventKaijuLost.KaijuLostReason reason = (order.StunningEmpireIndex >= 0) ? EventKaijuLost.KaijuLostReason.STUN : EventKaijuLost.KaijuLostReason.FREE;
 		((MajorEmpire)base.Empire).UntameKaiju(kaiju, reason, order.StunningEmpireIndex);
 	}
+
+	/// <summary>
+	/// Gets whether the empire invokes pillars and spells: a major empire does.
+	/// </summary>
+	public static bool CanInvokePillarsAndSpells(Empire empire)
+	{
+		return empire is MajorEmpire;
+	}
 }

@@ -12,7 +12,8 @@ using UnityEngine;
 /// <summary>
 /// The GUI service of the scene. It makes a panel the first time it is asked for, as the panel's
 /// prefab would: a game object with the panel's component, whose control fields hold blank
-/// controls of their declared types (no layout is shipped); then it loads the panel, with the
+/// controls of their declared types (a prefab transform named after a component holds that
+/// component; no layout is shipped); then it loads the panel, with the
 /// running game if there is one, shows and hides it, and unloads the panels at the end.
 /// </summary>
 public class GuiManager : Manager, IGuiService
@@ -83,11 +84,17 @@ public class GuiManager : Manager, IGuiService
 				control.AddComponent<AgeTooltip>();
 				Component value = control.GetComponents<Component>().FirstOrDefault(field.FieldType.IsInstanceOfType) ?? control.AddComponent(field.FieldType);
 				field.SetValue(component, value);
+				// A prefab transform named after a component of the game's own holds that component.
+				Type prefabType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? typeof(GuiManager).Assembly.GetType(field.Name.Substring(0, field.Name.Length - "Prefab".Length)) : null;
+				if (prefabType != null && typeof(MonoBehaviour).IsAssignableFrom(prefabType))
+				{
+					value = control.AddComponent(prefabType);
+				}
 				// A control of the game's own is a prefab of its own: its controls are filled too.
-				if (value is MonoBehaviour && filling.Add(field.FieldType))
+				if (value is MonoBehaviour && filling.Add(value.GetType()))
 				{
 					GuiManager.FillControls(value, filling);
-					filling.Remove(field.FieldType);
+					filling.Remove(value.GetType());
 				}
 			}
 		}

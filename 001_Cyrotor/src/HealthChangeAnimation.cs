@@ -117,7 +117,7 @@ public class HealthChangeAnimation : MonoBehaviour
         }
         else
         {
-            GeneralPositionModifier.AgeTransform.X = GeneralPositionModifier.StartX;
+            GeneralPositionModifier.AgeTransform.Y = GeneralPositionModifier.StartY;
             GeneralPositionModifier.StartAnimation();
         }
 

@@ -140,12 +140,13 @@ public class MetaPanelBattle : MetaPanel
 		if(Empire.SimulationObject.Tags.Contains((StaticString)"FactionTraitMimics1"))
 		{
 			GuiService.GetGuiPanel<CreepingNodesPanel>().Show();
-			// No need to re-enable panel if user hid it manually at the start of the battle
-			if(!WereNodePanelsHidden)
-			{
-				this.GuiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().IsHidden = false;
-				this.GuiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().Show();
-			}
+		}
+		// OnShow hid the node overlay for every empire, so it comes back for every empire. No need
+		// to re-enable panel if user hid it manually at the start of the battle
+		if(!WereNodePanelsHidden)
+		{
+			this.GuiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().IsHidden = false;
+			this.GuiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().Show();
 		}
 		// Unbind runs after the sub panels are hidden and before the base hide. It detaches the
 		// encounter handlers, so a late state change cannot set NeedRefresh again or send
@@ -290,12 +291,10 @@ public class MetaPanelBattle : MetaPanel
 		
 		if (DownloadableContentService != null && DownloadableContentService.IsShared(DownloadableContent20.ReadOnlyName))
 		{
-			// Reset first so a value from an earlier battle cannot carry over. It is captured
-			// here, before OnShow hides the layer, so OnHide knows whether the player had already
-			// hidden it.
-			WereNodePanelsHidden = false;
-			if (playerControllerRepositoryService.ActivePlayerController.Empire.SimulationObject.Tags.Contains((StaticString)"FactionTraitMimics1"))
-				WereNodePanelsHidden = GuiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().IsHidden;
+			// Captured for every empire, so a value from an earlier battle cannot carry over. It is
+			// captured here, before OnShow hides the layer, so OnHide knows whether the player had
+			// already hidden it.
+			WereNodePanelsHidden = GuiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().IsHidden;
 		}
 	}
 

@@ -10,6 +10,11 @@ using Cyrotor.Unity.View;
 /// </summary>
 public class WorldCursor : Cyrotor.Unity.View.Cursor
 {
+	/// <summary>
+	/// Gets or sets the region that the world cursors show as selected, if any.
+	/// </summary>
+	public static Region SelectedRegion { get; set; }
+
 	protected ICursorTargetService CursorTargetService { get; private set; }
 
 	protected IGlobalPositionningService GlobalPositionningService { get; private set; }

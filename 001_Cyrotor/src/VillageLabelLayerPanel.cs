@@ -1,0 +1,6 @@
+/// <summary>
+/// The layer of the labels over the villages of the world map.
+/// </summary>
+public class VillageLabelLayerPanel : GuiPanel
+{
+}
