@@ -18,7 +18,7 @@ public class BattleDeploymentPanel : GuiPanel
 		this.Encounter = null;
 	}
 
-	public bool HandleCancelRequest()
+	public override bool HandleCancelRequest()
 	{
 		return false;
 	}

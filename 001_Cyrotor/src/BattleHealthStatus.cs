@@ -1,5 +1,3 @@
-using Cyrotor.Unity.Gui;
-
 /// <summary>
 /// How the GUI writes the health of a battle unit.
 /// </summary>
@@ -15,7 +13,7 @@ public static class BattleHealthStatus
 		/// </summary>
 		public static string FormatHealthVariation(float healthBefore, float healthAfter)
 		{
-			return GuiFormater.FormatGui(healthAfter - healthBefore, false, false, true, 1);
+			return GuiFormater.FormatGui(healthAfter - healthBefore, false, true, true, 1);
 		}
 	}
 }

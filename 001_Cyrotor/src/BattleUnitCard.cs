@@ -66,7 +66,7 @@ public class BattleUnitCard : GuiPanel
 		base.RefreshContent();
 		if (this.WorldBattleUnit != null)
 		{
-			this.HealthLabel.Text = Cyrotor.Unity.Gui.GuiFormater.FormatGui(this.WorldBattleUnit.HealthCurrent, false, true, false, 1) + "/" + Cyrotor.Unity.Gui.GuiFormater.FormatGui(this.WorldBattleUnit.EncounterUnit.GetPropertyValue(SimulationProperties.MaximumHealth), false, true, false, 1);
+			this.HealthLabel.Text = GuiFormater.FormatGui(this.WorldBattleUnit.HealthCurrent, false, true, false, 1) + "/" + GuiFormater.FormatGui(this.WorldBattleUnit.EncounterUnit.GetPropertyValue(SimulationProperties.MaximumHealth), false, true, false, 1);
 			this.BattleEffectsEnumerator.RefreshContent(this.WorldBattleUnit);
 		}
 	}

@@ -1,6 +1,10 @@
+using System.Xml.Serialization;
+
 /// <summary>
-/// A construction that generates boosters; named only in the constructible element helper's contract.
+/// A construction that generates boosters: the booster it makes.
 /// </summary>
-public class BoosterGeneratorDefinition
+public class BoosterGeneratorDefinition : ConstructibleElement
 {
+	[XmlAttribute("BoosterDefinitionName")]
+	public string BoosterDefinitionName { get; set; }
 }

@@ -148,9 +148,16 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	public bool LandUnitBuildOrPurchased { get; set; }
 
 	/// <summary>
-	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
-	/// maximum health.
+	/// Finds the nearest tile, at most that far from the garrison, where a new army of its units
+	/// could stand: land (for units that go on the ground) with no army on it; else an invalid
+	/// position.
 	/// </summary>
+	public static WorldPosition GetFirstAvailablePositionToTransferGarrisonUnits(IWorldPositionable garrison, int maximumDistance, PathfindingMovementCapacity movementCapacity, PathfindingFlags flags)
+	{
+		IWorldPositionningService worldPositionningService = Services.GetService<IGameService>().Game.Services.GetService<IWorldPositionningService>();
+		return worldPositionningService.World.Regions.SelectMany((Region region) => region.WorldPositions).Where((WorldPosition tile) => worldPositionningService.GetDistance(garrison.WorldPosition, tile) <= maximumDistance && ((movementCapacity & PathfindingMovementCapacity.Ground) == 0 || !worldPositionningService.IsWaterTile(tile)) && worldPositionningService.GetArmyAtPosition(tile) == null).OrderBy((WorldPosition tile) => worldPositionningService.GetDistance(garrison.WorldPosition, tile)).DefaultIfEmpty(WorldPosition.Invalid).First();
+	}
+
 	/// <summary>
 	/// Gets whether the tile hurts the army that stands on it: its units cannot move over the tile
 	/// (land units at sea, ships on land).
@@ -161,6 +168,10 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 		return tileMovementCapacity != PathfindingMovementCapacity.None && (tileMovementCapacity & army.GenerateContext().MovementCapacities) == PathfindingMovementCapacity.None;
 	}
 
+	/// <summary>
+	/// Makes a unit of a design: it holds the descriptors of the design's body and starts at its
+	/// maximum health.
+	/// </summary>
 	public static Unit CreateUnitByDesign(GameEntityGUID guid, UnitDesign unitDesign)
 	{
 		Unit unit = new Unit(guid, unitDesign);
@@ -347,6 +358,14 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 			army.RemoveDescriptor(descriptor);
 		}
 		army.Refresh(false);
+	}
+
+	/// <summary>
+	/// A point of interest can be pillaged when it stands in a region with a city.
+	/// </summary>
+	public static bool IsPointOfInterestSuitableForPillage(PointOfInterest pointOfInterest)
+	{
+		return pointOfInterest.Region != null && pointOfInterest.Region.City != null;
 	}
 
 	/// <summary>

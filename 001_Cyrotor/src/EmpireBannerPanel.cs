@@ -1,7 +1,17 @@
+using System.Collections;
+
 /// <summary>
-/// The banner of the player's empire, over the world map; shown with Full, in full.
+/// The banner of the player's empire, shown in one of its modes.
 /// </summary>
 public class EmpireBannerPanel : GuiPanel
 {
-	public const string Full = "Full";
+	public static readonly string Full = "Full";
+
+	public string Mode { get; private set; }
+
+	protected override IEnumerator OnShow(params object[] parameters)
+	{
+		yield return base.OnShow(parameters);
+		this.Mode = (parameters.Length > 0) ? (parameters[0] as string) : EmpireBannerPanel.Full;
+	}
 }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
@@ -12,33 +14,77 @@ using UnityEngine;
 /// <summary>
 /// The GUI service of the scene. It makes a panel the first time it is asked for, as the panel's
 /// prefab would: a game object with the panel's component, whose control fields hold blank
-/// controls of their declared types (a prefab transform named after a component holds that
-/// component; no layout is shipped); then it loads the panel, with the
+/// controls of their declared types (no layout is shipped: a list of controls is empty), the
+/// prefab of a table's item holding the item's component; then it loads the panel, with the
 /// running game if there is one, shows and hides it, and unloads the panels at the end.
+/// It is the tooltip service too: the tooltip of the element under the mouse is shown by the
+/// features that its class lists in Gui/Tooltips.xml, each made as a panel the first time and read
+/// from its element of the class, and shown with the tooltip's content and data.
 /// </summary>
-public class GuiManager : Manager, IGuiService
+public class GuiManager : Manager, IGuiService, IGuiTooltipService
 {
+	/// <summary>
+	/// What the prefabs hold beside some kinds of controls: a button is drawn by its image, a
+	/// sector is animated by its sector modifier, a label has its normal and hover colours.
+	/// </summary>
+	private static readonly Dictionary<Type, Type> PrefabCompanions = new Dictionary<Type, Type>
+	{
+		{ typeof(AgeControlButton), typeof(AgePrimitiveImage) },
+		{ typeof(AgePrimitiveSector), typeof(AgeModifierSector) },
+		{ typeof(AgePrimitiveLabel), typeof(AgeModifierColorSwitch) },
+	};
+
 	private readonly Dictionary<Type, GuiPanel> guiPanels = new Dictionary<Type, GuiPanel>();
+
+	private readonly Dictionary<StaticString, XmlElement> tooltipClasses = new Dictionary<StaticString, XmlElement>();
+
+	private readonly Dictionary<StaticString, GuiPanelFeature[]> tooltipFeatures = new Dictionary<StaticString, GuiPanelFeature[]>();
+
+	private Dictionary<StaticString, Type> featureTypes;
+
+	private AgeTooltip shownTooltip;
 
 	public IGuiPanelHelper GuiPanelHelper { get; private set; }
 
 	/// <summary>
-	/// Gets the parser of the simulation's effects: none is built yet.
+	/// Gets the parser that writes the simulation's effects for the GUI.
 	/// </summary>
-	public IGuiSimulationParser GuiSimulationParser
-	{
-		get
-		{
-			return null;
-		}
-	}
+	public IGuiSimulationParser GuiSimulationParser { get; private set; }
 
 	public override IEnumerator BindServices()
 	{
 		yield return base.BindServices();
 		this.GuiPanelHelper = new GuiPanelHelper();
+		this.GuiSimulationParser = new GuiSimulationParser(this);
 		Services.AddService<IGuiService>(this);
 		Services.AddService<Cyrotor.Unity.Gui.IGuiService>(this);
+		string path = Path.Combine(UnityEngine.Application.dataPath, "Gui", "Tooltips.xml");
+		if (File.Exists(path))
+		{
+			XmlDocument document = new XmlDocument();
+			document.Load(path);
+			foreach (XmlElement tooltipClass in document.DocumentElement.GetElementsByTagName("Tooltip"))
+			{
+				this.tooltipClasses[tooltipClass.GetAttribute("Class")] = tooltipClass;
+			}
+		}
+		Services.AddService<IGuiTooltipService>(this);
+		Services.AddService<Cyrotor.Unity.Gui.IGuiTooltipService>(this);
+	}
+
+	/// <summary>
+	/// Gives the tooltip anchor of the meta panel that the world screen shows, if any.
+	/// </summary>
+	public AgeTransform GetCursorTooltipAnchor()
+	{
+		MetaPanel metaPanel = this.GetGuiPanel<GameWorldScreen>().CurrentMetaPanel;
+		return (metaPanel == null) ? null : metaPanel.GetTooltipAnchor();
+	}
+
+	public AgeTooltipAnchorMode GetCursorTooltipAnchorMode()
+	{
+		MetaPanel metaPanel = this.GetGuiPanel<GameWorldScreen>().CurrentMetaPanel;
+		return (metaPanel == null) ? default(AgeTooltipAnchorMode) : metaPanel.GetTooltipAnchorMode();
 	}
 
 	/// <summary>
@@ -47,6 +93,32 @@ public class GuiManager : Manager, IGuiService
 	public bool ChangeMouseCursor(StaticString cursorName)
 	{
 		return false;
+	}
+
+	/// <summary>
+	/// A symbol is the text of the localization key "%" + name + "Symbol" (the key itself when it
+	/// has no text); an empty name has none.
+	/// </summary>
+	public bool TryFormatSymbol(StaticString symbolName, out string symbol, bool localize)
+	{
+		symbol = null;
+		if (StaticString.IsNullOrEmpty(symbolName))
+		{
+			return false;
+		}
+		symbol = "%" + symbolName + "Symbol";
+		if (localize)
+		{
+			symbol = AgeLocalizer.Instance.LocalizeString(symbol);
+		}
+		return true;
+	}
+
+	public string FormatSymbol(StaticString symbolName)
+	{
+		string symbol;
+		this.TryFormatSymbol(symbolName, out symbol, true);
+		return symbol;
 	}
 
 	public T GetGuiPanel<T>() where T : MonoBehaviour
@@ -74,7 +146,17 @@ public class GuiManager : Manager, IGuiService
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || !typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract || field.GetValue(component) != null)
+				if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null)
+				{
+					continue;
+				}
+				// A list of controls is empty, as no layout is shipped.
+				if (field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
+				{
+					field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					continue;
+				}
+				if (!typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract)
 				{
 					continue;
 				}
@@ -82,19 +164,25 @@ public class GuiManager : Manager, IGuiService
 				control.transform.parent = component.transform;
 				control.AddComponent<AgeTransform>();
 				control.AddComponent<AgeTooltip>();
+				// The prefab of a table's item (a "<Item>Prefab" field) holds the item's component.
+				Type itemType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? component.GetType().Assembly.GetType(field.Name.Substring(0, field.Name.Length - "Prefab".Length)) : null;
+				if (itemType != null && typeof(MonoBehaviour).IsAssignableFrom(itemType) && filling.Add(itemType))
+				{
+					GuiManager.FillControls(control.AddComponent(itemType), filling);
+					filling.Remove(itemType);
+				}
 				Component value = control.GetComponents<Component>().FirstOrDefault(field.FieldType.IsInstanceOfType) ?? control.AddComponent(field.FieldType);
 				field.SetValue(component, value);
-				// A prefab transform named after a component of the game's own holds that component.
-				Type prefabType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? typeof(GuiManager).Assembly.GetType(field.Name.Substring(0, field.Name.Length - "Prefab".Length)) : null;
-				if (prefabType != null && typeof(MonoBehaviour).IsAssignableFrom(prefabType))
+				Type companion;
+				if (GuiManager.PrefabCompanions.TryGetValue(field.FieldType, out companion))
 				{
-					value = control.AddComponent(prefabType);
+					control.AddComponent(companion);
 				}
 				// A control of the game's own is a prefab of its own: its controls are filled too.
-				if (value is MonoBehaviour && filling.Add(value.GetType()))
+				if (value is MonoBehaviour && filling.Add(field.FieldType))
 				{
 					GuiManager.FillControls(value, filling);
-					filling.Remove(value.GetType());
+					filling.Remove(field.FieldType);
 				}
 			}
 		}
@@ -105,28 +193,116 @@ public class GuiManager : Manager, IGuiService
 		GuiPanel guiPanel;
 		if (!this.guiPanels.TryGetValue(panelType, out guiPanel))
 		{
-			GameObject gameObject = new GameObject(panelType.Name);
-			gameObject.transform.parent = base.transform;
-			gameObject.AddComponent<AgeTransform>().Visible = false;
-			guiPanel = (GuiPanel)gameObject.AddComponent(panelType);
-			GuiManager.FillControls(guiPanel, new HashSet<Type> { panelType });
+			guiPanel = this.MakePanel(panelType, base.transform, null);
 			this.guiPanels.Add(panelType, guiPanel);
-			guiPanel.StartCoroutine(guiPanel.Load(this));
-			IGameService gameService = Services.GetService<IGameService>();
-			if (gameService != null && gameService.Game != null)
-			{
-				guiPanel.StartCoroutine(guiPanel.LoadGame(gameService.Game));
-			}
 		}
 		return guiPanel;
 	}
 
+	/// <summary>
+	/// Makes a panel as its prefab would, under the parent; a tooltip feature reads its element.
+	/// </summary>
+	private GuiPanel MakePanel(Type panelType, Transform parent, XmlElement featureDescription)
+	{
+		GameObject gameObject = new GameObject(panelType.Name);
+		gameObject.transform.parent = parent;
+		gameObject.AddComponent<AgeTransform>().Visible = false;
+		GuiPanel guiPanel = (GuiPanel)gameObject.AddComponent(panelType);
+		GuiManager.FillControls(guiPanel, new HashSet<Type> { panelType });
+		if (guiPanel is GuiPanelFeature)
+		{
+			((GuiPanelFeature)guiPanel).FeatureDescription = featureDescription;
+		}
+		guiPanel.StartCoroutine(guiPanel.Load(this));
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService != null && gameService.Game != null)
+		{
+			guiPanel.StartCoroutine(guiPanel.LoadGame(gameService.Game));
+		}
+		return guiPanel;
+	}
+
+	/// <summary>
+	/// Gives the features of a tooltip class, made the first time; a class that Tooltips.xml does
+	/// not describe has none.
+	/// </summary>
+	private GuiPanelFeature[] GetTooltipFeatures(StaticString tooltipClass)
+	{
+		GuiPanelFeature[] features;
+		if (!this.tooltipFeatures.TryGetValue(tooltipClass, out features))
+		{
+			if (this.featureTypes == null)
+			{
+				this.featureTypes = new Dictionary<StaticString, Type>();
+				foreach (Type type in typeof(GuiPanelFeature).Assembly.GetTypes().Where((Type type) => typeof(GuiPanelFeature).IsAssignableFrom(type) && !type.IsAbstract))
+				{
+					GameObject probe = new GameObject(type.Name);
+					this.featureTypes[((GuiPanelFeature)probe.AddComponent(type)).InternalName] = type;
+					UnityEngine.Object.Destroy(probe);
+				}
+			}
+			XmlElement description;
+			List<GuiPanelFeature> made = new List<GuiPanelFeature>();
+			if (this.tooltipClasses.TryGetValue(tooltipClass, out description))
+			{
+				GameObject tooltip = new GameObject("Tooltip" + tooltipClass);
+				tooltip.transform.parent = base.transform;
+				foreach (XmlElement feature in description.GetElementsByTagName("Feature"))
+				{
+					Type featureType;
+					if (this.featureTypes.TryGetValue(feature.GetAttribute("Name"), out featureType))
+					{
+						made.Add((GuiPanelFeature)this.MakePanel(featureType, tooltip.transform, feature));
+					}
+					else
+					{
+						Diagnostics.LogWarning("The tooltip class '{0}' names an unknown feature '{1}'.", tooltipClass, feature.GetAttribute("Name"));
+					}
+				}
+			}
+			features = made.ToArray();
+			this.tooltipFeatures.Add(tooltipClass, features);
+		}
+		return features;
+	}
+
+	/// <summary>
+	/// Shows the tooltip of the element under the mouse when that element changes: the features
+	/// of the previous tooltip are hidden, those of the new one's class are shown with its content
+	/// and data.
+	/// </summary>
+	private void Update()
+	{
+		AgeTransform overrolled = AgeManager.Instance.OverrolledTransform;
+		AgeTooltip tooltip = (overrolled == null) ? null : overrolled.AgeTooltip;
+		if (tooltip == this.shownTooltip)
+		{
+			return;
+		}
+		if (this.shownTooltip != null)
+		{
+			foreach (GuiPanelFeature feature in this.GetTooltipFeatures(this.shownTooltip.Class ?? string.Empty))
+			{
+				feature.Hide(true);
+			}
+		}
+		this.shownTooltip = tooltip;
+		if (tooltip != null)
+		{
+			foreach (GuiPanelFeature feature in this.GetTooltipFeatures(tooltip.Class ?? string.Empty))
+			{
+				feature.Show(tooltip.Content, tooltip.ClientData);
+			}
+		}
+	}
+
 	private void OnDestroy()
 	{
-		foreach (GuiPanel guiPanel in this.guiPanels.Values)
+		foreach (GuiPanel guiPanel in this.guiPanels.Values.Concat(this.tooltipFeatures.Values.SelectMany((GuiPanelFeature[] features) => features)))
 		{
 			guiPanel.Unload();
 		}
 		this.guiPanels.Clear();
+		this.tooltipFeatures.Clear();
 	}
 }

@@ -22,6 +22,8 @@ public class GuiPanel : MonoBehaviour
 
 	protected bool UseRefreshLoop { get; set; }
 
+	public bool HasBeenInitialized { get; private set; }
+
 	public AgeTransform AgeTransform
 	{
 		get
@@ -30,9 +32,14 @@ public class GuiPanel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Loads the panel: it is initialized, then loaded.
+	/// </summary>
 	public IEnumerator Load(IGuiService guiService)
 	{
 		this.GuiService = guiService;
+		yield return this.OnInitialize();
+		this.HasBeenInitialized = true;
 		yield return this.OnLoad();
 	}
 
@@ -89,13 +96,18 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
-	protected virtual void Update()
+	/// <summary>
+	/// Answers a request to close the panel (escape, right click): by default the panel hides.
+	/// </summary>
+	public virtual bool HandleCancelRequest()
 	{
-		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
-		{
-			this.NeedRefresh = false;
-			this.RefreshContent();
-		}
+		this.Hide(false);
+		return true;
+	}
+
+	protected virtual IEnumerator OnInitialize()
+	{
+		yield break;
 	}
 
 	protected virtual IEnumerator OnLoad()
@@ -126,6 +138,15 @@ public class GuiPanel : MonoBehaviour
 	{
 	}
 
+	protected virtual void Update()
+	{
+		if (this.UseRefreshLoop && this.NeedRefresh && this.IsVisible)
+		{
+			this.NeedRefresh = false;
+			this.RefreshContent();
+		}
+	}
+
 	private IEnumerator ShowAndRefresh(object[] parameters)
 	{
 		yield return this.OnShow(parameters);
@@ -150,6 +171,8 @@ public class GuiPanel : MonoBehaviour
 		public static readonly StaticString Small = "Small";
 
 		public static readonly StaticString Large = "Large";
+
+		public static readonly StaticString LogoLarge = "LogoLarge";
 
 		public static readonly StaticString LogoSmall = "LogoSmall";
 

@@ -10,5 +10,12 @@ public interface IVisibilityService : IService
 
 	bool IsWorldPositionExploredFor(WorldPosition worldPosition, Empire empire);
 
+	/// <summary>
+	/// Whether one of the empires of the bits sees the tile.
+	/// </summary>
+	bool IsWorldPositionVisible(WorldPosition worldPosition, int empireBits);
+
 	void NotifyVisibilityHasChanged(Empire empire);
+
+	bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire);
 }

@@ -41,4 +41,9 @@ public interface IWorldPositionningService : IService
 	short GetRiverId(WorldPosition worldPosition);
 
 	WorldRiver GetRiver(short riverId);
+
+	/// <summary>
+	/// Gets the bits of the empires that have explored the tile.
+	/// </summary>
+	int GetExplorationBits(WorldPosition worldPosition);
 }

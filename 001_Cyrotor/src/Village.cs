@@ -1,5 +1,6 @@
 /// <summary>
-/// A village of a minor empire, on a point of interest; a major empire may pacify it.
+/// A village of a minor empire, on a point of interest; a major empire may pacify it, or convert
+/// it.
 /// </summary>
 public class Village
 {
@@ -10,5 +11,15 @@ public class Village
 
 	public PointOfInterest PointOfInterest { get; private set; }
 
+	public WorldPosition WorldPosition
+	{
+		get
+		{
+			return this.PointOfInterest.WorldPosition;
+		}
+	}
+
 	public bool HasBeenPacified { get; set; }
+
+	public bool HasBeenConverted { get; set; }
 }

@@ -24,6 +24,19 @@ public class VisibilityManager : GameAncillary, IService, IVisibilityService
 		return worldPosition.IsValid;
 	}
 
+	/// <summary>
+	/// Every tile of the map is seen, by every empire.
+	/// </summary>
+	public bool IsWorldPositionVisibleFor(WorldPosition worldPosition, Empire empire)
+	{
+		return worldPosition.IsValid;
+	}
+
+	public bool IsWorldPositionVisible(WorldPosition worldPosition, int empireBits)
+	{
+		return empireBits != 0;
+	}
+
 	public void NotifyVisibilityHasChanged(Empire empire)
 	{
 		if (this.VisibilityRefreshed != null)

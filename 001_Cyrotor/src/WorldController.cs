@@ -11,7 +11,8 @@ using UnityEngine;
 /// transforms root what stands on them, and the world entities of the game's entities and of its
 /// encounters. Each game entity of a type that has a world entity gets one from the technique's
 /// entity factory when the technique loads or when the entity (or the encounter) is registered,
-/// and loses it when the entity goes.
+/// and loses it when the entity goes. Once ignited, a world entity with culling is told to the
+/// technique's culling service.
 /// </summary>
 public class WorldController : Behaviour
 {
@@ -145,7 +146,16 @@ public class WorldController : Behaviour
 		}
 		WorldEntity worldEntity = create(this.worldViewTechnique.GetService<IWorldEntityFactoryService>(), gameEntity.GUID, base.transform);
 		this.worldEntities.Add(gameEntity.GUID, worldEntity);
-		base.StartCoroutine(worldEntity.Ignite(gameEntity, this.worldViewTechnique.Services), this.WorldEntity_Ignite_ExceptionHandler);
+		base.StartCoroutine(this.IgniteWorldEntity(worldEntity, gameEntity), this.WorldEntity_Ignite_ExceptionHandler);
+	}
+
+	private IEnumerator IgniteWorldEntity(WorldEntity worldEntity, IGameEntity gameEntity)
+	{
+		yield return worldEntity.Ignite(gameEntity, this.worldViewTechnique.Services);
+		if (worldEntity is IWorldEntityWithCulling)
+		{
+			this.worldViewTechnique.GetService<IWorldEntityCullingService>().Touch((IWorldEntityWithCulling)worldEntity);
+		}
 	}
 
 	private void ReleaseWorldEntity(GameEntityGUID guid)

@@ -1,7 +1,10 @@
 // Framework replacement: Cyrotor.Unity.Session, the network session of a game that the user
-// opens with the others: who the user is in it and whether it is open.
+// opens with the others: who the user is in it and whether it is open; the session service
+// holds the session that was opened.
 namespace Cyrotor.Unity.Session
 {
+    using System.Collections;
+
     using Cyrotor.Interop.Steamworks;
     using Cyrotor.Unity.Framework;
 
@@ -11,6 +14,11 @@ namespace Cyrotor.Unity.Session
     public interface ISessionService : IService
     {
         Session Session { get; }
+
+        /// <summary>
+        /// Opens a session, which becomes the user's.
+        /// </summary>
+        void OpenSession(Session session);
     }
 
     /// <summary>
@@ -36,6 +44,26 @@ namespace Cyrotor.Unity.Session
         public void Close()
         {
             this.IsOpened = false;
+        }
+    }
+
+    /// <summary>
+    /// The scene's session service.
+    /// </summary>
+    public class SessionManager : Manager, ISessionService
+    {
+        public Session Session { get; private set; }
+
+        public override IEnumerator BindServices()
+        {
+            yield return base.BindServices();
+            Services.AddService<ISessionService>(this);
+        }
+
+        public void OpenSession(Session session)
+        {
+            this.Session = session;
+            session.Open();
         }
     }
 }
