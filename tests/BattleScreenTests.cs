@@ -14,8 +14,7 @@ namespace Tests
     using Xunit;
 
     /// <summary>
-    /// The battles of a launched game as the player sees them: in the world view, and on the
-    /// battle screen.
+    /// The battles of a launched game as the player sees them in the world view.
     /// </summary>
     [Collection("Scene")]
     public class BattleScreenTests
