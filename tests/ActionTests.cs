@@ -79,7 +79,7 @@ namespace Tests
             }
             finally
             {
-                this.Disband(army);
+                this.scene.Disband(army);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Tests
             finally
             {
                 relation.State = state;
-                this.Disband(army);
+                this.scene.Disband(army);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Tests
             }
             finally
             {
-                this.Disband(army);
+                this.scene.Disband(army);
             }
         }
 
@@ -172,7 +172,7 @@ namespace Tests
             }
             finally
             {
-                this.Disband(army);
+                this.scene.Disband(army);
             }
         }
 
@@ -307,7 +307,7 @@ namespace Tests
             }
             finally
             {
-                this.Disband(fleet);
+                this.scene.Disband(fleet);
                 region.NavalEmpire = null;
                 region.PointOfInterests = pointsOfInterest;
                 IGameEntityRepositoryService repository = this.Game.Services.GetService<IGameEntityRepositoryService>();
@@ -409,15 +409,6 @@ namespace Tests
             this.Player.PlayerControllers.Client.PostOrder(order, out ticket, null);
             this.scene.RunGame(() => ticket.Raised);
             return ticket.Result;
-        }
-
-        private void Disband(Army army)
-        {
-            if (army != null && this.Game.Services.GetService<IGameEntityRepositoryService>().Contains(army.GUID))
-            {
-                ((Empire)army.Empire).GetAgency<DepartmentOfDefense>().RemoveArmy(army);
-                this.Game.Services.GetService<IGameEntityRepositoryService>().Unregister(army);
-            }
         }
 
         /// <summary>

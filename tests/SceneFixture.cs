@@ -95,13 +95,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// Raises an army of infantry for an empire, on a tile.
+        /// Raises an army for an empire, on a tile: of infantry, unless another design is named.
         /// </summary>
-        public Army CreateArmy(Empire empire, int unitCount, WorldPosition worldPosition)
+        public Army CreateArmy(Empire empire, int unitCount, WorldPosition worldPosition, string unitDesign = "UnitDesignInfantry")
         {
             IGameEntityRepositoryService repository = this.GameClient.Game.Services.GetService<IGameEntityRepositoryService>();
             DepartmentOfDefense defense = empire.GetAgency<DepartmentOfDefense>();
-            Unit[] units = Enumerable.Range(0, unitCount).Select(index => DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), Databases.GetDatabase<UnitDesign>().GetValue("UnitDesignInfantry"))).ToArray();
+            Unit[] units = Enumerable.Range(0, unitCount).Select(index => DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), Databases.GetDatabase<UnitDesign>().GetValue(unitDesign))).ToArray();
             foreach (Unit unit in units)
             {
                 repository.Register(unit);
@@ -110,6 +110,20 @@ namespace Tests
             Army army;
             Assert.True(defense.CreateArmy(repository.GenerateGUID(), units, worldPosition, out army, true, true));
             return army;
+        }
+
+        /// <summary>
+        /// Disbands an army that a test raised, if it is still there; disposed, it frees its tile.
+        /// </summary>
+        public void Disband(Army army)
+        {
+            IGameEntityRepositoryService repository = this.GameClient.Game.Services.GetService<IGameEntityRepositoryService>();
+            if (army != null && repository.Contains(army.GUID))
+            {
+                ((Empire)army.Empire).GetAgency<DepartmentOfDefense>().RemoveArmy(army);
+                repository.Unregister(army);
+                army.Dispose();
+            }
         }
 
         /// <summary>

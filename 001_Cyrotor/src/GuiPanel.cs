@@ -1,5 +1,6 @@
 using System.Collections;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Game;
 using UnityEngine;
 
@@ -46,6 +47,20 @@ public class GuiPanel : MonoBehaviour
 	{
 		this.Game = game;
 		yield return this.OnLoadGame();
+	}
+
+	/// <summary>
+	/// Loads a panel that another panel holds as a part of its prefab: with the GUI service and,
+	/// when one runs, the game.
+	/// </summary>
+	public void Load()
+	{
+		base.StartCoroutine(this.Load(Services.GetService<IGuiService>()));
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService != null && gameService.Game != null)
+		{
+			base.StartCoroutine(this.LoadGame(gameService.Game));
+		}
 	}
 
 	public void Unload()
@@ -160,6 +175,8 @@ public class GuiPanel : MonoBehaviour
 		public static readonly StaticString LogoLarge = "LogoLarge";
 
 		public static readonly StaticString LogoSmall = "LogoSmall";
+
+		public static readonly StaticString ShiftedLarge = "ShiftedLarge";
 
 		public static readonly StaticString Mood = "Mood";
 

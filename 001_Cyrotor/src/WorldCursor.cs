@@ -11,7 +11,8 @@ using UnityEngine;
 /// Base of the world view's cursors: what a click on the world map does. The tile under the
 /// mouse is the highlighted world position, shared by the cursors; the cursor targets that stand
 /// on it are the highlighted ones. A cursor learns the running game and the world view's
-/// technique as it is activated.
+/// technique as it is activated, and the cursor target service; it keeps the cursor target that
+/// is selected.
 /// </summary>
 public class WorldCursor : Cyrotor.Unity.View.Cursor
 {
@@ -62,6 +63,9 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 		}
 	}
 
+	/// <summary>
+	/// Gets or sets the region that the world cursors show as selected, if any.
+	/// </summary>
 	public static Region SelectedRegion { get; set; }
 
 	/// <summary>
@@ -87,6 +91,8 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 		}
 	}
 
+	protected ICursorTargetService CursorTargetService { get; private set; }
+
 	protected IGlobalPositionningService GlobalPositionningService { get; private set; }
 
 	protected IVisibilityService VisibilityService { get; private set; }
@@ -99,6 +105,8 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 		}
 	}
 
+	protected CursorTarget Selection { get; set; }
+
 	protected override void OnCursorActivate(bool activate, params object[] parameters)
 	{
 		base.OnCursorActivate(activate, parameters);
@@ -106,19 +114,26 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 		{
 			return;
 		}
+		this.CursorTargetService = Services.GetService<ICursorTargetService>();
 		IGame currentGame = (this.GameService == null) ? null : this.GameService.Game;
 		if (currentGame != this.game)
 		{
 			this.game = currentGame;
 			this.GameChange(currentGame);
 		}
-		WorldView worldView = (this.ViewService == null) ? null : (this.ViewService.CurrentView as WorldView);
+		WorldView worldView = (this.ViewService == null) ? null : (this.ViewService.FindByType(typeof(WorldView)) as WorldView);
 		WorldViewTechnique currentTechnique = (worldView == null) ? null : worldView.CurrentWorldViewTechnique;
 		if (currentTechnique != this.worldViewTechnique)
 		{
 			this.worldViewTechnique = currentTechnique;
 			this.WorldViewTechniqueChange(currentTechnique);
 		}
+	}
+
+	protected override void OnSelectionChanged(CursorTarget[] cursorTargets, List<CursorTarget> selectedCursorTargets)
+	{
+		base.OnSelectionChanged(cursorTargets, selectedCursorTargets);
+		this.Selection = selectedCursorTargets.FirstOrDefault();
 	}
 
 	protected virtual void GameChange(IGame game)
