@@ -203,6 +203,7 @@ public partial class DepartmentOfDefense
 		{
 			this.RemoveArmy(army);
 			base.GameEntityRepositoryService.Unregister(army);
+			army.Dispose();
 		}
 	}
 }

@@ -99,6 +99,7 @@ public partial class DepartmentOfTheInterior
 		{
 			base.Empire.GetAgency<DepartmentOfDefense>().RemoveArmy(army);
 			base.GameEntityRepositoryService.Unregister(army);
+			army.Dispose();
 		}
 	}
 
@@ -243,6 +244,7 @@ public partial class DepartmentOfTheInterior
 		kaiju.KaijuArmy = null;
 		departmentOfDefense.RemoveArmy(army);
 		base.GameEntityRepositoryService.Unregister(army);
+		army.Dispose();
 		if (order.UpdateRegion)
 		{
 			kaiju.KaijuEmpire.GetAgency<KaijuCouncil>().MoveKaiju(army.WorldPosition);
