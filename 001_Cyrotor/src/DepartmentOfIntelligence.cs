@@ -75,6 +75,16 @@ public class DepartmentOfIntelligence : Agency
 		return departmentOfIntelligence != null && departmentOfIntelligence.infiltrationProcesses.Any((InfiltrationProcessus process) => process.GarrisonGUID == garrisonGUID);
 	}
 
+	/// <summary>
+	/// Whether the hero may stop infiltrating the city: it is the empire's spy there.
+	/// </summary>
+	public bool IsStopInfiltrationValid(Unit hero, City city)
+	{
+		IGarrison garrison;
+		InfiltrationProcessus.InfiltrationState infiltrationState;
+		return hero != null && city != null && this.TryGetGarrisonForSpy(hero.GUID, out garrison, out infiltrationState) && garrison == city;
+	}
+
 	public InfiltrationProcessus GetInfiltrationProcessus(GameEntityGUID heroGUID)
 	{
 		return this.infiltrationProcesses.FirstOrDefault((InfiltrationProcessus process) => process.HeroGUID == heroGUID);

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Order = Cyrotor.Unity.Game.Orders.Order;
 
 public class GarrisonAction_SetFreeKaiju : GarrisonAction
 {
@@ -25,7 +24,7 @@ public class GarrisonAction_SetFreeKaiju : GarrisonAction
         }
         if (!CheckPrerequisites(garrison))
         {
-            failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+            failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
             return false;
         }
         if (!CheckActionPointsPrerequisites(garrison))
@@ -46,7 +45,7 @@ public class GarrisonAction_SetFreeKaiju : GarrisonAction
                 return true;
             }
         }
-        failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
+        failureFlags.Add(GarrisonAction.NoCanDoWhileHidden);
         return false;
     }
 

@@ -211,6 +211,18 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	}
 
 	/// <summary>
+	/// Shows a tooltip of a class with its content and data, as a world cursor asks for the tile
+	/// it points at; the delay and anchor are the drawing's.
+	/// </summary>
+	public void ShowTooltip(string tooltipClass, string content, object context, float delay, bool keepAnchor)
+	{
+		foreach (GuiPanelFeature feature in this.GetTooltipFeatures(tooltipClass))
+		{
+			feature.Show(content, context);
+		}
+	}
+
+	/// <summary>
 	/// Makes a panel as its prefab would, under the parent; a tooltip feature reads its element.
 	/// </summary>
 	private GuiPanel MakePanel(Type panelType, Transform parent, XmlElement featureDescription)

@@ -196,6 +196,8 @@ public class GuiPanel : MonoBehaviour
 
 		public static readonly StaticString LogoSmall = "LogoSmall";
 
+		public static readonly StaticString ShiftedLarge = "ShiftedLarge";
+
 		public static readonly StaticString Mood = "Mood";
 
 		public static readonly StaticString MoodDefeat = "MoodDefeat";

@@ -142,6 +142,11 @@ public class Kaiju : SimulationObjectWrapper, IGameEntity, IRegionalEffectsProvi
 		return this.KaijuArmy != null;
 	}
 
+	public bool IsWild()
+	{
+		return !this.IsTamed();
+	}
+
 	public bool OnGarrisonMode()
 	{
 		return !this.OnArmyMode();

@@ -14,6 +14,15 @@ public class OrderQueueConstruction : Order
 		this.CityGUID = cityGUID;
 		this.ConstructibleElementName = (constructibleElement == null) ? StaticString.Empty : constructibleElement.Name;
 		this.Tag = tag ?? string.Empty;
+		this.WorldPosition = WorldPosition.Invalid;
+	}
+
+	/// <summary>
+	/// Queues a constructible that stands on a tile of the city, such as a district improvement.
+	/// </summary>
+	public OrderQueueConstruction(int empireIndex, GameEntityGUID cityGUID, DepartmentOfIndustry.ConstructibleElement constructibleElement, WorldPosition worldPosition, string tag) : this(empireIndex, cityGUID, constructibleElement, tag)
+	{
+		this.WorldPosition = worldPosition;
 	}
 
 	[Order.Flow(Order.Control.GameEntity)]
@@ -24,6 +33,9 @@ public class OrderQueueConstruction : Order
 
 	[Order.Flow(Order.Control.Mutable)]
 	public string Tag { get; private set; }
+
+	[Order.Flow(Order.Control.Mutable)]
+	public WorldPosition WorldPosition { get; private set; }
 
 	/// <summary>
 	/// Gets or sets the GUID of the construction, which the server gives.
@@ -45,6 +57,8 @@ public class OrderQueueConstruction : Order
 		writer.Write(this.CityGUID);
 		writer.Write(this.ConstructibleElementName.ToString());
 		writer.Write(this.Tag);
+		writer.Write(this.WorldPosition.Row);
+		writer.Write(this.WorldPosition.Column);
 		writer.Write(this.ConstructionGUID);
 	}
 
@@ -54,6 +68,7 @@ public class OrderQueueConstruction : Order
 		this.CityGUID = reader.ReadUInt64();
 		this.ConstructibleElementName = reader.ReadString();
 		this.Tag = reader.ReadString();
+		this.WorldPosition = new WorldPosition(reader.ReadInt16(), reader.ReadInt16());
 		this.ConstructionGUID = reader.ReadUInt64();
 	}
 }

@@ -40,6 +40,11 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 
 	public GameEntityGUID ArmyPillaging { get; private set; }
 
+	/// <summary>
+	/// Gets what the empires did with the point: the bits of those that interacted with it.
+	/// </summary>
+	public PointOfInterest.InteractionData Interaction { get; private set; } = new PointOfInterest.InteractionData();
+
 	public ConstructibleElement PointOfInterestImprovement { get; set; }
 
 	/// <summary>
@@ -127,5 +132,13 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 	SimulationObject IPropertyEffectFeatureProvider.GetSimulationObject()
 	{
 		return base.SimulationObject;
+	}
+
+	/// <summary>
+	/// The empires that interacted with a point of interest.
+	/// </summary>
+	public class InteractionData
+	{
+		public int Bits { get; set; }
 	}
 }

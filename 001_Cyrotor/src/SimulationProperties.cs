@@ -15,7 +15,11 @@ public static class SimulationProperties
 
 	public static readonly StaticString NetLavapool = new StaticString("NetLavapool");
 
+	public static readonly StaticString Armor = new StaticString("Armor");
+
 	public static readonly StaticString Attack = new StaticString("Attack");
+
+	public static readonly StaticString BattleMorale = new StaticString("BattleMorale");
 
 	public static readonly StaticString ArmyUnitSlot = new StaticString("ArmyUnitSlot");
 
@@ -36,6 +40,8 @@ public static class SimulationProperties
 	public static readonly StaticString CityIndustryPerPopulation = new StaticString("CityIndustryPerPopulation");
 
 	public static readonly StaticString CityOwnedTurn = new StaticString("CityOwnedTurn");
+
+	public static readonly StaticString CooldownReduction = new StaticString("CooldownReduction");
 
 	public static readonly StaticString Defense = new StaticString("Defense");
 
@@ -59,9 +65,13 @@ public static class SimulationProperties
 
 	public static readonly StaticString FortificationPower = new StaticString("FortificationPower");
 
+	public static readonly StaticString GameSpeedMultiplier = new StaticString("GameSpeedMultiplier");
+
 	public static readonly StaticString Health = new StaticString("Health");
 
 	public static readonly StaticString InGarrisonRegenModifier = new StaticString("InGarrisonRegenModifier");
+
+	public static readonly StaticString IsInteractionBlocked = new StaticString("IsInteractionBlocked");
 
 	public static readonly StaticString IndustryPopulation = new StaticString("IndustryPopulation");
 
@@ -151,6 +161,8 @@ public static class SimulationProperties
 
 	public static readonly StaticString SpawnedKaijusCounter = new StaticString("SpawnedKaijusCounter");
 
+	public static readonly StaticString TeleportationRange = new StaticString("TeleportationRange");
+
 	public static readonly StaticString TemplesSearchedThisSeason = new StaticString("TemplesSearchedThisSeason");
 
 	public static readonly StaticString UnitAccumulatedExperience = new StaticString("UnitAccumulatedExperience");
@@ -162,6 +174,8 @@ public static class SimulationProperties
 	public static readonly StaticString UnitNextLevelExperience = new StaticString("UnitNextLevelExperience");
 
 	public static readonly StaticString UnitRegenPerTurn = new StaticString("UnitRegenPerTurn");
+
+	public static readonly StaticString UnitSlotCount = new StaticString("UnitSlotCount");
 
 	public static readonly StaticString VisionHeight = new StaticString("VisionHeight");
 

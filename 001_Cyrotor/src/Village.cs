@@ -22,4 +22,9 @@ public class Village
 	public bool HasBeenPacified { get; set; }
 
 	public bool HasBeenConverted { get; set; }
+
+	/// <summary>
+	/// Gets or sets the empire that converted the village, if any.
+	/// </summary>
+	public Empire HasBeenConvertedBy { get; set; }
 }

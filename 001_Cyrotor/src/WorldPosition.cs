@@ -29,6 +29,39 @@ public struct WorldPosition : IEquatable<WorldPosition>, IXmlSerializable
 		}
 	}
 
+	/// <summary>
+	/// Gets the tiles next to this one that lie on the map, in the order of the orientations.
+	/// </summary>
+	public System.Collections.Generic.List<WorldPosition> GetNeighbours(WorldParameters worldParameters)
+	{
+		System.Collections.Generic.List<WorldPosition> neighbours = new System.Collections.Generic.List<WorldPosition>();
+		for (int orientation = 0; orientation < (int)WorldOrientation.Count; orientation++)
+		{
+			WorldPosition neighbour = worldParameters.GetNeighbourTile(this, (WorldOrientation)orientation);
+			if (worldParameters.Contains(neighbour))
+			{
+				neighbours.Add(neighbour);
+			}
+		}
+		return neighbours;
+	}
+
+	/// <summary>
+	/// The number of tiles from one position to another; in a cyclic world, the columns wrap
+	/// around, and the shorter way counts.
+	/// </summary>
+	public static int GetDistance(WorldPosition start, WorldPosition end, bool isCyclicWorld, int columns)
+	{
+		int deltaX = (end.Column - (end.Row - (end.Row & 1)) / 2) - (start.Column - (start.Row - (start.Row & 1)) / 2);
+		int deltaZ = end.Row - start.Row;
+		int distance = (Math.Abs(deltaX) + Math.Abs(deltaZ) + Math.Abs(deltaX + deltaZ)) / 2;
+		if (isCyclicWorld)
+		{
+			distance = Math.Min(distance, Math.Min(WorldPosition.GetDistance(start, new WorldPosition(end.Row, end.Column + columns), false, columns), WorldPosition.GetDistance(start, new WorldPosition(end.Row, end.Column - columns), false, columns)));
+		}
+		return distance;
+	}
+
 	public static bool operator ==(WorldPosition left, WorldPosition right)
 	{
 		return left.Row == right.Row && left.Column == right.Column;

@@ -27,11 +27,20 @@ public class WorldView : Cyrotor.Unity.View.View
 		base.StartCoroutine(this.LoadWorldViewTechnique(worldViewTechniqueName));
 	}
 
+	/// <summary>
+	/// Entering the view loads its technique; the world cursor is then the cursor, unless another
+	/// is active.
+	/// </summary>
 	protected override IEnumerator OnViewEnter()
 	{
 		yield return base.OnViewEnter();
 		base.CameraController = new WorldViewCameraController(Object.FindObjectOfType<Camera>());
 		yield return this.LoadWorldViewTechnique(this.CurrentWorldViewTechniqueName ?? WorldView.DefaultWorldViewTechniqueName);
+		Cyrotor.Unity.View.ICursorService cursorService = Services.GetService<Cyrotor.Unity.View.ICursorService>();
+		if (cursorService != null && cursorService.CurrentCursor == null)
+		{
+			cursorService.ChangeCursor(typeof(WorldCursor));
+		}
 	}
 
 	protected override IEnumerator OnViewLeave()

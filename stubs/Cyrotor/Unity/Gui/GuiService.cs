@@ -84,6 +84,9 @@ namespace Cyrotor.Unity.Gui
         [XmlElement]
         public Color Color { get; set; }
 
+        /// <summary>
+        /// Gets or sets the symbol that stands for the element in texts.
+        /// </summary>
         [XmlElement]
         public string SymbolString { get; set; }
     }
