@@ -197,6 +197,77 @@ namespace Tests
             });
         }
 
+        [Fact]
+        public void AMedalsEventsPopUpTheirPanelsWithItsLastOrFailedStepAndItsOutcome()
+        {
+            Empire player = this.Game.Empires[0];
+            IGuiNotificationSettingsService options = Services.GetService<IGuiNotificationSettingsService>();
+            Quest quest = new Quest(this.Repository.GenerateGUID(), Databases.GetDatabase<QuestDefinition>().GetValue("QuestMedalExploration"));
+            options.AutoPopupNotificationMedalCompleted = true;
+            options.AutoPopupNotificationMedalFailed = true;
+            try
+            {
+                Services.GetService<Cyrotor.Unity.Event.IEventService>().Notify(new EventMedalCompleted(player, quest));
+                Player.RunFrame();
+                NotificationPanelMedalCompleted completed = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelMedalCompleted>();
+                Assert.True(completed.IsVisible);
+                Assert.Equal("%QuestMedalExplorationStep2Title", completed.MedalStepItem.StepTitle.Text);
+                Assert.Equal("%QuestMedalExplorationOutcome", completed.MedalDescription.SummaryDescription.Text);
+                completed.Hide(true);
+
+                // The other empire won it first; the player has never met it.
+                quest.QuestState = QuestState.Failed;
+                quest.QuestVariables[QuestDefinition.WinnerVariableName] = new QuestRegisterVariable { Value = 1 };
+                Services.GetService<Cyrotor.Unity.Event.IEventService>().Notify(new EventMedalFailed(player, quest, 0));
+                Player.RunFrame();
+                NotificationPanelMedalFailed failed = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelMedalFailed>();
+                Assert.True(failed.IsVisible);
+                Assert.Equal("%QuestMedalExplorationStep1Title", failed.MedalStepItem.StepTitle.Text);
+                Assert.Equal(string.Format("%NotificationMedalFailedDescription", "%QuestMedalExplorationTitle", "%UnknownEmpire"), failed.MedalDescription.SummaryDescription.Text);
+                failed.Hide(true);
+            }
+            finally
+            {
+                options.AutoPopupNotificationMedalCompleted = false;
+                options.AutoPopupNotificationMedalFailed = false;
+            }
+        }
+
+        [Fact]
+        public void ADiscoveredMinorFactionAndABeginningSeasonPopUpTheirPanels()
+        {
+            Empire player = this.Game.Empires[0];
+            IGuiNotificationSettingsService options = Services.GetService<IGuiNotificationSettingsService>();
+            MinorFaction faction = Databases.GetDatabase<Faction>().OfType<MinorFaction>().First();
+            options.AutoPopupNotificationMinorFactionDiscovery = true;
+            options.AutoPopupNotificationSeasonChange = true;
+            try
+            {
+                Services.GetService<Cyrotor.Unity.Event.IEventService>().Notify(new EventMinorFactionDiscovery(player, faction, new WorldPosition(0, 0)));
+                Player.RunFrame();
+                NotificationPanelMinorFactionDiscovery discovery = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelMinorFactionDiscovery>();
+                Assert.True(discovery.IsVisible);
+                Assert.Same(faction, discovery.MinorFactionSlot.MinorFaction);
+                discovery.Hide(true);
+
+                ISeasonService seasons = this.Game.Services.GetService<ISeasonService>();
+                Season season = seasons.GetCurrentSeason();
+                seasons.ForceCurrentSeason(Season.ReadOnlyWinter);
+                Player.RunFrame();
+                NotificationPanelDustEclipseEnded seasonPanel = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelDustEclipseEnded>();
+                Assert.True(seasonPanel.IsVisible);
+                Assert.Equal("%EventSeasonChangeWinterTitle", seasonPanel.Title.Text);
+                Assert.Equal("%EventSeasonChangeWinterDescription", seasonPanel.Description.Text);
+                seasonPanel.Hide(true);
+                seasons.ForceCurrentSeason(season.SeasonDefinition.SeasonType);
+            }
+            finally
+            {
+                options.AutoPopupNotificationMinorFactionDiscovery = false;
+                options.AutoPopupNotificationSeasonChange = false;
+            }
+        }
+
         /// <summary>
         /// The player's empire tames the world's kaiju for the test, then sets it free.
         /// </summary>

@@ -19,7 +19,14 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 
 	public DepartmentOfPlanificationAndDevelopment(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
+		this.LocalWinterImmunityWinnerIndex = -1;
 	}
+
+	/// <summary>
+	/// Gets or sets the index of the empire that won the immunity to the last winter, as this
+	/// empire knows it; -1 when none did.
+	/// </summary>
+	public int LocalWinterImmunityWinnerIndex { get; set; }
 
 	public event EventHandler<BoosterCollectionChangeEventArgs> BoosterCollectionChange;
 

@@ -40,7 +40,7 @@ public class QuestStepItem : GuiPanel
 			return;
 		}
 		Cyrotor.Unity.Gui.GuiElement guiElement;
-		this.StepTitle.Text = base.GuiService.GuiPanelHelper.TryGetGuiElement(this.QuestStep.Name, out guiElement) ? guiElement.Title : this.QuestStep.Name.ToString();
+		this.StepTitle.Text = Cyrotor.Unity.Framework.Services.GetService<IGuiService>().GuiPanelHelper.TryGetGuiElement(this.QuestStep.Name, out guiElement) ? guiElement.Title : this.QuestStep.Name.ToString();
 	}
 
 	protected override IEnumerator OnShow(params object[] parameters)

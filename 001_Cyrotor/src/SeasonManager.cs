@@ -249,5 +249,19 @@ public class SeasonManager : GameAncillary, IService, ISeasonService
 		{
 			this.SeasonChange(this, new SeasonChangeEventArgs(oldSeason, season));
 		}
+		if (this.eventService != null)
+		{
+			this.eventService.Notify(new EventSeasonChange(season));
+		}
+	}
+
+	/// <summary>
+	/// The registry's settings of the seasons.
+	/// </summary>
+	public static class Registers
+	{
+		public static readonly StaticString AdvancedSeasons = new StaticString("Gameplay/Seasons/AdvancedSeasons");
+
+		public static readonly StaticString SeasonDifficulty = new StaticString("Gameplay/Seasons/SeasonDifficulty");
 	}
 }

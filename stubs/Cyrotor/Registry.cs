@@ -28,6 +28,11 @@ namespace Cyrotor
             return new Registry(File.Exists(path) ? XDocument.Load(path).Root : new XElement("Registry"));
         }
 
+        public string GetValue(string path)
+        {
+            return this.GetValue<string>(path);
+        }
+
         public T GetValue<T>(string path)
         {
             return this.GetValue<T>(path, default(T));

@@ -21,6 +21,17 @@ namespace Cyrotor.Unity.Framework
         public static Version Version { get; private set; }
 
         /// <summary>
+        /// Gets the application's registry: the runtime's.
+        /// </summary>
+        public static Registry Registry
+        {
+            get
+            {
+                return Cyrotor.Unity.Runtime.Runtime.Registry;
+            }
+        }
+
+        /// <summary>
         /// Gets the Steam app id of the game; zero when it is not set.
         /// </summary>
         public static uint SteamAppID { get; set; }
