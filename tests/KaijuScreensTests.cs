@@ -198,7 +198,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AMedalsEventsPopUpTheirPanelsWithItsLastOrFailedStepAndItsOutcome()
+        public void TheTrackerShowsTheActiveQuestsStepAndAMedalsEventsPopUpItsLastOrFailedStepAndOutcome()
         {
             Empire player = this.Game.Empires[0];
             IGuiNotificationSettingsService options = Services.GetService<IGuiNotificationSettingsService>();
@@ -207,6 +207,18 @@ namespace Tests
             options.AutoPopupNotificationMedalFailed = true;
             try
             {
+                // The player follows the quest: the tracker shows its first step in progress.
+                QuestJournal journal = player.GetAgency<DepartmentOfInternalAffairs>().QuestJournal;
+                CurrentQuestPanel tracker = KaijuScreensTests.GuiService.GetGuiPanel<CurrentQuestPanel>();
+                tracker.Show();
+                journal.ActiveQuest = quest;
+                Assert.True(tracker.Frame.Visible);
+                Assert.Equal("%QuestMedalExplorationTitle", tracker.QuestTitle.Text);
+                Assert.Equal("%QuestMedalExplorationStep1Title", tracker.QuestStepItem.StepTitle.Text);
+                journal.ActiveQuest = null;
+                Assert.False(tracker.Frame.Visible);
+                tracker.Hide(true);
+
                 Services.GetService<Cyrotor.Unity.Event.IEventService>().Notify(new EventMedalCompleted(player, quest));
                 Player.RunFrame();
                 NotificationPanelMedalCompleted completed = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelMedalCompleted>();
