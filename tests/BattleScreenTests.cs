@@ -14,7 +14,8 @@ namespace Tests
     using Xunit;
 
     /// <summary>
-    /// The battles of a launched game as the player sees them in the world view.
+    /// The battles of a launched game as the player sees them: in the world view, and on the
+    /// battle screen.
     /// </summary>
     [Collection("Scene")]
     public class BattleScreenTests
@@ -40,6 +41,67 @@ namespace Tests
             {
                 return ((WorldView)Services.GetService<IViewService>().CurrentView).CurrentWorldViewTechnique;
             }
+        }
+
+        [Fact]
+        public void TheBattleScreenShowsACardPerUnitWithItsHealthAfterARoundAndHidesWhenTheBattleEnds()
+        {
+            Army army = this.scene.CreateArmy(this.Game.Empires[0], 2, new WorldPosition(2, 5));
+            Army enemy = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(2, 6));
+            IGuiService guiService = Services.GetService<IGuiService>();
+            WorldEncounter worldEncounter = this.Attack(army, enemy);
+            MetaPanelBattle screen = guiService.GetGuiPanel<MetaPanelBattle>();
+            this.RunFrames(() => screen.BattleUnitsQueuePanel.IsVisible);
+
+            Assert.True(screen.IsVisible);
+            Assert.Same(worldEncounter.Encounter, screen.Encounter);
+            Assert.Same(screen, guiService.GetGuiPanel<GameWorldScreen>().CurrentMetaPanel);
+            Assert.True(guiService.GetGuiPanel<EndTurnPanel>().UserBattleLock);
+            BattleUnitItem[] cards = screen.BattleUnitsQueuePanel.UnitsTable.GetChildren<BattleUnitItem>(false).ToArray();
+            Assert.Equal(3, cards.Length);
+            Assert.All(cards, card => Assert.Equal(string.Format("{0}/120", card.WorldBattleUnit.HealthCurrent), card.HealthArmorLabel.Text));
+            Assert.Contains(cards, card => card.WorldBattleUnit.HealthCurrent < 100f);
+
+            this.RunFrames(() => worldEncounter.Encounter == null);
+            Assert.False(screen.IsVisible);
+            Assert.False(guiService.GetGuiPanel<EndTurnPanel>().UserBattleLock);
+            Assert.True(guiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().IsVisible);
+            Assert.False(guiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().IsHidden);
+        }
+
+        [Fact]
+        public void AHealMovesItsUnitsHealthMarkerTheWayAHitDoesFromTheOtherEnd()
+        {
+            Army army = this.scene.CreateArmy(this.Game.Empires[0], 2, new WorldPosition(1, 5));
+            Army kaiju = this.CreateKaiju(new WorldPosition(1, 6), 100f);
+            WorldEncounter worldEncounter = this.Attack(army, kaiju);
+            MetaPanelBattle screen = Services.GetService<IGuiService>().GetGuiPanel<MetaPanelBattle>();
+            this.RunFrames(() => screen.BattleUnitsQueuePanel.IsVisible);
+            Ticket ticket;
+            army.Empire.PlayerControllers.Client.PostOrder(new OrderSelectBattleAction(army.Empire.Index, worldEncounter.Encounter.GUID, army.GUID, "BattleActionUserRally"), out ticket, null);
+
+            // The markers move down by 40 in half a second, as their prefab sets them.
+            BattleUnitItem[] cards = screen.BattleUnitsQueuePanel.UnitsTable.GetChildren<BattleUnitItem>(false).Where(card => card.WorldBattleUnit.Unit.Garrison == army).ToArray();
+            foreach (BattleUnitItem card in cards)
+            {
+                card.HealthChangeAnimation.GeneralPositionModifier.EndY = -40f;
+                card.HealthChangeAnimation.GeneralPositionModifier.Duration = 0.5f;
+            }
+
+            // At each change of a unit's health, its marker starts at one end, and then moves.
+            System.Collections.Generic.List<Tuple<float, HealthChangeAnimation, float, string, bool>> changes = new System.Collections.Generic.List<Tuple<float, HealthChangeAnimation, float, string, bool>>();
+            foreach (BattleUnitItem card in cards)
+            {
+                HealthChangeAnimation marker = card.HealthChangeAnimation;
+                card.WorldBattleUnit.EncounterUnit.SimulationPropertyChanged += (sender, e) => changes.Add(Tuple.Create(e.DiffValue, marker, marker.GeneralPositionModifier.AgeTransform.Y, marker.HealthLabel.Text, marker.HealInfoImage.AgeTransform.Visible && !marker.HitInfoImage.AgeTransform.Visible));
+            }
+
+            this.RunFrames(() => changes.Any(change => change.Item1 > 0f));
+            Tuple<float, HealthChangeAnimation, float, string, bool> heal = changes.Last(change => change.Item1 > 0f);
+            Tuple<float, HealthChangeAnimation, float, string, bool> hit = changes.First(change => change.Item1 < 0f);
+            Assert.Equal(Tuple.Create(-40f, "+5", true), Tuple.Create(heal.Item3, heal.Item4, heal.Item5));
+            Assert.Equal(Tuple.Create(0f, "-10", false), Tuple.Create(hit.Item3, hit.Item4, hit.Item5));
+            this.RunFrames(() => worldEncounter.Encounter == null);
         }
 
         [Fact]

@@ -17,9 +17,10 @@ public class BattleUnitsQueuePanel : GuiPanel
 
 	public void Bind(WorldEncounter worldEncounter, GuiPanel selectionClient)
 	{
+		this.Unbind();
 		this.WorldEncounter = worldEncounter;
 		this.UnitsTable.ReserveChildren(worldEncounter.WorldBattleUnits.Count, this.BattleUnitItemPrefab.transform, "BattleUnitItem");
-		this.UnitsTable.ChildrenComparer = Comparer<AgeTransform>.Create((AgeTransform left, AgeTransform right) => left.GetComponent<BattleUnitItem>().CompareTo(right.GetComponent<BattleUnitItem>()));
+		this.UnitsTable.ChildrenComparer = Comparer<AgeTransform>.Create((AgeTransform left, AgeTransform right) => (left.Visible && right.Visible) ? left.GetComponent<BattleUnitItem>().CompareTo(right.GetComponent<BattleUnitItem>()) : right.Visible.CompareTo(left.Visible));
 		List<AgeTransform> items = this.UnitsTable.GetChildren();
 		for (int index = 0; index < items.Count; index++)
 		{

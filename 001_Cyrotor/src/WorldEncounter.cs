@@ -11,7 +11,8 @@ using Cyrotor.Unity.View;
 /// <summary>
 /// Shows an encounter in the world: it stands on the defender's tile, the battle's centre, and
 /// holds a world battle unit for each unit of its contenders. While an encounter of the active
-/// player's empire goes on, the battle cursor is the current cursor.
+/// player's empire goes on, the battle cursor is the current cursor and the GUI service shows the
+/// battle screen bound to it.
 /// </summary>
 public class WorldEncounter : WorldEntity
 {
@@ -71,7 +72,18 @@ public class WorldEncounter : WorldEntity
 		if (this.IsActivePlayerEncounter)
 		{
 			Services.GetService<ICursorService>().ChangeCursor(typeof(EncounterBattleWorldCursor), this);
+			IGuiService guiService = Services.GetService<IGuiService>();
+			guiService.GetGuiPanel<MetaPanelBattle>().ParentObject = base.gameObject;
+			guiService.Show(typeof(MetaPanelBattle), this.Encounter, this.WorldPosition, this);
 		}
+	}
+
+	/// <summary>
+	/// The battle screen asks, once the battle is over, that the battle be shut down: it hides.
+	/// </summary>
+	private void OnShutdownBattle()
+	{
+		Services.GetService<IGuiService>().Hide(typeof(MetaPanelBattle));
 	}
 
 	public override void Release()
