@@ -4,14 +4,16 @@ namespace Tests
     using System.Xml;
 
     using Cyrotor.Unity.Framework;
+    using Cyrotor.Unity.View;
 
     using UnityPlayer;
 
     using Xunit;
 
     /// <summary>
-    /// The GUI service's screens of a launched game and the tooltips over their elements, which
-    /// the tooltip service builds from the features of their class.
+    /// The GUI service's screens of a launched game (the city screen, which a click on a city
+    /// opens), the labels over the world and the tooltips over their elements, which the tooltip
+    /// service builds from the features of their class.
     /// </summary>
     [Collection("Scene")]
     public class CityScreenTests
@@ -29,6 +31,37 @@ namespace Tests
             {
                 return Services.GetService<IGuiService>();
             }
+        }
+
+        [Fact]
+        public void AClickOnTheCityShowsItsScreenWithItsPopulationAndGrowthAndTheirNewValuesAfterATurn()
+        {
+            City city = this.scene.City;
+            MetaPanelCity screen = CityScreenTests.GuiService.GetGuiPanel<MetaPanelCity>();
+            WorldCursor.HighlightedWorldPosition = city.WorldPosition;
+            UnityEngine.Input.SetMouseButton(0, true);
+            Player.RunFrame();
+            UnityEngine.Input.SetMouseButton(0, false);
+            WorldCursor.HighlightedWorldPosition = WorldPosition.Invalid;
+            Player.RunFrame();
+
+            Assert.True(screen.IsVisible);
+            Assert.Same(city, screen.City);
+            Assert.False(CityScreenTests.GuiService.GetGuiPanel<CityLabelLayerPanel>().IsVisible);
+            string[] shown = CityScreenTests.Shown(screen.CityInfoPanel);
+            Assert.Equal(CityScreenTests.Expected(city), shown);
+
+            this.scene.PlayTurn();
+            Player.RunFrame();
+            Assert.Equal(CityScreenTests.Expected(city), CityScreenTests.Shown(screen.CityInfoPanel));
+            Assert.NotEqual(shown, CityScreenTests.Shown(screen.CityInfoPanel));
+
+            // The player cancels: the cursor goes back, the screen hides and lets the city go, and
+            // the labels over the world show again.
+            Assert.True(Services.GetService<ICursorService>().CurrentCursor.HandleCancelRequest());
+            Assert.False(screen.IsVisible);
+            Assert.Null(screen.City);
+            Assert.True(CityScreenTests.GuiService.GetGuiPanel<CityLabelLayerPanel>().IsVisible);
         }
 
         [Fact]
@@ -101,11 +134,14 @@ namespace Tests
         }
 
         [Fact]
-        public void ALabelStandsOverEachPointOfInterestOfTheWorldViewWithItsPillageBadge()
+        public void ALabelStandsOverEachCityAndPointOfInterestOfTheWorldViewAndACitysGoesWithIt()
         {
             PointOfInterestLayerPanel panel = CityScreenTests.GuiService.GetGuiPanel<PointOfInterestLayerPanel>();
-            Assert.True(panel.IsVisible);
+            CityLabelLayerPanel cityPanel = CityScreenTests.GuiService.GetGuiPanel<CityLabelLayerPanel>();
+            City foreignCity = this.scene.ForeignCity;
             Player.RunFrame();
+            Assert.True(panel.IsVisible);
+            Assert.True(cityPanel.IsVisible);
 
             PointOfInterest[] points = this.scene.GameClient.Game.World.Regions.SelectMany(region => region.PointOfInterests ?? new PointOfInterest[0]).ToArray();
             PointOfInterestLabel[] labels = panel.LabelsTable.GetChildren<PointOfInterestLabel>(false).ToArray();
@@ -115,6 +151,22 @@ namespace Tests
             {
                 bool pillage = label.PointOfInterest.ArmyPillaging.IsValid || label.PointOfInterest.SimulationObject.Tags.Contains(DepartmentOfDefense.PillageStatusDescriptor);
                 Assert.Equal(pillage, label.PillageSubLabel.AgeTransform.Visible);
+            }
+
+            // The razed city's garrison leaves in a new army, which goes too once the city is
+            // founded again.
+            Assert.Equal(new[] { this.scene.City, foreignCity }, this.CityLabels(cityPanel));
+            DepartmentOfDefense defense = foreignCity.Empire.GetAgency<DepartmentOfDefense>();
+            Army[] armies = defense.Armies.ToArray();
+            foreignCity.SimulationObject.Tags.AddTag(City.TagCityStatusRazed);
+            foreignCity.TurnWhenToProceedWithRazing = this.scene.GameClient.Game.Turn + 1;
+            this.scene.PlayTurn();
+            Player.RunFrame();
+            Assert.Equal(new[] { this.scene.City }, this.CityLabels(cityPanel));
+            Assert.NotNull(this.scene.ForeignCity);
+            foreach (Army army in defense.Armies.Except(armies).ToArray())
+            {
+                this.scene.Disband(army);
             }
         }
 
@@ -131,6 +183,21 @@ namespace Tests
 
             Assert.Equal(string.Format("{0} %CitizenSymbol  {1} %CityGrowthStockSymbol", city.GetPropertyValue(SimulationProperties.Population), city.GetPropertyValue(SimulationProperties.CityGrowthStock)), feature.Title.Text);
             feature.Hide(true);
+        }
+        private City[] CityLabels(CityLabelLayerPanel panel)
+        {
+            return panel.LabelsTable.GetChildren<CityLabel>(false).Select(label => label.City).OrderBy(city => city.Empire.Index).ToArray();
+        }
+
+        private static string[] Expected(City city)
+        {
+            float population = city.GetPropertyValue(SimulationProperties.Population);
+            return new[] { population.ToString(), string.Format("{0}/{1} (+{2})", city.GetPropertyValue(SimulationProperties.CityGrowthStock), DepartmentOfTheInterior.ComputeGrowthLimit(city.SimulationObject, population + 1f), city.GetPropertyValue(SimulationProperties.NetCityGrowth)) };
+        }
+
+        private static string[] Shown(CityInfoPanel info)
+        {
+            return new[] { info.PopulationValue.Text, info.GrowthValue.Text };
         }
     }
 }

@@ -45,6 +45,8 @@ public class City : Garrison, IGameEntityWithWorldPosition, IGameEntityWithEmpir
 
 	public event CollectionChangeEventHandler CityDistrictCollectionChange;
 
+	public event CollectionChangeEventHandler CityImprovementCollectionChange;
+
 	public event EventHandler CityCadastralChange;
 
 	public override GameEntityGUID GUID

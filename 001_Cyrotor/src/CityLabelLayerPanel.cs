@@ -80,7 +80,7 @@ public class CityLabelLayerPanel : LabelLayerPanel<CityLabelLayer>
 
 	protected override void RefreshLayerLabel()
 	{
-		IWorldEntityCullingService worldEntityCullingService = this.WorldViewTechnique.GetService<IWorldEntityCullingService>();
+		IWorldEntityCullingService worldEntityCullingService = this.WorldEntityCullingService;
 
 		if (worldEntityCullingService != null)
 		{
@@ -148,7 +148,7 @@ public class CityLabelLayerPanel : LabelLayerPanel<CityLabelLayer>
 
 		// A district the empire cannot see loses its label, so a city is not shown through
 		// unexplored or unseen ground.
-		if (this.WorldPositionningService != null && !this.VisibilityService.IsWorldPositionVisibleFor(worldDistrict.WorldPosition, this.Empire))
+		if (this.VisibilityService != null && !this.VisibilityService.IsWorldPositionVisibleFor(worldDistrict.WorldPosition, this.Empire))
 		{
 			if (cityLabel.City != null)
 			{

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -16,6 +17,8 @@ public class DepartmentOfCreepingNodes : Agency
 	}
 
 	public event CollectionChangeEventHandler CollectionChanged;
+
+	public event EventHandler OnNodeBuyout;
 
 	public List<CreepingNode> Nodes
 	{
@@ -71,6 +74,10 @@ public class DepartmentOfCreepingNodes : Agency
 		CreepingNode node = this.GetNodeByGUID(order.NodeGUID);
 		base.Empire.GetAgency<DepartmentOfTheTreasury>().AddResource(node.NodeDefinition.BuyoutCost.ResourceName, -node.GetBuyoutCost());
 		node.Upgrade();
+		if (this.OnNodeBuyout != null)
+		{
+			this.OnNodeBuyout(this, EventArgs.Empty);
+		}
 	}
 
 	protected override IEnumerator OnInitialize()

@@ -30,6 +30,8 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 
 	public event EventHandler<BoosterCollectionChangeEventArgs> BoosterCollectionChange;
 
+	public event EventHandler BoosterActivated;
+
 	/// <summary>
 	/// Whether the empire has integrated the faction: it holds the faction's integration
 	/// descriptors, and the faction has some.
@@ -71,7 +73,7 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 			int duration = (int)boosterDefinition.GetDuration(context.SimulationObject);
 			booster.RemainingTime = (boosterDefinition.BoosterType == BoosterDefinition.Type.DelayingTime) ? (booster.RemainingTime + duration) : duration;
 			booster.Duration = Math.Max(booster.Duration, booster.RemainingTime);
-			this.NotifyBooster(new EventBoosterActivated(base.Empire, booster));
+			this.OnBoosterActivated(booster);
 			return booster;
 		}
 		booster = new Booster(base.GameEntityRepositoryService.GenerateGUID(), boosterDefinition, (Empire)base.Empire, context, targetGUID);
@@ -81,7 +83,7 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 		}
 		context.Refresh(false);
 		this.boosters.Add(booster);
-		this.NotifyBooster(new EventBoosterActivated(base.Empire, booster));
+		this.OnBoosterActivated(booster);
 		this.NotifyBooster(new EventBoosterStarted(base.Empire, booster));
 		this.OnBoosterCollectionChange(BoosterCollectionChangeAction.Add, booster);
 		return booster;
@@ -192,6 +194,15 @@ public class DepartmentOfPlanificationAndDevelopment : Agency
 		if (base.EventService != null)
 		{
 			base.EventService.Notify(boosterEvent);
+		}
+	}
+
+	private void OnBoosterActivated(Booster booster)
+	{
+		this.NotifyBooster(new EventBoosterActivated(base.Empire, booster));
+		if (this.BoosterActivated != null)
+		{
+			this.BoosterActivated(this, EventArgs.Empty);
 		}
 	}
 

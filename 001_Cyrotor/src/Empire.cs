@@ -76,6 +76,16 @@ public class Empire : Cyrotor.Unity.Game.Empire, IPropertyEffectFeatureProvider
 		}
 	}
 
+	/// <summary>
+	/// Gives a text in the empire's colour ("#RRGGBB#text#REVERT#").
+	/// </summary>
+	public string Colorize(string text)
+	{
+		string colorKey;
+		AgeUtils.ColorToHexaKey(this.Color, out colorKey);
+		return colorKey + text + "#REVERT#";
+	}
+
 	SimulationObject IPropertyEffectFeatureProvider.GetSimulationObject()
 	{
 		return base.SimulationObject;

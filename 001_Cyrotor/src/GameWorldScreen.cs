@@ -1,18 +1,45 @@
 using System.Collections;
+using System.Linq;
 
 /// <summary>
 /// The screen of the world map, under the other panels: the meta panel it shows for the
 /// selection, if any, and the layers of labels over the world, which show as their layers fade
-/// in.
+/// in, and again when no meta panel is left over the world (the city and battle screens hide
+/// them).
 /// </summary>
 public class GameWorldScreen : GuiPanel
 {
-	public MetaPanel CurrentMetaPanel { get; set; }
+	private MetaPanel currentMetaPanel;
+
+	private GuiPanel[] labelLayerPanels = new GuiPanel[0];
+
+	public MetaPanel CurrentMetaPanel
+	{
+		get
+		{
+			return this.currentMetaPanel;
+		}
+		set
+		{
+			this.currentMetaPanel = value;
+			if (value == null)
+			{
+				foreach (GuiPanel labelLayerPanel in this.labelLayerPanels.Where((GuiPanel panel) => !panel.IsVisible))
+				{
+					labelLayerPanel.Show();
+				}
+			}
+		}
+	}
 
 	protected override IEnumerator OnLoadGame()
 	{
 		yield return base.OnLoadGame();
-		base.GuiService.GetGuiPanel<PointOfInterestLayerPanel>();
-		base.GuiService.GetGuiPanel<CreepingNodeConstructionLabelLayerPanel>();
+		this.labelLayerPanels = new GuiPanel[]
+		{
+			base.GuiService.GetGuiPanel<PointOfInterestLayerPanel>(),
+			base.GuiService.GetGuiPanel<CityLabelLayerPanel>(),
+			base.GuiService.GetGuiPanel<CreepingNodeConstructionLabelLayerPanel>()
+		};
 	}
 }

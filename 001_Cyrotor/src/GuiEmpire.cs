@@ -35,9 +35,7 @@ public class GuiEmpire
 	/// </summary>
 	public string GetColorizedLocalizedName(Empire observer, bool option)
 	{
-		string colorKey;
-		AgeUtils.ColorToHexaKey(this.Empire.Color, out colorKey);
-		return colorKey + this.Empire.LocalizedName + "#REVERT#";
+		return this.Empire.Colorize(this.Empire.LocalizedName);
 	}
 
 	/// <summary>

@@ -47,7 +47,7 @@ public class GuiPanel : MonoBehaviour
 	/// Makes a panel from its prefab, as a child of the parent, named after the prefab unless a
 	/// name is given.
 	/// </summary>
-	public static T Instanciate<T>(AgeTransform parent, Transform prefab, string name) where T : GuiPanel
+	public static T Instanciate<T>(AgeTransform parent, Transform prefab, string name = null) where T : GuiPanel
 	{
 		return parent.InstanciateChild(prefab, name ?? prefab.name).GetComponent<T>();
 	}

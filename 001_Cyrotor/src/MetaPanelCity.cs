@@ -229,7 +229,7 @@ public class MetaPanelCity : MetaPanel
 		if (DownloadableContentService != null && DownloadableContentService.IsShared(DownloadableContent20.ReadOnlyName))
 		{
 			WereNodePanelsHidden = false;
-			if (playerControllerRepository.ActivePlayerController.Empire.SimulationObject.Tags.Contains("FactionTraitMimics1"))
+			if (this.City.Empire.SimulationObject.Tags.Contains("FactionTraitMimics1"))
 			{
 				WereNodePanelsHidden = base.GuiService.GetGuiPanel<CreepingNodeImprovementLabelLayerPanel>().IsHidden;
 			}
@@ -374,9 +374,7 @@ public class MetaPanelCity : MetaPanel
 	}
 
 	/// <summary>
-	/// Tears down in roughly the reverse order of Bind. The department of planification and
-	/// development is not reset here, so its booster handlers stay attached until the next Bind
-	/// replaces it.
+	/// Tears down in roughly the reverse order of Bind.
 	/// </summary>
 	public override void Unbind()
 	{
@@ -410,6 +408,7 @@ public class MetaPanelCity : MetaPanel
 			base.GuiService.GetGuiPanel<CreepingNodeLabelLayerPanel>().SetContent(null);
 		}
 		this.DepartmentOfScience = null;
+		this.DepartmentOfPlanificationAndDevelopment = null;
 		this.DepartmentOfCreepingNodes = null;
 		this.City = null;
 		base.Unbind();
@@ -551,6 +550,7 @@ public class MetaPanelCity : MetaPanel
 		UnityEngine.Object.Destroy(cityOptionsPanel);
 		UnityEngine.Object.Destroy(cityQueuePanel);
 		UnityEngine.Object.Destroy(cityGarrisonPanel);
+		UnityEngine.Object.Destroy(overgrownCityPanel);
 		base.OnUnload();
 	}
 

@@ -54,7 +54,7 @@ public class WorldDistrict : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
     /// Camp anchors sit half a unit above the tile instead of one unit, keeping interface elements
     /// closer to the lower camp model.
     /// </summary>
-    Vector3 IWorldEntityWithInterfaceConstraintCulling.AnchorPosition
+    public Vector3 AnchorPosition
     {
         get
         {

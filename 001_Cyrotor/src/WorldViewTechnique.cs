@@ -10,7 +10,7 @@ using Cyrotor.Unity.Game;
 /// the ancillaries that are components of its game object. Loading waits for the launched game
 /// (the active player's), binds the ancillaries' services and starts their loading (each at its
 /// own pace: one may wait for a game service), then has the world controller show the game's
-/// entities.
+/// entities. Once loaded, it runs the culling of the world's entities at each frame.
 /// </summary>
 public class WorldViewTechnique : Behaviour
 {
@@ -73,6 +73,14 @@ public class WorldViewTechnique : Behaviour
 		yield return this.WorldController.Load(this, game);
 		this.IsLoaded = true;
 		Diagnostics.Log("[View] The world view technique '{0}' is loaded.", base.name);
+	}
+
+	protected virtual void LateUpdate()
+	{
+		if (this.IsLoaded)
+		{
+			this.GetService<IWorldEntityCullingService>().Cull();
+		}
 	}
 
 	private void Ancillary_Load_ExceptionHandler(object sender, CoroutineExceptionEventArgs e)

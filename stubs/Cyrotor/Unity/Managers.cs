@@ -1,6 +1,7 @@
 // Framework replacement: the framework's scene managers and audio components that the project
-// derives under its own names. Those whose service no built file asks for bind none; the
-// localization manager serves the texts of the data's localization files.
+// derives under its own names, and the audio manager's bus posts. Those whose service no built
+// file asks for bind none; the localization manager serves the texts of the data's localization
+// files.
 namespace Cyrotor.Unity.Localization
 {
     using System.Collections;
@@ -128,5 +129,21 @@ namespace Cyrotor.Unity.Audio
     /// </summary>
     public class AudioReceiver : UnityEngine.MonoBehaviour
     {
+    }
+
+    /// <summary>
+    /// Posts a sound event on a bus of the mix: it goes to the scene's sound events, where
+    /// nothing is played.
+    /// </summary>
+    public static class AudioManager
+    {
+        public static void PostOnBus(string busName, string eventName, UnityEngine.GameObject source)
+        {
+            IAudioEventService audioEventService = Services.GetService<IAudioEventService>();
+            if (audioEventService != null)
+            {
+                audioEventService.Play2DEvent(eventName);
+            }
+        }
     }
 }

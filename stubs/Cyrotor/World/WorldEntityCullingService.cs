@@ -1,6 +1,7 @@
 // Framework replacement: the world view's culling (global namespace): the culling service keeps
-// the world entities it is told of, by type, and which of them are visible. Nothing is drawn:
-// an entity is visible while its transform's game object is active in the scene.
+// the world entities it is told of, by type, and which of them are visible, decided again at each
+// culling pass (the technique runs one a frame). Nothing is drawn: an entity is visible while its
+// transform's game object is active in the scene.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -51,6 +52,11 @@ public interface IWorldEntityCullingService : IService
     void Touch(IWorldEntityWithCulling worldEntity);
 
     /// <summary>
+    /// Decides again whether each entity is visible, as the view looks at the world.
+    /// </summary>
+    void Cull();
+
+    /// <summary>
     /// Gets the visible entities of a type; false when the service keeps none of that type.
     /// </summary>
     bool TryGetVisibleEntities<T>(out ReadOnlyCollection<IWorldEntityWithCulling> visibleEntities);
@@ -80,7 +86,16 @@ public class WorldEntityCullingService : IWorldEntityCullingService
         }
 
         worldEntity.PrepareForCulling();
-        worldEntity.Visible = worldEntity.Transform != null && worldEntity.Transform.gameObject.activeInHierarchy;
+        this.Cull();
+    }
+
+    public void Cull()
+    {
+        foreach (IWorldEntityWithCulling worldEntity in this.worldEntitiesByType.Values.SelectMany(worldEntities => worldEntities))
+        {
+            worldEntity.Visible = worldEntity.Transform != null && worldEntity.Transform.gameObject.activeInHierarchy;
+        }
+
         if (this.WorldEntityCullingUpdate != null)
         {
             this.WorldEntityCullingUpdate(this, new WorldEntityCullingUpdateEventArgs());

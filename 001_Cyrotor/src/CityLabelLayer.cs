@@ -1,0 +1,6 @@
+/// <summary>
+/// The layer of the labels over the cities.
+/// </summary>
+public class CityLabelLayer : Layer
+{
+}
