@@ -181,9 +181,8 @@ namespace Tests
         {
             Kaiju kaiju = this.Game.Empires.OfType<KaijuEmpire>().Single().GetAgency<KaijuCouncil>().Kaiju;
             WorldPosition home = kaiju.WorldPosition;
-            IDatabase<GarrisonAction> garrisonActions = Databases.GetDatabase<GarrisonAction>();
-            GarrisonActionButton button = ActionTests.CreateGarrisonActionButton();
-            IPlayerControllerRepositoryService playerControllers = this.Game.Services.GetService<IPlayerControllerRepositoryService>();
+            MetaPanelKaiju screen = Services.GetService<IGuiService>().GetGuiPanel<MetaPanelKaiju>();
+            GarrisonControlPanel controlPanel = screen.GetComponentsInChildren<GarrisonControlPanel>().Single();
             bool relocated = false;
             EventHandler<EventRaiseEventArgs> handler = (sender, e) => relocated |= e.RaisedEvent is EventKaijuRelocated;
             Services.GetService<IEventService>().EventRaise += handler;
@@ -191,10 +190,13 @@ namespace Tests
             {
                 Assert.Equal(PostOrderResponse.Processed, this.Post(new OrderTameKaiju(0, kaiju)));
 
+                // The owner's kaiju screen holds a button for each of its garrison's actions.
+                screen.Show(kaiju);
+                Func<string, GarrisonActionButton> button = name => controlPanel.ActionsTable.GetChildren<GarrisonActionButton>(true).Single(item => item.GarrisonAction.Name == name);
+
                 // The migration's cursor moves the kaiju to a tile of another region.
-                button.Bind(playerControllers, kaiju.KaijuGarrison, garrisonActions.GetValue("GarrisonActionMigrateKaiju"), button.AgeTransform, null, 0, null);
-                Assert.True(button.ActionButton.AgeTransform.Enable);
-                button.ActionButton.Activate();
+                Assert.True(button("GarrisonActionMigrateKaiju").ActionButton.AgeTransform.Enable);
+                button("GarrisonActionMigrateKaiju").ActionButton.Activate();
                 Assert.IsType<GarrisonActionMigrateKaijuWorldPlacementCursor>(this.CursorService.CurrentCursor);
                 WorldPosition destination = this.WorldPositionning.GetRegion(new WorldPosition(4, 2)).WorldPositions.First(tile => KaijuCouncil.IsPositionValidForSettleKaiju(tile, kaiju));
                 this.ClickAt(destination);
@@ -203,14 +205,13 @@ namespace Tests
                 Assert.True(relocated);
 
                 // While the migration cools down, its button is disabled and says why.
-                button.RefreshCanExecute();
-                Assert.False(button.ActionButton.AgeTransform.Enable);
-                Assert.Contains("%" + GarrisonActionWithCooldown.NoCanDoWhileCooldownInProgress + "Description", button.AgeTransform.AgeTooltip.Content);
+                button("GarrisonActionMigrateKaiju").RefreshCanExecute();
+                Assert.False(button("GarrisonActionMigrateKaiju").ActionButton.AgeTransform.Enable);
+                Assert.Contains("%" + GarrisonActionWithCooldown.NoCanDoWhileCooldownInProgress + "Description", button("GarrisonActionMigrateKaiju").AgeTransform.AgeTooltip.Content);
 
                 // The kaiju rises as an army of its owner.
-                button.Bind(playerControllers, kaiju.KaijuGarrison, garrisonActions.GetValue("GarrisonActionRiseKaiju"), button.AgeTransform, null, 0, null);
-                Assert.True(button.ActionButton.AgeTransform.Enable);
-                button.ActionButton.Activate();
+                Assert.True(button("GarrisonActionRiseKaiju").ActionButton.AgeTransform.Enable);
+                button("GarrisonActionRiseKaiju").ActionButton.Activate();
                 this.scene.RunGame(() => kaiju.OnArmyMode());
                 Assert.Contains(kaiju.KaijuArmy, this.Player.GetAgency<DepartmentOfDefense>().Armies);
                 Assert.Equal(destination, kaiju.KaijuArmy.WorldPosition);
@@ -219,7 +220,7 @@ namespace Tests
             finally
             {
                 Services.GetService<IEventService>().EventRaise -= handler;
-                UnityEngine.Object.Destroy(button.gameObject);
+                screen.Hide(true);
                 this.ReleaseKaiju(kaiju, home);
             }
         }
@@ -340,35 +341,6 @@ namespace Tests
             List<StaticString> failureFlags = new List<StaticString>();
             armyAction.CanExecute(army, ref failureFlags, parameters);
             return failureFlags;
-        }
-
-        /// <summary>
-        /// Makes a garrison action button as its prefab is: its controls, the button and the
-        /// toggle sending its callbacks to it.
-        /// </summary>
-        private static GarrisonActionButton CreateGarrisonActionButton()
-        {
-            GameObject gameObject = new GameObject("GarrisonActionButton");
-            gameObject.AddComponent<AgeTooltip>();
-            GarrisonActionButton button = gameObject.AddComponent<GarrisonActionButton>();
-            button.AgeTransform = gameObject.AddComponent<AgeTransform>();
-            button.ActionImage = ActionTests.CreateControl<AgePrimitiveImage>(gameObject);
-            button.ActionButton = ActionTests.CreateControl<AgeControlButton>(gameObject);
-            button.ActionButton.OnActivateObject = gameObject;
-            button.ActionButton.OnActivateMethod = "OnGarrisonActionButtonCB";
-            button.ActionToggle = ActionTests.CreateControl<AgeControlToggle>(gameObject);
-            button.ActionToggle.OnSwitchObject = gameObject;
-            button.ActionToggle.OnSwitchMethod = "OnGarrisonActionSwitchCB";
-            button.ModifierSector = ActionTests.CreateControl<AgePrimitiveSector>(gameObject).gameObject.AddComponent<AgeModifierSector>();
-            return button;
-        }
-
-        private static T CreateControl<T>(GameObject parent) where T : Component
-        {
-            GameObject control = new GameObject(typeof(T).Name);
-            control.transform.parent = parent.transform;
-            control.AddComponent<AgeTransform>();
-            return control.AddComponent<T>();
         }
 
         /// <summary>

@@ -31,6 +31,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	{
 		{ typeof(AgeControlButton), typeof(AgePrimitiveImage) },
 		{ typeof(AgePrimitiveSector), typeof(AgeModifierSector) },
+		{ typeof(AgeModifierSector), typeof(AgePrimitiveSector) },
 		{ typeof(AgePrimitiveLabel), typeof(AgeModifierColorSwitch) },
 	};
 
@@ -39,6 +40,8 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	private readonly Dictionary<StaticString, XmlElement> tooltipClasses = new Dictionary<StaticString, XmlElement>();
 
 	private readonly List<XmlElement> tables = new List<XmlElement>();
+
+	private readonly List<XmlElement> callbacks = new List<XmlElement>();
 
 	private readonly Dictionary<StaticString, GuiPanelFeature[]> tooltipFeatures = new Dictionary<StaticString, GuiPanelFeature[]>();
 
@@ -77,6 +80,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 			XmlDocument document = new XmlDocument();
 			document.Load(path);
 			this.tables.AddRange(document.DocumentElement.GetElementsByTagName("Table").Cast<XmlElement>());
+			this.callbacks.AddRange(document.DocumentElement.GetElementsByTagName("Callback").Cast<XmlElement>());
 		}
 		Services.AddService<Cyrotor.Unity.Gui.IGuiTooltipService>(this);
 	}
@@ -149,7 +153,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 		}
 	}
 
-	private static void FillControls(Component component, HashSet<Type> filling)
+	private void FillControls(Component component, HashSet<Type> filling)
 	{
 		for (Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
 		{
@@ -169,6 +173,12 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 				{
 					continue;
 				}
+				// An element's own AgeTransform is the one of its game object.
+				if (field.FieldType == typeof(AgeTransform) && field.Name == "AgeTransform")
+				{
+					field.SetValue(component, component.GetComponent<AgeTransform>() ?? component.gameObject.AddComponent<AgeTransform>());
+					continue;
+				}
 				GameObject control = new GameObject(field.Name);
 				control.transform.parent = component.transform;
 				control.AddComponent<AgeTransform>();
@@ -179,7 +189,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 				Type itemType = (field.FieldType == typeof(Transform) && field.Name.EndsWith("Prefab", StringComparison.Ordinal)) ? component.GetType().Assembly.GetType(itemName) : null;
 				if (itemType != null && typeof(MonoBehaviour).IsAssignableFrom(itemType) && filling.Add(itemType))
 				{
-					GuiManager.FillControls(control.AddComponent(itemType), filling);
+					this.FillControls(control.AddComponent(itemType), filling);
 					filling.Remove(itemType);
 				}
 				Component value = control.GetComponents<Component>().FirstOrDefault(field.FieldType.IsInstanceOfType) ?? control.AddComponent(field.FieldType);
@@ -192,9 +202,32 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 				// A control of the game's own is a prefab of its own: its controls are filled too.
 				if (value is MonoBehaviour && filling.Add(field.FieldType))
 				{
-					GuiManager.FillControls(value, filling);
+					this.FillControls(value, filling);
 					filling.Remove(field.FieldType);
 				}
+			}
+		}
+		this.ConnectCallbacks(component);
+	}
+
+	/// <summary>
+	/// Points the buttons and toggles of a prefab at the callbacks that its layout names
+	/// (Gui/Layouts.xml): activated, they send the method to the prefab's game object.
+	/// </summary>
+	private void ConnectCallbacks(Component component)
+	{
+		foreach (XmlElement callback in this.callbacks.Where((XmlElement element) => element.GetAttribute("Prefab") == component.GetType().Name))
+		{
+			object control = component.GetType().GetField(callback.GetAttribute("Control")).GetValue(component);
+			if (control is AgeControlButton)
+			{
+				((AgeControlButton)control).OnActivateObject = component.gameObject;
+				((AgeControlButton)control).OnActivateMethod = callback.GetAttribute("Method");
+			}
+			else if (control is AgeControlToggle)
+			{
+				((AgeControlToggle)control).OnSwitchObject = component.gameObject;
+				((AgeControlToggle)control).OnSwitchMethod = callback.GetAttribute("Method");
 			}
 		}
 	}
@@ -231,7 +264,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 		gameObject.transform.parent = parent;
 		gameObject.AddComponent<AgeTransform>().Visible = false;
 		GuiPanel guiPanel = (GuiPanel)gameObject.AddComponent(panelType);
-		GuiManager.FillControls(guiPanel, new HashSet<Type> { panelType });
+		this.FillControls(guiPanel, new HashSet<Type> { panelType });
 		this.LayOutTables(guiPanel);
 		if (guiPanel is GuiPanelFeature)
 		{
