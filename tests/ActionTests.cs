@@ -295,7 +295,13 @@ namespace Tests
                 this.ClickAt(fleet.WorldPosition);
                 ArmyWorldCursor armyWorldCursor = this.CursorService.CurrentCursor as ArmyWorldCursor;
                 Assert.Same(fleet, armyWorldCursor.Army);
-                this.OpenCursor(transfer, fleet);
+
+                // The selected fleet's list of actions runs the transfer, which opens its cursor.
+                ArmyActionModalPanel actions = Services.GetService<IGuiService>().GetGuiPanel<ArmyActionModalPanel>();
+                Assert.True(actions.IsVisible);
+                ArmyActionLine line = actions.ActionsTable.GetChildren<ArmyActionLine>(true).Single(item => item.ArmyAction == transfer);
+                Assert.True(line.ActionButton.AgeTransform.Enable);
+                line.ActionButton.Activate();
                 Cursor cursor = this.CursorService.CurrentCursor;
                 Assert.IsType<ArmyActionTargetSelectionWorldCursor>(cursor);
                 this.ClickAt(new WorldPosition(0, 8));

@@ -1,7 +1,8 @@
 namespace Cyrotor.Unity.View
 {
 	/// <summary>
-	/// The world cursor of a selected army: it is activated with the army's world entity.
+	/// The world cursor of a selected army: it is activated with the army's world entity, and
+	/// shows the list of its actions to the army's player.
 	/// </summary>
 	public class ArmyWorldCursor : WorldCursor
 	{
@@ -21,6 +22,17 @@ namespace Cyrotor.Unity.View
 						this.Army = worldArmy.Army;
 					}
 				}
+			}
+			// The player's selected army shows its list of actions.
+			IGuiService guiService = Cyrotor.Unity.Framework.Services.GetService<IGuiService>();
+			IPlayerControllerRepositoryService playerControllerRepositoryService = (this.Army == null) ? null : base.GameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
+			if (playerControllerRepositoryService != null && playerControllerRepositoryService.ActivePlayerController.Empire == this.Army.Empire)
+			{
+				guiService.Show(typeof(ArmyActionModalPanel), this.Army);
+			}
+			else if (guiService != null)
+			{
+				guiService.Hide(typeof(ArmyActionModalPanel));
 			}
 		}
 	}
