@@ -198,14 +198,19 @@ namespace Tests
                 Assert.True(button("GarrisonActionMigrateKaiju").ActionButton.AgeTransform.Enable);
                 button("GarrisonActionMigrateKaiju").ActionButton.Activate();
                 Assert.IsType<GarrisonActionMigrateKaijuWorldPlacementCursor>(this.CursorService.CurrentCursor);
+                MetaPanelPlacement placement = Services.GetService<IGuiService>().GetGuiPanel<MetaPanelPlacement>();
+                Assert.True(placement.IsVisible);
+                Assert.Equal("%GarrisonMigrateKaijuCursorCaption", placement.PlacementCaption.Text);
                 WorldPosition destination = this.WorldPositionning.GetRegion(new WorldPosition(4, 2)).WorldPositions.First(tile => KaijuCouncil.IsPositionValidForSettleKaiju(tile, kaiju));
                 this.ClickAt(destination);
                 Assert.Equal(destination, kaiju.WorldPosition);
                 Assert.Equal(this.WorldPositionning.GetRegion(destination), kaiju.Region);
                 Assert.True(relocated);
+                Assert.False(placement.IsVisible);
 
-                // While the migration cools down, its button is disabled and says why.
-                button("GarrisonActionMigrateKaiju").RefreshCanExecute();
+                // The placement screen took the kaiju screen's place. Shown again, while the
+                // migration cools down, its button is disabled and says why.
+                screen.Show(kaiju);
                 Assert.False(button("GarrisonActionMigrateKaiju").ActionButton.AgeTransform.Enable);
                 Assert.Contains("%" + GarrisonActionWithCooldown.NoCanDoWhileCooldownInProgress + "Description", button("GarrisonActionMigrateKaiju").AgeTransform.AgeTooltip.Content);
 

@@ -110,6 +110,19 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 	protected override void OnCursorActivate(bool activate, params object[] parameters)
 	{
 		base.OnCursorActivate(activate, parameters);
+		// A placement cursor with a caption has the placement screen show it while it is active.
+		IGuiService guiService = Services.GetService<IGuiService>();
+		if (this is IWorldPlacementCursorWithCaption && guiService != null)
+		{
+			if (activate)
+			{
+				guiService.Show(typeof(MetaPanelPlacement), this);
+			}
+			else
+			{
+				guiService.Hide(typeof(MetaPanelPlacement));
+			}
+		}
 		if (!activate)
 		{
 			return;
