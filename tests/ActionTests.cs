@@ -159,11 +159,11 @@ namespace Tests
 
                 WorldPosition outOfRange = new WorldPosition(1, 9);
                 Assert.Equal(3, this.WorldPositionning.GetDistance(army.WorldPosition, outOfRange));
-                this.ClickAt(outOfRange);
+                this.scene.ClickAt(outOfRange);
                 Assert.Same(cursor, this.CursorService.CurrentCursor);
 
                 WorldPosition inRange = new WorldPosition(1, 8);
-                this.ClickAt(inRange);
+                this.scene.ClickAt(inRange);
                 this.scene.RunGame(() => army.WorldPosition == inRange);
                 this.scene.RunUntil(() => !army.IsMoving);
                 Assert.NotSame(cursor, this.CursorService.CurrentCursor);
@@ -202,7 +202,7 @@ namespace Tests
                 Assert.True(placement.IsVisible);
                 Assert.Equal("%GarrisonMigrateKaijuCursorCaption", placement.PlacementCaption.Text);
                 WorldPosition destination = this.WorldPositionning.GetRegion(new WorldPosition(4, 2)).WorldPositions.First(tile => KaijuCouncil.IsPositionValidForSettleKaiju(tile, kaiju));
-                this.ClickAt(destination);
+                this.scene.ClickAt(destination);
                 Assert.Equal(destination, kaiju.WorldPosition);
                 Assert.Equal(this.WorldPositionning.GetRegion(destination), kaiju.Region);
                 Assert.True(relocated);
@@ -245,14 +245,14 @@ namespace Tests
 
                 // A tile of a city is no place to settle: nothing is ordered.
                 this.OpenCursor(settle, army);
-                this.ClickAt(this.scene.City.WorldPosition);
+                this.scene.ClickAt(this.scene.City.WorldPosition);
                 this.scene.RunGame(() => true);
                 Assert.True(kaiju.OnArmyMode());
 
                 // In another region, a free tile: the army walks there, then settles.
                 WorldPosition destination = this.WorldPositionning.GetRegion(new WorldPosition(4, 2)).WorldPositions.Where(tile => KaijuCouncil.IsPositionValidForSettleKaiju(tile, kaiju)).OrderBy(tile => this.WorldPositionning.GetDistance(tile, army.WorldPosition)).First();
                 this.OpenCursor(settle, army);
-                this.ClickAt(destination);
+                this.scene.ClickAt(destination);
                 this.scene.RunGame(() => this.Player.GetAgency<DepartmentOfTransportation>().ArmiesWithPendingGoToInstructions.Any(instruction => instruction.ArmyGUID == army.GUID));
                 for (int turn = 0; turn < 3 && kaiju.OnArmyMode(); turn++)
                 {
@@ -297,7 +297,7 @@ namespace Tests
                 // A click on the fleet's tile selects it; its action's cursor picks the fortress
                 // that a click points at, not a tile with none.
                 this.scene.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArmyWorldCursorTarget>().Any(target => target.WorldArmy != null && target.WorldArmy.Army == fleet) && UnityEngine.Object.FindObjectsOfType<PointOfInterestCursorTarget>().Any(target => target.WorldPointOfInterest != null && target.WorldPointOfInterest.PointOfInterest == fortress.PointOfInterest));
-                this.ClickAt(fleet.WorldPosition);
+                this.scene.ClickAt(fleet.WorldPosition);
                 ArmyWorldCursor armyWorldCursor = this.CursorService.CurrentCursor as ArmyWorldCursor;
                 Assert.Same(fleet, armyWorldCursor.Army);
 
@@ -309,10 +309,10 @@ namespace Tests
                 line.ActionButton.Activate();
                 Cursor cursor = this.CursorService.CurrentCursor;
                 Assert.IsType<ArmyActionTargetSelectionWorldCursor>(cursor);
-                this.ClickAt(new WorldPosition(0, 8));
+                this.scene.ClickAt(new WorldPosition(0, 8));
                 Assert.Same(cursor, this.CursorService.CurrentCursor);
 
-                this.ClickAt(fortress.WorldPosition);
+                this.scene.ClickAt(fortress.WorldPosition);
                 this.scene.RunGame(() => fortress.UnitsCount == 2);
                 Assert.Equal(units, fortress.StandardUnits);
                 Assert.DoesNotContain(fleet, this.Player.GetAgency<DepartmentOfDefense>().Armies);
@@ -363,19 +363,6 @@ namespace Tests
             WorldPlacementCursorAttribute attribute = (WorldPlacementCursorAttribute)armyAction.GetType().GetCustomAttributes(typeof(WorldPlacementCursorAttribute), true).Single();
             this.CursorService.Backup();
             this.CursorService.ChangeCursor(attribute.Type, army, armyAction);
-        }
-
-        /// <summary>
-        /// Puts the mouse over a tile and clicks it.
-        /// </summary>
-        private void ClickAt(WorldPosition worldPosition)
-        {
-            WorldCursor.HighlightedWorldPosition = worldPosition;
-            int frame = Time.frameCount;
-            Input.SetMouseButton(0, true);
-            this.scene.RunUntil(() => Time.frameCount > frame + 1);
-            Input.SetMouseButton(0, false);
-            WorldCursor.HighlightedWorldPosition = WorldPosition.Invalid;
         }
 
         private void Execute(ArmyAction armyAction, Army army, params object[] parameters)

@@ -38,12 +38,7 @@ namespace Tests
         {
             City city = this.scene.City;
             MetaPanelCity screen = CityScreenTests.GuiService.GetGuiPanel<MetaPanelCity>();
-            WorldCursor.HighlightedWorldPosition = city.WorldPosition;
-            UnityEngine.Input.SetMouseButton(0, true);
-            Player.RunFrame();
-            UnityEngine.Input.SetMouseButton(0, false);
-            WorldCursor.HighlightedWorldPosition = WorldPosition.Invalid;
-            Player.RunFrame();
+            this.scene.ClickAt(city.WorldPosition);
 
             Assert.True(screen.IsVisible);
             Assert.Same(city, screen.City);

@@ -65,8 +65,7 @@ namespace Tests
                 KaijuRegionPanel regionPanel = screen.GetComponentsInChildren<KaijuRegionPanel>().Single();
                 KaijuGarrisonPanel garrisonPanel = screen.GetComponentsInChildren<KaijuGarrisonPanel>().Single();
                 GarrisonControlPanel controlPanel = screen.GetComponentsInChildren<GarrisonControlPanel>().Single();
-                screen.Show(kaiju);
-                Player.RunFrame();
+                this.scene.ClickAt(kaiju.WorldPosition);
 
                 Assert.Same(screen, KaijuScreensTests.GuiService.GetGuiPanel<GameWorldScreen>().CurrentMetaPanel);
                 Assert.True(regionPanel.IsVisible);

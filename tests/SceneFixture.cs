@@ -127,6 +127,19 @@ namespace Tests
         }
 
         /// <summary>
+        /// Puts the mouse over a tile and clicks it.
+        /// </summary>
+        public void ClickAt(WorldPosition worldPosition)
+        {
+            WorldCursor.HighlightedWorldPosition = worldPosition;
+            int frame = UnityEngine.Time.frameCount;
+            UnityEngine.Input.SetMouseButton(0, true);
+            this.RunUntil(() => UnityEngine.Time.frameCount > frame + 1);
+            UnityEngine.Input.SetMouseButton(0, false);
+            WorldCursor.HighlightedWorldPosition = WorldPosition.Invalid;
+        }
+
+        /// <summary>
         /// Ends the turn as the player would, once the AI has played it, and runs the game until
         /// the next one is played.
         /// </summary>
