@@ -7,8 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Labels over the points of interest of the world view, one for each visible point, placed
 /// over its world entity; a point that is pillaged, or being pillaged, shows its badge. The
-/// labels come from the panel's point of interest label prefab, and follow the view at each fixed
-/// step while the panel shows.
+/// labels come from the panel's point of interest label prefab, and follow the view at each of
+/// its culling updates while the panel shows.
 /// </summary>
 public class PointOfInterestLayerPanel : LabelLayerPanel<PointOfInterestLabelLayer>
 {
@@ -19,15 +19,6 @@ public class PointOfInterestLayerPanel : LabelLayerPanel<PointOfInterestLabelLay
 		yield return base.OnLoad();
 		this.PointOfInterestLabelPrefab.gameObject.SetActive(false);
 		this.LabelPrefab = this.PointOfInterestLabelPrefab.transform;
-	}
-
-	protected override void FixedUpdate()
-	{
-		base.FixedUpdate();
-		if (base.IsVisible)
-		{
-			this.RefreshLayerLabel();
-		}
 	}
 
 	public override void RefreshContent()
