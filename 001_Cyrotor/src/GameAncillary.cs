@@ -31,13 +31,7 @@ public class GameAncillary
 	/// </summary>
 	protected IEnumerator BindService<T>(IServiceContainer serviceContainer, Action<T> action) where T : class
 	{
-		T service = serviceContainer.GetService<T>();
-		while (service == null)
-		{
-			yield return null;
-			service = serviceContainer.GetService<T>();
-		}
-		action(service);
+		return Services.WaitForService<T>(serviceContainer.GetService<T>, action);
 	}
 
 	protected virtual void Releasing()

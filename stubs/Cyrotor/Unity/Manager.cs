@@ -36,14 +36,7 @@ namespace Cyrotor.Unity.Framework
         /// </summary>
         protected IEnumerator BindService<T>(Action<T> action) where T : class
         {
-            T service = Services.GetService<T>();
-            while (service == null)
-            {
-                yield return null;
-                service = Services.GetService<T>();
-            }
-
-            action(service);
+            return Services.WaitForService<T>(Services.GetService<T>, action);
         }
 
         protected void SetLastError(int errorCode, string errorMessage)

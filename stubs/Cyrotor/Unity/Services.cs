@@ -3,6 +3,7 @@
 namespace Cyrotor.Unity.Framework
 {
     using System;
+    using System.Collections;
     using System.Collections.Generic;
 
     /// <summary>
@@ -35,6 +36,21 @@ namespace Cyrotor.Unity.Framework
             IService service;
             Services.Registered.TryGetValue(typeof(T), out service);
             return service as T;
+        }
+
+        /// <summary>
+        /// Waits, a frame at a time, until the lookup gives a service, then hands it on.
+        /// </summary>
+        public static IEnumerator WaitForService<T>(Func<T> lookup, Action<T> action) where T : class
+        {
+            T service = lookup();
+            while (service == null)
+            {
+                yield return null;
+                service = lookup();
+            }
+
+            action(service);
         }
     }
 }
