@@ -3,6 +3,7 @@ namespace Tests
     using System.Collections.Generic;
     using System.Linq;
 
+    using Cyrotor.Interop.Steamworks;
     using Cyrotor.Unity.Framework;
     using Cyrotor.Unity.Game.Orders;
     using Cyrotor.Unity.View;
@@ -170,6 +171,58 @@ namespace Tests
             {
                 UnityEngine.Object.Destroy(curveObject);
                 UnityEngine.Object.Destroy(walkerObject);
+            }
+        }
+
+        [Fact]
+        public void WithPack13OrbsSpawnAsASeasonBeginsAndAnArmyThatEntersTheirTileCollectsThem()
+        {
+            Empire empire = this.Game.Empires[0];
+            IOrbService orbService = this.Game.Services.GetService<IOrbService>();
+            ISeasonService seasonService = this.Game.Services.GetService<ISeasonService>();
+            IWorldPositionningService worldPositionning = this.Game.Services.GetService<IWorldPositionningService>();
+            System.Func<WorldPosition, bool> free = tile => tile.IsValid && worldPositionning.GetArmyAtPosition(tile) == null && worldPositionning.GetDistrict(tile) == null && !((IEnumerable<IGameEntity>)this.Game.Services.GetService<IGameEntityRepositoryService>()).OfType<global::PointOfInterest>().Any(point => point.WorldPosition == tile);
+            WorldPosition spawn = orbService.OrbSpawns.First(free);
+            WorldPosition start = Enumerable.Range(0, 6).Select(orientation => worldPositionning.GetNeighbourTile(spawn, (WorldOrientation)orientation)).First(free);
+            WorldView worldView = (WorldView)Services.GetService<IViewService>().CurrentView;
+
+            // Without the pack, a season begins with no orb.
+            seasonService.ForceCurrentSeason(Season.ReadOnlyWinter);
+            Assert.Equal(0, orbService.GetOrbValueAtPosition(spawn));
+
+            Army army = null;
+            SteamAPI.SteamApps.Subscribe(uint.MaxValue);
+            try
+            {
+                worldView.ReloadWorldViewTechnique(WorldView.DefaultWorldViewTechniqueName);
+                this.scene.RunUntil(() => this.Technique != null && this.Technique.IsLoaded);
+                IOrbRendererService orbRenderer = this.Technique.GetService<IOrbRendererService>();
+                Assert.True(orbRenderer.OrbAvailable);
+                int date = orbRenderer.OverallModificationDate;
+
+                seasonService.ForceCurrentSeason(Season.ReadOnlySummer);
+                Assert.Equal(1, orbService.GetOrbValueAtPosition(spawn));
+                Assert.True(orbRenderer.OverallModificationDate > date);
+
+                // The army is raised with the movement of a turn's beginning.
+                army = this.scene.CreateArmy(empire, 1, start);
+                army.SetPropertyBaseValue(SimulationProperties.Movement, 2f);
+                army.Units.First().SetPropertyBaseValue(SimulationProperties.Movement, 2f);
+                army.Refresh(false);
+                float stock = empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.Orb);
+                date = orbRenderer.OverallModificationDate;
+                this.Post(empire, new OrderGoTo(0, army.GUID, spawn));
+                Assert.Equal(spawn, army.WorldPosition);
+                Assert.Equal(0, orbService.GetOrbValueAtPosition(spawn));
+                Assert.Equal(stock + 1f, empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.Orb));
+                Assert.True(orbRenderer.OverallModificationDate > date);
+            }
+            finally
+            {
+                SteamAPI.SteamApps.Unsubscribe(uint.MaxValue);
+                this.scene.Disband(army);
+                worldView.ReloadWorldViewTechnique(WorldView.DefaultWorldViewTechniqueName);
+                this.scene.RunUntil(() => this.Technique != null && this.Technique.IsLoaded);
             }
         }
 

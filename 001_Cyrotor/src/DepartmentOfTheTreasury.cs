@@ -143,5 +143,7 @@ public class DepartmentOfTheTreasury : Agency
 		public static readonly StaticString ActionPoint = new StaticString("ActionPoint");
 
 		public static readonly StaticString QueuedFreeBorough = new StaticString("QueuedFreeBorough");
+
+		public static readonly StaticString Orb = new StaticString("Orb");
 	}
 }

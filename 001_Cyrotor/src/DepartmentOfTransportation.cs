@@ -194,7 +194,8 @@ public class DepartmentOfTransportation : Agency
 
 	/// <summary>
 	/// Moves an army along its path as far as its movement points go; a tile taken by another
-	/// army stops it. Once there, the army attacks if its order says so.
+	/// army stops it. It collects the orbs of each tile it enters. Once there, the army attacks
+	/// if its order says so.
 	/// </summary>
 	private void Move(ArmyGoToInstruction instruction)
 	{
@@ -224,6 +225,7 @@ public class DepartmentOfTransportation : Agency
 					movement -= cost;
 					army.SetWorldPositionWithEstimatedTimeOfArrival(next, Game.Time);
 					instruction.PathIndex++;
+					base.GameService.Game.Services.GetService<IOrbService>().CollectOrbsAtPosition(next, army, (Empire)base.Empire);
 				}
 			}
 			this.SetMovement(army, movement);

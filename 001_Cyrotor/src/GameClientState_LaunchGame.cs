@@ -41,6 +41,7 @@ public class GameClientState_LaunchGame : GameClientState
 			new EndTurnService(base.GameClient),
 			new AIScheduler(game),
 			new SeasonManager(),
+			new OrbManager(),
 			new VisibilityManager(),
 			new RegionalEffectsManager(),
 			new KaijuTechsManager(),
