@@ -180,15 +180,13 @@ namespace Tests
             Empire empire = this.Game.Empires[0];
             IOrbService orbService = this.Game.Services.GetService<IOrbService>();
             ISeasonService seasonService = this.Game.Services.GetService<ISeasonService>();
-            IWorldPositionningService worldPositionning = this.Game.Services.GetService<IWorldPositionningService>();
-            System.Func<WorldPosition, bool> free = tile => tile.IsValid && worldPositionning.GetArmyAtPosition(tile) == null && worldPositionning.GetDistrict(tile) == null && !((IEnumerable<IGameEntity>)this.Game.Services.GetService<IGameEntityRepositoryService>()).OfType<global::PointOfInterest>().Any(point => point.WorldPosition == tile);
-            WorldPosition spawn = orbService.OrbSpawns.First(free);
-            WorldPosition start = Enumerable.Range(0, 6).Select(orientation => worldPositionning.GetNeighbourTile(spawn, (WorldOrientation)orientation)).First(free);
+            WorldPosition spawn = orbService.OrbSpawns.First(this.IsFree);
+            int orbs = orbService.GetOrbValueAtPosition(spawn);
             WorldView worldView = (WorldView)Services.GetService<IViewService>().CurrentView;
 
             // Without the pack, a season begins with no orb.
             seasonService.ForceCurrentSeason(Season.ReadOnlyWinter);
-            Assert.Equal(0, orbService.GetOrbValueAtPosition(spawn));
+            Assert.Equal(orbs, orbService.GetOrbValueAtPosition(spawn));
 
             Army army = null;
             SteamAPI.SteamApps.Subscribe(uint.MaxValue);
@@ -201,20 +199,16 @@ namespace Tests
                 int date = orbRenderer.OverallModificationDate;
 
                 seasonService.ForceCurrentSeason(Season.ReadOnlySummer);
-                Assert.Equal(1, orbService.GetOrbValueAtPosition(spawn));
+                Assert.Equal(orbs + 1, orbService.GetOrbValueAtPosition(spawn));
                 Assert.True(orbRenderer.OverallModificationDate > date);
 
-                // The army is raised with the movement of a turn's beginning.
-                army = this.scene.CreateArmy(empire, 1, start);
-                army.SetPropertyBaseValue(SimulationProperties.Movement, 2f);
-                army.Units.First().SetPropertyBaseValue(SimulationProperties.Movement, 2f);
-                army.Refresh(false);
+                army = this.RaiseArmyNextTo(spawn);
                 float stock = empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.Orb);
                 date = orbRenderer.OverallModificationDate;
                 this.Post(empire, new OrderGoTo(0, army.GUID, spawn));
                 Assert.Equal(spawn, army.WorldPosition);
                 Assert.Equal(0, orbService.GetOrbValueAtPosition(spawn));
-                Assert.Equal(stock + 1f, empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.Orb));
+                Assert.Equal(stock + orbs + 1f, empire.GetPropertyValue(DepartmentOfTheTreasury.Resources.Orb));
                 Assert.True(orbRenderer.OverallModificationDate > date);
             }
             finally
@@ -224,6 +218,66 @@ namespace Tests
                 worldView.ReloadWorldViewTechnique(WorldView.DefaultWorldViewTechniqueName);
                 this.scene.RunUntil(() => this.Technique != null && this.Technique.IsLoaded);
             }
+        }
+
+        [Fact]
+        public void WithPack19ASeasonBringsAMapBoostToEachSpawnAndAnArmyThatEntersItsTileTakesIt()
+        {
+            Empire empire = this.Game.Empires[0];
+            IMapBoostService mapBoostService = this.Game.Services.GetService<IMapBoostService>();
+            ISeasonService seasonService = this.Game.Services.GetService<ISeasonService>();
+            int mapBoosts = mapBoostService.MapBoosts.Count;
+
+            // Without the pack, a season begins with no boost.
+            seasonService.ForceCurrentSeason(Season.ReadOnlyWinter);
+            Assert.Equal(mapBoosts, mapBoostService.MapBoosts.Count);
+
+            Army army = null;
+            SteamAPI.SteamApps.Subscribe(uint.MaxValue);
+            try
+            {
+                seasonService.ForceCurrentSeason(Season.ReadOnlySummer);
+                MapBoost mapBoost = mapBoostService.MapBoosts.Values.First(boost => this.IsFree(boost.WorldPosition));
+                Assert.True(mapBoost.IsBuffAvailable);
+                WorldEntity worldMapBoost = null;
+                this.scene.RunUntil(() => this.Technique.WorldController.TryGetWorldEntity(mapBoost.GUID, out worldMapBoost) && worldMapBoost.GameEntity == mapBoost);
+                Assert.True((this.Technique.GetService<IGlobalPositionningService>().Get3DPosition(mapBoost.WorldPosition) - worldMapBoost.transform.position).magnitude < 1e-4f);
+
+                army = this.RaiseArmyNextTo(mapBoost.WorldPosition);
+                float attack = army.Units.First().GetPropertyValue("Attack");
+                this.Post(empire, new OrderGoTo(0, army.GUID, mapBoost.WorldPosition));
+                Assert.False(mapBoost.IsBuffAvailable);
+                Assert.Equal(new[] { "MapBoostAttack" }, army.MapBoostsOnArmy);
+                Assert.Equal(attack + 5f, army.Units.First().GetPropertyValue("Attack"));
+            }
+            finally
+            {
+                SteamAPI.SteamApps.Unsubscribe(uint.MaxValue);
+                this.scene.Disband(army);
+            }
+        }
+
+        /// <summary>
+        /// Whether a tile holds no army, district or point of interest.
+        /// </summary>
+        private bool IsFree(WorldPosition tile)
+        {
+            IWorldPositionningService worldPositionning = this.Game.Services.GetService<IWorldPositionningService>();
+            return tile.IsValid && worldPositionning.GetArmyAtPosition(tile) == null && worldPositionning.GetDistrict(tile) == null && !((IEnumerable<IGameEntity>)this.Game.Services.GetService<IGameEntityRepositoryService>()).OfType<global::PointOfInterest>().Any(point => point.WorldPosition == tile);
+        }
+
+        /// <summary>
+        /// Raises an army of the first empire on a free tile next to the given one, with the
+        /// movement of a turn's beginning.
+        /// </summary>
+        private Army RaiseArmyNextTo(WorldPosition tile)
+        {
+            IWorldPositionningService worldPositionning = this.Game.Services.GetService<IWorldPositionningService>();
+            Army army = this.scene.CreateArmy(this.Game.Empires[0], 1, Enumerable.Range(0, 6).Select(orientation => worldPositionning.GetNeighbourTile(tile, (WorldOrientation)orientation)).First(this.IsFree));
+            army.SetPropertyBaseValue(SimulationProperties.Movement, 2f);
+            army.Units.First().SetPropertyBaseValue(SimulationProperties.Movement, 2f);
+            army.Refresh(false);
+            return army;
         }
 
         private void Post(Empire empire, Order order)

@@ -194,8 +194,8 @@ public class DepartmentOfTransportation : Agency
 
 	/// <summary>
 	/// Moves an army along its path as far as its movement points go; a tile taken by another
-	/// army stops it. It collects the orbs of each tile it enters. Once there, the army attacks
-	/// if its order says so.
+	/// army stops it. It collects the orbs and takes the map boost of each tile it enters. Once
+	/// there, the army attacks if its order says so.
 	/// </summary>
 	private void Move(ArmyGoToInstruction instruction)
 	{
@@ -226,6 +226,12 @@ public class DepartmentOfTransportation : Agency
 					army.SetWorldPositionWithEstimatedTimeOfArrival(next, Game.Time);
 					instruction.PathIndex++;
 					base.GameService.Game.Services.GetService<IOrbService>().CollectOrbsAtPosition(next, army, (Empire)base.Empire);
+					IMapBoostService mapBoostService = base.GameService.Game.Services.GetService<IMapBoostService>();
+					MapBoost mapBoost = mapBoostService.GetMapBoostAtPosition(next);
+					if (mapBoost != null)
+					{
+						mapBoostService.ApplyBoostToArmy(army, mapBoost);
+					}
 				}
 			}
 			this.SetMovement(army, movement);

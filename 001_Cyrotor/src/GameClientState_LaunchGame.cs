@@ -42,6 +42,7 @@ public class GameClientState_LaunchGame : GameClientState
 			new AIScheduler(game),
 			new SeasonManager(),
 			new OrbManager(),
+			new MapBoostManager(),
 			new VisibilityManager(),
 			new RegionalEffectsManager(),
 			new KaijuTechsManager(),

@@ -56,16 +56,8 @@ public class OrbManager : GameAncillary, IService, IOrbService
 
 	public void PreselectOrbSpawns(int seed)
 	{
-		System.Random random = new System.Random(seed);
 		this.orbSpawns.Clear();
-		foreach (Region region in this.world.Regions.Where((Region region) => region.IsLand))
-		{
-			WorldPosition[] tiles = region.WorldPositions.Where((WorldPosition tile) => !this.worldPositionningService.IsWaterTile(tile)).ToArray();
-			if (tiles.Length > 0)
-			{
-				this.orbSpawns.Add(tiles[random.Next(tiles.Length)]);
-			}
-		}
+		this.orbSpawns.AddRange(this.world.PickTilePerLandRegion(seed, (WorldPosition tile) => !this.worldPositionningService.IsWaterTile(tile)));
 	}
 
 	/// <summary>

@@ -115,6 +115,16 @@ public class World
 	public Region[] Regions { get; private set; }
 
 	/// <summary>
+	/// Picks a tile of each land region among those the filter lets through, at random from the
+	/// seed, so that every peer that gives the same seed picks the same tiles.
+	/// </summary>
+	public WorldPosition[] PickTilePerLandRegion(int seed, Func<WorldPosition, bool> filter)
+	{
+		System.Random random = new System.Random(seed);
+		return this.Regions.Where((Region region) => region.IsLand).Select((Region region) => region.WorldPositions.Where(filter).ToArray()).Where((WorldPosition[] tiles) => tiles.Length > 0).Select((WorldPosition[] tiles) => tiles[random.Next(tiles.Length)]).ToArray();
+	}
+
+	/// <summary>
 	/// Gets the rivers of the world file's &lt;River Tiles&gt;, each with its tiles from its source.
 	/// </summary>
 	public WorldRiver[] Rivers { get; private set; }
