@@ -1,7 +1,8 @@
 /// <summary>
-/// A constructible in a construction queue, with the turns it has taken.
+/// A constructible in a construction queue, with the turns it has taken. One that stands on a
+/// tile is a game entity of the registry while it waits in its queue.
 /// </summary>
-public class Construction
+public class Construction : IGameEntity
 {
 	public Construction(ConstructibleElement constructibleElement)
 	{

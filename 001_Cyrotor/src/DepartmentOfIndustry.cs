@@ -93,11 +93,20 @@ public class DepartmentOfIndustry : Agency, IConstructibleElementDatabase
 		return true;
 	}
 
+	/// <summary>
+	/// A construction that stands on a tile is registered while it waits in its queue.
+	/// </summary>
 	private void QueueConstructionProcessor(OrderQueueConstruction order)
 	{
 		DepartmentOfIndustry.ConstructibleElement constructibleElement;
 		this.TryGetValue(order.ConstructibleElementName, out constructibleElement);
-		this.GetConstructionQueue(order.CityGUID).Enqueue(new Construction(order.ConstructionGUID, constructibleElement));
+		Construction construction = new Construction(order.ConstructionGUID, constructibleElement);
+		construction.WorldPosition = order.WorldPosition;
+		this.GetConstructionQueue(order.CityGUID).Enqueue(construction);
+		if (construction.WorldPosition.IsValid)
+		{
+			base.GameEntityRepositoryService.Register(construction);
+		}
 	}
 
 	private bool CancelConstructionPreprocessor(OrderCancelConstruction order)
@@ -108,7 +117,9 @@ public class DepartmentOfIndustry : Agency, IConstructibleElementDatabase
 	private void CancelConstructionProcessor(OrderCancelConstruction order)
 	{
 		ConstructionQueue constructionQueue = this.GetConstructionQueue(order.CityGUID);
-		constructionQueue.Remove(constructionQueue.PendingConstructions.First((Construction construction) => construction.GUID == order.ConstructionGUID));
+		Construction construction = constructionQueue.PendingConstructions.First((Construction item) => item.GUID == order.ConstructionGUID);
+		constructionQueue.Remove(construction);
+		base.GameEntityRepositoryService.Unregister(construction);
 	}
 
 	/// <summary>

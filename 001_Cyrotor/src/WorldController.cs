@@ -30,7 +30,8 @@ public class WorldController : Behaviour
 		{ typeof(CreepingNode), (factory, guid, parent) => factory.Create<WorldCreepingNode>(guid, parent) },
 		{ typeof(MapBoost), (factory, guid, parent) => factory.Create<WorldMapBoost>(guid, parent) },
 		{ typeof(QuestMarker), (factory, guid, parent) => factory.Create<WorldMarker>(guid, parent) },
-		{ typeof(Encounter), (factory, guid, parent) => factory.Create<WorldEncounter>(guid, parent) }
+		{ typeof(Encounter), (factory, guid, parent) => factory.Create<WorldEncounter>(guid, parent) },
+		{ typeof(Construction), (factory, guid, parent) => factory.Create<WorldConstruction>(guid, parent) }
 	};
 
 	private readonly Dictionary<GameEntityGUID, WorldEntity> worldEntities = new Dictionary<GameEntityGUID, WorldEntity>();
@@ -66,7 +67,8 @@ public class WorldController : Behaviour
 	}
 
 	/// <summary>
-	/// Makes the world's patches, each rooted at the absolute position of its first tile.
+	/// Makes the world's patches, each rooted at the absolute position of its first tile, with the
+	/// renderer of its terrain.
 	/// </summary>
 	public void Initialize(World world)
 	{
@@ -81,6 +83,7 @@ public class WorldController : Behaviour
 				GameObject patchObject = new GameObject(string.Format("WorldPatch({0}, {1})", row, column));
 				patchObject.transform.SetParent(base.transform, false);
 				WorldPatch worldPatch = patchObject.AddComponent<WorldPatch>();
+				patchObject.AddComponent<DefaultTerrainPatchRenderer>().WorldViewTechnique = base.GetComponent<WorldViewTechnique>();
 				worldPatch.AbsoluteWorldPosition2D = AbstractGlobalPositionning.GetAbsoluteWorldPosition2D(row * this.HexaRowPerPatch, column * this.HexaColumnPerPatch);
 				patchObject.transform.position = worldPatch.AbsoluteWorldPosition2D;
 				this.worldPatches[row * this.PatchColumnCount + column] = worldPatch;
