@@ -147,8 +147,7 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 		float leech = kaiju.GetPropertyValue(SimulationProperties.KaijuLeechPerTurn);
 		if (leech > 0f)
 		{
-			kaiju.MajorEmpire.SetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney, kaiju.MajorEmpire.GetPropertyBaseValue(DepartmentOfTheTreasury.Resources.EmpireMoney) + leech);
-			kaiju.MajorEmpire.Refresh(false);
+			kaiju.MajorEmpire.GetAgency<DepartmentOfTheTreasury>().AddResource(DepartmentOfTheTreasury.Resources.EmpireMoney, leech);
 		}
 	}
 

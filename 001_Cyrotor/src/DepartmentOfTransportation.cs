@@ -208,6 +208,8 @@ public class DepartmentOfTransportation : Agency
 		{
 			WorldPosition[] path = instruction.Order.WorldPath.WorldPositions;
 			float movement = army.GetPropertyValue(SimulationProperties.Movement);
+			IOrbService orbService = base.GameService.Game.Services.GetService<IOrbService>();
+			IMapBoostService mapBoostService = base.GameService.Game.Services.GetService<IMapBoostService>();
 			while (!instruction.IsCancelled && !instruction.HasArrived)
 			{
 				WorldPosition next = path[instruction.PathIndex + 1];
@@ -225,8 +227,7 @@ public class DepartmentOfTransportation : Agency
 					movement -= cost;
 					army.SetWorldPositionWithEstimatedTimeOfArrival(next, Game.Time);
 					instruction.PathIndex++;
-					base.GameService.Game.Services.GetService<IOrbService>().CollectOrbsAtPosition(next, army, (Empire)base.Empire);
-					IMapBoostService mapBoostService = base.GameService.Game.Services.GetService<IMapBoostService>();
+					orbService.CollectOrbsAtPosition(next, army, (Empire)base.Empire);
 					MapBoost mapBoost = mapBoostService.GetMapBoostAtPosition(next);
 					if (mapBoost != null)
 					{

@@ -91,8 +91,7 @@ public class DroppableResource : IDroppable, IDroppableWithQuantity, IDroppableW
 
 	public void AllocateRewardTo(Empire empire, params object[] parameters)
 	{
-		empire.SetPropertyBaseValue(this.ResourceName, empire.GetPropertyBaseValue(this.ResourceName) + this.Quantity);
-		empire.Refresh(false);
+		empire.GetAgency<DepartmentOfTheTreasury>().AddResource(this.ResourceName, this.Quantity);
 	}
 
 	public void ReadXml(XmlReader reader)
