@@ -30,10 +30,11 @@ namespace Tests
         }
 
         [Fact]
-        public void AnArmyAttackingAWeakerOneWinsTheLosersUnitsAreGoneAndTheDamageAddsUpToTheHealthLost()
+        public void AnArmyAttackingAWeakerOneWinsTheLosersUnitsAndArmyAreGoneAndTheDamageAddsUpToTheHealthLost()
         {
             Army attacker = this.scene.CreateArmy(this.Game.Empires[0], 2, new WorldPosition(4, 3));
             Army defender = this.scene.CreateArmy(this.Game.Empires[1], 1, new WorldPosition(4, 4));
+            Cyrotor.Unity.Game.GameEntityGUID defenderGUID = defender.GUID;
             Unit[] units = attacker.StandardUnits.Concat(defender.StandardUnits).ToArray();
             float health = units.Sum(unit => unit.GetPropertyValue(SimulationProperties.Health));
             float damage = 0f;
@@ -47,14 +48,16 @@ namespace Tests
                 }
             };
 
-            this.Fight(attacker, defender.GUID, handler, () => this.scene.RunGame(() => results != null));
+            this.Fight(attacker, defenderGUID, handler, () => this.scene.RunGame(() => results != null));
 
             Assert.Equal(EncounterResult.Victory, results[attacker.GUID]);
-            Assert.Equal(EncounterResult.Defeat, results[defender.GUID]);
+            Assert.Equal(EncounterResult.Defeat, results[defenderGUID]);
             Assert.Equal(2, attacker.UnitsCount);
             Assert.Equal(0, defender.UnitsCount);
             IGameEntity gameEntity;
             Assert.False(this.Game.Services.GetService<IGameEntityRepositoryService>().TryGetValue(units[2].GUID, out gameEntity));
+            Assert.False(this.Game.Services.GetService<IGameEntityRepositoryService>().TryGetValue(defenderGUID, out gameEntity));
+            Assert.DoesNotContain(defender, this.Game.Empires[1].GetAgency<DepartmentOfDefense>().Armies);
             Assert.True(damage > 0f);
             Assert.Equal(health - damage, units.Sum(unit => unit.GetPropertyValue(SimulationProperties.Health)), 3);
         }

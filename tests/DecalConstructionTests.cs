@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AnImprovementPlacedOnATileShowsItsConstructionThereUntilItIsCancelled()
+        public void AnImprovementPlacedOnATileOfItsCityShowsItsConstructionThereUntilItIsCancelledOnce()
         {
             City city = this.scene.City;
             Empire player = (Empire)city.Empire;
@@ -78,12 +78,20 @@ namespace Tests
                 Assert.IsType<WorldConstruction>(worldConstruction);
                 Assert.True((this.Technique.GetService<IGlobalPositionningService>().Get3DPosition(tile) - worldConstruction.transform.position).magnitude < 1e-4f);
 
-                Ticket ticket;
+                // Two cancels pass the server before the first is processed; the second does nothing.
+                Ticket ticket, again;
                 player.PlayerControllers.Client.PostOrder(new OrderCancelConstruction(player.Index, city.GUID, construction.GUID), out ticket, null);
-                this.scene.RunGame(() => ticket.Raised);
+                player.PlayerControllers.Client.PostOrder(new OrderCancelConstruction(player.Index, city.GUID, construction.GUID), out again, null);
+                this.scene.RunGame(() => ticket.Raised && again.Raised);
                 Assert.Equal(PostOrderResponse.Processed, ticket.Result);
+                Assert.DoesNotContain(construction, queue.PendingConstructions);
                 Assert.False(this.Technique.WorldController.TryGetWorldEntity(construction.GUID, out worldEntity));
                 Assert.Null(worldConstruction.GameEntity);
+
+                // A tile of another region is not the city's.
+                player.PlayerControllers.Client.PostOrder(new OrderQueueConstruction(player.Index, city.GUID, improvement, new WorldPosition(4, 2), string.Empty), out ticket, null);
+                this.scene.RunGame(() => ticket.Raised);
+                Assert.Equal(PostOrderResponse.PreprocessHasFailed, ticket.Result);
             }
             finally
             {

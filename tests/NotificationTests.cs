@@ -44,7 +44,7 @@ namespace Tests
 
             GuiNotificationCityRazed notification = this.NotificationService.Notifications.OfType<GuiNotificationCityRazed>().Last();
             Assert.Equal("%EventCityRazedTitle", notification.Title);
-            Assert.Equal("%EventCityRazedDescriptionMajorEmpire", notification.Description);
+            Assert.Equal(this.scene.City.Region.LocalizedName + " was razed by " + this.scene.GameClient.Game.Empires[1].LocalizedName + ".", notification.Description);
             Assert.True(panel.IsVisible);
             Assert.Equal(notification.Description, panel.Description.Text);
             Assert.Equal(notification.Title, panel.Title.Text);
@@ -57,7 +57,7 @@ namespace Tests
 
             GuiNotificationCityRazed listed = this.NotificationService.Notifications.OfType<GuiNotificationCityRazed>().Last();
             Assert.NotSame(notification, listed);
-            Assert.Equal("%EventCityRazedDescriptionMinorFaction", listed.Description);
+            Assert.Equal(this.scene.City.Region.LocalizedName + " was razed by the Minor.", listed.Description);
             Assert.False(panel.IsVisible);
         }
 

@@ -321,7 +321,8 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	}
 
 	/// <summary>
-	/// After a battle, the dead units of a garrison leave the game.
+	/// After a battle, the dead units of a garrison leave the game; an army left empty goes too,
+	/// as a transfer's does (a kaiju's army stays its kaiju's, whose council sees it stunned).
 	/// </summary>
 	public void CleanGarrisonAfterEncounter(IGarrison garrison)
 	{
@@ -336,6 +337,13 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 				}
 				unit.Dispose();
 			}
+		}
+		Army army = garrison as Army;
+		if (army != null && !(army is KaijuArmy) && army.UnitsCount == 0)
+		{
+			this.RemoveArmy(army);
+			base.GameEntityRepositoryService.Unregister(army);
+			army.Dispose();
 		}
 	}
 

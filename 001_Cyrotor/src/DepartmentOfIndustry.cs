@@ -77,14 +77,15 @@ public class DepartmentOfIndustry : Agency, IConstructibleElementDatabase
 	}
 
 	/// <summary>
-	/// An available constructible goes to the queue of a city of the empire; the server names
-	/// the construction.
+	/// An available constructible goes to the queue of a city of the empire, on a tile of the
+	/// city's region when it stands on one; the server names the construction.
 	/// </summary>
 	private bool QueueConstructionPreprocessor(OrderQueueConstruction order)
 	{
 		IGameEntity gameEntity;
 		DepartmentOfIndustry.ConstructibleElement constructibleElement;
-		if (!base.GameEntityRepositoryService.TryGetValue(order.CityGUID, out gameEntity) || !(gameEntity is City) || ((City)gameEntity).Empire != base.Empire || !this.TryGetValue(order.ConstructibleElementName, out constructibleElement))
+		if (!base.GameEntityRepositoryService.TryGetValue(order.CityGUID, out gameEntity) || !(gameEntity is City) || ((City)gameEntity).Empire != base.Empire || !this.TryGetValue(order.ConstructibleElementName, out constructibleElement)
+			|| (order.WorldPosition.IsValid && base.WorldPositionningService.GetRegion(order.WorldPosition) != ((City)gameEntity).Region))
 		{
 			Diagnostics.LogWarning("Order preprocessing failed because '{0}' cannot be queued in the city {1:X8}.", order.ConstructibleElementName, order.CityGUID);
 			return false;
@@ -114,10 +115,18 @@ public class DepartmentOfIndustry : Agency, IConstructibleElementDatabase
 		return this.GetConstructionQueue(order.CityGUID).PendingConstructions.Any((Construction construction) => construction.GUID == order.ConstructionGUID);
 	}
 
+	/// <summary>
+	/// Takes the construction out of its queue; one that an earlier cancel, passed by the
+	/// preprocessor at the same time, took out already is left alone.
+	/// </summary>
 	private void CancelConstructionProcessor(OrderCancelConstruction order)
 	{
 		ConstructionQueue constructionQueue = this.GetConstructionQueue(order.CityGUID);
-		Construction construction = constructionQueue.PendingConstructions.First((Construction item) => item.GUID == order.ConstructionGUID);
+		Construction construction = constructionQueue.PendingConstructions.FirstOrDefault((Construction item) => item.GUID == order.ConstructionGUID);
+		if (construction == null)
+		{
+			return;
+		}
 		constructionQueue.Remove(construction);
 		base.GameEntityRepositoryService.Unregister(construction);
 	}

@@ -526,8 +526,9 @@ public partial class DepartmentOfTheInterior : Agency, Cyrotor.Xml.Serialization
 	{
 		City city = (City)base.GameEntityRepositoryService[order.CityGUID];
 		Empire destroyer = ((Game)base.GameService.Game).GetEmpireByIndex<Empire>(order.DestroyerEmpireIndex);
+		Region region = city.Region;
 		this.RemoveCity(city, false);
-		base.EventService.Notify(new EventCityRazed(base.Empire, city.Region, destroyer, false));
+		base.EventService.Notify(new EventCityRazed(base.Empire, region, destroyer, false));
 		foreach (Unit unit in city.Units.Concat(city.Militia.Units).ToArray())
 		{
 			base.GameEntityRepositoryService.Unregister(unit);
