@@ -8,6 +8,7 @@ namespace Tests
     using Cyrotor;
     using Cyrotor.Unity.AI.BehaviourTree;
     using Cyrotor.Unity.Framework;
+    using Cyrotor.Unity.Game.Orders;
     using Cyrotor.Unity.Simulation;
 
     using Xunit;
@@ -205,6 +206,30 @@ namespace Tests
                 {
                     this.SetMilitaryPower(army, 10f);
                 }
+            }
+        }
+
+        [Fact]
+        public void AHeroGeneratedForTheAIsEmpireIsAssignedToAGarrisonOfIt()
+        {
+            Ticket ticket;
+            this.Empire.PlayerControllers.Client.PostOrder(new OrderGenerateHero(this.Empire.Index), out ticket, null);
+            this.scene.RunGame(() => ticket.Raised);
+            Unit hero = this.Empire.GetAgency<DepartmentOfEducation>().Heroes.Last();
+            try
+            {
+                this.PlayAITurn();
+                this.scene.RunGame(() => hero.Garrison != null);
+                Assert.Same(this.Empire, hero.Garrison.Empire);
+            }
+            finally
+            {
+                if (hero.Garrison != null)
+                {
+                    hero.Garrison.SetHero(null);
+                }
+
+                this.Game.Services.GetService<IGameEntityRepositoryService>().Unregister(hero);
             }
         }
 

@@ -49,7 +49,8 @@ public class AILayer_HeroAssignation : AILayer
 
 	/// <summary>
 	/// Scores the garrisons' needs (a garrison whose need is below zero takes no hero), then
-	/// auctions the heroes: each sale is an order to assign a hero.
+	/// auctions the heroes, those in the empire's garrisons and those that no garrison holds:
+	/// each sale is an order to assign a hero.
 	/// </summary>
 	public override void EvaluateNeeds()
 	{
@@ -67,7 +68,7 @@ public class AILayer_HeroAssignation : AILayer
 			}
 		}
 		this.heroes.Clear();
-		this.heroes.AddRange(aiDataRepository.AIDataGameEntities.OfType<AIData_Unit>().Where((AIData_Unit unitData) => unitData.HeroData != null && unitData.Unit.Garrison != null && unitData.Unit.Garrison.Empire == empire));
+		this.heroes.AddRange(aiDataRepository.AIDataGameEntities.OfType<AIData_Unit>().Where((AIData_Unit unitData) => unitData.HeroData != null && ((unitData.Unit.Garrison != null) ? (unitData.Unit.Garrison.Empire == empire) : empire.GetAgency<DepartmentOfEducation>().Heroes.Contains(unitData.Unit))));
 		HeroAssignationAuction auction = new HeroAssignationAuction(this.heroes, this.assignations)
 		{
 			MaximumNumberOfSale = (float)this.heroes.Count,

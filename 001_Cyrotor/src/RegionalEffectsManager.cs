@@ -481,8 +481,9 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 	}
 
 	/// <summary>
-	/// Any taming, loss or return to the wild may change which empire owns a Kaiju, so all Kaiju
-	/// providers are re-registered. The GUIDs are gathered first because ClearProvidedEffects and
+	/// A taming or a return to the wild changes which empire owns a Kaiju, so all Kaiju providers
+	/// are re-registered; a loss is not heard, since its return to the wild follows it at once and
+	/// a second order would register the effects twice. The GUIDs are gathered first because ClearProvidedEffects and
 	/// ApplyProvidedEffects may not run during enumeration of providersEntities.
 	/// </summary>
 	private void KaijuChanged_EventHandler(Cyrotor.Unity.Event.Event raisedEvent)
@@ -739,7 +740,6 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 
 	private void RegisterEventHandlers()
 	{
-		eventHandlers.Add(typeof(EventKaijuLost), KaijuChanged_EventHandler);
 		eventHandlers.Add(typeof(EventKaijuReturnToWild), KaijuChanged_EventHandler);
 		eventHandlers.Add(typeof(EventKaijuTamed), KaijuChanged_EventHandler);
 	}
