@@ -268,7 +268,7 @@ namespace Tests
                 NotificationPanelDustEclipseEnded seasonPanel = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelDustEclipseEnded>();
                 Assert.True(seasonPanel.IsVisible);
                 Assert.Equal("%EventSeasonChangeWinterTitle", seasonPanel.Title.Text);
-                Assert.Equal("%EventSeasonChangeWinterDescription", seasonPanel.Description.Text);
+                Assert.Equal("Winter begins, of normal difficulty.", seasonPanel.Description.Text);
                 seasonPanel.Hide(true);
                 seasons.ForceCurrentSeason(season.SeasonDefinition.SeasonType);
             }
@@ -276,6 +276,35 @@ namespace Tests
             {
                 options.AutoPopupNotificationMinorFactionDiscovery = false;
                 options.AutoPopupNotificationSeasonChange = false;
+            }
+        }
+
+        [Fact]
+        public void ATamedKaijuPopsUpItsNotificationNamingTheKaijuAndItsTamerAndItsToggleSwitchesItsOption()
+        {
+            IGuiNotificationSettingsService options = Services.GetService<IGuiNotificationSettingsService>();
+            NotificationPanelKaijuTamed panel = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelKaijuTamed>();
+            options.AutoPopupNotificationKaijuTamed = true;
+            try
+            {
+                this.WithTamedKaiju(kaiju =>
+                {
+                    Assert.True(panel.IsVisible);
+                    Assert.Equal("Kaiju tamed", panel.Title.Text);
+                    Assert.Equal("UnitDesignKaiju1 has been tamed by Highlanders.", panel.Description.Text);
+
+                    // The toggle shows the option that the notification reads, and switches it.
+                    AgeControlToggle toggle = panel.GetComponentsInChildren<AgeControlToggle>().Single();
+                    Assert.True(toggle.AgeTransform.Visible);
+                    Assert.True(toggle.State);
+                    toggle.Switch();
+                    Assert.False(options.AutoPopupNotificationKaijuTamed);
+                    panel.Hide(true);
+                });
+            }
+            finally
+            {
+                options.AutoPopupNotificationKaijuTamed = false;
             }
         }
 

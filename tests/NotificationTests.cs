@@ -43,8 +43,8 @@ namespace Tests
             Services.GetService<IEventService>().Notify(new EventCityRazed(player, this.scene.City.Region, this.scene.GameClient.Game.Empires[1]));
 
             GuiNotificationCityRazed notification = this.NotificationService.Notifications.OfType<GuiNotificationCityRazed>().Last();
-            Assert.Equal("%EventCityRazedTitle", notification.Title);
-            Assert.Equal("%EventCityRazedDescriptionMajorEmpire", notification.Description);
+            Assert.Equal("City razed", notification.Title);
+            Assert.Equal(string.Format("The city of {0} has been razed by {1}.", this.scene.City.Region.LocalizedName, this.scene.GameClient.Game.Empires[1].LocalizedName), notification.Description);
             Assert.True(panel.IsVisible);
             Assert.Equal(notification.Description, panel.Description.Text);
             Assert.Equal(notification.Title, panel.Title.Text);
@@ -57,7 +57,7 @@ namespace Tests
 
             GuiNotificationCityRazed listed = this.NotificationService.Notifications.OfType<GuiNotificationCityRazed>().Last();
             Assert.NotSame(notification, listed);
-            Assert.Equal("%EventCityRazedDescriptionMinorFaction", listed.Description);
+            Assert.Equal(string.Format("The city of {0} has been razed by the Minor minor faction.", this.scene.City.Region.LocalizedName), listed.Description);
             Assert.False(panel.IsVisible);
         }
 

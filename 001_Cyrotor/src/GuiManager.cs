@@ -377,7 +377,11 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 		}
 	}
 
-	private void OnDestroy()
+	/// <summary>
+	/// The panels are unloaded when the application quits, before the scene is destroyed: a panel
+	/// that hides as it unloads still has its controls.
+	/// </summary>
+	private void OnApplicationQuit()
 	{
 		foreach (GuiPanel guiPanel in this.guiPanels.Values.Concat(this.tooltipFeatures.Values.SelectMany((GuiPanelFeature[] features) => features)))
 		{

@@ -8,7 +8,8 @@ using UnityEngine;
 /// Base of the notifications' popups. It is shown with the notification and the GUI element of
 /// its event; its header holds the notification's title and the element's icons, and its toggle
 /// switches the auto-popup option of the notification's type (AutoPopup + the type's name
-/// without "Gui"; the toggle is hidden when there is no such option). A popup may read and write
+/// without "Gui", and without "Global" for a global one, whose option is the one of its plain
+/// notification; the toggle is hidden when there is no such option). A popup may read and write
 /// another option: its own DefineAutoPopupStatus and OnSwitchAutoPopupCB do.
 /// </summary>
 public class NotificationPanelBase : GuiPanel
@@ -94,7 +95,7 @@ public class NotificationPanelBase : GuiPanel
 	{
 		get
 		{
-			return (this.guiNotification == null) ? null : typeof(IGuiNotificationSettingsService).GetProperty("AutoPopup" + this.guiNotification.GetType().Name.Substring("Gui".Length));
+			return (this.guiNotification == null) ? null : typeof(IGuiNotificationSettingsService).GetProperty("AutoPopup" + this.guiNotification.GetType().Name.Replace("GuiGlobal", "Gui").Substring("Gui".Length));
 		}
 	}
 }
