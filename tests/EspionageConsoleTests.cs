@@ -232,7 +232,7 @@ namespace Tests
         [Fact]
         public void ATypedLineRunsItsCommandOrGoesToTheServerAsChat()
         {
-            Console.Show();
+            Open();
 
             Enter("/w nobody hello");
             Assert.Equal("No player is named nobody.", LastLine);
@@ -241,6 +241,11 @@ namespace Tests
             Enter("hello all");
             this.scene.RunGame(() => LastLine.EndsWith("hello all"));
             Assert.EndsWith(string.Format("] #{0}#Player1#REVERT#: hello all", this.scene.GameClient.Game.Empires[0].Color.GetAgeCompatibleColorCode()), LastLine);
+
+            // Enter on an empty line lets the focus go, which closes the console.
+            Close();
+            Assert.False(Console.IsVisible);
+            Assert.True(Console.IsDiscreet);
         }
 
         [Fact]
@@ -248,7 +253,7 @@ namespace Tests
         {
             Empire player = this.scene.GameClient.Game.Empires[0];
             Empire other = this.scene.GameClient.Game.Empires[1];
-            Console.Show();
+            Open();
 
             Enter("/w AI2 psst");
             this.scene.RunGame(() => LastLine.EndsWith("psst"));
@@ -263,6 +268,7 @@ namespace Tests
             Assert.EndsWith("] From " + from + ": no", LastLine);
             this.Receive(ChatMessageType.Empire, "never");
             Assert.EndsWith(string.Format("] {0} ({1}) to {2}: never", from, other.LocalizedName, player.LocalizedName), LastLine);
+            Close();
         }
 
         [Fact]
@@ -271,7 +277,7 @@ namespace Tests
             ICommandService commandService = Services.GetService<ICommandService>();
             commandService.RegisterCommand(new Command("reset", arguments => "reset done"));
             commandService.RegisterCommand(new Command("resetall", arguments => string.Empty));
-            Console.Show();
+            Open();
 
             Enter("reset");
             Assert.Equal("reset done", LastLine);
@@ -292,12 +298,33 @@ namespace Tests
 
             Console.InputTextfield.ReplaceInputText("re");
             Assert.Equal("reset", Press(KeyCode.Tab));
+            Close();
         }
 
+        /// <summary>
+        /// Shows the console out of its discreet mode, which gives its text field the focus; its
+        /// validation comes at the next frame.
+        /// </summary>
+        private static void Open()
+        {
+            Console.Show();
+            Console.IsDiscreet = false;
+            UnityPlayer.Player.RunFrame();
+        }
+
+        private static void Close()
+        {
+            Enter(string.Empty);
+            UnityPlayer.Player.RunFrame();
+        }
+
+        /// <summary>
+        /// Types a key for a frame.
+        /// </summary>
         private static string Press(KeyCode key)
         {
             Input.SetKey(key, true);
-            Console.gameObject.SendMessage("OnKeyDownCB");
+            UnityPlayer.Player.RunFrame();
             Input.SetKey(key, false);
             return Console.InputTextfield.AgePrimitiveLabel.Text;
         }
@@ -325,7 +352,7 @@ namespace Tests
         private static void Enter(string line)
         {
             Console.InputTextfield.ReplaceInputText(line);
-            Console.gameObject.SendMessage("OnValidateCB");
+            Press(KeyCode.Return);
         }
     }
 }

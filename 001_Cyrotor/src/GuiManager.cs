@@ -211,8 +211,8 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	}
 
 	/// <summary>
-	/// Points the buttons and toggles of a prefab at the callbacks that its layout names
-	/// (Gui/Layouts.xml): activated, they send the method to the prefab's game object.
+	/// Points the buttons, toggles and text fields of a prefab at the callbacks that its layout
+	/// names (Gui/Layouts.xml): activated, they send the method to the prefab's game object.
 	/// </summary>
 	private void ConnectCallbacks(Component component)
 	{
@@ -228,6 +228,13 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 			{
 				((AgeControlToggle)control).OnSwitchObject = component.gameObject;
 				((AgeControlToggle)control).OnSwitchMethod = callback.GetAttribute("Method");
+			}
+			else if (control is AgeControlTextField)
+			{
+				// A text field's callback names its event: Validate (Enter), KeyDown or FocusLost.
+				string onEvent = "On" + callback.GetAttribute("Event");
+				control.GetType().GetProperty(onEvent + "Object").SetValue(control, component.gameObject);
+				control.GetType().GetProperty(onEvent + "Method").SetValue(control, callback.GetAttribute("Method"));
 			}
 		}
 	}

@@ -14,6 +14,7 @@ namespace UnityEngine
     {
         None = 0,
         Tab = 9,
+        Return = 13,
         Space = 32,
         A = 97,
         B = 98,
@@ -43,6 +44,7 @@ namespace UnityEngine
         Z = 122,
         KeypadMinus = 269,
         KeypadPlus = 270,
+        KeypadEnter = 271,
         UpArrow = 273,
         DownArrow = 274,
         LeftShift = 304,

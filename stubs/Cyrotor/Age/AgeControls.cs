@@ -1,6 +1,7 @@
 // Framework replacement: the GUI toolkit's controls (global namespace): buttons, toggles, scroll
 // views, hover areas and text fields. They keep their state; a button or toggle that is activated
-// sends its message to its target object, as the engine's SendMessage does; nothing is drawn.
+// sends its message to its target object, as the engine's SendMessage does, and so does a focused
+// text field for the keys typed; nothing is drawn.
 using UnityEngine;
 
 /// <summary>
@@ -149,11 +150,18 @@ public class AgeControlHoverArea : AgeControl
 }
 
 /// <summary>
-/// A text input: its text is held by its label.
+/// A text input: its text is held by its label. While it has the focus (and is enabled and
+/// visible), a frame in which keys are pressed (Input) sends OnKeyDownMethod to OnKeyDownObject,
+/// and Enter sends OnValidateMethod to OnValidateObject too; when the focus leaves it, it sends
+/// OnFocusLostMethod to OnFocusLostObject.
 /// </summary>
 public class AgeControlTextField : AgeControl
 {
+    private static readonly KeyCode[] Keys = (KeyCode[])System.Enum.GetValues(typeof(KeyCode));
+
     private AgePrimitiveLabel agePrimitiveLabel;
+
+    private bool focused;
 
     public AgePrimitiveLabel AgePrimitiveLabel
     {
@@ -165,8 +173,39 @@ public class AgeControlTextField : AgeControl
 
     public GameObject OnValidateObject { get; set; }
 
+    public string OnValidateMethod { get; set; }
+
+    public GameObject OnKeyDownObject { get; set; }
+
+    public string OnKeyDownMethod { get; set; }
+
+    public GameObject OnFocusLostObject { get; set; }
+
+    public string OnFocusLostMethod { get; set; }
+
     public void ReplaceInputText(string text)
     {
         this.AgePrimitiveLabel.Text = text;
+    }
+
+    private void Update()
+    {
+        bool hadFocus = this.focused;
+        this.focused = AgeManager.Instance.FocusedControl == this;
+        if (hadFocus && !this.focused)
+        {
+            this.Send(this.OnFocusLostObject, this.OnFocusLostMethod);
+        }
+
+        if (!this.focused || !this.IsActive || !System.Array.Exists(AgeControlTextField.Keys, Input.GetKeyDown))
+        {
+            return;
+        }
+
+        this.Send(this.OnKeyDownObject, this.OnKeyDownMethod);
+        if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+        {
+            this.Send(this.OnValidateObject, this.OnValidateMethod);
+        }
     }
 }
