@@ -70,7 +70,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ATamedKaijusTechnologiesAreGainedThenLostWhenItIsUntamed()
+        public void AKaijuTechnologyIsUnlockedInTheResearchPanelForItsCostThenGainedWithATamedKaijuAndLostWithIt()
         {
             MajorEmpire empire = (MajorEmpire)this.Game.Empires[0];
             Kaiju kaiju = this.Kaiju;
@@ -78,10 +78,28 @@ namespace Tests
             KaijuTechnologyDefinition strength = (KaijuTechnologyDefinition)Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>().GetValue("KaijuTechnologyDefinitionKaijuStrength");
             float money = empire.GetPropertyValue("EmpireMoney");
 
-            // Unlocked for its cost, the technology needs a tamed kaiju.
-            this.Game.Services.GetService<IKaijuTechsService>().UnlockTechnology(strength, empire);
-            Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
+            // The kaiju screen's button opens the research panel, where the technology, clicked, is
+            // refused while the empire cannot pay it, then unlocked for its cost; it needs a tamed
+            // kaiju.
+            IGuiService gui = Services.GetService<IGuiService>();
+            MetaPanelKaiju screen = gui.GetGuiPanel<MetaPanelKaiju>();
+            KaijuResearchModalPanel research = gui.GetGuiPanel<KaijuResearchModalPanel>();
+            screen.Show(kaiju);
+            screen.GetComponentsInChildren<KaijuMonsterPanel>().Single().GetComponentsInChildren<AgeControlButton>().Single().Activate();
+            Assert.True(research.IsVisible);
+            TechnologyFrame frame = research.KaijuUnlocksFrame.TechnologiesContainer.GetChildren<TechnologyFrame>(false).Single();
+            Assert.Same(strength, frame.Technology);
+            empire.SetPropertyBaseValue("EmpireMoney", 19f);
+            frame.Button.Activate();
+            Assert.Equal(19f, empire.GetPropertyValue("EmpireMoney"));
+            Assert.Equal(0.5f, frame.AgeTransform.Alpha);
+            empire.SetPropertyBaseValue("EmpireMoney", money);
+            frame.Button.Activate();
+            Assert.Equal(1f, frame.AgeTransform.Alpha);
             Assert.Equal(money - 20f, empire.GetPropertyValue("EmpireMoney"));
+            Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
+            research.Hide(true);
+            screen.Hide(true);
 
             // An order that the empire cannot pay is refused.
             Ticket ticket;

@@ -218,7 +218,21 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	{
 		foreach (XmlElement callback in this.callbacks.Where((XmlElement element) => element.GetAttribute("Prefab") == component.GetType().Name))
 		{
-			object control = component.GetType().GetField(callback.GetAttribute("Control")).GetValue(component);
+			FieldInfo field = component.GetType().GetField(callback.GetAttribute("Control"));
+			object control;
+			if (field != null)
+			{
+				control = field.GetValue(component);
+			}
+			else
+			{
+				// A control that the component does not name is one more child of its prefab, of
+				// the callback's Type.
+				GameObject child = new GameObject(callback.GetAttribute("Control"));
+				child.transform.parent = component.transform;
+				child.AddComponent<AgeTransform>();
+				control = child.AddComponent(typeof(AgeTransform).Assembly.GetType(callback.GetAttribute("Type")));
+			}
 			if (control is AgeControlButton)
 			{
 				((AgeControlButton)control).OnActivateObject = component.gameObject;
