@@ -211,14 +211,28 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	}
 
 	/// <summary>
-	/// Points the buttons and toggles of a prefab at the callbacks that its layout names
-	/// (Gui/Layouts.xml): activated, they send the method to the prefab's game object.
+	/// Points the buttons, toggles and text fields of a prefab at the callbacks that its layout
+	/// names (Gui/Layouts.xml): activated, they send the method to the prefab's game object.
 	/// </summary>
 	private void ConnectCallbacks(Component component)
 	{
 		foreach (XmlElement callback in this.callbacks.Where((XmlElement element) => element.GetAttribute("Prefab") == component.GetType().Name))
 		{
-			object control = component.GetType().GetField(callback.GetAttribute("Control")).GetValue(component);
+			FieldInfo field = component.GetType().GetField(callback.GetAttribute("Control"));
+			object control;
+			if (field != null)
+			{
+				control = field.GetValue(component);
+			}
+			else
+			{
+				// A control that the component does not name is one more child of its prefab, of
+				// the callback's Type.
+				GameObject child = new GameObject(callback.GetAttribute("Control"));
+				child.transform.parent = component.transform;
+				child.AddComponent<AgeTransform>();
+				control = child.AddComponent(typeof(AgeTransform).Assembly.GetType(callback.GetAttribute("Type")));
+			}
 			if (control is AgeControlButton)
 			{
 				((AgeControlButton)control).OnActivateObject = component.gameObject;
@@ -228,6 +242,13 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 			{
 				((AgeControlToggle)control).OnSwitchObject = component.gameObject;
 				((AgeControlToggle)control).OnSwitchMethod = callback.GetAttribute("Method");
+			}
+			else if (control is AgeControlTextField)
+			{
+				// A text field's callback names its event: Validate (Enter), KeyDown or FocusLost.
+				string onEvent = "On" + callback.GetAttribute("Event");
+				control.GetType().GetProperty(onEvent + "Object").SetValue(control, component.gameObject);
+				control.GetType().GetProperty(onEvent + "Method").SetValue(control, callback.GetAttribute("Method"));
 			}
 		}
 	}
@@ -377,7 +398,11 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 		}
 	}
 
-	private void OnDestroy()
+	/// <summary>
+	/// The panels are unloaded when the application quits, before the scene is destroyed: a panel
+	/// that hides as it unloads still has its controls.
+	/// </summary>
+	private void OnApplicationQuit()
 	{
 		foreach (GuiPanel guiPanel in this.guiPanels.Values.Concat(this.tooltipFeatures.Values.SelectMany((GuiPanelFeature[] features) => features)))
 		{
