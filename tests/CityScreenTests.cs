@@ -74,16 +74,21 @@ namespace Tests
             Assert.Same(this.scene.GameClient.Game.Empires[0], data.Empire);
             Assert.Equal(new[] { "TechnologyDefinitionArchitecture" }, data.Constructibles.Select(unlock => unlock.Name.ToString()));
 
-            // A click on the line's toggle, as its prefab wires it, picks the technology; the list
-            // refreshes on the next frame and the toggle still marks it.
-            masonry.SelectionToggle.OnSwitchObject = masonry.gameObject;
-            masonry.SelectionToggle.OnSwitchMethod = "OnSwitchLine";
+            // A click on the line's toggle picks the technology; the list refreshes on the next
+            // frame and the toggle still marks it.
             masonry.SelectionToggle.Switch();
             Player.RunFrame();
 
             Assert.Same(masonry.Technology, TechnologyLine.CurrentTechnology);
             Assert.Equal(new[] { true, false, false }, lines.Select(line => line.SelectionToggle.State));
             masonry.SelectionToggle.Switch();
+            Assert.Null(TechnologyLine.CurrentTechnology);
+
+            // A double click on the line researches it.
+            DepartmentOfScience science = this.scene.GameClient.Game.Empires[0].GetAgency<DepartmentOfScience>();
+            Assert.Equal(DepartmentOfScience.ConstructibleElement.State.Available, science.GetTechnologyState(masonry.Technology));
+            masonry.DoubleClickButton.DoubleClick();
+            Assert.Equal(DepartmentOfScience.ConstructibleElement.State.Researched, science.GetTechnologyState(masonry.Technology));
             Assert.Null(TechnologyLine.CurrentTechnology);
             panel.Hide(true);
         }
@@ -147,6 +152,13 @@ namespace Tests
                 bool pillage = label.PointOfInterest.ArmyPillaging.IsValid || label.PointOfInterest.SimulationObject.Tags.Contains(DepartmentOfDefense.PillageStatusDescriptor);
                 Assert.Equal(pillage, label.PillageSubLabel.AgeTransform.Visible);
             }
+
+            // The mouse over a label gives the mouse cursor the label's look until it leaves.
+            GuiManager mouseCursor = (GuiManager)Services.GetService<IMouseCursorService>();
+            AgeManager.Instance.OverrolledTransform = labels[0].AgeTransform;
+            Assert.Equal(typeof(PointOfInterestLabel).ToString(), mouseCursor.MouseCursorKeys.Last());
+            AgeManager.Instance.OverrolledTransform = null;
+            Assert.DoesNotContain(mouseCursor.MouseCursorKeys, key => key == typeof(PointOfInterestLabel).ToString());
 
             // The razed city's garrison leaves in a new army, which goes too once the city is
             // founded again.

@@ -68,12 +68,12 @@ namespace Tests
                 screen.Show();
                 Assert.True(screen.IsVisible);
 
-                // The spy is picked, then its city; the spy is on its way.
-                screen.gameObject.SendMessage("OnAssignSpyCB", null);
+                // The assign button picks the spy, then its city; the spy is on its way.
+                screen.AssignSpyButton.Activate();
                 Gui.GetGuiPanel<HeroSelectionModalPanel>().HeroesTable.GetChildren<HeroCard>(false).Single(card => card.Hero == hero).HeroToggle.Switch();
                 ForeignCitiesModalPanel foreignCities = Gui.GetGuiPanel<ForeignCitiesModalPanel>();
                 this.scene.RunUntil(() => foreignCities.IsVisible);
-                foreignCities.CitiesTable.GetChildren<InfiltrationActionsSummaryLine>(false).Single(line => line.City == city).gameObject.SendMessage("OnSwitchLine", null);
+                foreignCities.CitiesTable.GetChildren<InfiltrationActionsSummaryLine>(false).Single(line => line.City == city).SelectionToggle.Switch();
                 this.scene.RunGame(() => intelligence.GetHeroInfiltrationProcessusState(hero.GUID) == InfiltrationProcessus.InfiltrationState.OnGoing);
                 screen.RefreshContent();
                 SpyCard spyCard = screen.ActiveSpiesTable.GetChildren<SpyCard>(false).Single();
@@ -96,6 +96,10 @@ namespace Tests
                 Assert.Same(city, antiSpyResult.City);
                 Assert.Same(player, antiSpyResult.EmpireWhoSpy);
                 Assert.Equal(DepartmentOfIntelligence.AntiSpyResult.Nothing, antiSpyResult.AntiSpyResult);
+
+                // Its close button takes the player back to the world screen.
+                screen.transform.Find("CloseButton").GetComponent<AgeControlButton>().Activate();
+                Assert.False(screen.IsVisible);
             }
             finally
             {
@@ -209,14 +213,14 @@ namespace Tests
                 Assert.Equal(InfectedCityLine.FidsTypes.Count, InfectedCityLine.FidsColors.Count);
 
                 // Razing asks first; the raze is queued in the city's construction queue.
-                line.gameObject.SendMessage("OnRazeOvergrownCityCB", null);
-                MessagePanel.Instance.gameObject.SendMessage("OnYesCB", null);
+                line.RazeOvergrownCityButton.Activate();
+                MessagePanel.Instance.YesButton.Activate();
                 this.scene.RunGame(() => queue.Length == 1);
                 Assert.Equal("CityConstructibleActionInfectedRaze", queue.Peek().ConstructibleElement.Name.ToString());
                 Assert.True(line.ActionToogle.State);
 
                 // Clicked again, the queued raze is cancelled.
-                line.gameObject.SendMessage("OnRazeOvergrownCityCB", null);
+                line.RazeOvergrownCityButton.Activate();
                 this.scene.RunGame(() => queue.Length == 0);
                 Assert.False(line.ActionToogle.State);
             }

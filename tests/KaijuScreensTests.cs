@@ -100,6 +100,31 @@ namespace Tests
         }
 
         [Fact]
+        public void ATamedKaijuIsSetFreeThroughItsScreensButtonOnceThePlayerAnswersYes()
+        {
+            this.WithTamedKaiju(kaiju =>
+            {
+                MetaPanelKaiju screen = KaijuScreensTests.GuiService.GetGuiPanel<MetaPanelKaiju>();
+                GarrisonControlPanel controlPanel = screen.GetComponentsInChildren<GarrisonControlPanel>().Single();
+                screen.Show(kaiju);
+                try
+                {
+                    controlPanel.ActionsTable.GetChildren<GarrisonActionButton>(false).Single(item => item.GarrisonAction.Name == "GarrisonActionSetFreeKaiju").ActionButton.Activate();
+
+                    Assert.True(MessagePanel.Instance.IsVisible);
+                    Assert.Equal("%ConfirmOrderReleaseKaiju", MessagePanel.Instance.Message.Text);
+                    MessagePanel.Instance.YesButton.Activate();
+                    this.scene.RunGame(() => !kaiju.IsTamed());
+                    Assert.False(MessagePanel.Instance.IsVisible);
+                }
+                finally
+                {
+                    screen.Hide(true);
+                }
+            });
+        }
+
+        [Fact]
         public void TheCreepingNodeScreenShowsTheNodesGrowthAndTheNodesPanelAndLabelsFollowTheEmpiresNodes()
         {
             Empire player = this.Game.Empires[0];
@@ -294,8 +319,11 @@ namespace Tests
             }
             finally
             {
-                player.PlayerControllers.Client.PostOrder(new OrderUntameKaiju(kaiju));
-                this.scene.RunGame(() => !kaiju.IsTamed());
+                if (kaiju.IsTamed())
+                {
+                    player.PlayerControllers.Client.PostOrder(new OrderUntameKaiju(kaiju));
+                    this.scene.RunGame(() => !kaiju.IsTamed());
+                }
             }
         }
     }

@@ -140,7 +140,8 @@ namespace Tests
         [Fact]
         public void ATechnologyIsRefusedBeforeItsPrerequisiteAndResearchedAfter()
         {
-            DepartmentOfScience science = this.Game.Empires[0].GetAgency<DepartmentOfScience>();
+            // The second empire's: the player's researches Masonry through its technology list.
+            DepartmentOfScience science = this.Game.Empires[1].GetAgency<DepartmentOfScience>();
             IDatabase<DepartmentOfScience.ConstructibleElement> technologies = Databases.GetDatabase<DepartmentOfScience.ConstructibleElement>();
             DepartmentOfScience.ConstructibleElement masonry = technologies.GetValue("TechnologyDefinitionMasonry");
             DepartmentOfScience.ConstructibleElement architecture = technologies.GetValue("TechnologyDefinitionArchitecture");

@@ -53,4 +53,12 @@ public class ForeignCitiesModalPanel : GuiPlayerControllerModalPanel
 		base.Hide(false);
 		this.client.SendMessage("OnForeignCitySelected", city);
 	}
+
+	/// <summary>
+	/// A double click on a line picks its city too.
+	/// </summary>
+	private void OnDoubleClickCityLine()
+	{
+		this.OnSelectCity();
+	}
 }

@@ -32,6 +32,18 @@ public class GameWorldScreen : GuiPanel
 		}
 	}
 
+	/// <summary>
+	/// Shown again, the world screen takes the place of the player's screen shown over it.
+	/// </summary>
+	protected override IEnumerator OnShow(params object[] parameters)
+	{
+		yield return base.OnShow(parameters);
+		foreach (GuiPlayerControllerScreen screen in UnityEngine.Object.FindObjectsOfType<GuiPlayerControllerScreen>().Where((GuiPlayerControllerScreen panel) => panel.IsVisible))
+		{
+			screen.Hide(false);
+		}
+	}
+
 	protected override IEnumerator OnLoadGame()
 	{
 		yield return base.OnLoadGame();

@@ -19,9 +19,10 @@ using UnityEngine;
 /// running game if there is one, shows and hides it, and unloads the panels at the end.
 /// It is the tooltip service too: the tooltip of the element under the mouse is shown by the
 /// features that its class lists in Gui/Tooltips.xml, each made as a panel the first time and read
-/// from its element of the class, and shown with the tooltip's content and data.
+/// from its element of the class, and shown with the tooltip's content and data. It is the mouse
+/// cursor service too: it keeps the keys of the cursor's look.
 /// </summary>
-public class GuiManager : Manager, IGuiService, IGuiTooltipService
+public class GuiManager : Manager, IGuiService, IGuiTooltipService, IMouseCursorService
 {
 	/// <summary>
 	/// What the prefabs hold beside some kinds of controls: a button is drawn by its image, a
@@ -48,6 +49,8 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	private Dictionary<StaticString, Type> featureTypes;
 
 	private AgeTooltip shownTooltip;
+
+	private readonly List<StaticString> mouseCursorKeys = new List<StaticString>();
 
 	public IGuiPanelHelper GuiPanelHelper { get; private set; }
 
@@ -83,6 +86,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 			this.callbacks.AddRange(document.DocumentElement.GetElementsByTagName("Callback").Cast<XmlElement>());
 		}
 		Services.AddService<Cyrotor.Unity.Gui.IGuiTooltipService>(this);
+		Services.AddService<IMouseCursorService>(this);
 	}
 
 	/// <summary>
@@ -98,6 +102,28 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	{
 		MetaPanel metaPanel = this.GetGuiPanel<GameWorldScreen>().CurrentMetaPanel;
 		return (metaPanel == null) ? default(AgeTooltipAnchorMode) : metaPanel.GetTooltipAnchorMode();
+	}
+
+	/// <summary>
+	/// Gets the keys of the mouse cursor's look, in the order they were added (an element under
+	/// the mouse, a world cursor's state, adds its key while it holds).
+	/// </summary>
+	public IList<StaticString> MouseCursorKeys
+	{
+		get
+		{
+			return this.mouseCursorKeys.AsReadOnly();
+		}
+	}
+
+	public void AddKey(StaticString key)
+	{
+		this.mouseCursorKeys.Add(key);
+	}
+
+	public void RemoveKey(StaticString key)
+	{
+		this.mouseCursorKeys.Remove(key);
 	}
 
 	/// <summary>
@@ -179,10 +205,7 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 					field.SetValue(component, component.GetComponent<AgeTransform>() ?? component.gameObject.AddComponent<AgeTransform>());
 					continue;
 				}
-				GameObject control = new GameObject(field.Name);
-				control.transform.parent = component.transform;
-				control.AddComponent<AgeTransform>();
-				control.AddComponent<AgeTooltip>();
+				GameObject control = GuiManager.MakeControl(component, field.Name);
 				// The prefab of a table's item (a "<Item>Prefab" field) holds the item's component; the
 				// label prefab of a label layer panel ("<Item>LayerPanel") holds its label.
 				string itemName = (field.Name == "LabelPrefab") ? component.GetType().Name.Replace("LayerPanel", string.Empty) : field.Name.Substring(0, Math.Max(0, field.Name.Length - "Prefab".Length));
@@ -211,24 +234,45 @@ public class GuiManager : Manager, IGuiService, IGuiTooltipService
 	}
 
 	/// <summary>
-	/// Points the buttons and toggles of a prefab at the callbacks that its layout names
-	/// (Gui/Layouts.xml): activated, they send the method to the prefab's game object.
+	/// Makes a blank control of a prefab, a child of the component's game object.
+	/// </summary>
+	private static GameObject MakeControl(Component component, string name)
+	{
+		GameObject control = new GameObject(name);
+		control.transform.parent = component.transform;
+		control.AddComponent<AgeTransform>();
+		control.AddComponent<AgeTooltip>();
+		return control;
+	}
+
+	/// <summary>
+	/// Points the controls of a prefab at the callbacks that its layout names (Gui/Layouts.xml).
+	/// The control is the prefab's field of that name, or else its child of that name (a control
+	/// that no field holds); on an element that is no control, its click is the button on it and
+	/// its pointer the hover area on it. As the callback's Event says (a button's Activate and a
+	/// toggle's Switch by default; DoubleClick; a hover area's Hover, MouseEnter or MouseLeave),
+	/// the control sends the method to the prefab's game object, or to the panel that Target names
+	/// (one that holds the prefab in the game, made before it).
 	/// </summary>
 	private void ConnectCallbacks(Component component)
 	{
 		foreach (XmlElement callback in this.callbacks.Where((XmlElement element) => element.GetAttribute("Prefab") == component.GetType().Name))
 		{
-			object control = component.GetType().GetField(callback.GetAttribute("Control")).GetValue(component);
-			if (control is AgeControlButton)
+			string name = callback.GetAttribute("Control");
+			FieldInfo field = component.GetType().GetField(name);
+			Component value = (field == null) ? null : (field.GetValue(component) as Component);
+			GameObject gameObject = (value == null) ? GuiManager.MakeControl(component, name) : value.gameObject;
+			string kind = callback.HasAttribute("Event") ? callback.GetAttribute("Event") : ((value is AgeControlToggle) ? "Switch" : "Activate");
+			Type controlType = (kind == "Switch") ? typeof(AgeControlToggle) : ((kind == "Activate" || kind == "DoubleClick") ? typeof(AgeControlButton) : typeof(AgeControlHoverArea));
+			Component control = gameObject.GetComponents<Component>().FirstOrDefault(controlType.IsInstanceOfType) ?? gameObject.AddComponent(controlType);
+			GameObject target = component.gameObject;
+			if (callback.HasAttribute("Target"))
 			{
-				((AgeControlButton)control).OnActivateObject = component.gameObject;
-				((AgeControlButton)control).OnActivateMethod = callback.GetAttribute("Method");
+				GuiPanel holder = UnityEngine.Object.FindObjectsOfType<GuiPanel>().FirstOrDefault((GuiPanel panel) => panel.GetType().Name == callback.GetAttribute("Target"));
+				target = (holder == null) ? null : holder.gameObject;
 			}
-			else if (control is AgeControlToggle)
-			{
-				((AgeControlToggle)control).OnSwitchObject = component.gameObject;
-				((AgeControlToggle)control).OnSwitchMethod = callback.GetAttribute("Method");
-			}
+			controlType.GetProperty("On" + kind + "Object").SetValue(control, target);
+			controlType.GetProperty("On" + kind + "Method").SetValue(control, callback.GetAttribute("Method"));
 		}
 	}
 

@@ -303,6 +303,11 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 		EnforceRadio();
 	}
 
+	private void OnDoubleClickCityLine()
+	{
+		EnforceRadio();
+	}
+
 	private void OnToggleEmpireFilter(EmpireFilterToggle empireFilterToggle)
 	{
 		if (empireFilterToggle == null)

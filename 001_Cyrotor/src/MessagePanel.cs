@@ -2,14 +2,19 @@ using Cyrotor.Unity.Framework;
 using UnityEngine;
 
 /// <summary>
-/// Asks the player a question: its message and title, and the buttons that answer; the answer
-/// goes to the handler given with the question, as the panel hides.
+/// Asks the player a question: its message and title, and the buttons that answer (those that
+/// its MessagePanelButtons names show); the answer goes to the handler given with the question,
+/// as the panel hides.
 /// </summary>
 public class MessagePanel : GuiPanel
 {
 	public AgePrimitiveLabel Title;
 
 	public AgePrimitiveLabel Message;
+
+	public AgeControlButton YesButton;
+
+	public AgeControlButton NoButton;
 
 	private MessagePanel.EventHandler eventHandler;
 
@@ -33,6 +38,7 @@ public class MessagePanel : GuiPanel
 		this.Message.Text = message;
 		this.Title.Text = title;
 		this.Buttons = buttons;
+		this.YesButton.AgeTransform.Visible = this.NoButton.AgeTransform.Visible = buttons == MessagePanelButtons.YesNo;
 		this.eventHandler = eventHandler;
 		base.Show(new object[0]);
 	}

@@ -1,6 +1,7 @@
 // Framework replacement: the GUI toolkit's controls (global namespace): buttons, toggles, scroll
 // views, hover areas and text fields. They keep their state; a button or toggle that is activated
-// sends its message to its target object, as the engine's SendMessage does; nothing is drawn.
+// (a button double-clicked, a hover area entered or left by the pointer) sends its message to its
+// target object, as the engine's SendMessage does; nothing is drawn.
 using UnityEngine;
 
 /// <summary>
@@ -54,6 +55,10 @@ public class AgeControlButton : AgeControl
 
     public object OnActivateDataObject { get; set; }
 
+    public GameObject OnDoubleClickObject { get; set; }
+
+    public string OnDoubleClickMethod { get; set; }
+
     /// <summary>
     /// Clicks the button; a disabled or hidden button does nothing.
     /// </summary>
@@ -62,6 +67,19 @@ public class AgeControlButton : AgeControl
         if (this.IsActive)
         {
             this.Send(this.OnActivateObject, this.OnActivateMethod);
+        }
+    }
+
+    /// <summary>
+    /// Double-clicks the button: its first click activates it, the second sends
+    /// OnDoubleClickMethod to OnDoubleClickObject; a disabled or hidden button does nothing.
+    /// </summary>
+    public void DoubleClick()
+    {
+        this.Activate();
+        if (this.IsActive)
+        {
+            this.Send(this.OnDoubleClickObject, this.OnDoubleClickMethod);
         }
     }
 }
@@ -141,11 +159,53 @@ public class AgeControlScrollBar : AgeControl
 }
 
 /// <summary>
-/// An area that knows whether the mouse is over it.
+/// An area that knows whether the mouse is over it (the pointer's element or one of its parents:
+/// see AgeManager.OverrolledTransform). Each change sends OnHoverMethod to OnHoverObject, then
+/// OnMouseEnterMethod or OnMouseLeaveMethod to their objects; a disabled or hidden area is not
+/// entered.
 /// </summary>
 public class AgeControlHoverArea : AgeControl
 {
-    public bool Hovered { get; set; }
+    private bool hovered;
+
+    public bool Hovered
+    {
+        get
+        {
+            return this.hovered;
+        }
+
+        set
+        {
+            if (value == this.hovered || (value && !this.IsActive))
+            {
+                return;
+            }
+
+            this.hovered = value;
+            this.Send(this.OnHoverObject, this.OnHoverMethod);
+            if (value)
+            {
+                this.Send(this.OnMouseEnterObject, this.OnMouseEnterMethod);
+            }
+            else
+            {
+                this.Send(this.OnMouseLeaveObject, this.OnMouseLeaveMethod);
+            }
+        }
+    }
+
+    public GameObject OnHoverObject { get; set; }
+
+    public string OnHoverMethod { get; set; }
+
+    public GameObject OnMouseEnterObject { get; set; }
+
+    public string OnMouseEnterMethod { get; set; }
+
+    public GameObject OnMouseLeaveObject { get; set; }
+
+    public string OnMouseLeaveMethod { get; set; }
 }
 
 /// <summary>

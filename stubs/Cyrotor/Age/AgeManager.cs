@@ -1,9 +1,11 @@
 // Framework replacement: the GUI toolkit's manager and utilities (global namespace): the mouse
-// cursor, the focused control, the element under the mouse, the dynamic textures (blank
-// placeholders: the art is missing), and the helpers for colour keys, roman numbers, truncated
-// texts and the high-definition scale. Nothing is drawn.
+// cursor, the focused control, the element under the mouse (whose hover areas, and its parents',
+// are hovered), the dynamic textures (blank placeholders: the art is missing), and the helpers
+// for colour keys, roman numbers, truncated texts and the high-definition scale. Nothing is
+// drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 using UnityEngine;
@@ -19,6 +21,8 @@ public class AgeManager
 
     private readonly HashSet<string> permanentTextures = new HashSet<string>();
 
+    private AgeTransform overrolledTransform;
+
     public static AgeManager Instance
     {
         get
@@ -32,9 +36,32 @@ public class AgeManager
     public AgeControl FocusedControl { get; set; }
 
     /// <summary>
-    /// Gets or sets the element under the mouse.
+    /// Gets or sets the element under the mouse: the pointer leaves the hover areas of the
+    /// previous element and of its parents, and enters those of the new one and of its parents.
     /// </summary>
-    public AgeTransform OverrolledTransform { get; set; }
+    public AgeTransform OverrolledTransform
+    {
+        get
+        {
+            return this.overrolledTransform;
+        }
+
+        set
+        {
+            List<AgeControlHoverArea> left = AgeManager.GetHoverAreas(this.overrolledTransform);
+            List<AgeControlHoverArea> entered = AgeManager.GetHoverAreas(value);
+            this.overrolledTransform = value;
+            foreach (AgeControlHoverArea hoverArea in left.Except(entered))
+            {
+                hoverArea.Hovered = false;
+            }
+
+            foreach (AgeControlHoverArea hoverArea in entered)
+            {
+                hoverArea.Hovered = true;
+            }
+        }
+    }
 
     /// <summary>
     /// Gives the texture at this path, loading it (as a blank placeholder named by its path) the
@@ -63,6 +90,20 @@ public class AgeManager
         {
             this.dynamicTextures.Remove(path);
         }
+    }
+
+    /// <summary>
+    /// Gives the hover areas of the element and of its parents.
+    /// </summary>
+    private static List<AgeControlHoverArea> GetHoverAreas(AgeTransform element)
+    {
+        List<AgeControlHoverArea> hoverAreas = new List<AgeControlHoverArea>();
+        for (Transform transform = (element == null) ? null : element.transform; transform != null; transform = transform.parent)
+        {
+            hoverAreas.AddRange(transform.gameObject.GetComponents<AgeControlHoverArea>());
+        }
+
+        return hoverAreas;
     }
 }
 
