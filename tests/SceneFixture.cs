@@ -20,8 +20,9 @@ namespace Tests
 
     /// <summary>
     /// The player's first scene, loaded once and run until the lobby's game has played its
-    /// turns. At each turn's beginning, the first empire's city is looked at; at the first one,
-    /// a unit of its garrison is wounded. The options are kept in a temporary settings file.
+    /// turns. At each turn's beginning of its game, the first empire's city is looked at; at the
+    /// first one, a unit of its garrison is wounded. The options are kept in a temporary settings
+    /// file.
     /// </summary>
     public sealed class SceneFixture : IDisposable
     {
@@ -140,28 +141,31 @@ namespace Tests
         }
 
         /// <summary>
-        /// Ends the turn as the player would, once the AI has played it, and runs the game until
-        /// the next one is played.
+        /// Ends the turn as the player would, once the AI has played it, and runs the game (the
+        /// scene's, unless another client is given) until the next one is played.
         /// </summary>
-        public void PlayTurn()
+        public void PlayTurn(GameClient client = null)
         {
-            int turn = this.GameClient.Game.Turn;
-            IEndTurnService endTurnService = this.GameClient.Game.Services.GetService<IEndTurnService>();
-            this.RunGame(endTurnService.CanEndTurn);
+            client = client ?? this.GameClient;
+            int turn = client.Game.Turn;
+            IEndTurnService endTurnService = client.Game.Services.GetService<IEndTurnService>();
+            this.RunGame(endTurnService.CanEndTurn, client);
             Assert.True(endTurnService.TryToEndTurn());
-            this.RunGame(() => this.GameClient.Game.Turn > turn && this.GameClient.CurrentState is GameClientState_Turn_Main);
+            this.RunGame(() => client.Game.Turn > turn && client.CurrentState is GameClientState_Turn_Main, client);
         }
 
         /// <summary>
-        /// Runs the game's server and client, a frame at a time, until the condition holds (the
-        /// lobby no longer runs them once its turns are played).
+        /// Runs the game's server and client (the scene's, unless another client is given), a frame
+        /// at a time, until the condition holds (the lobby no longer runs them once its turns are
+        /// played).
         /// </summary>
-        public void RunGame(Func<bool> condition)
+        public void RunGame(Func<bool> condition, GameClient client = null)
         {
+            client = client ?? this.GameClient;
             for (int frame = 0; frame < 100 && !condition(); frame++)
             {
-                this.GameClient.GameServer.Update();
-                this.GameClient.Update();
+                client.GameServer.Update();
+                client.Update();
             }
 
             Assert.True(condition());
@@ -182,7 +186,7 @@ namespace Tests
 
         private void EventService_EventRaise(object sender, EventRaiseEventArgs e)
         {
-            if (e.RaisedEvent is EventBeginTurn)
+            if (e.RaisedEvent is EventBeginTurn && Services.GetService<Cyrotor.Unity.Game.IGameService>().Game == this.GameClient.Game)
             {
                 Unit unit = this.City.StandardUnits[0];
                 this.Turns.Add(new CitySnapshot

@@ -15,8 +15,8 @@ using UnityEngine;
 /// their services and tells them when the world is loaded; then it makes the empires and gives
 /// each major empire the city and army that the world file starts it with. Its XML holds its
 /// turn, its world file, the entity registry's counter, the regions, the empires, the researched
-/// kaiju technologies, the diplomatic contracts and the AI's blackboards; a saved game is loaded
-/// from it.
+/// kaiju technologies, the diplomatic contracts, the AI's blackboards and the market's units on
+/// sale; a saved game is loaded from it.
 /// </summary>
 public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 {
@@ -139,7 +139,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 
 	/// <summary>
 	/// Reads the turn, the entity registry's counter, the regions, each empire, then the
-	/// researched kaiju technologies, the diplomacy's contracts and the AI's blackboards.
+	/// researched kaiju technologies, the diplomacy's contracts, the AI's blackboards and the
+	/// market's units on sale.
 	/// </summary>
 	public void ReadXml(Cyrotor.Xml.XmlReader reader)
 	{
@@ -168,6 +169,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 		reader.ReadElementSerializable(ref diplomacy);
 		IXmlSerializable aiScheduler = this.ancillaries.OfType<AIScheduler>().Single();
 		reader.ReadElementSerializable(ref aiScheduler);
+		IXmlSerializable tradeManager = this.ancillaries.OfType<TradeManager>().Single();
+		reader.ReadElementSerializable(ref tradeManager);
 	}
 
 	public void WriteXml(Cyrotor.Xml.XmlWriter writer)
@@ -199,6 +202,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 		writer.WriteElementSerializable(ref diplomacy);
 		IXmlSerializable aiScheduler = this.ancillaries.OfType<AIScheduler>().Single();
 		writer.WriteElementSerializable(ref aiScheduler);
+		IXmlSerializable tradeManager = this.ancillaries.OfType<TradeManager>().Single();
+		writer.WriteElementSerializable(ref tradeManager);
 	}
 
 	public override void Dispose()
