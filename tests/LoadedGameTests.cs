@@ -71,6 +71,37 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void AnArmyOnItsWayWhenSavedGoesOnAfterALoadAsInTheGamePlayedThrough()
+        {
+            global::Empire empire = this.Game.Empires[0];
+            Army army = this.scene.CreateArmy(empire, 1, new WorldPosition(2, 9));
+            List<GameClient> clients = new List<GameClient>();
+            try
+            {
+                Ticket ticket;
+                empire.PlayerControllers.Client.PostOrder(new OrderGoTo(0, army.GUID, new WorldPosition(2, 4)), out ticket, null);
+                this.scene.RunGame(() => ticket.Raised);
+                WorldPosition saved = army.WorldPosition;
+                string path = this.Save(this.scene.GameClient);
+                this.scene.PlayTurn();
+
+                GameClient loaded = this.Launch(this.scene.GameClient.Settings.WorldFilePath, path, clients);
+                this.scene.PlayTurn(loaded);
+
+                Assert.NotEqual(saved, army.WorldPosition);
+                Assert.Equal(army.WorldPosition, ((Army)loaded.Game.Services.GetService<IGameEntityRepositoryService>()[army.GUID]).WorldPosition);
+                City city = loaded.Game.Empires[0].GetAgency<DepartmentOfTheInterior>().MainCity;
+                Assert.Equal(this.scene.City.GetPropertyValue(SimulationProperties.Population), city.GetPropertyValue(SimulationProperties.Population));
+                Assert.Equal(this.scene.City.GetPropertyValue(SimulationProperties.CityGrowthStock), city.GetPropertyValue(SimulationProperties.CityGrowthStock));
+            }
+            finally
+            {
+                this.Release(clients);
+                this.scene.Disband(army);
+            }
+        }
+
         /// <summary>
         /// Launches a game of two empires, the second played by the AI, from the world file or
         /// the save, and runs it until its turn begins.

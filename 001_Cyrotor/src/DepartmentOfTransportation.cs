@@ -13,6 +13,12 @@ using Cyrotor.Unity.Simulation.Advanced;
 /// </summary>
 public class DepartmentOfTransportation : Agency
 {
+	/// <summary>
+	/// Set when the game is loaded: its saved turn begins again, and the armies keep the movement
+	/// and action points they were saved with.
+	/// </summary>
+	private bool gameLoaded;
+
 	public DepartmentOfTransportation(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
 		this.ArmiesWithPendingGoToInstructions = new List<ArmyGoToInstruction>();
@@ -21,20 +27,50 @@ public class DepartmentOfTransportation : Agency
 	public List<ArmyGoToInstruction> ArmiesWithPendingGoToInstructions { get; private set; }
 
 	/// <summary>
+	/// A loaded game's armies go on along the paths they were saved with, from the tile they
+	/// stand on.
+	/// </summary>
+	protected override IEnumerator OnLoadGame(Cyrotor.Unity.Game.Game game)
+	{
+		yield return base.OnLoadGame(game);
+		this.gameLoaded = true;
+		foreach (Army army in base.Empire.GetAgency<DepartmentOfDefense>().Armies)
+		{
+			int pathIndex = (army.WorldPath == null) ? -1 : System.Array.IndexOf(army.WorldPath.WorldPositions, army.WorldPosition);
+			if (pathIndex >= 0 && pathIndex < army.WorldPath.Length - 1)
+			{
+				OrderGoTo order = new OrderGoTo(base.Empire.Index, army.GUID, army.WorldPath.Destination)
+				{
+					WorldPath = army.WorldPath
+				};
+				this.ArmiesWithPendingGoToInstructions.Add(new ArmyGoToInstruction(order)
+				{
+					PathIndex = pathIndex
+				});
+			}
+		}
+	}
+
+	/// <summary>
 	/// Gives the armies and their units their movement points, and the units their action
-	/// points, for the turn, and moves on those still under way.
+	/// points, for the turn (not again for the turn a game was saved at), and moves on those
+	/// still under way.
 	/// </summary>
 	private IEnumerator GameClientState_Turn_Begin_MoveArmies(string context, string name)
 	{
-		foreach (Army army in base.Empire.GetAgency<DepartmentOfDefense>().Armies)
+		if (!this.gameLoaded)
 		{
-			this.SetMovement(army, army.GetPropertyValue(SimulationProperties.MaximumMovement));
-			foreach (Unit unit in army.Units)
+			foreach (Army army in base.Empire.GetAgency<DepartmentOfDefense>().Armies)
 			{
-				unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, 0f);
+				this.SetMovement(army, army.GetPropertyValue(SimulationProperties.MaximumMovement));
+				foreach (Unit unit in army.Units)
+				{
+					unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, 0f);
+				}
+				army.Refresh(false);
 			}
-			army.Refresh(false);
 		}
+		this.gameLoaded = false;
 		foreach (ArmyGoToInstruction instruction in this.ArmiesWithPendingGoToInstructions.ToArray())
 		{
 			this.Move(instruction);
