@@ -83,14 +83,23 @@ public class GuiPanel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Unloads the panel, once: a panel that another panel holds is unloaded by its holder, and
+	/// not again by the GUI service.
+	/// </summary>
 	public void Unload()
 	{
+		if (!this.HasBeenInitialized)
+		{
+			return;
+		}
 		if (this.Game != null)
 		{
 			this.OnUnloadGame(this.Game);
 			this.Game = null;
 		}
 		this.OnUnload();
+		this.HasBeenInitialized = false;
 	}
 
 	/// <summary>
