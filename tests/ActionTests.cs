@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AFortifiedCityHoldsItsBoosterAndTheActionWaitsForItsActionPointsAndCooldown()
+        public void AClickOnAnArmyOnItsCitysDistrictFortifiesTheCityFromItsListAndAClickOnNothingGoesBack()
         {
             Army army = this.CreateArmy(1, new WorldPosition(1, 3));
             ArmyAction fortify = Databases.GetDatabase<ArmyAction>().GetValue("ArmyActionFortify");
@@ -67,15 +67,17 @@ namespace Tests
                 this.scene.PlayTurn();
                 Assert.Empty(ActionTests.Refusals(fortify, army));
 
-                Ticket ticket;
-                fortify.Execute(army, this.Player.PlayerControllers.Client, out ticket, null);
-                this.scene.RunGame(() => ticket.Raised);
-
-                Assert.Equal(PostOrderResponse.Processed, ticket.Result);
-                Assert.True(city.SimulationObject.Tags.Contains("BoosterFortify"));
+                // The army is picked before the district it stands on; its list runs the action.
+                this.ClickAction(fortify, army);
+                this.scene.RunGame(() => city.SimulationObject.Tags.Contains("BoosterFortify"));
                 Assert.Equal(recovery + 10f, city.GetPropertyValue(SimulationProperties.CityDefensePointRecoveryPerTurn));
                 Assert.False(army.HasEnoughActionPoint(1f));
                 Assert.Equal(new StaticString[] { ArmyActionWithCooldown.NoCanDoWhileCooldownInProgress }, ActionTests.Refusals(fortify, army));
+
+                // A click on an empty tile takes the army's cursor back, with its list.
+                this.scene.ClickAt(new WorldPosition(0, 9));
+                Assert.Equal(typeof(WorldCursor), this.CursorService.CurrentCursor.GetType());
+                Assert.False(Services.GetService<IGuiService>().GetGuiPanel<ArmyActionModalPanel>().IsVisible);
             }
             finally
             {
@@ -153,7 +155,7 @@ namespace Tests
                 army.SetPropertyBaseValue(SimulationProperties.TeleportationRange, 2f);
                 Assert.Empty(ActionTests.Refusals(teleport, army));
 
-                this.OpenCursor(teleport, army);
+                this.ClickAction(teleport, army);
                 Cursor cursor = this.CursorService.CurrentCursor;
                 Assert.IsType<ArmyActionTeleportInRangeWorldCursor>(cursor);
 
@@ -244,14 +246,14 @@ namespace Tests
                 Assert.Empty(ActionTests.Refusals(settle, army));
 
                 // A tile of a city is no place to settle: nothing is ordered.
-                this.OpenCursor(settle, army);
+                this.ClickAction(settle, army);
                 this.scene.ClickAt(this.scene.City.WorldPosition);
                 this.scene.RunGame(() => true);
                 Assert.True(kaiju.OnArmyMode());
 
                 // In another region, a free tile: the army walks there, then settles.
                 WorldPosition destination = this.WorldPositionning.GetRegion(new WorldPosition(4, 2)).WorldPositions.Where(tile => KaijuCouncil.IsPositionValidForSettleKaiju(tile, kaiju)).OrderBy(tile => this.WorldPositionning.GetDistance(tile, army.WorldPosition)).First();
-                this.OpenCursor(settle, army);
+                this.ClickAction(settle, army);
                 this.scene.ClickAt(destination);
                 this.scene.RunGame(() => this.Player.GetAgency<DepartmentOfTransportation>().ArmiesWithPendingGoToInstructions.Any(instruction => instruction.ArmyGUID == army.GUID));
                 for (int turn = 0; turn < 3 && kaiju.OnArmyMode(); turn++)
@@ -296,17 +298,9 @@ namespace Tests
 
                 // A click on the fleet's tile selects it; its action's cursor picks the fortress
                 // that a click points at, not a tile with none.
-                this.scene.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArmyWorldCursorTarget>().Any(target => target.WorldArmy != null && target.WorldArmy.Army == fleet) && UnityEngine.Object.FindObjectsOfType<PointOfInterestCursorTarget>().Any(target => target.WorldPointOfInterest != null && target.WorldPointOfInterest.PointOfInterest == fortress.PointOfInterest));
-                this.scene.ClickAt(fleet.WorldPosition);
-                ArmyWorldCursor armyWorldCursor = this.CursorService.CurrentCursor as ArmyWorldCursor;
-                Assert.Same(fleet, armyWorldCursor.Army);
-
                 // The selected fleet's list of actions runs the transfer, which opens its cursor.
-                ArmyActionModalPanel actions = Services.GetService<IGuiService>().GetGuiPanel<ArmyActionModalPanel>();
-                Assert.True(actions.IsVisible);
-                ArmyActionLine line = actions.ActionsTable.GetChildren<ArmyActionLine>(true).Single(item => item.ArmyAction == transfer);
-                Assert.True(line.ActionButton.AgeTransform.Enable);
-                line.ActionButton.Activate();
+                this.scene.RunUntil(() => UnityEngine.Object.FindObjectsOfType<PointOfInterestCursorTarget>().Any(target => target.WorldPointOfInterest != null && target.WorldPointOfInterest.PointOfInterest == fortress.PointOfInterest));
+                this.ClickAction(transfer, fleet);
                 Cursor cursor = this.CursorService.CurrentCursor;
                 Assert.IsType<ArmyActionTargetSelectionWorldCursor>(cursor);
                 this.scene.ClickAt(new WorldPosition(0, 8));
@@ -355,14 +349,17 @@ namespace Tests
         }
 
         /// <summary>
-        /// Opens an action's cursor as the army's action list would: the cursor that the action's
-        /// attribute names, with the army and the action.
+        /// Runs an action, or opens its cursor, as the player does: a click on the army's tile
+        /// selects it, and a click on the action's line of its list.
         /// </summary>
-        private void OpenCursor(ArmyAction armyAction, Army army)
+        private void ClickAction(ArmyAction armyAction, Army army)
         {
-            WorldPlacementCursorAttribute attribute = (WorldPlacementCursorAttribute)armyAction.GetType().GetCustomAttributes(typeof(WorldPlacementCursorAttribute), true).Single();
-            this.CursorService.Backup();
-            this.CursorService.ChangeCursor(attribute.Type, army, armyAction);
+            this.scene.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArmyWorldCursorTarget>().Any(target => target.WorldArmy != null && target.WorldArmy.Army == army));
+            this.scene.ClickAt(army.WorldPosition);
+            Assert.Same(army, ((ArmyWorldCursor)this.CursorService.CurrentCursor).Army);
+            ArmyActionLine line = Services.GetService<IGuiService>().GetGuiPanel<ArmyActionModalPanel>().ActionsTable.GetChildren<ArmyActionLine>(true).Single(item => item.AgeTransform.Visible && item.ArmyAction == armyAction);
+            Assert.True(line.ActionButton.AgeTransform.Enable);
+            line.ActionButton.Activate();
         }
 
         private void Execute(ArmyAction armyAction, Army army, params object[] parameters)

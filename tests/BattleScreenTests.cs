@@ -102,6 +102,8 @@ namespace Tests
             Assert.Equal(Tuple.Create(-40f, "+5", true), Tuple.Create(heal.Item3, heal.Item4, heal.Item5));
             Assert.Equal(Tuple.Create(0f, "-10", false), Tuple.Create(hit.Item3, hit.Item4, hit.Item5));
             this.RunFrames(() => worldEncounter.Encounter == null);
+            this.scene.Disband(army);
+            this.scene.Disband(kaiju);
         }
 
         [Fact]

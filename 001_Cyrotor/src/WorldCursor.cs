@@ -36,7 +36,8 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 	/// <summary>
 	/// Gets or sets the tile under the mouse (the engine's picking is not rebuilt: the player or a
 	/// test sets it, as it sets the input); the cursor targets on that tile become the highlighted
-	/// ones, then the change goes out.
+	/// ones, an army's first, as the picking hits what stands on the ground before the ground
+	/// (a district, a point of interest, a kaiju's garrison); then the change goes out.
 	/// </summary>
 	public static WorldPosition HighlightedWorldPosition
 	{
@@ -54,7 +55,7 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 			ICursorTargetService cursorTargetService = Services.GetService<ICursorTargetService>();
 			if (cursorTargetService != null)
 			{
-				cursorTargetService.Highlight(UnityEngine.Object.FindObjectsOfType<CursorTarget>().Where((CursorTarget cursorTarget) => value.IsValid && cursorTarget.gameObject.activeInHierarchy && cursorTarget is IWorldPositionable && ((IWorldPositionable)cursorTarget).WorldPosition == value).ToArray());
+				cursorTargetService.Highlight(UnityEngine.Object.FindObjectsOfType<CursorTarget>().Where((CursorTarget cursorTarget) => value.IsValid && cursorTarget.gameObject.activeInHierarchy && cursorTarget is IWorldPositionable && ((IWorldPositionable)cursorTarget).WorldPosition == value).OrderBy((CursorTarget cursorTarget) => (cursorTarget is ArmyWorldCursorTarget) ? 0 : 1).ToArray());
 			}
 			if (WorldCursor.HighlightedWorldPositionChange != null)
 			{
@@ -140,6 +141,20 @@ public class WorldCursor : Cyrotor.Unity.View.Cursor
 		{
 			this.worldViewTechnique = currentTechnique;
 			this.WorldViewTechniqueChange(currentTechnique);
+		}
+	}
+
+	/// <summary>
+	/// A left click that picks nothing takes the cursor back, where the cursor is able to: the
+	/// selection is dropped.
+	/// </summary>
+	protected override void OnCursorClick(MouseButton mouseButton, CursorTarget[] cursorTargets)
+	{
+		base.OnCursorClick(mouseButton, cursorTargets);
+		if (mouseButton == MouseButton.Left && this.IsAbleToBackOnLeftClick && !cursorTargets.Any((CursorTarget cursorTarget) => cursorTarget.ValidateSelection()))
+		{
+			this.CursorTargetService.Select(null);
+			this.Back();
 		}
 	}
 

@@ -41,7 +41,8 @@ namespace Cyrotor.Unity.View
         void ChangeCursor(Type cursorType, params object[] parameters);
 
         /// <summary>
-        /// Drops the kept cursor and changes to the cursor of that type.
+        /// Drops the kept cursor and changes to the cursor of that type, which has none to go
+        /// back to.
         /// </summary>
         void ChangeCursorBack(Type cursorType, params object[] parameters);
     }
@@ -148,6 +149,8 @@ namespace Cyrotor.Unity.View
             this.backup = null;
             this.backupParameters = null;
             this.ChangeCursor(cursorType, parameters);
+            this.previousCursor = null;
+            this.previousParameters = null;
         }
 
         public void Register(CursorTarget cursorTarget)
@@ -165,10 +168,9 @@ namespace Cyrotor.Unity.View
 
         public void Highlight(params CursorTarget[] cursorTargets)
         {
-            foreach (CursorTarget cursorTarget in cursorTargets)
-            {
-                this.Register(cursorTarget);
-            }
+            // The highlighted targets come first, in the order that the picking hit them.
+            this.cursorTargets.RemoveAll(item => cursorTargets.Contains(item));
+            this.cursorTargets.InsertRange(0, cursorTargets);
 
             List<CursorTarget> changed = this.cursorTargets.Where(item => item.Highlighted != cursorTargets.Contains(item)).ToList();
             foreach (CursorTarget cursorTarget in changed)
@@ -224,7 +226,7 @@ namespace Cyrotor.Unity.View
         }
 
         /// <summary>
-        /// A pressed mouse button hands the current cursor the highlighted targets; a left click then selects the first of them that accepts it, or none.
+        /// A pressed mouse button hands the current cursor the highlighted targets, in the order that the picking hit them; a left click then selects the first of them that accepts it, or none.
         /// </summary>
         protected virtual void Update()
         {

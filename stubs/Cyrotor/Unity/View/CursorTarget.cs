@@ -15,7 +15,8 @@ namespace Cyrotor.Unity.View
         void Unregister(CursorTarget cursorTarget);
 
         /// <summary>
-        /// Highlights these targets and no other; the current cursor hears of the change.
+        /// Highlights these targets, in the order that the picking hit them, and no other; the
+        /// current cursor hears of the change.
         /// </summary>
         void Highlight(params CursorTarget[] cursorTargets);
 
