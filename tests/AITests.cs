@@ -107,6 +107,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AnArmyOfMantasGetsItsMantaCommanderWhoseMissionGivesItOrders()
+        {
+            Army army = this.scene.CreateArmy(this.Empire, 1, new WorldPosition(5, 5), "UnitDesignManta");
+            try
+            {
+                this.PlayAITurn();
+                AICommander_Manta commander = this.AIPlayer.GetEntity<AIEntity_Empire>().Commanders.OfType<AICommander_Manta>().Single();
+                Assert.Equal(army.GUID, commander.ForceArmyGUID);
+                Assert.Same(commander.Missions.Single(), AIScheduler.Services.GetService<IAIDataRepositoryAIHelper>().GetAIData<AIData_Army>(army.GUID).CommanderMission);
+                Assert.NotEqual(new WorldPosition(5, 5), army.WorldPosition);
+            }
+            finally
+            {
+                this.scene.Disband(army);
+                this.PlayAITurn();
+                Assert.Empty(this.AIPlayer.GetEntity<AIEntity_Empire>().Commanders);
+            }
+        }
+
+        [Fact]
         public void TheCityToFortifyIsRefusedToAnArmyOnlyWhenTheFortifyActionRefusesIt()
         {
             City city = this.scene.City;

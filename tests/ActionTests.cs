@@ -149,12 +149,7 @@ namespace Tests
             ArmyAction_TeleportInRange teleport = (ArmyAction_TeleportInRange)Databases.GetDatabase<ArmyAction>().GetValue("ArmyActionTeleportInRange");
             try
             {
-                // With a range of one tile, the action is not offered: it would have no tile.
-                army.SetPropertyBaseValue(SimulationProperties.TeleportationRange, 1f);
-                Assert.Equal(new StaticString[] { ArmyAction_TeleportInRange.NotEnoughRange }, ActionTests.Refusals(teleport, army));
-                army.SetPropertyBaseValue(SimulationProperties.TeleportationRange, 2f);
-                Assert.Empty(ActionTests.Refusals(teleport, army));
-
+                // The data gives an army a range of two tiles: its list runs the action.
                 this.ClickAction(teleport, army);
                 Cursor cursor = this.CursorService.CurrentCursor;
                 Assert.IsType<ArmyActionTeleportInRangeWorldCursor>(cursor);
@@ -171,9 +166,38 @@ namespace Tests
                 Assert.NotSame(cursor, this.CursorService.CurrentCursor);
                 Assert.False(army.HasEnoughActionPoint(1f));
                 Assert.Contains(ArmyActionWithCooldown.NoCanDoWhileCooldownInProgress, ActionTests.Refusals(teleport, army));
+
+                // With a range of one tile, the action is not offered: it would have no tile.
+                army.SetPropertyBaseValue(SimulationProperties.TeleportationRange, 1f);
+                Assert.Equal(new StaticString[] { ArmyAction_TeleportInRange.NotEnoughRange }, ActionTests.Refusals(teleport, army));
             }
             finally
             {
+                this.scene.Disband(army);
+            }
+        }
+
+        [Fact]
+        public void AnArmyOfSettlersPillagesTheImprovedPointOfInterestOfAnotherEmpireFromItsList()
+        {
+            PointOfInterest pointOfInterest = this.scene.ForeignCity.Region.PointOfInterests.Single(point => point.PointOfInterestImprovement != null);
+            Army army = this.scene.CreateArmy(this.Player, 1, new WorldPosition(2, 9), "UnitDesignSettler");
+            this.scene.RunUntil(() => !army.IsMoving);
+            ArmyAction pillage = Databases.GetDatabase<ArmyAction>().GetValue("ArmyActionTogglePillage");
+            try
+            {
+                // Its settler may resettle where no city stands; next to the point, its list
+                // runs the pillage, whose cursor takes the point.
+                Assert.Empty(ActionTests.Refusals(Databases.GetDatabase<ArmyAction>().GetValue("ArmyActionResettle"), army));
+                this.ClickAction(pillage, army);
+                Assert.IsType<ArmyActionTargetSelectionWorldCursor>(this.CursorService.CurrentCursor);
+                this.scene.ClickAt(pointOfInterest.WorldPosition);
+                this.scene.RunGame(() => army.IsPillaging);
+                Assert.Equal(army.GUID, pointOfInterest.ArmyPillaging);
+            }
+            finally
+            {
+                this.Post(new OrderTogglePillage(0, army.GUID));
                 this.scene.Disband(army);
             }
         }

@@ -73,7 +73,7 @@ namespace Tests
                 Assert.Equal(new GuiEmpire(kaiju.Region.Owner).GetImageTexture(GuiPanel.IconSize.LogoSmall, kaiju.Empire).name, regionPanel.ControllingEmpireImage.Image.name);
                 Assert.True(controlPanel.IsVisible);
                 Assert.Same(kaiju.KaijuGarrison, garrisonPanel.KaijuGarrison);
-                Assert.Equal(string.Format("{0} unit of {1}", kaiju.KaijuGarrison.CurrentUnitSlot, kaiju.KaijuGarrison.MaximumUnitSlot), garrisonPanel.Title.Text);
+                Assert.Equal("1 unit of 4", garrisonPanel.Title.Text);
 
                 // The kaiju rises as an army, which takes its monster: the screen shown again has
                 // no owner's column.

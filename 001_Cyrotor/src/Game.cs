@@ -250,7 +250,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 	}
 
 	/// <summary>
-	/// Places the points of interest that the world file lists, each in the region of its tile.
+	/// Places the points of interest that the world file lists, each in the region of its tile,
+	/// with the improvement it names, if any.
 	/// </summary>
 	private void PlacePointsOfInterest(XElement worldFile)
 	{
@@ -265,7 +266,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 			};
 			PointOfInterest pointOfInterest = new PointOfInterest(repository.GenerateGUID(), definition)
 			{
-				Region = worldPositionning.GetRegion(definition.WorldPosition)
+				Region = worldPositionning.GetRegion(definition.WorldPosition),
+				PointOfInterestImprovement = (element.Attribute("Improvement") == null) ? null : Databases.GetDatabase<DepartmentOfIndustry.ConstructibleElement>(true).GetValue((string)element.Attribute("Improvement"))
 			};
 			pointOfInterest.AddDescriptor(descriptors.GetValue("ClassPointOfInterest"), true);
 			pointOfInterest.Region.PointOfInterests = pointOfInterest.Region.PointOfInterests.Concat(new PointOfInterest[] { pointOfInterest }).ToArray();
@@ -284,7 +286,8 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 	}
 
 	/// <summary>
-	/// Makes a unit of each listed design of the empire, registered in the game.
+	/// Makes a unit of each listed design of the empire (hidden ones included), registered in the
+	/// game.
 	/// </summary>
 	private Unit[] CreateUnits(Empire empire, string designNames)
 	{
@@ -293,7 +296,7 @@ public class Game : Cyrotor.Unity.Game.Game, IXmlSerializable
 		List<Unit> units = new List<Unit>();
 		foreach (string designName in (designNames ?? string.Empty).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
 		{
-			UnitDesign unitDesign = unitDesignDatabase.GetAvailableUnitDesignsAsEnumerable().First((UnitDesign design) => design.Name == designName);
+			UnitDesign unitDesign = unitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable().First((UnitDesign design) => design.Name == designName);
 			Unit unit = DepartmentOfDefense.CreateUnitByDesign(repository.GenerateGUID(), unitDesign);
 			repository.Register(unit);
 			units.Add(unit);

@@ -18,8 +18,9 @@ public class KaijuCouncil : Agency
 	public Kaiju Kaiju { get; set; }
 
 	/// <summary>
-	/// Spawns the empire's kaiju on a tile: a garrison of its monster, in the tile's region, which
-	/// becomes the empire's region.
+	/// Spawns the empire's kaiju on a tile: a garrison of its monster (the garrison, as the kaiju,
+	/// holds the kaiju's class, with its slots), in the tile's region, which becomes the empire's
+	/// region.
 	/// </summary>
 	public Kaiju SpawnKaiju(WorldPosition worldPosition)
 	{
@@ -30,6 +31,7 @@ public class KaijuCouncil : Agency
 		{
 			Kaiju = kaiju
 		};
+		kaiju.KaijuGarrison.AddDescriptor(base.SimulationDescriptorDatabase.GetValue(KaijuCouncil.ClassKaiju), true);
 		UnitDesign monsterDesign = kaijuEmpire.FindMonsterDesign(false);
 		if (monsterDesign != null)
 		{

@@ -31,6 +31,12 @@ public class Unit : SimulationObjectWrapper, IGameEntity, IPathfindingContextPro
 		this.GUID = guid;
 		this.UnitDesign = unitDesign;
 		this.AppliedBoosts = new List<StaticString>();
+		// The unit has the abilities of its design.
+		foreach (StaticString ability in unitDesign.UnitAbilityReferences ?? Enumerable.Empty<Cyrotor.Unity.Xml.XmlNamedReference>())
+		{
+			UnitAbilityReferenceCount unitAbilityReferenceCount;
+			this.AddUnitAbility(new UnitAbilityReference(ability), out unitAbilityReferenceCount);
+		}
 	}
 
 	public GameEntityGUID GUID { get; private set; }

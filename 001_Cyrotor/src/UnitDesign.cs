@@ -38,6 +38,13 @@ public class UnitDesign : ConstructibleElement, ICloneable
 	public XmlNamedReference UnitBodyDefinitionReference { get; set; }
 
 	/// <summary>
+	/// Gets or sets the abilities that the design gives its units (UnitAbilityResettle...), or
+	/// null.
+	/// </summary>
+	[XmlElement("UnitAbilityReference")]
+	public XmlNamedReference[] UnitAbilityReferences { get; set; }
+
+	/// <summary>
 	/// Gets or sets the tags, written as one space-separated list.
 	/// </summary>
 	[XmlAttribute("Tags")]
