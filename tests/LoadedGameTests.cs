@@ -94,6 +94,7 @@ namespace Tests
                 City city = loaded.Game.Empires[0].GetAgency<DepartmentOfTheInterior>().MainCity;
                 Assert.Equal(this.scene.City.GetPropertyValue(SimulationProperties.Population), city.GetPropertyValue(SimulationProperties.Population));
                 Assert.Equal(this.scene.City.GetPropertyValue(SimulationProperties.CityGrowthStock), city.GetPropertyValue(SimulationProperties.CityGrowthStock));
+                Assert.Equal(new[] { "PointOfInterestImprovementExtractor" }, loaded.Game.World.Regions.SelectMany(region => region.PointOfInterests).Where(pointOfInterest => pointOfInterest.PointOfInterestImprovement != null).Select(pointOfInterest => pointOfInterest.PointOfInterestImprovement.Name.ToString()));
             }
             finally
             {

@@ -1,5 +1,6 @@
 using System;
 using Cyrotor;
+using Cyrotor.Unity.Framework;
 using Cyrotor.Unity.Simulation;
 using Cyrotor.Xml;
 using Cyrotor.Xml.Serialization;
@@ -116,6 +117,8 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 		{
 			WorldPosition = new WorldPosition(reader.GetAttribute<short>("Row"), reader.GetAttribute<short>("Column"))
 		};
+		string improvement = reader.GetAttribute("Improvement");
+		this.PointOfInterestImprovement = string.IsNullOrEmpty(improvement) ? null : Databases.GetDatabase<DepartmentOfIndustry.ConstructibleElement>(true).GetValue(improvement);
 		base.ReadXml(reader);
 	}
 
@@ -126,6 +129,10 @@ public class PointOfInterest : SimulationObjectWrapper, IGameEntityWithWorldPosi
 		writer.WriteAttributeString<ulong>("CreepingNodeGUID", this.CreepingNodeGUID);
 		writer.WriteAttributeString<short>("Row", this.WorldPosition.Row);
 		writer.WriteAttributeString<short>("Column", this.WorldPosition.Column);
+		if (this.PointOfInterestImprovement != null)
+		{
+			writer.WriteAttributeString("Improvement", this.PointOfInterestImprovement.Name);
+		}
 		base.WriteXml(writer);
 	}
 
