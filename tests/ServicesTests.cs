@@ -85,7 +85,8 @@ namespace Tests
             MetaPanelKaiju screen = gui.GetGuiPanel<MetaPanelKaiju>();
             KaijuResearchModalPanel research = gui.GetGuiPanel<KaijuResearchModalPanel>();
             screen.Show(kaiju);
-            screen.GetComponentsInChildren<KaijuMonsterPanel>().Single().GetComponentsInChildren<AgeControlButton>().Single().Activate();
+            AgeControlButton researchButton = screen.GetComponentsInChildren<KaijuMonsterPanel>().Single().GetComponentsInChildren<AgeControlButton>().Single();
+            researchButton.Activate();
             Assert.True(research.IsVisible);
             TechnologyFrame frame = research.KaijuUnlocksFrame.TechnologiesContainer.GetChildren<TechnologyFrame>(false).Single();
             Assert.Same(strength, frame.Technology);
@@ -98,7 +99,8 @@ namespace Tests
             Assert.Equal(1f, frame.AgeTransform.Alpha);
             Assert.Equal(money - 20f, empire.GetPropertyValue("EmpireMoney"));
             Assert.DoesNotContain(strength, kaijuTechs.OwnedKaijuTechs);
-            research.Hide(true);
+            researchButton.Activate();
+            Assert.False(research.IsVisible);
             screen.Hide(true);
 
             // An order that the empire cannot pay is refused.

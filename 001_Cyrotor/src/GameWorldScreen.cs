@@ -33,14 +33,15 @@ public class GameWorldScreen : GuiPanel
 	}
 
 	/// <summary>
-	/// Shown again, the world screen takes the place of the player's screen shown over it.
+	/// Shown again, the world screen takes the place of the player's screen and modal panels
+	/// shown over it.
 	/// </summary>
 	protected override IEnumerator OnShow(params object[] parameters)
 	{
 		yield return base.OnShow(parameters);
-		foreach (GuiPlayerControllerScreen screen in UnityEngine.Object.FindObjectsOfType<GuiPlayerControllerScreen>().Where((GuiPlayerControllerScreen panel) => panel.IsVisible))
+		foreach (GuiPlayerControllerPanel panel in UnityEngine.Object.FindObjectsOfType<GuiPlayerControllerPanel>().Where((GuiPlayerControllerPanel panel) => panel.IsVisible && (panel is GuiPlayerControllerScreen || panel is GuiPlayerControllerModalPanel)))
 		{
-			screen.Hide(false);
+			panel.Hide(false);
 		}
 	}
 
