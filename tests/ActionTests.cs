@@ -74,7 +74,12 @@ namespace Tests
                 Assert.False(army.HasEnoughActionPoint(1f));
                 Assert.Equal(new StaticString[] { ArmyActionWithCooldown.NoCanDoWhileCooldownInProgress }, ActionTests.Refusals(fortify, army));
 
-                // A click on an empty tile takes the army's cursor back, with its list.
+                // A click on an empty tile takes the cursor back, to each cursor before it in turn:
+                // from the city's, the army's; from the army's, the world's, without the list.
+                this.scene.ClickAt(city.WorldPosition);
+                Assert.Equal(typeof(DistrictWorldCursor), this.CursorService.CurrentCursor.GetType());
+                this.scene.ClickAt(new WorldPosition(0, 9));
+                Assert.Equal(typeof(ArmyWorldCursor), this.CursorService.CurrentCursor.GetType());
                 this.scene.ClickAt(new WorldPosition(0, 9));
                 Assert.Equal(typeof(WorldCursor), this.CursorService.CurrentCursor.GetType());
                 Assert.False(Services.GetService<IGuiService>().GetGuiPanel<ArmyActionModalPanel>().IsVisible);

@@ -73,7 +73,8 @@ namespace Cyrotor.Unity.View
         }
 
         /// <summary>
-        /// Returns to the kept cursor, or else to the cursor that was active before this one.
+        /// Returns to the kept cursor, or else to the cursors that were active before this one, the
+        /// last first.
         /// </summary>
         protected bool Back()
         {
@@ -110,9 +111,11 @@ namespace Cyrotor.Unity.View
 
         private object[] backupParameters;
 
-        private Cursor previousCursor;
-
-        private object[] previousParameters;
+        /// <summary>
+        /// The cursors that were active before the current one, the last on top, with their
+        /// parameters: going back returns to them in turn.
+        /// </summary>
+        private readonly Stack<KeyValuePair<Cursor, object[]>> history = new Stack<KeyValuePair<Cursor, object[]>>();
 
         private object[] currentParameters;
 
@@ -149,8 +152,7 @@ namespace Cyrotor.Unity.View
             this.backup = null;
             this.backupParameters = null;
             this.ChangeCursor(cursorType, parameters);
-            this.previousCursor = null;
-            this.previousParameters = null;
+            this.history.Clear();
         }
 
         public void Register(CursorTarget cursorTarget)
@@ -210,18 +212,23 @@ namespace Cyrotor.Unity.View
                 return false;
             }
 
-            Cursor target = this.backup ?? this.previousCursor;
-            object[] parameters = this.backup != null ? this.backupParameters : this.previousParameters;
-            if (target == null || target == cursor)
+            Cursor target = this.backup;
+            object[] parameters = this.backupParameters;
+            while (target == null || target == cursor)
             {
-                return false;
+                if (this.history.Count == 0)
+                {
+                    return false;
+                }
+
+                KeyValuePair<Cursor, object[]> previous = this.history.Pop();
+                target = previous.Key;
+                parameters = previous.Value;
             }
 
             this.backup = null;
             this.backupParameters = null;
-            this.Activate(target, parameters);
-            this.previousCursor = null;
-            this.previousParameters = null;
+            this.Activate(target, parameters, false);
             return true;
         }
 
@@ -253,17 +260,16 @@ namespace Cyrotor.Unity.View
             }
         }
 
-        private void Activate(Cursor cursor, object[] parameters)
+        private void Activate(Cursor cursor, object[] parameters, bool remember = true)
         {
             Cursor current = this.CurrentCursor;
             if (current != null)
             {
                 this.CurrentCursor = null;
                 current.OnCursorActivate(false);
-                if (current != cursor)
+                if (current != cursor && remember)
                 {
-                    this.previousCursor = current;
-                    this.previousParameters = this.currentParameters;
+                    this.history.Push(new KeyValuePair<Cursor, object[]>(current, this.currentParameters));
                 }
             }
 
