@@ -3,6 +3,7 @@ namespace Tests
     using System.Linq;
     using System.Xml;
 
+    using Cyrotor.Interop.Steamworks;
     using Cyrotor.Unity.Framework;
     using Cyrotor.Unity.View;
 
@@ -57,6 +58,35 @@ namespace Tests
             Assert.False(screen.IsVisible);
             Assert.Null(screen.City);
             Assert.True(CityScreenTests.GuiService.GetGuiPanel<CityLabelLayerPanel>().IsVisible);
+        }
+
+        [Fact]
+        public void WithPack20TheScreenOfACityInTheKaijusRegionHasItsInfluenceButtonWhichSelectsAndCentresTheKaiju()
+        {
+            Kaiju kaiju = this.scene.GameClient.Game.Empires.OfType<KaijuEmpire>().Single().GetAgency<KaijuCouncil>().Kaiju;
+            City city = this.scene.ForeignCity;
+            MetaPanelCity screen = CityScreenTests.GuiService.GetGuiPanel<MetaPanelCity>();
+
+            // The city stands in the kaiju's region, whose effects are registered again at each
+            // turn's beginning (another test may have set the kaiju free or founded the city again).
+            this.scene.PlayTurn();
+            Assert.NotEmpty(city.GetRegionalEffects());
+            SteamAPI.SteamApps.Subscribe(988450u);
+            try
+            {
+                CityScreenTests.GuiService.Show(typeof(MetaPanelCity), city);
+                KaijuInfluencePanel panel = screen.KaijuInfluencePanel;
+                Assert.True(panel.IsVisible);
+                Assert.Equal(new[] { true, false, false }, new[] { panel.KaijuAButton, panel.KaijuBButton, panel.KaijuCButton }.Select(button => button.AgeTransform.Visible));
+
+                this.scene.AssertShowsKaiju(kaiju, () => panel.KaijuAButton.Activate());
+                Assert.False(panel.IsVisible);
+            }
+            finally
+            {
+                SteamAPI.SteamApps.Unsubscribe(988450u);
+                screen.Hide(true);
+            }
         }
 
         [Fact]

@@ -89,7 +89,7 @@ namespace Tests
                 Assert.Same(city, actions.City);
                 Assert.Equal(new[] { true, false }, actions.ActionsTable.GetChildren().Select(line => line.Enable));
                 float money = player.GetPropertyValue("EmpireMoney");
-                actions.gameObject.SendMessage("OnActionCB", actions.ActionsTable.GetChildren()[0].gameObject);
+                actions.ActionsTable.GetChildren()[0].transform.Find("ActionButton").GetComponent<AgeControlButton>().Activate();
                 this.scene.RunGame(() => antiSpyResult != null);
                 Assert.Equal(money + 10f, player.GetPropertyValue("EmpireMoney"));
                 Assert.Same(city.Empire, antiSpyResult.Empire);

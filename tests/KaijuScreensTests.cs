@@ -305,7 +305,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ATamedKaijuPopsUpItsNotificationNamingTheKaijuAndItsTamerAndItsToggleSwitchesItsOption()
+        public void ATamedKaijuPopsUpItsNotificationNamingTheKaijuAndItsTamerItsToggleSwitchesItsOptionAndItsButtonShowsTheKaiju()
         {
             IGuiNotificationSettingsService options = Services.GetService<IGuiNotificationSettingsService>();
             NotificationPanelKaijuTamed panel = KaijuScreensTests.GuiService.GetGuiPanel<NotificationPanelKaijuTamed>();
@@ -324,7 +324,11 @@ namespace Tests
                     Assert.True(toggle.State);
                     toggle.Switch();
                     Assert.False(options.AutoPopupNotificationKaijuTamed);
-                    panel.Hide(true);
+
+                    // Its show-location button selects the kaiju, whose screen opens, and centres
+                    // the view on it.
+                    this.scene.AssertShowsKaiju(kaiju, () => panel.transform.Find("ShowLocationButton").GetComponent<AgeControlButton>().Activate());
+                    Assert.False(panel.IsVisible);
                 });
             }
             finally

@@ -141,6 +141,37 @@ namespace Tests
         }
 
         /// <summary>
+        /// Clicks a control that shows a kaiju: the view centres on the tile of its troops (the
+        /// camera looks straight at it) and selects them, whose cursor opens the kaiju's screen.
+        /// A click on an empty tile drops the selection before (another test may have left the
+        /// kaiju selected) and takes the cursor back after; the camera is put back.
+        /// </summary>
+        public void AssertShowsKaiju(Kaiju kaiju, Action click)
+        {
+            this.ClickAt(new WorldPosition(0, 9));
+            UnityEngine.Transform camera = Services.GetService<Cyrotor.Unity.View.IViewService>().CurrentView.CameraController.Camera.transform;
+            UnityEngine.Vector3 position = camera.position;
+            IGlobalPositionningService globalPositionning = ((WorldView)Services.GetService<Cyrotor.Unity.View.IViewService>().CurrentView).CurrentWorldViewTechnique.GetService<IGlobalPositionningService>();
+            Func<UnityEngine.Vector3> seen = () => UnityEngine.Quaternion.Inverse(camera.rotation) * (globalPositionning.Get3DPosition(kaiju.WorldPosition) - camera.position);
+            try
+            {
+                Assert.NotEqual(0f, seen().x, 3);
+                click();
+                Assert.Equal(0f, seen().x, 3);
+                Assert.Equal(0f, seen().y, 3);
+                Assert.IsType<KaijuWorldCursor>(Services.GetService<Cyrotor.Unity.View.ICursorService>().CurrentCursor);
+                MetaPanelKaiju screen = Services.GetService<IGuiService>().GetGuiPanel<MetaPanelKaiju>();
+                Assert.True(screen.IsVisible);
+                Assert.Same(kaiju, screen.Kaiju);
+            }
+            finally
+            {
+                this.ClickAt(new WorldPosition(0, 9));
+                camera.position = position;
+            }
+        }
+
+        /// <summary>
         /// Ends the turn as the player would, once the AI has played it, and runs the game (the
         /// scene's, unless another client is given) until the next one is played.
         /// </summary>

@@ -75,11 +75,11 @@ public class EspionageActionPanel : GuiPanel
 	}
 
 	/// <summary>
-	/// A clicked line runs its action.
+	/// A line whose button is clicked runs its action.
 	/// </summary>
 	private void OnActionCB(GameObject obj)
 	{
-		int index = this.ActionsTable.GetChildren().FindIndex((AgeTransform child) => child.gameObject == obj);
+		int index = this.ActionsTable.GetChildren().FindIndex((AgeTransform child) => child.transform == obj.transform.parent);
 		if (!this.interactionEnabled || index < 0 || index >= this.infiltrationActions.Count || !this.ActionsTable.GetChildren()[index].Enable)
 		{
 			return;

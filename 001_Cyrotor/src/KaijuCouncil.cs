@@ -20,13 +20,18 @@ public class KaijuCouncil : Agency
 	/// <summary>
 	/// Spawns the empire's kaiju on a tile: a garrison of its monster (the garrison, as the kaiju,
 	/// holds the kaiju's class, with its slots), in the tile's region, which becomes the empire's
-	/// region.
+	/// region. The kaiju holds its faction's descriptors too, its kind's tag (Kaiju1 to Kaiju3)
+	/// among them.
 	/// </summary>
 	public Kaiju SpawnKaiju(WorldPosition worldPosition)
 	{
 		KaijuEmpire kaijuEmpire = (KaijuEmpire)base.Empire;
 		Kaiju kaiju = new Kaiju(base.GameEntityRepositoryService.GenerateGUID(), kaijuEmpire);
 		kaiju.AddDescriptor(base.SimulationDescriptorDatabase.GetValue(KaijuCouncil.ClassKaiju), true);
+		foreach (Cyrotor.Unity.Xml.XmlNamedReference reference in kaijuEmpire.Faction.Descriptors ?? new Cyrotor.Unity.Xml.XmlNamedReference[0])
+		{
+			kaiju.AddDescriptor(base.SimulationDescriptorDatabase.GetValue(reference.Name), true);
+		}
 		kaiju.KaijuGarrison = new KaijuGarrison(base.GameEntityRepositoryService.GenerateGUID(), worldPosition)
 		{
 			Kaiju = kaiju

@@ -28,13 +28,48 @@ public class WorldView : Cyrotor.Unity.View.View
 	}
 
 	/// <summary>
+	/// Centres the camera on the target's tile (a world position, or what stands on one: a kaiju
+	/// stands where its active troops do), keeping its height and the way it looks; when asked,
+	/// selects the cursor target of the target's world entity, as a click on it would, so that
+	/// its cursor opens.
+	/// </summary>
+	public override void SelectAndCenter(object target, bool select)
+	{
+		if (this.CurrentWorldViewTechnique == null)
+		{
+			return;
+		}
+		if (target is Kaiju)
+		{
+			target = ((Kaiju)target).GetActiveTroops();
+		}
+		WorldPosition worldPosition = (target is WorldPosition) ? (WorldPosition)target : ((target is IWorldPositionable) ? ((IWorldPositionable)target).WorldPosition : WorldPosition.Invalid);
+		if (worldPosition.IsValid)
+		{
+			Vector3 position = this.CurrentWorldViewTechnique.GetService<IGlobalPositionningService>().Get3DPosition(worldPosition);
+			Transform cameraTransform = base.CameraController.Camera.transform;
+			Vector3 forward = cameraTransform.forward;
+			cameraTransform.position = position - forward * ((cameraTransform.position.y - position.y) / -forward.y);
+		}
+		WorldEntity worldEntity;
+		if (select && target is IGameEntity && this.CurrentWorldViewTechnique.WorldController.TryGetWorldEntity(((IGameEntity)target).GUID, out worldEntity))
+		{
+			CursorTarget cursorTarget = worldEntity.GetComponent<CursorTarget>();
+			if (cursorTarget != null && cursorTarget.ValidateSelection())
+			{
+				Services.GetService<Cyrotor.Unity.View.ICursorTargetService>().Select(cursorTarget);
+			}
+		}
+	}
+
+	/// <summary>
 	/// Entering the view loads its technique; the world cursor is then the cursor, unless another
 	/// is active.
 	/// </summary>
 	protected override IEnumerator OnViewEnter()
 	{
 		yield return base.OnViewEnter();
-		base.CameraController = new WorldViewCameraController(Object.FindObjectOfType<Camera>());
+		base.CameraController = new WorldViewCameraController(this, Object.FindObjectOfType<Camera>());
 		yield return this.LoadWorldViewTechnique(this.CurrentWorldViewTechniqueName ?? WorldView.DefaultWorldViewTechniqueName);
 		Cyrotor.Unity.View.ICursorService cursorService = Services.GetService<Cyrotor.Unity.View.ICursorService>();
 		if (cursorService != null && cursorService.CurrentCursor == null)
