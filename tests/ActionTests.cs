@@ -91,6 +91,32 @@ namespace Tests
         }
 
         [Fact]
+        public void TheListOfTheSelectedArmyFollowsItsArmyWhenItMoves()
+        {
+            Army army = this.CreateArmy(1, new WorldPosition(1, 3));
+            ArmyAction fortify = Databases.GetDatabase<ArmyAction>().GetValue("ArmyActionFortify");
+            ArmyActionModalPanel panel = Services.GetService<IGuiService>().GetGuiPanel<ArmyActionModalPanel>();
+            Func<bool> fortifyEnabled = () => panel.ActionsTable.GetChildren<ArmyActionLine>(true).Single(item => item.AgeTransform.Visible && item.ArmyAction == fortify).ActionButton.AgeTransform.Enable;
+            try
+            {
+                this.scene.PlayTurn();
+                this.scene.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArmyWorldCursorTarget>().Any(target => target.WorldArmy != null && target.WorldArmy.Army == army));
+                this.scene.ClickAt(army.WorldPosition);
+                Assert.True(fortifyEnabled());
+
+                // Off its city's region, the shown list no longer lets it fortify.
+                Assert.Equal(PostOrderResponse.Processed, this.Post(new OrderGoTo(0, army.GUID, new WorldPosition(1, 5))));
+                Assert.Equal(new WorldPosition(1, 5), army.WorldPosition);
+                Assert.False(fortifyEnabled());
+            }
+            finally
+            {
+                this.scene.Disband(army);
+                this.CursorService.ChangeCursorBack(typeof(WorldCursor));
+            }
+        }
+
+        [Fact]
         public void ASiegeIsLaidAndLiftedByItsOrderAndAtPeaceTheWarPanelOpensInstead()
         {
             Empire enemy = this.Game.Empires[1];

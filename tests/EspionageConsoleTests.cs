@@ -242,7 +242,26 @@ namespace Tests
             Assert.Equal("No player is named nobody.", LastLine);
             Assert.Equal(Console.AnnouncementColor, Console.LinesContainer.GetChildren().Last().GetComponent<ConsoleLine>().Label.TintColor);
 
-            Enter("hello all");
+            // Typed key by key, with no error logged; Backspace takes the last character back.
+            System.IO.TextWriter console = System.Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            System.Console.SetOut(log);
+            try
+            {
+                foreach (char key in "hello alll\b")
+                {
+                    Press((KeyCode)key);
+                }
+
+                Assert.Equal("hello all", Console.InputTextfield.AgePrimitiveLabel.Text);
+                Press(KeyCode.Return);
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+
+            Assert.DoesNotContain("Error", log.ToString());
             this.scene.RunGame(() => LastLine.EndsWith("hello all"));
             Assert.EndsWith(string.Format("] #{0}#Player1#REVERT#: hello all", this.scene.GameClient.Game.Empires[0].Color.GetAgeCompatibleColorCode()), LastLine);
 

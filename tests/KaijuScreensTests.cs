@@ -3,6 +3,7 @@ namespace Tests
     using System;
     using System.Linq;
 
+    using Cyrotor.Interop.Steamworks;
     using Cyrotor.Unity.Framework;
     using Cyrotor.Unity.Game.Orders;
 
@@ -106,10 +107,16 @@ namespace Tests
             {
                 MetaPanelKaiju screen = KaijuScreensTests.GuiService.GetGuiPanel<MetaPanelKaiju>();
                 GarrisonControlPanel controlPanel = screen.GetComponentsInChildren<GarrisonControlPanel>().Single();
+
+                // With pack 19 shared (it has no store id of its own), the buttons list their costs.
+                SteamAPI.SteamApps.Subscribe(uint.MaxValue);
                 screen.Show(kaiju);
                 try
                 {
-                    controlPanel.ActionsTable.GetChildren<GarrisonActionButton>(false).Single(item => item.GarrisonAction.Name == "GarrisonActionSetFreeKaiju").ActionButton.Activate();
+                    GarrisonActionButton setFree = controlPanel.ActionsTable.GetChildren<GarrisonActionButton>(false).Single(item => item.GarrisonAction.Name == "GarrisonActionSetFreeKaiju");
+                    setFree.RefreshCanExecute();
+                    Assert.True(setFree.ActionButton.AgeTransform.Enable);
+                    setFree.ActionButton.Activate();
 
                     Assert.True(MessagePanel.Instance.IsVisible);
                     Assert.Equal("%ConfirmOrderReleaseKaiju", MessagePanel.Instance.Message.Text);
@@ -119,6 +126,7 @@ namespace Tests
                 }
                 finally
                 {
+                    SteamAPI.SteamApps.Unsubscribe(uint.MaxValue);
                     screen.Hide(true);
                 }
             });

@@ -253,10 +253,12 @@ namespace Tests
         }
 
         [Fact]
-        public void ASaveThatIsNotValidXmlIsRefusedWithALoggedError()
+        public void ASaveThatCannotBeReadInFullIsRefusedWithALoggedError()
         {
             string path = Path.Combine(Path.GetTempPath(), "ServicesTests.NotXml.xml");
+            string partial = Path.Combine(Path.GetTempPath(), "ServicesTests.Partial.xml");
             File.WriteAllText(path, "<GameSave><Game");
+            File.WriteAllText(partial, "<GameSave><Game Turn=\"1\"><World /><GameEntityRepository /></Game></GameSave>");
             TextWriter console = Console.Out;
             StringWriter log = new StringWriter();
             Console.SetOut(log);
@@ -265,6 +267,7 @@ namespace Tests
                 GameSaveDescriptor gameSaveDescriptor;
                 Assert.False(this.Game.Services.GetService<IGameSerializationService>().TryExtractGameSaveDescriptorFromFile(path, out gameSaveDescriptor));
                 Assert.Null(gameSaveDescriptor);
+                Assert.False(this.Game.Services.GetService<IGameSerializationService>().TryExtractGameSaveDescriptorFromFile(partial, out gameSaveDescriptor));
             }
             finally
             {
@@ -272,6 +275,7 @@ namespace Tests
             }
 
             Assert.Contains("Error: [GameSerialization] Cannot read the save " + path, log.ToString());
+            Assert.Contains("Error: [GameSerialization] The game saved in " + partial + " cannot be read: it holds World GameEntityRepository, not", log.ToString());
         }
 
         /// <summary>

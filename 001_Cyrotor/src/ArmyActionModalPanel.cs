@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using Cyrotor;
 using Cyrotor.Unity.Framework;
+using Cyrotor.Unity.Simulation;
 using Cyrotor.Unity.View;
 using UnityEngine;
 
 /// <summary>
 /// The list of a selected army's actions: a line for each army action that is shown in the
 /// modal panel and not hidden for the army. A line's click runs its action, or opens the world
-/// cursor that the action's placement attribute names, with the army and the action.
+/// cursor that the action's placement attribute names, with the army and the action. The list
+/// follows its army: it is made again each time the army is refreshed (a move, a turn's begin).
 /// </summary>
 public class ArmyActionModalPanel : GuiPanel
 {
@@ -17,7 +19,27 @@ public class ArmyActionModalPanel : GuiPanel
 
 	public Transform ArmyActionLinePrefab;
 
-	public Army Army { get; private set; }
+	private Army army;
+
+	public Army Army
+	{
+		get
+		{
+			return this.army;
+		}
+		private set
+		{
+			if (this.army != null)
+			{
+				this.army.Refreshed -= new SimulationObjectWrapper.PropertiesRefreshedEventHandler(this.Army_Refreshed);
+			}
+			this.army = value;
+			if (this.army != null)
+			{
+				this.army.Refreshed += new SimulationObjectWrapper.PropertiesRefreshedEventHandler(this.Army_Refreshed);
+			}
+		}
+	}
 
 	public override void RefreshContent()
 	{
@@ -63,6 +85,11 @@ public class ArmyActionModalPanel : GuiPanel
 	{
 		this.Army = null;
 		yield return base.OnHide(instant);
+	}
+
+	private void Army_Refreshed(object sender)
+	{
+		this.RefreshContent();
 	}
 
 	/// <summary>

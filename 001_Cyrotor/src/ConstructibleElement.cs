@@ -56,7 +56,8 @@ public class ConstructibleElement : IDatatableElement, ICategoryProvider
 
 	/// <summary>
 	/// Gets or sets the costs as a database writes them: a &lt;Cost ResourceName&gt; each, its
-	/// amount a formula.
+	/// amount a formula. Where the database gives none, the element keeps the costs it was made
+	/// with (a garrison action, an empty list).
 	/// </summary>
 	[XmlElement("Cost")]
 	public CustomConstructionCost[] XmlSerializableCosts
@@ -67,7 +68,7 @@ public class ConstructibleElement : IDatatableElement, ICategoryProvider
 		}
 		set
 		{
-			this.Costs = value;
+			this.Costs = value ?? this.Costs;
 		}
 	}
 

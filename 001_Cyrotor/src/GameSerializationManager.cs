@@ -17,6 +17,11 @@ using Cyrotor.Unity.Game;
 /// </summary>
 public class GameSerializationManager : GameAncillary, IService, IGameSerializationService
 {
+	/// <summary>
+	/// The parts of a saved game, in the order that Game.ReadXml reads them.
+	/// </summary>
+	private static readonly string[] GameParts = new string[] { "World", "GameEntityRepository", "Regions", "Empires", "KaijuTechsManager", "DiplomacyManager", "AIScheduler", "TradeManager" };
+
 	public event EventHandler<GameSavingEventArgs> GameSaving;
 
 	/// <summary>
@@ -126,8 +131,9 @@ public class GameSerializationManager : GameAncillary, IService, IGameSerializat
 	}
 
 	/// <summary>
-	/// Reads a save's descriptor from its file; a file that cannot be read, is not valid XML or
-	/// holds no saved game is refused, with a logged error.
+	/// Reads a save's descriptor from its file; a file that cannot be read, is not valid XML,
+	/// holds no saved game or a game without each part that the game reads is refused, with a
+	/// logged error.
 	/// </summary>
 	public bool TryExtractGameSaveDescriptorFromFile(string outputFilePath, out GameSaveDescriptor gameSaveDescriptor, bool makeCurrent = true)
 	{
@@ -138,6 +144,12 @@ public class GameSerializationManager : GameAncillary, IService, IGameSerializat
 			if (gameSave.Name != "GameSave" || gameSave.Element("Game") == null)
 			{
 				Diagnostics.LogError("[GameSerialization] {0} holds no saved game.", outputFilePath);
+				return false;
+			}
+			string[] parts = gameSave.Element("Game").Elements().Select((XElement part) => part.Name.LocalName).ToArray();
+			if (!parts.SequenceEqual(GameSerializationManager.GameParts))
+			{
+				Diagnostics.LogError("[GameSerialization] The game saved in {0} cannot be read: it holds {1}, not {2}.", outputFilePath, string.Join(" ", parts), string.Join(" ", GameSerializationManager.GameParts));
 				return false;
 			}
 			gameSaveDescriptor = new GameSaveDescriptor(outputFilePath, gameSave);

@@ -43,6 +43,7 @@ public class GarrisonAction : ConstructibleElement
         this.Category = GarrisonAction.ReadonlyCategory;
         this.DefaultClass = "ClassEmpire";
         this.TooltipClass = GarrisonAction.ReadonlyCategory;
+        this.Costs = new IConstructionCost[0];
     }
 
     [XmlElement]

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine's input (Input, KeyCode): there is no keyboard or mouse; keys,
 // mouse buttons and axes are in the state a test or the engine player sets (SetKey,
 // SetMouseButton, SetAxis). A key or button set down (or up) counts as just pressed (or just
-// released) until the end of the next frame.
+// released) until the end of the next frame. The characters typed in a frame (inputString) are
+// those of the printable keys just pressed, in capitals while Shift is held, and '\b' for
+// Backspace.
 namespace UnityEngine
 {
     using System;
@@ -13,6 +15,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
+        Backspace = 8,
         Tab = 9,
         Return = 13,
         Space = 32,
@@ -85,6 +88,27 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value)
         {
             Input.Axes[axisName] = value;
+        }
+
+        /// <summary>
+        /// Gets the characters typed in this frame.
+        /// </summary>
+        public static string inputString
+        {
+            get
+            {
+                string typed = string.Empty;
+                foreach (KeyValuePair<KeyCode, Press> key in Input.Keys)
+                {
+                    if (key.Value.JustChanged(true) && (key.Key == KeyCode.Backspace || (key.Key >= KeyCode.Space && (int)key.Key < 127)))
+                    {
+                        char character = (char)key.Key;
+                        typed += Input.GetKey(KeyCode.LeftShift) ? char.ToUpperInvariant(character) : character;
+                    }
+                }
+
+                return typed;
+            }
         }
 
         public static bool GetKey(KeyCode key)

@@ -211,7 +211,8 @@ public class AgeControlHoverArea : AgeControl
 
 /// <summary>
 /// A text input: its text is held by its label. While it has the focus (and is enabled and
-/// visible), a frame in which keys are pressed (Input) sends OnKeyDownMethod to OnKeyDownObject,
+/// visible), a frame in which keys are pressed (Input) adds the characters typed to the text
+/// (Backspace removes the last one), then sends OnKeyDownMethod to OnKeyDownObject,
 /// and Enter sends OnValidateMethod to OnValidateObject too; when the focus leaves it, it sends
 /// OnFocusLostMethod to OnFocusLostObject.
 /// </summary>
@@ -260,6 +261,12 @@ public class AgeControlTextField : AgeControl
         if (!this.focused || !this.IsActive || !System.Array.Exists(AgeControlTextField.Keys, Input.GetKeyDown))
         {
             return;
+        }
+
+        foreach (char character in Input.inputString)
+        {
+            string text = this.AgePrimitiveLabel.Text;
+            this.AgePrimitiveLabel.Text = (character != '\b') ? text + character : text.Substring(0, System.Math.Max(0, text.Length - 1));
         }
 
         this.Send(this.OnKeyDownObject, this.OnKeyDownMethod);

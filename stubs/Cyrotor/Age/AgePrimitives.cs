@@ -15,11 +15,11 @@ public abstract class AgePrimitive : AgeComponent
 }
 
 /// <summary>
-/// A text. Its text is kept as given ("%Key" texts are localized when shown).
+/// A text. Its text is kept as given ("%Key" texts are localized when shown); it starts empty.
 /// </summary>
 public class AgePrimitiveLabel : AgePrimitive
 {
-    public string Text { get; set; }
+    public string Text { get; set; } = string.Empty;
 
     public AgeFont Font { get; set; } = new AgeFont();
 
