@@ -306,6 +306,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	public override void ReadXml(XmlReader reader)
 	{
 		int num = reader.ReadVersionAttribute();
+		guid = reader.GetAttribute<ulong>("GUID");
 		userDefinedName = reader.GetAttribute("UserDefinedName");
 		Sails = reader.GetAttribute<bool>("Sails");
 		currentAutoAction = reader.GetAttribute<AutoActionsEnum>("AutoAction");
