@@ -397,7 +397,7 @@ public class ArmyAction : ConstructibleElement
 		}
 		Empire empire = army.Empire;
 		Cyrotor.Diagnostics.Assert(empire != null);
-		for (int i = 0; i < this.Costs.Length; i++)
+		for (int i = 0; this.Costs != null && i < this.Costs.Length; i++)
 		{
 			IConstructionCost constructionCost = this.Costs[i];
 			string text = (string)constructionCost.ResourceName;
