@@ -128,7 +128,7 @@ public class ArmyAction_FastTravel : ArmyAction, IArmyActionWithTargetSelection,
 		if (fastTravelNodeGameEntity != null)
 		{
 			global::OrderFastTravel order = new global::OrderFastTravel(army, fastTravelNodeGameEntity.GUID, GetCostInActionPoints());
-			playerController.PostOrder(order, out ticket, null);
+			playerController.PostOrder(order, out ticket, ticketRaisedEventHandler);
 		}
 	}
 
