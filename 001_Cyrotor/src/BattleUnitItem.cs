@@ -294,9 +294,12 @@ public class BattleUnitItem : MonoBehaviour, IComparable, IComparable<BattleUnit
 
 	private void WorldBattleUnit_UnitDie(object sender, WorldBattleUnitDieEventArgs e)
 	{
-		// Tells the selection client that this unit is dying. selectionClient is not null-checked
-		// here.
-		this.selectionClient.SendMessage("OnDyingWorldBattleUnit", this.WorldBattleUnit);
+		// Tells the selection client that this unit is dying. selectionClient may be null and is
+		// checked here.
+		if (this.selectionClient != null)
+		{
+			this.selectionClient.SendMessage("OnDyingWorldBattleUnit", this.WorldBattleUnit);
+		}
 	}
 
 	private void WorldBattleUnitCursorTarget_HighlightChanged(object sender, CursorTargetEventArgs e)
