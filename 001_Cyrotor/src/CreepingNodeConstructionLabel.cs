@@ -230,9 +230,9 @@ public class CreepingNodeConstructionLabel : MonoBehaviour
 			this.LabelGroup.AgeTooltip.Content = this.tooltip;
 		}
 
-		// Only the node owner's empire can use the select button; this assumes both empires are
-		// set.
-		this.SelectButton.AgeTransform.Enable = this.Empire.Index == this.Node.Empire.Index;
+		// Only the node owner's empire can use the select button; this assumes the viewing empire
+		// is set.
+		this.SelectButton.AgeTransform.Enable = this.Node.Empire != null && this.Empire.Index == this.Node.Empire.Index;
 	}
 
 	private void OnDestroy()
