@@ -89,6 +89,10 @@ public class CreepingNodeLabelLayerPanel : LabelLayerPanel<CreepingNodeLabelLaye
         {
            if (component.Node != worldCreepingNode.CreepingNode)
            {
+              if (component.Node != null)
+              {
+                 component.Unbind();
+              }
               component.Bind(worldCreepingNode.CreepingNode, base.GuiService);
               tableitem.Visible = true;
               refreshButtonsContent = true;
@@ -107,6 +111,14 @@ public class CreepingNodeLabelLayerPanel : LabelLayerPanel<CreepingNodeLabelLaye
            {
               component.RefreshContent();
            }
+        }
+        else
+        {
+           if (component.Node != null)
+           {
+              component.Unbind();
+           }
+           tableitem.Visible = false;
         }
      }
   }
