@@ -149,7 +149,7 @@ namespace Cyrotor.Unity.Game.Orders
 		{
 			get
 			{
-				return OrderTameKaiju.AuthenticationPath;
+				return OrderTameUnstunnedKaiju.AuthenticationPath;
 			}
 		}
 
