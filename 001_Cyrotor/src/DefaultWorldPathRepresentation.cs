@@ -93,7 +93,7 @@ public partial class DefaultWorldPathRepresentation
             yield return null;
         }
 
-        if (this.IsReleasing)
+        if (this.IsReleasing || this.pathPointProvider == null)
         {
             yield break;
         }
