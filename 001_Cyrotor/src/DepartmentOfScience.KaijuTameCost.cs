@@ -196,8 +196,8 @@ public class KaijuTameCost : Cyrotor.IO.IBinarySerializable, IConstructionCost
 
 	public void Serialize(BinaryWriter writer)
 	{
-		// activeCost may be null here after a failed era match, so this throws in that state.
-		this.activeCost.Serialize(writer);
+		// activeCost may be null here after a failed era match; an empty entry is written in that state.
+		(this.activeCost ?? new CostDefinition()).Serialize(writer);
 
 		// The count is written as a short, so more than 32767 entries would wrap.
 		writer.Write((short)this.CostDefinitions.Length);
