@@ -132,7 +132,7 @@ public class KaijuUnlockCost : Cyrotor.IO.IBinarySerializable, IConstructionCost
 	public void Serialize(BinaryWriter writer)
 	{
 		this.CustomCost.Serialize(writer);
-		writer.Write(this.LuxuryTier);
+		writer.Write(this.LuxuryTier ?? string.Empty);
 		// Writes the resolved name, so a fallback name is stored as explicit after a round trip.
 		writer.Write(this.ResourceName.ToString());
 		writer.Write(this.DefaultResourceFallback);
