@@ -59,11 +59,11 @@ public class EvaluableMessage_AffinityStrategicBoosterNeed : EvaluableMessage
 	}
 
 	/// <summary>
-	/// This needs a BoosterDefinition, which can be missing after a failed load.
+	/// A BoosterDefinition missing after a failed load is written as an empty name.
 	/// </summary>
 	public override void WriteXml(Cyrotor.Xml.XmlWriter writer)
 	{
-		writer.WriteAttributeString<string>("BoosterDefinitionName", this.BoosterDefinition.Name);
+		writer.WriteAttributeString<string>("BoosterDefinitionName", (this.BoosterDefinition != null) ? this.BoosterDefinition.Name : StaticString.Empty);
 		base.WriteXml(writer);
 	}
 }
