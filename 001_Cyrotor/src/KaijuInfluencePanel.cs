@@ -187,7 +187,14 @@ public class KaijuInfluencePanel : GuiPanel
 			IViewService service = Services.GetService<IViewService>();
 			if (service != null)
 			{
-				service.SelectAndCenter(kaijuAProvidingEffects.KaijuGarrison, true);
+				if (kaijuAProvidingEffects.OnGarrisonMode())
+				{
+					service.SelectAndCenter(kaijuAProvidingEffects.KaijuGarrison, true);
+				}
+				else
+				{
+					service.SelectAndCenter(kaijuAProvidingEffects.KaijuArmy, true);
+				}
 			}
 		}
 	}
@@ -200,7 +207,14 @@ public class KaijuInfluencePanel : GuiPanel
 			IViewService service = Services.GetService<IViewService>();
 			if (service != null)
 			{
-				service.SelectAndCenter(kaijuBProvidingEffects.KaijuGarrison, true);
+				if (kaijuBProvidingEffects.OnGarrisonMode())
+				{
+					service.SelectAndCenter(kaijuBProvidingEffects.KaijuGarrison, true);
+				}
+				else
+				{
+					service.SelectAndCenter(kaijuBProvidingEffects.KaijuArmy, true);
+				}
 			}
 		}
 	}
@@ -213,7 +227,14 @@ public class KaijuInfluencePanel : GuiPanel
 			IViewService service = Services.GetService<IViewService>();
 			if (service != null)
 			{
-				service.SelectAndCenter(kaijuCProvidingEffects.KaijuGarrison, true);
+				if (kaijuCProvidingEffects.OnGarrisonMode())
+				{
+					service.SelectAndCenter(kaijuCProvidingEffects.KaijuGarrison, true);
+				}
+				else
+				{
+					service.SelectAndCenter(kaijuCProvidingEffects.KaijuArmy, true);
+				}
 			}
 		}
 	}
