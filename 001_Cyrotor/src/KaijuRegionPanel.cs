@@ -136,8 +136,8 @@ public class KaijuRegionPanel : GuiPanel
 
     /// <summary>
     /// A Kaiju with no region is treated like no Kaiju, and the panel is cleared instead of bound.
-    /// The OnRegionChanged handler is added every time Bind runs. Binding twice without calling
-    /// Unbind in between therefore subscribes twice.
+    /// The OnRegionChanged handler of a previously bound Kaiju is removed before the handler is
+    /// added to the new one.
     /// </summary>
     public void Bind(Kaiju kaiju)
     {
@@ -147,6 +147,8 @@ public class KaijuRegionPanel : GuiPanel
         }
         else
         {
+            if (this.Kaiju != null)
+                this.Kaiju.OnRegionChanged -= new Kaiju.RegionChangedSignature(this.OnKaijuRegionChanged);
             this.Kaiju = kaiju;
             this.Empire = kaiju.Empire;
             this.Region = kaiju.Region;
@@ -154,11 +156,12 @@ public class KaijuRegionPanel : GuiPanel
             if (this.Kaiju != null)
                 this.Kaiju.OnRegionChanged += new Kaiju.RegionChangedSignature(this.OnKaijuRegionChanged);
 
-            // DepartmentOfScience is only assigned when the Kaiju has a major empire. In every
-            // other case it keeps whatever value it had before. GetVisibleResources calls it
-            // without a null check.
+            // DepartmentOfScience comes from the Kaiju's major empire, and is null when the Kaiju
+            // has none. GetVisibleResources then lists no gated resource.
             if (this.Kaiju.MajorEmpire != null)
                 this.DepartmentOfScience = this.Kaiju.MajorEmpire.GetAgency<DepartmentOfScience>();
+            else
+                this.DepartmentOfScience = null;
 
             this.RefreshContent();
         }
@@ -370,7 +373,7 @@ public class KaijuRegionPanel : GuiPanel
         {
             string technology = string.Empty;
             if (resources[index].PointOfInterestDefinition.TryGetValue((StaticString)"VisibilityTechnology", out technology))
-                if (this.DepartmentOfScience.GetTechnologyState(technology) == DepartmentOfScience.ConstructibleElement.State.Researched)
+                if (this.DepartmentOfScience != null && this.DepartmentOfScience.GetTechnologyState(technology) == DepartmentOfScience.ConstructibleElement.State.Researched)
                     points.Add(resources[index]);
         }
         return points;
