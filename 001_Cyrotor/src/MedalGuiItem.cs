@@ -52,6 +52,10 @@ public class MedalGuiItem : MonoBehaviour
 		this.unlocked = unlocked;
 		DepartmentOfInternalAffairs agency = this.empire.GetAgency<DepartmentOfInternalAffairs>();
 		Diagnostics.Assert(agency != null);
+		if (questJournal != null)
+		{
+			questJournal.Change -= new EventHandler<QuestJournalChangeEventArgs>(this.QuestJournal_Change);
+		}
 		questJournal = agency.QuestJournal;
 		Diagnostics.Assert(questJournal != null);
 		// Subscribes to the journal so a change to this quest redraws the medal.
@@ -197,6 +201,15 @@ public class MedalGuiItem : MonoBehaviour
 		else
 		{
 			MedalImage.AgeTransform.Alpha = 0.5f;
+		}
+	}
+
+	private void OnDestroy()
+	{
+		if (questJournal != null)
+		{
+			questJournal.Change -= new EventHandler<QuestJournalChangeEventArgs>(this.QuestJournal_Change);
+			questJournal = null;
 		}
 	}
 
