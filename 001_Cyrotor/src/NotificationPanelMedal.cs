@@ -98,6 +98,10 @@ public class NotificationPanelMedal : NotificationPanelBase
 		{
 			this.SetHeader();
 			this.LoadQuest();
+			if (this.MedalQuest == null)
+			{
+				yield break;
+			}
 			this.LoadMedalImage();
 			this.LoadSummary();
 			this.LoadStep();
