@@ -68,7 +68,12 @@ public class NotificationPanelMedalCompleted : NotificationPanelMedal
 
 	protected override void LoadSummary()
 	{
-		// Outcome is read without a null check, so this needs a QuestGuiElement for the quest.
+		// Outcome is read only when the quest has a QuestGuiElement.
+		if (this.questGuiElement == null)
+		{
+			Cyrotor.Diagnostics.LogError("Missing QuestGuiElement");
+			return;
+		}
 		this.MedalDescription.Show(this.MedalQuest, "%QuestOutcomeTitle", this.questGuiElement.Outcome);
 	}
 	#endregion
