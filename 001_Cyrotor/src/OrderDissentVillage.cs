@@ -62,7 +62,7 @@ public class OrderDissentVillage : Order
             }
         }
         writer.Write(this.NumberOfUnitsToSpawnInGarrison);
-        writer.Write(this.UnitDesignName);
+        writer.Write(this.UnitDesignName ?? string.Empty);
         writer.Write(this.UnitLevel);
         if (this.NumberOfUnitsToSpawnInGarrison != 0)
         {
