@@ -396,7 +396,7 @@ public class Region : IXmlSerializable, IBinarySerializable
 				return true;
 			}
 		}
-		if(this.KaijuEmpire != null)
+		if(this.KaijuEmpire != null && this.Kaiju != null)
 		{
 			// Here the garrison counts whether or not the Kaiju is in army mode, unlike Owner.
 			KaijuGarrison KaijuGarrison = this.Kaiju.KaijuGarrison;
@@ -469,7 +469,7 @@ public class Region : IXmlSerializable, IBinarySerializable
 			this.MinorEmpire = null;
 			// Each point of interest is disposed before the array is replaced by an empty one, so
 			// later disposal runs over nothing.
-			for (int i = 0; i < this.PointOfInterests.Length; i++)
+			for (int i = 0; this.PointOfInterests != null && i < this.PointOfInterests.Length; i++)
 			{
 				this.PointOfInterests[i].Dispose();
 			}
