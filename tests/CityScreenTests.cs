@@ -81,9 +81,19 @@ namespace Tests
 
                 this.scene.AssertShowsKaiju(kaiju, () => panel.KaijuAButton.Activate());
                 Assert.False(panel.IsVisible);
+
+                // The region panel hides an infected city's trade routes, and shows them again
+                // for a healthy city.
+                RegionPanel regionPanel = CityScreenTests.GuiService.GetGuiPanel<RegionPanel>();
+                city.IsInfected = true;
+                CityScreenTests.GuiService.Show(typeof(MetaPanelCity), city);
+                Assert.False(regionPanel.TradeRoutes.Visible);
+                CityScreenTests.GuiService.Show(typeof(MetaPanelCity), this.scene.City);
+                Assert.True(regionPanel.TradeRoutes.Visible);
             }
             finally
             {
+                city.IsInfected = false;
                 SteamAPI.SteamApps.Unsubscribe(988450u);
                 screen.Hide(true);
             }

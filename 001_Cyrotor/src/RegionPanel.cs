@@ -339,13 +339,14 @@ public class RegionPanel : GuiPanel
 		bool flag3 = true;
 		IDownloadableContentService service2 = Services.GetService<IDownloadableContentService>();
 		// Trade routes are hidden for infected cities only when the shared content is active;
-		// nothing here makes the section visible again, so it stays hidden once hidden.
+		// otherwise the section is made visible again.
 		if (service2 != null && service2.IsShared(DownloadableContent20.ReadOnlyName) && this.City.IsInfected)
 		{
 			flag3 = false;
 		}
 		if (flag3)
 		{
+			this.TradeRoutes.Visible = true;
 			this.TradeRoutesTitleLabel.Text = AgeLocalizer.Instance.LocalizeString("%CityTradeRoutesTitle");
 			// The localized title is a format string taking the current route count and the
 			// maximum, e.g. 2 of 3.
