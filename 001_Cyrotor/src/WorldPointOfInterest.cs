@@ -489,10 +489,10 @@ public class WorldPointOfInterest : WorldEntity, IWorldEntityWithCulling, IWorld
         if (this.PointOfInterest.PointOfInterestImprovement == null)
         {
             string visibilityTechnology = string.Empty;
-            // This reads departmentOfScience without a null check. It is set only when an active
-            // player controller existed at Ignite or one has changed since then.
+            // departmentOfScience is set only when an active player controller existed at Ignite
+            // or one has changed since then. Until then the location stays hidden.
             if (this.PointOfInterest.PointOfInterestDefinition.TryGetValue("VisibilityTechnology", out visibilityTechnology)
-                && departmentOfScience.GetTechnologyState(visibilityTechnology) != DepartmentOfScience.ConstructibleElement.State.Researched)
+                && (departmentOfScience == null || departmentOfScience.GetTechnologyState(visibilityTechnology) != DepartmentOfScience.ConstructibleElement.State.Researched))
             {
                 HideBasicPointOfInterest();
                 return;
