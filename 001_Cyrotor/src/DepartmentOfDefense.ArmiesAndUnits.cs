@@ -50,9 +50,9 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 
 	private uint nextAvailableUnitDesignModelId = 1u;
 
-	private EventHandler<ConstructibleElementEventArgs> eef;
+	private EventHandler<ConstructibleElementEventArgs> availableUnitBodyChanged;
 
-	private EventHandler<ConstructibleElementEventArgs> eeg;
+	private EventHandler<ConstructibleElementEventArgs> availableUnitDesignChanged;
 
 	public DepartmentOfDefense(Cyrotor.Unity.Game.Empire empire) : base(empire)
 	{
@@ -86,11 +86,11 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	{
 		add
 		{
-			this.eef = (EventHandler<ConstructibleElementEventArgs>)Delegate.Combine(this.eef, value);
+			this.availableUnitBodyChanged = (EventHandler<ConstructibleElementEventArgs>)Delegate.Combine(this.availableUnitBodyChanged, value);
 		}
 		remove
 		{
-			this.eef = (EventHandler<ConstructibleElementEventArgs>)Delegate.Remove(this.eef, value);
+			this.availableUnitBodyChanged = (EventHandler<ConstructibleElementEventArgs>)Delegate.Remove(this.availableUnitBodyChanged, value);
 		}
 	}
 
@@ -98,11 +98,11 @@ public partial class DepartmentOfDefense : Agency, Cyrotor.Xml.Serialization.IXm
 	{
 		add
 		{
-			this.eeg = (EventHandler<ConstructibleElementEventArgs>)Delegate.Combine(this.eeg, value);
+			this.availableUnitDesignChanged = (EventHandler<ConstructibleElementEventArgs>)Delegate.Combine(this.availableUnitDesignChanged, value);
 		}
 		remove
 		{
-			this.eeg = (EventHandler<ConstructibleElementEventArgs>)Delegate.Remove(this.eeg, value);
+			this.availableUnitDesignChanged = (EventHandler<ConstructibleElementEventArgs>)Delegate.Remove(this.availableUnitDesignChanged, value);
 		}
 	}
 

@@ -369,9 +369,9 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
       if (this.availableUnitBodyDefinitions.Any(body => body.Name == unitBodyDefinition.Name))
         return;
       this.availableUnitBodyDefinitions.Add(unitBodyDefinition);
-      if (this.eef == null)
+      if (this.availableUnitBodyChanged == null)
         return;
-      this.eef(this, new ConstructibleElementEventArgs(unitBodyDefinition));
+      this.availableUnitBodyChanged(this, new ConstructibleElementEventArgs(unitBodyDefinition));
     }
 
     /// <summary>
@@ -481,8 +481,8 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
       }
       // The event is raised only when a design was actually added. Early returns of an existing
       // design raise nothing.
-      if (addedUnitDesign != null && this.eeg != null)
-        this.eeg(this, new ConstructibleElementEventArgs(addedUnitDesign));
+      if (addedUnitDesign != null && this.availableUnitDesignChanged != null)
+        this.availableUnitDesignChanged(this, new ConstructibleElementEventArgs(addedUnitDesign));
       return addedUnitDesign;
     }
 

@@ -462,7 +462,7 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 			return;
 		}
 		Faction faction = (eventFactionIntegrated.IntegratedEmpire as Empire).Faction;
-		StaticString name = faction.Affinity.Name;
+		StaticString integratedAffinityName = faction.Affinity.Name;
 		if (!SimulationDescriptorDatabase.TryGetValue(City.TagCityStatusIntegrated, out var descriptor))
 		{
 			return;
@@ -476,10 +476,10 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 			// LastNonInfectedOwnerIndex must be a valid empire index; an empty slot gives an empty
 			// affinity name, which never matches.
 			Empire empire = (GameService.Game as Game).Empires[Cities[i].LastNonInfectedOwnerIndex];
-			string text = ((!(empire == null)) ? empire.Faction.Affinity.Name.ToString() : string.Empty);
-			bool flag = name == "AffinityMezari" || name == "AffinityVaulters";
-			bool flag2 = text == "AffinityMezari" || text == "AffinityVaulters";
-			if (name == text || (flag && flag2))
+			string lastOwnerAffinityName = (empire != null) ? empire.Faction.Affinity.Name.ToString() : string.Empty;
+			bool integratedIsMezariOrVaulters = integratedAffinityName == "AffinityMezari" || integratedAffinityName == "AffinityVaulters";
+			bool lastOwnerIsMezariOrVaulters = lastOwnerAffinityName == "AffinityMezari" || lastOwnerAffinityName == "AffinityVaulters";
+			if (integratedAffinityName == lastOwnerAffinityName || (integratedIsMezariOrVaulters && lastOwnerIsMezariOrVaulters))
 			{
 				Cities[i].AddDescriptor(descriptor);
 			}
@@ -495,16 +495,15 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		{
 			return;
 		}
-		int num = cities.Length;
-		for (int num2 = num - 1; num2 >= 0; num2--)
+		for (int index = cities.Length - 1; index >= 0; index--)
 		{
-			if (cities[num2].IsInfected)
+			if (cities[index].IsInfected)
 			{
 				PlayerController server = (base.Empire as Empire).PlayerControllers.Server;
 				// With no server controller, nothing is destroyed.
 				if (server != null)
 				{
-					OrderDestroyCity orderDestroyCity = new OrderDestroyCity(base.Empire.Index, cities[num2].GUID, cities[num2].ShouldRazeRegionBuildingWithSelf, cities[num2].ShouldInjureSpyOnRaze, -1);
+					OrderDestroyCity orderDestroyCity = new OrderDestroyCity(base.Empire.Index, cities[index].GUID, cities[index].ShouldRazeRegionBuildingWithSelf, cities[index].ShouldInjureSpyOnRaze, -1);
 					server.PostOrder(orderDestroyCity);
 				}
 			}
