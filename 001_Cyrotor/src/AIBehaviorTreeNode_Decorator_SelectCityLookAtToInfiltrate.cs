@@ -44,8 +44,7 @@ public class AIBehaviorTreeNode_Decorator_SelectCityLookAtToInfiltrate : AIBehav
 	protected override Cyrotor.Unity.AI.BehaviourTree.State Execute(AIBehaviorTree aiBehaviorTree, params object[] parameters)
 	{
 		Army army;
-		AIArmyMission.AIArmyMissionErrorCode armyUnlessLocked = this.GetArmyUnlessLocked(aiBehaviorTree, "$Army", out army);
-		if (armyUnlessLocked != AIArmyMission.AIArmyMissionErrorCode.None)
+		if (this.GetArmyUnlessLocked(aiBehaviorTree, "$Army", out army) != AIArmyMission.AIArmyMissionErrorCode.None)
 		{
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
@@ -55,13 +54,13 @@ public class AIBehaviorTreeNode_Decorator_SelectCityLookAtToInfiltrate : AIBehav
 		}
 		// Any other type stored under this name reads as null and fails with ErrorCode 10, the
 		// same as an empty list.
-		List<IWorldPositionable> list = aiBehaviorTree.Variables[TargetListVarName] as List<IWorldPositionable>;
-		if (list == null)
+		List<IWorldPositionable> targets = aiBehaviorTree.Variables[TargetListVarName] as List<IWorldPositionable>;
+		if (targets == null)
 		{
 			aiBehaviorTree.ErrorCode = 10;
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
-		if (list.Count == 0)
+		if (targets.Count == 0)
 		{
 			aiBehaviorTree.ErrorCode = 10;
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
@@ -80,31 +79,31 @@ public class AIBehaviorTreeNode_Decorator_SelectCityLookAtToInfiltrate : AIBehav
 		}
 		// The best score starts at zero, so a city whose boosted score is zero or below is never
 		// picked and the node fails.
-		float propertyValue = 0f;
-		float propertyValue2 = army.GetPropertyValue(SimulationProperties.MaximumMovement);
+		float bestScore = 0f;
+		float maximumMovement = army.GetPropertyValue(SimulationProperties.MaximumMovement);
 		City city = null;
-		IWorldPositionningService service = ((IGameService)global::Cyrotor.Unity.Framework.Services.GetService<IGameService>()).Game.Services.GetService<IWorldPositionningService>();
-		for (int i = 0; i < list.Count; i++)
+		IWorldPositionningService worldPositionningService = global::Cyrotor.Unity.Framework.Services.GetService<IGameService>().Game.Services.GetService<IWorldPositionningService>();
+		for (int i = 0; i < targets.Count; i++)
 		{
-			City city2 = list[i] as City;
-			if (city2 == null || city2.Empire == army.Empire)
+			City candidateCity = targets[i] as City;
+			if (candidateCity == null || candidateCity.Empire == army.Empire)
 			{
 				continue;
 			}
-			if (!layer.IsSpyWaitingForVisibilityOn(city2))
+			if (!layer.IsSpyWaitingForVisibilityOn(candidateCity))
 			{
 				continue;
 			}
-			float assignationScore = layer.GetAssignationScore(city2);
-			float distance = service.GetDistance(army.WorldPosition, city2.WorldPosition);
+			float assignationScore = layer.GetAssignationScore(candidateCity);
+			float distance = worldPositionningService.GetDistance(army.WorldPosition, candidateCity.WorldPosition);
 			// The boost is positive under half of MaximumTurnDistance in turns and negative beyond
 			// it. Distance 20 with movement 4 is 5 turns, and 5 / 10 gives 0.5, so the boost is 0.
-			float num = 0.5f - distance / propertyValue2 / MaximumTurnDistance;
-			assignationScore = AILayer.Boost(assignationScore, num * 0.3f);
-			if (assignationScore > propertyValue)
+			float distanceBoost = 0.5f - distance / maximumMovement / MaximumTurnDistance;
+			assignationScore = AILayer.Boost(assignationScore, distanceBoost * 0.3f);
+			if (assignationScore > bestScore)
 			{
-				propertyValue = assignationScore;
-				city = city2;
+				bestScore = assignationScore;
+				city = candidateCity;
 			}
 		}
 		if (city != null)

@@ -66,12 +66,12 @@ public class AIBehaviorTreeNode_Decorator_SelectCityToFortify : AIBehaviorTreeNo
 		{
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
-		float propertyValue = army.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
-		float propertyValue2 = army.GetPropertyValue(SimulationProperties.ActionPointsSpent);
+		float maximumActionPoints = army.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
+		float actionPointsSpent = army.GetPropertyValue(SimulationProperties.ActionPointsSpent);
 		float costInActionPoints = this.armyActionFortify.GetCostInActionPoints();
 		// Needs action points left for the fortify cost, as the army action does. Maximum 3, spent
 		// 2 and cost 2 give 3 < 4, so the node fails with ErrorCode 33.
-		if (propertyValue < propertyValue2 + costInActionPoints)
+		if (maximumActionPoints < actionPointsSpent + costInActionPoints)
 		{
 			aiBehaviorTree.ErrorCode = 33;
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
@@ -80,47 +80,47 @@ public class AIBehaviorTreeNode_Decorator_SelectCityToFortify : AIBehaviorTreeNo
 		{
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
-		List<IWorldPositionable> list = aiBehaviorTree.Variables[TargetListVarName] as List<IWorldPositionable>;
-		if (list == null)
+		List<IWorldPositionable> targets = aiBehaviorTree.Variables[TargetListVarName] as List<IWorldPositionable>;
+		if (targets == null)
 		{
 			aiBehaviorTree.ErrorCode = 10;
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
-		if (list.Count == 0)
+		if (targets.Count == 0)
 		{
 			aiBehaviorTree.ErrorCode = 10;
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
-		float propertyValue3 = 0f;
-		float propertyValue4 = army.GetPropertyValue(SimulationProperties.MaximumMovement);
+		float bestScore = 0f;
+		float maximumMovement = army.GetPropertyValue(SimulationProperties.MaximumMovement);
 		City city = null;
-		IWorldPositionningService service = ((IGameService)global::Cyrotor.Unity.Framework.Services.GetService<IGameService>()).Game.Services.GetService<IWorldPositionningService>();
-		for (int i = 0; i < list.Count; i++)
+		IWorldPositionningService worldPositionningService = global::Cyrotor.Unity.Framework.Services.GetService<IGameService>().Game.Services.GetService<IWorldPositionningService>();
+		for (int i = 0; i < targets.Count; i++)
 		{
-			City city2 = list[i] as City;
-			if (city2 == null || city2.Empire != army.Empire)
+			City candidateCity = targets[i] as City;
+			if (candidateCity == null || candidateCity.Empire != army.Empire)
 			{
 				continue;
 			}
-			float propertyValue5 = city2.GetPropertyValue(SimulationProperties.CityDefensePoint);
-			float propertyValue6 = city2.GetPropertyValue(SimulationProperties.MaximumCityDefensePoint);
+			float cityDefensePoint = candidateCity.GetPropertyValue(SimulationProperties.CityDefensePoint);
+			float maximumCityDefensePoint = candidateCity.GetPropertyValue(SimulationProperties.MaximumCityDefensePoint);
 			// Cities under 20% of their maximum defense are skipped; 30 of 200 is below 40.
-			if (propertyValue5 < propertyValue6 * 0.2f)
+			if (cityDefensePoint < maximumCityDefensePoint * 0.2f)
 			{
 				continue;
 			}
 			// After the check above the ratio is at least 0.2, e.g. 150 / 200 = 0.75, before the
 			// distance boost.
-			float num = propertyValue5 / propertyValue6;
-			float distance = service.GetDistance(army.WorldPosition, city2.WorldPosition);
+			float score = cityDefensePoint / maximumCityDefensePoint;
+			float distance = worldPositionningService.GetDistance(army.WorldPosition, candidateCity.WorldPosition);
 			// Positive when the city is under half of MaximumTurnDistance turns away, negative
 			// beyond; it is scaled by 0.3 before boosting.
-			float num2 = 0.5f - distance / propertyValue4 / MaximumTurnDistance;
-			num = AILayer.Boost(num, num2 * 0.3f);
-			if (num > propertyValue3)
+			float distanceBoost = 0.5f - distance / maximumMovement / MaximumTurnDistance;
+			score = AILayer.Boost(score, distanceBoost * 0.3f);
+			if (score > bestScore)
 			{
-				propertyValue3 = num;
-				city = city2;
+				bestScore = score;
+				city = candidateCity;
 			}
 		}
 		if (city != null)
