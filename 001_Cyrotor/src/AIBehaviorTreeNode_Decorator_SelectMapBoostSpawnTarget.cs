@@ -69,15 +69,15 @@ public class AIBehaviorTreeNode_Decorator_SelectMapBoostSpawnTarget : AIBehavior
 
 	public override bool Initialize(BehaviourTree behaviourTree)
 	{
-		IGameService service = global::Cyrotor.Unity.Framework.Services.GetService<IGameService>();
-		Diagnostics.Assert(service != null);
-		this.worldPositionningService = service.Game.Services.GetService<IWorldPositionningService>();
+		IGameService gameService = global::Cyrotor.Unity.Framework.Services.GetService<IGameService>();
+		Diagnostics.Assert(gameService != null);
+		this.worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
 		Diagnostics.Assert(this.worldPositionningService != null);
 		this.downloadableContentService = global::Cyrotor.Unity.Framework.Services.GetService<IDownloadableContentService>();
 		Diagnostics.Assert(this.downloadableContentService != null);
 		this.simulationDescriptorsDatabase = global::Cyrotor.Unity.Framework.Databases.GetDatabase<SimulationDescriptor>(true);
 		Diagnostics.Assert(this.simulationDescriptorsDatabase != null);
-		this.mapBoostService = service.Game.Services.GetService<IMapBoostService>();
+		this.mapBoostService = gameService.Game.Services.GetService<IMapBoostService>();
 		Diagnostics.Assert(this.mapBoostService != null);
 		return base.Initialize(behaviourTree);
 	}
@@ -90,8 +90,7 @@ public class AIBehaviorTreeNode_Decorator_SelectMapBoostSpawnTarget : AIBehavior
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
 		Army army;
-		AIArmyMission.AIArmyMissionErrorCode armyUnlessLocked = this.GetArmyUnlessLocked(aiBehaviorTree, "$Army", out army);
-		if (armyUnlessLocked != AIArmyMission.AIArmyMissionErrorCode.None)
+		if (this.GetArmyUnlessLocked(aiBehaviorTree, "$Army", out army) != AIArmyMission.AIArmyMissionErrorCode.None)
 		{
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
@@ -100,9 +99,9 @@ public class AIBehaviorTreeNode_Decorator_SelectMapBoostSpawnTarget : AIBehavior
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
 		Region region = this.worldPositionningService.GetRegion(army.WorldPosition);
-		float propertyValue = army.GetPropertyValue(SimulationProperties.MaximumMovement);
+		float maximumMovement = army.GetPropertyValue(SimulationProperties.MaximumMovement);
 		// This also guards the distance-to-turns division below.
-		if (propertyValue <= 0f)
+		if (maximumMovement <= 0f)
 		{
 			return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 		}
@@ -113,49 +112,49 @@ public class AIBehaviorTreeNode_Decorator_SelectMapBoostSpawnTarget : AIBehavior
 			this.OpportunityMaximumTurn = (float)aiBehaviorTree.Variables[this.OpportunityMaximumTurnName];
 		}
 		MapBoostSpawnInfo mapBoostSpawnInfo = null;
-		float num = 0f;
-		foreach (MapBoost item in this.mapBoostService.GetMapBoostsAtRegion(region))
+		float bestScore = 0f;
+		foreach (MapBoost mapBoost in this.mapBoostService.GetMapBoostsAtRegion(region))
 		{
-			float num2 = 1f;
-			if (!item.IsBuffAvailable)
+			float score = 1f;
+			if (!mapBoost.IsBuffAvailable)
 			{
 				continue;
 			}
-			if (this.ArmyHasBoost(item.MapBoostDefinition, army))
+			if (this.ArmyHasBoost(mapBoost.MapBoostDefinition, army))
 			{
 				continue;
 			}
-			bool flag = this.worldPositionningService.IsWaterTile(item.WorldPosition);
+			bool isWaterTile = this.worldPositionningService.IsWaterTile(mapBoost.WorldPosition);
 			// Skips water tiles for land armies and land tiles for seafaring ones.
-			if (flag == !army.IsSeafaring)
+			if (isWaterTile == !army.IsSeafaring)
 			{
 				continue;
 			}
-			Region region2 = this.worldPositionningService.GetRegion(item.WorldPosition);
-			if (region2.ContinentID != region.ContinentID)
+			Region boostRegion = this.worldPositionningService.GetRegion(mapBoost.WorldPosition);
+			if (boostRegion.ContinentID != region.ContinentID)
 			{
 				continue;
 			}
-			float distance = this.worldPositionningService.GetDistance(army.WorldPosition, item.WorldPosition);
+			float distance = this.worldPositionningService.GetDistance(army.WorldPosition, mapBoost.WorldPosition);
 			// Distance in turns: distance 12 at movement 4 is 3 turns, kept while it is at most
 			// MaximumTurnDistance.
-			float num3 = distance / propertyValue;
-			if (num3 > this.MaximumTurnDistance)
+			float turns = distance / maximumMovement;
+			if (turns > this.MaximumTurnDistance)
 			{
 				continue;
 			}
 			// A boost on the army's own tile counts as 0.1 turns, scoring 10 instead of dividing
 			// by zero.
-			if (num3 == 0f)
+			if (turns == 0f)
 			{
-				num3 = 0.1f;
+				turns = 0.1f;
 			}
 			// The score is 1 / turns, so the nearest boost wins and ties keep the first one found.
-			num2 = num2 / num3;
-			if (num2 > num)
+			score = score / turns;
+			if (score > bestScore)
 			{
-				num = num2;
-				mapBoostSpawnInfo = new MapBoostSpawnInfo(item.WorldPosition);
+				bestScore = score;
+				mapBoostSpawnInfo = new MapBoostSpawnInfo(mapBoost.WorldPosition);
 			}
 		}
 		if (mapBoostSpawnInfo != null)
@@ -165,19 +164,19 @@ public class AIBehaviorTreeNode_Decorator_SelectMapBoostSpawnTarget : AIBehavior
 			{
 				// Both stay 0 when no main target position is stored, so the limit check below
 				// passes.
-				int num4 = 0;
-				int num5 = 0;
+				int detourTurns = 0;
+				int directTurns = 0;
 				if (aiBehaviorTree.Variables.ContainsKey(this.OpportunityMainTargetPosition))
 				{
 					WorldPosition worldPosition = (WorldPosition)aiBehaviorTree.Variables[this.OpportunityMainTargetPosition];
-					if (!AIBehaviorTreeNode_Decorator_EvaluateOpportunity.IsDetourWorthCheckingFast(this.worldPositionningService, army, mapBoostSpawnInfo.WorldPosition, worldPosition, out num5, out num4))
+					if (!AIBehaviorTreeNode_Decorator_EvaluateOpportunity.IsDetourWorthCheckingFast(this.worldPositionningService, army, mapBoostSpawnInfo.WorldPosition, worldPosition, out directTurns, out detourTurns))
 					{
 						return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 					}
 				}
 				// Fails when the difference between the two turn counts from the detour check
 				// exceeds the allowed extra turns.
-				if ((float)(num4 - num5) > this.OpportunityMaximumTurn)
+				if ((float)(detourTurns - directTurns) > this.OpportunityMaximumTurn)
 				{
 					return global::Cyrotor.Unity.AI.BehaviourTree.State.Failure;
 				}
@@ -201,7 +200,7 @@ public class AIBehaviorTreeNode_Decorator_SelectMapBoostSpawnTarget : AIBehavior
 	/// </summary>
 	private bool ArmyHasBoost(MapBoostDefinition definition, Army army)
 	{
-		Unit[] array = army.Units.ToArray();
+		Unit[] units = army.Units.ToArray();
 		List<SimulationDescriptorReference> validDescriptors = default(List<SimulationDescriptorReference>);
 		definition.GetValidDescriptors(army.Empire, out validDescriptors);
 		if (validDescriptors != null)
@@ -211,9 +210,9 @@ public class AIBehaviorTreeNode_Decorator_SelectMapBoostSpawnTarget : AIBehavior
 			{
 				if (this.simulationDescriptorsDatabase.TryGetValue(validDescriptors[i].Name, out descriptor))
 				{
-					for (int j = 0; j < array.Length; j++)
+					for (int j = 0; j < units.Length; j++)
 					{
-						if (!array[j].SimulationObject.Tags.Contains(descriptor.Name))
+						if (!units[j].SimulationObject.Tags.Contains(descriptor.Name))
 						{
 							return false;
 						}

@@ -19,24 +19,23 @@ public class AIBehaviorTreeNode_Decorator_WaitForHealthRegen : AIBehaviorTreeNod
 	protected override State Execute(AIBehaviorTree aiBehaviorTree, params object[] parameters)
 	{
 		Army army;
-		AIArmyMission.AIArmyMissionErrorCode armyUnlessLocked = GetArmyUnlessLocked(aiBehaviorTree, "$Army", out army);
-		if (armyUnlessLocked != 0)
+		if (GetArmyUnlessLocked(aiBehaviorTree, "$Army", out army) != AIArmyMission.AIArmyMissionErrorCode.None)
 		{
 			return State.Failure;
 		}
-		float propertyValue = army.GetPropertyValue(SimulationProperties.Health);
-		float propertyValue2 = army.GetPropertyValue(SimulationProperties.MaximumHealth);
+		float health = army.GetPropertyValue(SimulationProperties.Health);
+		float maximumHealth = army.GetPropertyValue(SimulationProperties.MaximumHealth);
 		// The ratio must be strictly above the minimum: with the default 0.9, 90 of 100 health
 		// still fails.
-		float num = propertyValue / propertyValue2;
-		if (num > HealthRatioMinimum)
+		float healthRatio = health / maximumHealth;
+		if (healthRatio > HealthRatioMinimum)
 		{
 			return State.Success;
 		}
 		// Below the threshold the node always fails. ErrorCode is 2 when the army cannot be healed
 		// here and 26 when it can.
-		DepartmentOfDefense agency = army.Empire.GetAgency<DepartmentOfDefense>();
-		if (!agency.CanBeHealedAtWorldPosition(army.WorldPosition))
+		DepartmentOfDefense departmentOfDefense = army.Empire.GetAgency<DepartmentOfDefense>();
+		if (!departmentOfDefense.CanBeHealedAtWorldPosition(army.WorldPosition))
 		{
 			aiBehaviorTree.ErrorCode = 2;
 			return State.Failure;

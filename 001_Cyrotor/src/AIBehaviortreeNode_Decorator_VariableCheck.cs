@@ -31,14 +31,14 @@ public class AIBehaviortreeNode_Decorator_VariableCheck : AIBehaviorTreeNode_Dec
 		{
 			return State.Failure;
 		}
-		bool flag = behaviorTree.Variables.ContainsKey(VarName);
+		bool checkPassed = behaviorTree.Variables.ContainsKey(VarName);
 		switch (CheckOperation)
 		{
 		case Operation.NotExists:
-			flag = !flag;
+			checkPassed = !checkPassed;
 			break;
 		}
-		if (flag)
+		if (checkPassed)
 		{
 			return State.Success;
 		}
