@@ -29,15 +29,15 @@ public class AICommanderMission_AttackAndTameKaijuDefault : AICommanderMissionWi
 	{
 		// An invalid GUID, or an entity that is not a Kaiju, leaves kaiju null, and Load then
 		// fails the mission.
-		GameEntityGUID attribute = (GameEntityGUID)reader.GetAttribute<ulong>("TargetGUID");
-		if (attribute.IsValid)
+		GameEntityGUID targetGUID = (GameEntityGUID)reader.GetAttribute<ulong>("TargetGUID");
+		if (targetGUID.IsValid)
 		{
-			IGameService service = Services.GetService<IGameService>();
-			Diagnostics.Assert(service != null);
-			IGameEntityRepositoryService service2 = service.Game.Services.GetService<IGameEntityRepositoryService>();
-			Diagnostics.Assert(service2 != null);
+			IGameService gameService = Services.GetService<IGameService>();
+			Diagnostics.Assert(gameService != null);
+			IGameEntityRepositoryService gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
+			Diagnostics.Assert(gameEntityRepositoryService != null);
 			IGameEntity gameEntity;
-			service2.TryGetValue(attribute, out gameEntity);
+			gameEntityRepositoryService.TryGetValue(targetGUID, out gameEntity);
 			this.kaiju = (gameEntity as Kaiju);
 			Diagnostics.Assert(this.Kaiju != null);
 		}
@@ -104,7 +104,7 @@ public class AICommanderMission_AttackAndTameKaijuDefault : AICommanderMissionWi
 		perUnitTest = false;
 		// The minimum is float.MaxValue, so the request is only about maximum power, not a
 		// threshold an army can reach.
-		minMilitaryPower = 3.40282347E+38f;
+		minMilitaryPower = float.MaxValue;
 	}
 
 	protected override int GetNeededAvailabilityTime()
@@ -141,17 +141,17 @@ public class AICommanderMission_AttackAndTameKaijuDefault : AICommanderMissionWi
 
 	protected override bool IsMissionCompleted()
 	{
-		bool flag = false;
+		bool huntTamedKaijus = false;
 		// Only a kaiju acquisition commander can turn on hunting of tamed kaijus; other commanders
 		// leave it false.
 		AICommander_KaijuAdquisition aicommander_KaijuAdquisition = this.Commander as AICommander_KaijuAdquisition;
 		if (aicommander_KaijuAdquisition != null)
 		{
-			flag = aicommander_KaijuAdquisition.HuntTamedKaijus;
+			huntTamedKaijus = aicommander_KaijuAdquisition.HuntTamedKaijus;
 		}
 		// Done when the kaiju is gone, already belongs to this empire, or is tamed by anyone while
 		// tamed kaijus are not hunted.
-		if (this.Kaiju == null || this.Kaiju.Empire.Index == this.Commander.Empire.Index || (!flag && this.kaiju.IsTamed()) || (flag && this.kaiju.IsTamed() && this.Kaiju.Empire.Index == this.Commander.Empire.Index))
+		if (this.Kaiju == null || this.Kaiju.Empire.Index == this.Commander.Empire.Index || (!huntTamedKaijus && this.kaiju.IsTamed()) || (huntTamedKaijus && this.kaiju.IsTamed() && this.Kaiju.Empire.Index == this.Commander.Empire.Index))
 		{
 			AICommander_KaijuAdquisition commanderObjective = this.Commander as AICommander_KaijuAdquisition;
 			// Marks the matching blackboard request obtained, matched on region and kaiju GUID.
