@@ -95,23 +95,23 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	{
 		get
 		{
-			int num = 0;
+			int infiltrationBits = 0;
 			if (base.Empire is MajorEmpire)
 			{
-				num = ((MajorEmpire)base.Empire).ArmiesInfiltrationBits;
+				infiltrationBits = ((MajorEmpire)base.Empire).ArmiesInfiltrationBits;
 			}
 			if (IsAspirating)
 			{
-				IGameService service = Services.GetService<IGameService>();
-				Diagnostics.Assert(service != null);
-				IGameEntityRepositoryService service2 = service.Game.Services.GetService<IGameEntityRepositoryService>();
-				Diagnostics.Assert(service2 != null);
+				IGameService gameService = Services.GetService<IGameService>();
+				Diagnostics.Assert(gameService != null);
+				IGameEntityRepositoryService gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
+				Diagnostics.Assert(gameEntityRepositoryService != null);
 				IGameEntity value = null;
 				PointOfInterest pointOfInterest = null;
 				// The lookup result is cast with "as" and used without a null check, so
 				// AspirateTarget has to resolve to a PointOfInterest whenever IsAspirating is
 				// true.
-				if (service2.TryGetValue(AspirateTarget, out value))
+				if (gameEntityRepositoryService.TryGetValue(AspirateTarget, out value))
 				{
 					pointOfInterest = (value as PointOfInterest);
 					if (pointOfInterest.Region.IsRegionColonized() && pointOfInterest.Region.Owner != null)
@@ -119,12 +119,12 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 						int bits = pointOfInterest.Region.Owner.Bits;
 						if (bits != base.Empire.Bits)
 						{
-							num |= bits;
+							infiltrationBits |= bits;
 						}
 					}
 				}
 			}
-			return num;
+			return infiltrationBits;
 		}
 	}
 
@@ -178,7 +178,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	}
 
 	public Army(GameEntityGUID guid)
-		: base((string)("Army#" + guid))
+		: base("Army#" + guid)
 	{
 		// The name is built from the GUID ("Army#" + guid), so a zero GUID would give every such
 		// army the same name.
@@ -226,14 +226,14 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		{
 			return;
 		}
-		IGameService service = Services.GetService<IGameService>();
-		Diagnostics.Assert(service != null);
-		IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
-		Diagnostics.Assert(service2 != null);
+		IGameService gameService = Services.GetService<IGameService>();
+		Diagnostics.Assert(gameService != null);
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+		Diagnostics.Assert(worldPositionningService != null);
 		if (activated)
 		{
 			Diagnostics.Assert(city != null);
-			ForceWorldOrientation(service2.GetOrientation(worldPosition, ((IWorldPositionable)city).WorldPosition));
+			ForceWorldOrientation(worldPositionningService.GetOrientation(worldPosition, ((IWorldPositionable)city).WorldPosition));
 			AddDescriptor(armyStatusEarthquakerDescriptor, addOnlyOnce: false);
 		}
 		else
@@ -244,28 +244,28 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		// only when no other army of this empire is still shaking that city.
 		if (IsDoingEarthquakeToCity && city == null)
 		{
-			IGameEntityRepositoryService service3 = service.Game.Services.GetService<IGameEntityRepositoryService>();
-			Diagnostics.Assert(service3 != null);
-			City city2 = null;
-			service3.TryGetValue(EarthquakeCityTarget, out city2);
-			if (city2 != null)
+			IGameEntityRepositoryService gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
+			Diagnostics.Assert(gameEntityRepositoryService != null);
+			City previousCity = null;
+			gameEntityRepositoryService.TryGetValue(EarthquakeCityTarget, out previousCity);
+			if (previousCity != null)
 			{
-				bool flag = false;
-				Army[] cityEarthquakeInstigators = DepartmentOfTheInterior.GetCityEarthquakeInstigators(city2);
+				bool empireStillInstigating = false;
+				Army[] cityEarthquakeInstigators = DepartmentOfTheInterior.GetCityEarthquakeInstigators(previousCity);
 				if (cityEarthquakeInstigators != null)
 				{
 					for (int i = 0; i < cityEarthquakeInstigators.Length; i++)
 					{
 						if (cityEarthquakeInstigators[i] != null && cityEarthquakeInstigators[i].Empire.Index == base.Empire.Index)
 						{
-							flag = true;
+							empireStillInstigating = true;
 							break;
 						}
 					}
 				}
-				if (!flag)
+				if (!empireStillInstigating)
 				{
-					District districtCenter = city2.GetDistrictCenter();
+					District districtCenter = previousCity.GetDistrictCenter();
 					if (districtCenter != null)
 					{
 						// The bit index is the empire index masked to 0 to 31. For example, empire
@@ -281,14 +281,14 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		EarthquakeCityTarget = ((city == null) ? GameEntityGUID.Zero : city.GUID);
 		if (city != null)
 		{
-			District districtCenter2 = city.GetDistrictCenter();
+			District districtCenter = city.GetDistrictCenter();
 			if (activated)
 			{
-				districtCenter2.EmpireEarthquakeBits |= 1 << (base.Empire.Index & 0x1F);
+				districtCenter.EmpireEarthquakeBits |= 1 << (base.Empire.Index & 0x1F);
 			}
 			else
 			{
-				districtCenter2.EmpireEarthquakeBits &= ~(1 << (base.Empire.Index & 0x1F));
+				districtCenter.EmpireEarthquakeBits &= ~(1 << (base.Empire.Index & 0x1F));
 			}
 		}
 		Refresh(forceImmediate: false);
@@ -305,7 +305,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	/// </summary>
 	public override void ReadXml(XmlReader reader)
 	{
-		int num = reader.ReadVersionAttribute();
+		int version = reader.ReadVersionAttribute();
 		guid = reader.GetAttribute<ulong>("GUID");
 		userDefinedName = reader.GetAttribute("UserDefinedName");
 		Sails = reader.GetAttribute<bool>("Sails");
@@ -314,8 +314,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		AspirateTarget = reader.GetAttribute<ulong>("AspirateTarget");
 		base.ReadXml(reader);
 		WorldPosition = reader.ReadElementSerializable<WorldPosition>();
-		int num2 = reader.ReadElementString<int>("WorldOrientation");
-		WorldOrientation = (WorldOrientation)num2;
+		WorldOrientation = (WorldOrientation)reader.ReadElementString<int>("WorldOrientation");
 		WorldPath = reader.ReadElementSerializable<WorldPath>("WorldPath");
 		// A loaded army is never counted as moving until a new path or stop gives it a real
 		// arrival time.
@@ -328,7 +327,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		{
 			// Saves older than version 2 did not keep units in embarked form, so sailing armies
 			// are converted here. Transport ships are first switched out and then back in.
-			if (num < 2)
+			if (version < 2)
 			{
 				foreach (Unit unit in Units)
 				{
@@ -343,7 +342,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 			base.SimulationObject.RemoveDescriptorByName(DepartmentOfTheInterior.ArmyStatusBesiegerDescriptorName);
 			base.SimulationObject.RemoveDescriptorByName(DepartmentOfTheInterior.ArmyStatusDefenderDescriptorName);
 		}
-		if (num >= 3)
+		if (version >= 3)
 		{
 			CatspawOriginalEmpireIndex = reader.ReadElementString<int>("CatspawOriginalEmpireIndex");
 		}
@@ -366,20 +365,20 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 				}
 			}
 		}
-		if (num >= 4)
+		if (version >= 4)
 		{
 			DismantlingDeviceTarget = reader.ReadElementString<ulong>("DismantlingDeviceTarget");
 			PortableForgeActive = reader.ReadElementString<bool>("PortableForgeActive");
 			if (reader.IsStartElement("MapBoosts"))
 			{
-				int attribute = reader.GetAttribute<int>("Count");
+				int boostCount = reader.GetAttribute<int>("Count");
 				reader.ReadStartElement("MapBoosts");
-				for (int j = 0; j < attribute; j++)
+				for (int j = 0; j < boostCount; j++)
 				{
-					string text = reader.ReadElementString("BoostName");
-					if (!MapBoostsOnArmy.Contains(text))
+					string boostName = reader.ReadElementString("BoostName");
+					if (!MapBoostsOnArmy.Contains(boostName))
 					{
-						MapBoostsOnArmy.Add(text);
+						MapBoostsOnArmy.Add(boostName);
 					}
 				}
 			}
@@ -387,11 +386,11 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 			// element, even when it holds no boosts.
 			reader.ReadEndElement("MapBoosts");
 		}
-		if (num >= 5)
+		if (version >= 5)
 		{
 			DismantlingCreepingNodeTarget = reader.ReadElementString<ulong>("DismantlingCreepingNodeTarget");
 		}
-		if (num >= 6)
+		if (version >= 6)
 		{
 			EarthquakeCityTarget = reader.ReadElementString<ulong>("EarthquakeCityTarget");
 		}
@@ -412,11 +411,11 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		writer.WriteAttributeString("AspirateTarget", AspirateTarget);
 		writer.WriteAttributeString("AutoAction", CurrentAutoAction);
 		base.WriteXml(writer);
-		IXmlSerializable obj = WorldPosition;
-		writer.WriteElementSerializable(ref obj);
+		IXmlSerializable serializableWorldPosition = WorldPosition;
+		writer.WriteElementSerializable(ref serializableWorldPosition);
 		writer.WriteElementString("WorldOrientation", (int)WorldOrientation);
-		WorldPath value = WorldPath;
-		writer.WriteElementSerializable("WorldPath", ref value);
+		WorldPath worldPath = WorldPath;
+		writer.WriteElementSerializable("WorldPath", ref worldPath);
 		writer.WriteElementString("IsFromGlobalQuest", IsFromGlobalQuest);
 		writer.WriteElementString("CatspawOriginalEmpireIndex", CatspawOriginalEmpireIndex);
 		writer.WriteElementString("DismantlingDeviceTarget", (ulong)DismantlingDeviceTarget);
@@ -543,9 +542,9 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	{
 		get
 		{
-			IGameService service = Services.GetService<IGameService>();
-			ITerraformDeviceRepositoryService service2 = service.Game.Services.GetService<ITerraformDeviceRepositoryService>();
-			return DismantlingDeviceTarget.IsValid && service2[DismantlingDeviceTarget] != null;
+			IGameService gameService = Services.GetService<IGameService>();
+			ITerraformDeviceRepositoryService terraformDeviceRepositoryService = gameService.Game.Services.GetService<ITerraformDeviceRepositoryService>();
+			return DismantlingDeviceTarget.IsValid && terraformDeviceRepositoryService[DismantlingDeviceTarget] != null;
 		}
 	}
 
@@ -553,11 +552,11 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	{
 		get
 		{
-			IGameService service = Services.GetService<IGameService>();
-			IGameEntityRepositoryService service2 = service.Game.Services.GetService<IGameEntityRepositoryService>();
-			CreepingNode value = null;
-			service2.TryGetValue(DismantlingCreepingNodeTarget, out value);
-			return DismantlingCreepingNodeTarget.IsValid && value != null;
+			IGameService gameService = Services.GetService<IGameService>();
+			IGameEntityRepositoryService gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
+			CreepingNode creepingNode = null;
+			gameEntityRepositoryService.TryGetValue(DismantlingCreepingNodeTarget, out creepingNode);
+			return DismantlingCreepingNodeTarget.IsValid && creepingNode != null;
 		}
 	}
 
@@ -565,11 +564,11 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	{
 		get
 		{
-			IGameService service = Services.GetService<IGameService>();
-			IGameEntityRepositoryService service2 = service.Game.Services.GetService<IGameEntityRepositoryService>();
-			City value = null;
-			service2.TryGetValue(EarthquakeCityTarget, out value);
-			return EarthquakeCityTarget.IsValid && value != null;
+			IGameService gameService = Services.GetService<IGameService>();
+			IGameEntityRepositoryService gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
+			City city = null;
+			gameEntityRepositoryService.TryGetValue(EarthquakeCityTarget, out city);
+			return EarthquakeCityTarget.IsValid && city != null;
 		}
 	}
 
@@ -692,16 +691,16 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	{
 		get
 		{
-			int num = 0;
+			int unitCount = 0;
 			foreach (Unit unit in Units)
 			{
 				if (!unit.SimulationObject.Tags.Contains(DownloadableContent16.SeafaringUnit) && !unit.SimulationObject.Tags.Contains(DownloadableContent16.TransportShipUnit))
 				{
 					return false;
 				}
-				num++;
+				unitCount++;
 			}
-			if (num > 0)
+			if (unitCount > 0)
 			{
 				return true;
 			}
@@ -871,18 +870,18 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 			{
 				pathfindingContext.AddMovementCapacity(PathfindingMovementCapacity.FasterWater);
 			}
-			bool flag = true;
+			bool allUnitsIceWalkers = true;
 			// Ice-walking capacities are granted only when every unit carries the ice-walker tag.
 			// A single unit without it denies them to the whole army.
 			foreach (Unit unit in Units)
 			{
 				if (!unit.SimulationObject.Tags.Contains(DownloadableContent13.MovementCapacityIceWalker))
 				{
-					flag = false;
+					allUnitsIceWalkers = false;
 					break;
 				}
 			}
-			if (flag)
+			if (allUnitsIceWalkers)
 			{
 				pathfindingContext.AddMovementCapacity(PathfindingMovementCapacity.FrozenRiverSurfer);
 				pathfindingContext.AddMovementCapacity(PathfindingMovementCapacity.IceWalker);
@@ -920,9 +919,9 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	{
 		if (cost > 0f)
 		{
-			float propertyValue = GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
-			float propertyValue2 = GetPropertyValue(SimulationProperties.ActionPointsSpent);
-			if (cost > propertyValue - propertyValue2)
+			float maximumActionPoints = GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
+			float actionPointsSpent = GetPropertyValue(SimulationProperties.ActionPointsSpent);
+			if (cost > maximumActionPoints - actionPointsSpent)
 			{
 				Diagnostics.LogWarning("Not enough action points.");
 				return false;
@@ -940,8 +939,8 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		}
 		if (IsNaval)
 		{
-			DepartmentOfScience agency = base.Empire.GetAgency<DepartmentOfScience>();
-			if (agency != null && !agency.HaveResearchedShipTechnology())
+			DepartmentOfScience departmentOfScience = base.Empire.GetAgency<DepartmentOfScience>();
+			if (departmentOfScience != null && !departmentOfScience.HaveResearchedShipTechnology())
 			{
 				reason = IsAcceptingHeroAssignmentReasonsEnum.NoTechnologyShip;
 				return false;
@@ -1012,10 +1011,10 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		if (Hero != null && IsPrivateers)
 		{
 			Diagnostics.Assert(base.Empire != null);
-			DepartmentOfDefense agency = base.Empire.GetAgency<DepartmentOfDefense>();
-			if (agency != null)
+			DepartmentOfDefense departmentOfDefense = base.Empire.GetAgency<DepartmentOfDefense>();
+			if (departmentOfDefense != null)
 			{
-				agency.TogglePrivateers(this, value: false);
+				departmentOfDefense.TogglePrivateers(this, value: false);
 			}
 		}
 		CheckMapBoostOnUnits();
@@ -1198,17 +1197,17 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		{
 			return;
 		}
-		IGameService service = Services.GetService<IGameService>();
-		IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
-		Diagnostics.Assert(service2 != null);
-		IVisibilityService service3 = service.Game.Services.GetService<IVisibilityService>();
-		Diagnostics.Assert(service3 != null);
-		Region region = service2.GetRegion(worldPosition);
+		IGameService gameService = Services.GetService<IGameService>();
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+		Diagnostics.Assert(worldPositionningService != null);
+		IVisibilityService visibilityService = gameService.Game.Services.GetService<IVisibilityService>();
+		Diagnostics.Assert(visibilityService != null);
+		Region region = worldPositionningService.GetRegion(worldPosition);
 		if (region == null || eventColonize.City.Region != region)
 		{
 			return;
 		}
-		service3.NotifyVisibilityHasChanged(eventColonize.City.Empire);
+		visibilityService.NotifyVisibilityHasChanged(eventColonize.City.Empire);
 		IDatabase<SimulationDescriptor> database = Databases.GetDatabase<SimulationDescriptor>();
 		if (database == null)
 		{
@@ -1275,8 +1274,7 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 	{
 		if (armiesMap == null)
 		{
-			IGameService service = Services.GetService<IGameService>();
-			Game game = service.Game as Game;
+			Game game = Services.GetService<IGameService>().Game as Game;
 			armiesMap = (game.World.Atlas.GetMap(WorldAtlas.Maps.Armies) as GridMap<Army>);
 			Diagnostics.Assert(armiesMap != null);
 		}
@@ -1293,22 +1291,22 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		HasBeenHitByTower = false;
 		HasBeenHealedByTower = false;
 		LineOfSightDirty = true;
-		IGameService service2 = Services.GetService<IGameService>();
-		Diagnostics.Assert(service2 != null && service2.Game != null);
-		IWeatherService service3 = service2.Game.Services.GetService<IWeatherService>();
-		if (service3 != null)
+		IGameService gameService = Services.GetService<IGameService>();
+		Diagnostics.Assert(gameService != null && gameService.Game != null);
+		IWeatherService weatherService = gameService.Game.Services.GetService<IWeatherService>();
+		if (weatherService != null)
 		{
-			service3.UpdateWeatherEffectsOnArmyWorldPositionChange(this, lastPosition, newPosition);
+			weatherService.UpdateWeatherEffectsOnArmyWorldPositionChange(this, lastPosition, newPosition);
 		}
-		IWorldPositionningService service4 = service2.Game.Services.GetService<IWorldPositionningService>();
-		if (service4 != null)
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+		if (worldPositionningService != null)
 		{
-			int regionIndex = service4.GetRegionIndex(lastPosition);
-			int regionIndex2 = service4.GetRegionIndex(newPosition);
+			int lastRegionIndex = worldPositionningService.GetRegionIndex(lastPosition);
+			int newRegionIndex = worldPositionningService.GetRegionIndex(newPosition);
 			// An invalid previous position gets a region index from the positioning service like
 			// any other position. When that index differs from the new one, a region change is
 			// reported.
-			if (regionIndex != regionIndex2)
+			if (lastRegionIndex != newRegionIndex)
 			{
 				OnRegionChange();
 			}
@@ -1345,53 +1343,51 @@ public class Army : Garrison, IXmlSerializable, IPathfindingContextProvider, ILi
 		{
 			return;
 		}
-		List<string> list = new List<string>();
+		List<string> unitBoosts = new List<string>();
 		foreach (Unit unit in Units)
 		{
 			if (unit.HasMapBoost)
 			{
 				for (int i = 0; i < unit.AppliedBoosts.Count; i++)
 				{
-					if (!list.Contains(unit.AppliedBoosts[i]))
+					if (!unitBoosts.Contains(unit.AppliedBoosts[i]))
 					{
-						list.Add(unit.AppliedBoosts[i]);
+						unitBoosts.Add(unit.AppliedBoosts[i]);
 					}
 				}
 				unit.Refresh(forceImmediate: false);
 			}
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < unitBoosts.Count; j++)
 		{
-			if (!MapBoostsOnArmy.Contains(list[j]))
+			if (!MapBoostsOnArmy.Contains(unitBoosts[j]))
 			{
 				MapBoostInfo mapBoostInfo = default(MapBoostInfo);
 				mapBoostInfo.Action = MapBoostChangeAction.Add;
-				mapBoostInfo.BoostName = list[j];
-				MapBoostInfo navalBoostInfo = mapBoostInfo;
+				mapBoostInfo.BoostName = unitBoosts[j];
 				if (this.MapBoostChange != null)
 				{
-					this.MapBoostChange(this, new ArmyMapBoostChangeEventArgs(this, navalBoostInfo));
+					this.MapBoostChange(this, new ArmyMapBoostChangeEventArgs(this, mapBoostInfo));
 				}
-				MapBoostsOnArmy.Add(list[j]);
+				MapBoostsOnArmy.Add(unitBoosts[j]);
 			}
 		}
 		// Boosts can only have been dropped when the list is longer than the union of the units'
 		// boosts. The check skips the removal pass otherwise.
-		if (MapBoostsOnArmy.Count > list.Count)
+		if (MapBoostsOnArmy.Count > unitBoosts.Count)
 		{
-			for (int num = MapBoostsOnArmy.Count - 1; num >= 0; num--)
+			for (int index = MapBoostsOnArmy.Count - 1; index >= 0; index--)
 			{
-				if (!list.Contains(MapBoostsOnArmy[num]))
+				if (!unitBoosts.Contains(MapBoostsOnArmy[index]))
 				{
 					MapBoostInfo mapBoostInfo = default(MapBoostInfo);
 					mapBoostInfo.Action = MapBoostChangeAction.Remove;
-					mapBoostInfo.BoostName = MapBoostsOnArmy[num];
-					MapBoostInfo navalBoostInfo2 = mapBoostInfo;
+					mapBoostInfo.BoostName = MapBoostsOnArmy[index];
 					if (this.MapBoostChange != null)
 					{
-						this.MapBoostChange(this, new ArmyMapBoostChangeEventArgs(this, navalBoostInfo2));
+						this.MapBoostChange(this, new ArmyMapBoostChangeEventArgs(this, mapBoostInfo));
 					}
-					MapBoostsOnArmy.Remove(MapBoostsOnArmy[num]);
+					MapBoostsOnArmy.Remove(MapBoostsOnArmy[index]);
 				}
 			}
 		}
