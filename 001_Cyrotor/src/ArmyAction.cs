@@ -111,49 +111,43 @@ public class ArmyAction : ConstructibleElement
 	/// </summary>
 	public static void SpendSomeNumberOfActionPoints(IGameEntity gameEntity, float numberOfActionPointsToSpend)
 	{
-		bool flag = gameEntity == null;
-		if (flag)
+		if (gameEntity == null)
 		{
 			throw new ArgumentNullException("gameEntity");
 		}
-		bool flag2 = numberOfActionPointsToSpend < 0f;
-		if (flag2)
+		if (numberOfActionPointsToSpend < 0f)
 		{
 			throw new ArgumentOutOfRangeException("actionPoints");
 		}
-		bool flag3 = numberOfActionPointsToSpend > 0f;
-		if (flag3)
+		if (numberOfActionPointsToSpend > 0f)
 		{
-			bool flag4 = gameEntity is Garrison;
-			if (flag4)
+			if (gameEntity is Garrison)
 			{
 				Garrison garrison = (Garrison)gameEntity;
 				// A garrison is charged per unit: each unit's spent value rises by the full amount
 				// (spent 1, spend 2 gives 3). The garrison is then refreshed so its derived values
 				// pick up the change.
-				foreach (Unit current in garrison.Units)
+				foreach (Unit unit in garrison.Units)
 				{
-					float num = current.GetPropertyValue(SimulationProperties.ActionPointsSpent);
-					num += numberOfActionPointsToSpend;
-					current.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, num);
+					float actionPointsSpent = unit.GetPropertyValue(SimulationProperties.ActionPointsSpent);
+					actionPointsSpent += numberOfActionPointsToSpend;
+					unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, actionPointsSpent);
 				}
 				garrison.Refresh(false);
 			}
 			else
 			{
-				bool flag5 = !(gameEntity is SimulationObjectWrapper);
-				if (!flag5)
+				if (gameEntity is SimulationObjectWrapper)
 				{
 					SimulationObjectWrapper simulationObjectWrapper = (SimulationObjectWrapper)gameEntity;
 					SimulationProperty property = simulationObjectWrapper.SimulationObject.GetProperty(SimulationProperties.ActionPointsSpent);
 					// The base value is only written when the property exists and uses the default
 					// composition. Otherwise the entity is silently left unchanged.
-					bool flag6 = property != null && property.PropertyDescriptor != null && property.PropertyDescriptor.Composition == default(SimulationPropertyComposition);
-					if (flag6)
+					if (property != null && property.PropertyDescriptor != null && property.PropertyDescriptor.Composition == default(SimulationPropertyComposition))
 					{
-						float num2 = property.Value;
-						num2 += numberOfActionPointsToSpend;
-						simulationObjectWrapper.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, num2);
+						float actionPointsSpent = property.Value;
+						actionPointsSpent += numberOfActionPointsToSpend;
+						simulationObjectWrapper.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, actionPointsSpent);
 					}
 				}
 			}
@@ -164,40 +158,33 @@ public class ArmyAction : ConstructibleElement
 	{
 		// Only armies of a MajorEmpire can act. Anything else is reported as a system error and
 		// stops the check.
-		bool flag = army == null || army.Empire == null || !(army.Empire is MajorEmpire);
-		if (flag)
+		if (army == null || army.Empire == null || !(army.Empire is MajorEmpire))
 		{
 			failureFlags.Add(ArmyAction.NoCanDoWhileSystemError);
 			return false;
 		}
 		// Moving with movement left is recorded but does not end the check, so callers must read
 		// failureFlags as well as the return value.
-		bool flag2 = army.IsMoving && army.SimulationObject.GetPropertyValue(SimulationProperties.Movement) > 0f;
-		if (flag2)
+		if (army.IsMoving && army.SimulationObject.GetPropertyValue(SimulationProperties.Movement) > 0f)
 		{
 			failureFlags.Add(ArmyAction.NoCanDoWhileMoving);
 		}
-		bool flag3 = !this.CheckPrerequisites(army);
-		if (flag3)
+		if (!this.CheckPrerequisites(army))
 		{
 			failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
 			return false;
 		}
-		bool isActivated = TutorialManager.IsActivated;
-		if (isActivated)
+		if (TutorialManager.IsActivated)
 		{
-			IGameService service = Services.GetService<IGameService>();
-			bool flag4 = service != null && service.Game != null && service.Game is global::Game;
-			if (flag4)
+			IGameService gameService = Services.GetService<IGameService>();
+			if (gameService != null && gameService.Game != null && gameService.Game is global::Game)
 			{
-				Cyrotor.Unity.Framework.IServiceProvider services = service.Game.Services;
-				ITutorialService service2 = services.GetService<ITutorialService>();
-				bool flag5 = false;
+				ITutorialService tutorialService = gameService.Game.Services.GetService<ITutorialService>();
+				bool tutorialUnlocked = false;
 				// The tutorial lock is keyed by the concrete action type name. A missing key
 				// leaves the action unlocked, and an explicit false locks it. It only adds a flag;
 				// the result stays true.
-				bool flag6 = service2 != null && service2.TryGetValue<bool>((StaticString)base.GetType().ToString(), out flag5) && !flag5;
-				if (flag6)
+				if (tutorialService != null && tutorialService.TryGetValue<bool>((StaticString)base.GetType().ToString(), out tutorialUnlocked) && !tutorialUnlocked)
 				{
 					failureFlags.Add(ArmyAction.NoCanDoWhileTutorial);
 				}
@@ -217,26 +204,21 @@ public class ArmyAction : ConstructibleElement
 	/// </summary>
 	public virtual bool MayExecuteSomewhereLater(Army army)
 	{
-		bool flag = !this.CheckPrerequisites(army);
 		bool result;
-		if (flag)
+		if (!this.CheckPrerequisites(army))
 		{
 			result = false;
 		}
 		else
 		{
-			bool isActivated = TutorialManager.IsActivated;
-			if (isActivated)
+			if (TutorialManager.IsActivated)
 			{
-				IGameService service = Services.GetService<IGameService>();
-				bool flag2 = service != null && service.Game != null && service.Game is global::Game;
-				if (flag2)
+				IGameService gameService = Services.GetService<IGameService>();
+				if (gameService != null && gameService.Game != null && gameService.Game is global::Game)
 				{
-					Cyrotor.Unity.Framework.IServiceProvider services = service.Game.Services;
-					ITutorialService service2 = services.GetService<ITutorialService>();
-					bool flag3 = false;
-					bool flag4 = service2 != null && service2.TryGetValue<bool>((StaticString)base.GetType().ToString(), out flag3) && !flag3;
-					if (flag4)
+					ITutorialService tutorialService = gameService.Game.Services.GetService<ITutorialService>();
+					bool tutorialUnlocked = false;
+					if (tutorialService != null && tutorialService.TryGetValue<bool>((StaticString)base.GetType().ToString(), out tutorialUnlocked) && !tutorialUnlocked)
 					{
 						result = false;
 						return result;
@@ -272,22 +254,19 @@ public class ArmyAction : ConstructibleElement
     /// </summary>
     public float GetCostInActionPoints()
 	{
-		bool flag = this.Costs != null;
 		float result;
-		if (flag)
+		if (this.Costs != null)
 		{
-			float num = 0f;
+			float costInActionPoints = 0f;
 			for (int i = 0; i < this.Costs.Length; i++)
 			{
 				IConstructionCost constructionCost = this.Costs[i];
-				bool flag2 = constructionCost.ResourceName == Unit.ResourceNameActionPoint;
-				if (flag2)
+				if (constructionCost.ResourceName == Unit.ResourceNameActionPoint)
 				{
-					float value = constructionCost.GetValue();
-					num += value;
+					costInActionPoints += constructionCost.GetValue();
 				}
 			}
-			result = num;
+			result = costInActionPoints;
 		}
 		else
 		{
@@ -302,22 +281,19 @@ public class ArmyAction : ConstructibleElement
 	/// </summary>
 	public float GetCostForResource(string resource, Empire empire)
 	{
-		bool flag = this.Costs != null;
 		float result;
-		if (flag)
+		if (this.Costs != null)
 		{
-			float num = 0f;
+			float costForResource = 0f;
 			for (int i = 0; i < this.Costs.Length; i++)
 			{
 				IConstructionCost constructionCost = this.Costs[i];
-				bool flag2 = constructionCost.ResourceName == (StaticString)resource;
-				if (flag2)
+				if (constructionCost.ResourceName == (StaticString)resource)
 				{
-					float value = constructionCost.GetValue(empire.SimulationObject);
-					num += value;
+					costForResource += constructionCost.GetValue(empire.SimulationObject);
 				}
 			}
-			result = num;
+			result = costForResource;
 		}
 		else
 		{
@@ -342,19 +318,16 @@ public class ArmyAction : ConstructibleElement
 	/// </summary>
 	protected bool CheckActionPointsPrerequisites(SimulationObjectWrapper context)
 	{
-		bool flag = context == null;
-		if (flag)
+		if (context == null)
 		{
 			throw new ArgumentNullException("context");
 		}
 		float costInActionPoints = this.GetCostInActionPoints();
-		bool flag2 = costInActionPoints > 0f;
-		if (flag2)
+		if (costInActionPoints > 0f)
 		{
-			float propertyValue = context.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
-			float propertyValue2 = context.GetPropertyValue(SimulationProperties.ActionPointsSpent);
-			bool flag3 = costInActionPoints > propertyValue - propertyValue2;
-			if (flag3)
+			float maximumActionPoints = context.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
+			float actionPointsSpent = context.GetPropertyValue(SimulationProperties.ActionPointsSpent);
+			if (costInActionPoints > maximumActionPoints - actionPointsSpent)
 			{
 				return false;
 			}
@@ -366,9 +339,8 @@ public class ArmyAction : ConstructibleElement
 	protected bool CheckPrerequisites(SimulationObjectWrapper context)
 	{
 		// No prerequisites means allowed. Otherwise the first failing prerequisite ends the check.
-		bool flag = this.Prerequisites == null || this.Prerequisites.Length == 0;
 		bool result;
-		if (flag)
+		if (this.Prerequisites == null || this.Prerequisites.Length == 0)
 		{
 			result = true;
 		}
@@ -376,8 +348,7 @@ public class ArmyAction : ConstructibleElement
 		{
 			for (int i = 0; i < this.Prerequisites.Length; i++)
 			{
-				bool flag2 = !this.Prerequisites[i].Check(context);
-				if (flag2)
+				if (!this.Prerequisites[i].Check(context))
 				{
 					result = false;
 					return result;
@@ -390,8 +361,7 @@ public class ArmyAction : ConstructibleElement
 
 	protected bool CheckResourcesPrerequisites(Army army)
 	{
-		bool flag = army == null;
-		if (flag)
+		if (army == null)
 		{
 			throw new ArgumentNullException("army");
 		}
@@ -400,30 +370,26 @@ public class ArmyAction : ConstructibleElement
 		for (int i = 0; this.Costs != null && i < this.Costs.Length; i++)
 		{
 			IConstructionCost constructionCost = this.Costs[i];
-			string text = (string)constructionCost.ResourceName;
+			string resourceName = (string)constructionCost.ResourceName;
 			// Action points are skipped here because they are checked per army, not against the
 			// empire treasury.
-			bool flag2 = !string.IsNullOrEmpty(text) && !text.Equals((string)DepartmentOfTheTreasury.Resources.ActionPoint);
-			if (flag2)
+			if (!string.IsNullOrEmpty(resourceName) && !resourceName.Equals((string)DepartmentOfTheTreasury.Resources.ActionPoint))
 			{
-				float costForResource = this.GetCostForResource(text, army.Empire);
-				bool flag3 = costForResource == 0f;
-				if (!flag3)
+				float costForResource = this.GetCostForResource(resourceName, army.Empire);
+				if (costForResource != 0f)
 				{
-					DepartmentOfTheTreasury agency = empire.GetAgency<DepartmentOfTheTreasury>();
-					float num;
+					DepartmentOfTheTreasury departmentOfTheTreasury = empire.GetAgency<DepartmentOfTheTreasury>();
+					float stockValue;
 					// An unreadable stock is treated as unaffordable and logged.
-					bool flag4 = !agency.TryGetResourceStockValue(empire.SimulationObject, text, out num, false);
-					if (flag4)
+					if (!departmentOfTheTreasury.TryGetResourceStockValue(empire.SimulationObject, resourceName, out stockValue, false))
 					{
 						Cyrotor.Diagnostics.LogWarning("Could not get the resource '{0}' stock value.", new object[]
 						{
-							text
+							resourceName
 						});
 						return false;
 					}
-					bool flag5 = !agency.CanAfford(costForResource, text);
-					if (flag5)
+					if (!departmentOfTheTreasury.CanAfford(costForResource, resourceName))
 					{
 						return false;
 					}
@@ -449,56 +415,49 @@ public class ArmyAction : ConstructibleElement
 	/// </summary>
 	public List<ConstructionCost> ComputeConstructionCost(Empire empire)
 	{
-		List<ConstructionCost> list = new List<ConstructionCost>();
-		bool flag = this.Costs != null && this.Costs.Length > 0;
-		if (flag)
+		List<ConstructionCost> constructionCosts = new List<ConstructionCost>();
+		if (this.Costs != null && this.Costs.Length > 0)
 		{
-			IConstructionCost[] costs = this.Costs;
-			foreach (IConstructionCost rawConstructionCost in costs.Where((IConstructionCost cost) => cost.Instant == true))
+			foreach (IConstructionCost rawConstructionCost in this.Costs.Where((IConstructionCost cost) => cost.Instant == true))
 			{
-				bool flag2 = rawConstructionCost.ResourceName.Equals(DepartmentOfTheTreasury.Resources.ActionPoint);
-				if (!flag2)
+				if (!rawConstructionCost.ResourceName.Equals(DepartmentOfTheTreasury.Resources.ActionPoint))
 				{
-					ConstructionCost constructionCost = list.FirstOrDefault((ConstructionCost ccs) => ccs.ResourceName == rawConstructionCost.ResourceName);
-					bool flag3 = constructionCost == null;
-					if (flag3)
+					ConstructionCost constructionCost = constructionCosts.FirstOrDefault((ConstructionCost ccs) => ccs.ResourceName == rawConstructionCost.ResourceName);
+					if (constructionCost == null)
 					{
 						constructionCost = new ConstructionCost(rawConstructionCost.ResourceName, 0f, true, false);
-						list.Add(constructionCost);
+						constructionCosts.Add(constructionCost);
 					}
 					constructionCost.Value += rawConstructionCost.GetValue(empire.SimulationObject);
 				}
 			}
 		}
-		return list;
+		return constructionCosts;
 	}
 
 	protected virtual bool CheckCosts(Empire empire)
 	{
-		bool flag = true;
-		List<ConstructionCost> list = this.ComputeConstructionCost(empire);
+		bool canAfford = true;
+		List<ConstructionCost> constructionCosts = this.ComputeConstructionCost(empire);
 		IDatabase<ResourceDefinition> database = Databases.GetDatabase<ResourceDefinition>(false);
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < constructionCosts.Count; i++)
 		{
-			float value = list[i].GetValue();
-			StaticString resourceName = list[i].ResourceName;
-			bool flag2 = resourceName.Equals(DepartmentOfTheTreasury.Resources.ActionPoint);
-			if (!flag2)
+			float cost = constructionCosts[i].GetValue();
+			StaticString resourceName = constructionCosts[i].ResourceName;
+			if (!resourceName.Equals(DepartmentOfTheTreasury.Resources.ActionPoint))
 			{
 				ResourceDefinition resourceDefinition;
 				// Resources without location definitions are not checked here and count as
 				// affordable.
-				bool flag3 = database.TryGetValue(resourceName, out resourceDefinition) && resourceDefinition.ResourceLocationDefinitions != null && resourceDefinition.ResourceLocationDefinitions.Length > 0;
-				if (flag3)
+				if (database.TryGetValue(resourceName, out resourceDefinition) && resourceDefinition.ResourceLocationDefinitions != null && resourceDefinition.ResourceLocationDefinitions.Length > 0)
 				{
-					SimulationObject simulationObject = null;
-					SimulationObject simulationObject2 = null;
-					StaticString empty = StaticString.Empty;
+					SimulationObject stockHolder = null;
+					SimulationObject fallbackStockHolder = null;
+					StaticString stockPropertyName = StaticString.Empty;
 					for (int j = 0; j < resourceDefinition.ResourceLocationDefinitions.Length; j++)
 					{
 						ResourceLocationDefinition resourceLocationDefinition = resourceDefinition.ResourceLocationDefinitions[j];
-						bool flag4 = resourceLocationDefinition != null && resourceLocationDefinition.LocationPath != null;
-						if (flag4)
+						if (resourceLocationDefinition != null && resourceLocationDefinition.LocationPath != null)
 						{
 							SimulationObject empireObject = empire.SimulationObject;
 							// Location paths are evaluated from the root of the simulation tree,
@@ -508,50 +467,43 @@ public class ArmyAction : ConstructibleElement
 								empireObject = empireObject.Parent;
 							}
 							Cyrotor.Unity.Simulation.SimulationObject[] validatedObjects = resourceLocationDefinition.LocationPath.GetValidatedObjects(empireObject, default(Cyrotor.Path.PathNavigatorSemantic));
-							bool flag5 = validatedObjects == null || validatedObjects.Length == 0;
-							if (!flag5)
+							if (!(validatedObjects == null || validatedObjects.Length == 0))
 							{
 								// The first path that resolves to a single object is kept as a
 								// fallback holder. A path whose matches include the empire's own
 								// object takes priority and ends the search.
-								bool flag6 = validatedObjects.Length == 1 && simulationObject2 == null;
-								if (flag6)
+								if (validatedObjects.Length == 1 && fallbackStockHolder == null)
 								{
-									simulationObject2 = validatedObjects[0];
-									empty = resourceLocationDefinition.ResourceStockPropertyName;
-									bool flag7 = simulationObject2 == empire.SimulationObject;
-									if (flag7)
+									fallbackStockHolder = validatedObjects[0];
+									stockPropertyName = resourceLocationDefinition.ResourceStockPropertyName;
+									if (fallbackStockHolder == empire.SimulationObject)
 									{
-										simulationObject = empire.SimulationObject;
+										stockHolder = empire.SimulationObject;
 										break;
 									}
 								}
 								else
 								{
-									bool flag8 = validatedObjects.Contains(empire.SimulationObject);
-									if (flag8)
+									if (validatedObjects.Contains(empire.SimulationObject))
 									{
-										simulationObject = empire.SimulationObject;
-										empty = resourceLocationDefinition.ResourceStockPropertyName;
+										stockHolder = empire.SimulationObject;
+										stockPropertyName = resourceLocationDefinition.ResourceStockPropertyName;
 										break;
 									}
 								}
 							}
 						}
 					}
-					bool flag9 = simulationObject == null && simulationObject2 != null;
-					if (flag9)
+					if (stockHolder == null && fallbackStockHolder != null)
 					{
-						simulationObject = simulationObject2;
+						stockHolder = fallbackStockHolder;
 					}
-					bool flag10 = simulationObject != null && !StaticString.IsNullOrEmpty(empty);
-					if (flag10)
+					if (stockHolder != null && !StaticString.IsNullOrEmpty(stockPropertyName))
 					{
-						float propertyValue = simulationObject.GetPropertyValue(empty);
+						float stockValue = stockHolder.GetPropertyValue(stockPropertyName);
 						// Fails when the stock is below the cost. A cost of 30 against a stock of
 						// 20 fails, and an exact match passes.
-						bool flag11 = propertyValue < value;
-						if (flag11)
+						if (stockValue < cost)
 						{
 							return false;
 						}
@@ -559,6 +511,6 @@ public class ArmyAction : ConstructibleElement
 				}
 			}
 		}
-		return flag;
+		return canAfford;
 	}
 }
