@@ -9,34 +9,34 @@ public class ArmyActionResettleWorldPlacementCursor : ArmyActionColonizationWorl
 {
 	protected override void ValidatePath()
 	{
-		bool flag = false;
-		bool flag2;
-		bool flag3;
-		flag = this.AcceptDistrictTypeCenter(WorldCursor.HighlightedWorldPosition, out flag2, out flag3);
+		bool canResettle = false;
+		bool isExplored;
+		bool isConstructible;
+		canResettle = this.AcceptDistrictTypeCenter(WorldCursor.HighlightedWorldPosition, out isExplored, out isConstructible);
 		// The result and the third output of AcceptDistrictTypeCenter take part in the decision.
-		flag &= flag3;
-		flag &= this.departmentOfTheInterior.CanColonizeRegion(WorldCursor.HighlightedWorldPosition, this.ArmyAction, true);
+		canResettle &= isConstructible;
+		canResettle &= this.departmentOfTheInterior.CanColonizeRegion(WorldCursor.HighlightedWorldPosition, this.ArmyAction, true);
 		if (this.TemporaryWorldPath != null)
 		{
 			// A path longer than one step means the army moves there first. Otherwise it resettles
 			// where it stands.
-			if (this.TemporaryWorldPath.Length > 1 && flag)
+			if (this.TemporaryWorldPath.Length > 1 && canResettle)
 			{
 				OrderGoToAndResettle order = new OrderGoToAndResettle(this.Army.Empire.Index, this.Army.GUID, this.ArmyAction.Name, this.TemporaryWorldPath);
 				this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order);
 			}
-			else if (flag)
+			else if (canResettle)
 			{
-				OrderResettle order2 = new OrderResettle(this.Army.Empire.Index, this.Army.GUID, this.ArmyAction.Name);
-				this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order2);
+				OrderResettle order = new OrderResettle(this.Army.Empire.Index, this.Army.GUID, this.ArmyAction.Name);
+				this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order);
 			}
 			this.PathRendererService.RemovePath(this.TemporaryWorldPath);
 			this.LastHighlightedWorldPosition = WorldPosition.Invalid;
 		}
-		else if (flag)
+		else if (canResettle)
 		{
-			OrderResettle order3 = new OrderResettle(this.Army.Empire.Index, this.Army.GUID, this.ArmyAction.Name);
-			this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order3);
+			OrderResettle order = new OrderResettle(this.Army.Empire.Index, this.Army.GUID, this.ArmyAction.Name);
+			this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order);
 		}
 	}
 }

@@ -232,8 +232,8 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
         }
         // Validity drives both the mouse cursor state and the ghost tint. Visibility alone decides
         // whether the ghost is shown.
-        bool flag = this.AcceptSettleKaijuPosition(e.WorldPosition);
-        this.SetMouseCursorKeyStatus(ArmyActionSettleKaijuWorldPlacementCursor.ValidPlacementMouseCursorKey, flag);
+        bool isValidPosition = this.AcceptSettleKaijuPosition(e.WorldPosition);
+        this.SetMouseCursorKeyStatus(ArmyActionSettleKaijuWorldPlacementCursor.ValidPlacementMouseCursorKey, isValidPosition);
         this.GeneratePath();
         if (this.SettleKaijuCursor != null)
         {
@@ -242,24 +242,24 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
             {
                 return;
             }
-            bool flag2 = false;
+            bool isExplored = false;
             if (this.VisibilityService != null)
             {
-                flag2 = this.VisibilityService.IsWorldPositionExploredFor(e.WorldPosition, this.PlayerControllerRepositoryService.ActivePlayerController.Empire as Empire);
+                isExplored = this.VisibilityService.IsWorldPositionExploredFor(e.WorldPosition, this.PlayerControllerRepositoryService.ActivePlayerController.Empire as Empire);
             }
-            this.SettleKaijuCursor.SetActive(flag2);
+            this.SettleKaijuCursor.SetActive(isExplored);
             this.SettleKaijuCursor.transform.parent = worldPatch.RootedTransform;
             this.SettleKaijuCursor.transform.position = GlobalPositionningService.Get3DPosition(WorldCursor.HighlightedWorldPosition);
             Renderer[] componentsInChildren = this.SettleKaijuCursor.GetComponentsInChildren<Renderer>();
-            for (int i = 0; i < (int)componentsInChildren.Length; i++)
+            for (int i = 0; i < componentsInChildren.Length; i++)
             {
                 // Valid tiles copy _TintColor0 into _TintColor and invalid ones copy _TintColor1.
                 // Materials missing the slot keep their tint.
-                if (flag)
+                if (isValidPosition)
                 {
                     // Reading .materials gives per-renderer material instances, so the tint never
                     // changes shared materials.
-                    for (int j = 0; j < (int)componentsInChildren[i].materials.Length; j++)
+                    for (int j = 0; j < componentsInChildren[i].materials.Length; j++)
                     {
                         if (componentsInChildren[i].materials[j].HasProperty("_TintColor0"))
                         {
@@ -270,12 +270,12 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
                 }
                 else
                 {
-                    for (int k = 0; k < (int)componentsInChildren[i].materials.Length; k++)
+                    for (int k = 0; k < componentsInChildren[i].materials.Length; k++)
                     {
                         if (componentsInChildren[i].materials[k].HasProperty("_TintColor1"))
                         {
-                            Color color2 = componentsInChildren[i].materials[k].GetColor("_TintColor1");
-                            componentsInChildren[i].materials[k].SetColor("_TintColor", color2);
+                            Color color = componentsInChildren[i].materials[k].GetColor("_TintColor1");
+                            componentsInChildren[i].materials[k].SetColor("_TintColor", color);
                         }
                     }
                 }
@@ -348,30 +348,30 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
     /// </summary>
     protected virtual void ValidatePath()
     {
-        IAudioEventService service = Services.GetService<IAudioEventService>();
-        Diagnostics.Assert(service != null);
-        bool flag = this.AcceptSettleKaijuPosition(WorldCursor.HighlightedWorldPosition);
+        IAudioEventService audioEventService = Services.GetService<IAudioEventService>();
+        Diagnostics.Assert(audioEventService != null);
+        bool isValidPosition = this.AcceptSettleKaijuPosition(WorldCursor.HighlightedWorldPosition);
         if (this.TemporaryWorldPath != null)
         {
-            if (this.TemporaryWorldPath.Length > 1 && flag)
+            if (this.TemporaryWorldPath.Length > 1 && isValidPosition)
             {
                 OrderGoToAndSettleKaiju order = new OrderGoToAndSettleKaiju(this.Army.Empire.Index, this.Army.GUID, this.ArmyAction.Name, this.TemporaryWorldPath, this.KaijuTypeDefinitionName);
                 this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order);
             }
-            else if (flag && this.Army is KaijuArmy)
+            else if (isValidPosition && this.Army is KaijuArmy)
             {
-                KaijuArmy army = this.Army as KaijuArmy;
-                OrderKaijuChangeMode order2 = new OrderKaijuChangeMode(army.Kaiju, true, false, true);
-                this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order2);
+                KaijuArmy kaijuArmy = this.Army as KaijuArmy;
+                OrderKaijuChangeMode order = new OrderKaijuChangeMode(kaijuArmy.Kaiju, true, false, true);
+                this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order);
             }
             this.PathRendererService.RemovePath(this.TemporaryWorldPath);
             this.LastHighlightedWorldPosition = WorldPosition.Invalid;
         }
-        else if (flag && this.Army is KaijuArmy)
+        else if (isValidPosition && this.Army is KaijuArmy)
         {
-            KaijuArmy army2 = this.Army as KaijuArmy;
-            OrderKaijuChangeMode order3 = new OrderKaijuChangeMode(army2.Kaiju, true, false, true);
-            this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order3);
+            KaijuArmy kaijuArmy = this.Army as KaijuArmy;
+            OrderKaijuChangeMode order = new OrderKaijuChangeMode(kaijuArmy.Kaiju, true, false, true);
+            this.PlayerControllerRepositoryService.ActivePlayerController.PostOrder(order);
         }
     }
 
@@ -382,9 +382,9 @@ public class ArmyActionSettleKaijuWorldPlacementCursor : ArmyActionWorldCursor, 
             this.PathRendererService.RemovePath(this.WorldPath);
         }
         this.WorldPath = this.Army.WorldPath;
-        // The army's real path is rebuilt with no turn limit (2147483647) and ignoring armies,
+        // The army's real path is rebuilt with no turn limit (int.MaxValue) and ignoring armies,
         // then rendered from the current position.
-        this.WorldPath.Rebuild(this.Army.WorldPosition, this.Army, this.Army.GetPropertyValue(SimulationProperties.MovementRatio), 2147483647, PathfindingFlags.IgnoreArmies, false);
+        this.WorldPath.Rebuild(this.Army.WorldPosition, this.Army, this.Army.GetPropertyValue(SimulationProperties.MovementRatio), int.MaxValue, PathfindingFlags.IgnoreArmies, false);
         this.PathRendererService.RenderPath(this.WorldPath, this.Army.WorldPosition);
     }
 
