@@ -31,9 +31,8 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 
 	public bool IsToggled(Army army)
 	{
-		bool flag = army == null;
 		bool result;
-		if (flag)
+		if (army == null)
 		{
 			result = false;
 		}
@@ -46,9 +45,8 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 
 	public override bool CanExecute(Army army, ref List<StaticString> failureFlags, params object[] parameters)
 	{
-		bool flag = !base.CanExecute(army, ref failureFlags, parameters);
 		bool result;
-		if (flag)
+		if (!base.CanExecute(army, ref failureFlags, parameters))
 		{
 			result = false;
 		}
@@ -56,29 +54,25 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 		{
 			// This action takes no parameters. Any parameter hides it rather than reporting a
 			// specific reason.
-			bool flag2 = parameters.Length != 0;
-			if (flag2)
+			if (parameters.Length != 0)
 			{
 				failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
 				result = false;
 			}
 			else
 			{
-				bool isInEncounter = army.IsInEncounter;
-				if (isInEncounter)
+				if (army.IsInEncounter)
 				{
 					failureFlags.Add(ArmyAction.NoCanDoWhileLockedInBattle);
 					result = false;
 				}
 				else
 				{
-					bool flag3 = army.SimulationObject.Tags.Contains(DepartmentOfTheInterior.ArmyStatusBesiegerDescriptorName);
-					if (flag3)
+					if (army.SimulationObject.Tags.Contains(DepartmentOfTheInterior.ArmyStatusBesiegerDescriptorName))
 					{
 						// Each flag is added only if absent, so repeated checks into the same list
 						// do not duplicate entries.
-						bool flag4 = !failureFlags.Contains(ArmyAction.NoCanDoWhileSieging);
-						if (flag4)
+						if (!failureFlags.Contains(ArmyAction.NoCanDoWhileSieging))
 						{
 							failureFlags.Add(ArmyAction.NoCanDoWhileSieging);
 						}
@@ -86,11 +80,9 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 					}
 					else
 					{
-						bool isPillaging = army.IsPillaging;
-						if (isPillaging)
+						if (army.IsPillaging)
 						{
-							bool flag5 = !failureFlags.Contains(ArmyAction.NoCanDoWhilePillaging);
-							if (flag5)
+							if (!failureFlags.Contains(ArmyAction.NoCanDoWhilePillaging))
 							{
 								failureFlags.Add(ArmyAction.NoCanDoWhilePillaging);
 							}
@@ -98,11 +90,9 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 						}
 						else
 						{
-							bool isDismantlingDevice = army.IsDismantlingDevice;
-							if (isDismantlingDevice)
+							if (army.IsDismantlingDevice)
 							{
-								bool flag6 = !failureFlags.Contains(ArmyAction.NoCanDoWhileDismantlingDevice);
-								if (flag6)
+								if (!failureFlags.Contains(ArmyAction.NoCanDoWhileDismantlingDevice))
 								{
 									failureFlags.Add(ArmyAction.NoCanDoWhileDismantlingDevice);
 								}
@@ -110,11 +100,9 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 							}
 							else
 							{
-								bool isDismantlingCreepingNode = army.IsDismantlingCreepingNode;
-								if (isDismantlingCreepingNode)
+								if (army.IsDismantlingCreepingNode)
 								{
-									bool flag7 = !failureFlags.Contains(ArmyAction.NoCanDoWhileDismantlingCreepingNode);
-									if (flag7)
+									if (!failureFlags.Contains(ArmyAction.NoCanDoWhileDismantlingCreepingNode))
 									{
 										failureFlags.Add(ArmyAction.NoCanDoWhileDismantlingCreepingNode);
 									}
@@ -123,11 +111,9 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 								else
 								{
 									PointOfInterest localPointsOfInterestOfType = this.GetLocalPointsOfInterestOfType(army, null);
-									bool flag8 = localPointsOfInterestOfType == null;
-									if (flag8)
+									if (localPointsOfInterestOfType == null)
 									{
-										bool flag9 = !failureFlags.Contains(ArmyAction_Aspirate.NeedResourceDeposit);
-										if (flag9)
+										if (!failureFlags.Contains(ArmyAction_Aspirate.NeedResourceDeposit))
 										{
 											failureFlags.Add(ArmyAction_Aspirate.NeedResourceDeposit);
 										}
@@ -135,11 +121,9 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 									}
 									else
 									{
-										bool flag10 = !this.IsAResourceDeposit(localPointsOfInterestOfType);
-										if (flag10)
+										if (!this.IsAResourceDeposit(localPointsOfInterestOfType))
 										{
-											bool flag11 = !failureFlags.Contains(ArmyAction_Aspirate.NoValidPOIAspirating);
-											if (flag11)
+											if (!failureFlags.Contains(ArmyAction_Aspirate.NoValidPOIAspirating))
 											{
 												failureFlags.Add(ArmyAction_Aspirate.NoValidPOIAspirating);
 											}
@@ -149,8 +133,7 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 										{
 											// An unseen deposit fails without adding a flag, so
 											// the reason stays hidden from the player.
-											bool flag12 = !this.CanSeeResourceDeposit(army, localPointsOfInterestOfType);
-											if (flag12)
+											if (!this.CanSeeResourceDeposit(army, localPointsOfInterestOfType))
 											{
 												result = false;
 											}
@@ -159,11 +142,9 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 												// A point of interest tagged as exploited in a
 												// region that has a city counts as unavailable and
 												// is reported as needing a deposit.
-												bool flag13 = localPointsOfInterestOfType.Region.City != null && localPointsOfInterestOfType.SimulationObject.Tags.Contains("ExploitedPointOfInterest");
-												if (flag13)
+												if (localPointsOfInterestOfType.Region.City != null && localPointsOfInterestOfType.SimulationObject.Tags.Contains("ExploitedPointOfInterest"))
 												{
-													bool flag14 = !failureFlags.Contains(ArmyAction_Aspirate.NeedResourceDeposit);
-													if (flag14)
+													if (!failureFlags.Contains(ArmyAction_Aspirate.NeedResourceDeposit))
 													{
 														failureFlags.Add(ArmyAction_Aspirate.NeedResourceDeposit);
 													}
@@ -194,17 +175,14 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 	{
 		ticket = null;
 		PointOfInterest localPointsOfInterestOfType = this.GetLocalPointsOfInterestOfType(army, null);
-		bool flag = localPointsOfInterestOfType == null;
-		if (!flag)
+		if (localPointsOfInterestOfType != null)
 		{
-			bool flag2 = localPointsOfInterestOfType.Region.City != null && localPointsOfInterestOfType.SimulationObject.Tags.Contains("ExploitedPointOfInterest");
-			if (!flag2)
+			if (!(localPointsOfInterestOfType.Region.City != null && localPointsOfInterestOfType.SimulationObject.Tags.Contains("ExploitedPointOfInterest")))
 			{
 				OrderToggleAspirate orderToggleAspirate = null;
-				bool isAspirating = army.IsAspirating;
 				// An aspirating army posts the order built without the boolean argument. Otherwise
 				// the order is built with true, after the shared failure list is cleared.
-				if (isAspirating)
+				if (army.IsAspirating)
 				{
 					orderToggleAspirate = new OrderToggleAspirate(army.Empire.Index, army.GUID, localPointsOfInterestOfType.GUID);
 				}
@@ -213,8 +191,7 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 					ArmyAction.FailureFlags.Clear();
 					orderToggleAspirate = new OrderToggleAspirate(army.Empire.Index, army.GUID, true, localPointsOfInterestOfType.GUID);
 				}
-				bool flag3 = orderToggleAspirate != null;
-				if (flag3)
+				if (orderToggleAspirate != null)
 				{
 					Cyrotor.Diagnostics.Assert(playerController != null);
 					playerController.PostOrder(orderToggleAspirate, out ticket, ticketRaisedEventHandler);
@@ -240,19 +217,18 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 
 	private bool IsAResourceDeposit(PointOfInterest pointOfInterest)
 	{
-		string text;
-		bool flag = !pointOfInterest.PointOfInterestDefinition.TryGetValue("Type", out text);
+		string type;
+		bool typeMissing = !pointOfInterest.PointOfInterestDefinition.TryGetValue("Type", out type);
 		// A definition with no "Type" entry is not a deposit. Only the exact value
 		// "ResourceDeposit" qualifies.
-		return !flag && !(text != "ResourceDeposit");
+		return !typeMissing && !(type != "ResourceDeposit");
 	}
 
 	private bool CanSeeResourceDeposit(Army army, PointOfInterest pointOfInterest)
 	{
-		DepartmentOfScience agency = army.Empire.GetAgency<DepartmentOfScience>();
-		bool flag = agency == null;
+		DepartmentOfScience departmentOfScience = army.Empire.GetAgency<DepartmentOfScience>();
 		bool result;
-		if (flag)
+		if (departmentOfScience == null)
 		{
 			Cyrotor.Diagnostics.LogError("DepartmentOfScience can't be null.");
 			result = false;
@@ -262,14 +238,13 @@ public class ArmyAction_Aspirate : ArmyAction_BasePointOfInterest, IArmyActionWi
 			string visibilityTechnology;
 			// A deposit with no "VisibilityTechnology" entry is never visible. Otherwise that
 			// technology must be fully Researched.
-			bool flag2 = !pointOfInterest.PointOfInterestDefinition.TryGetValue("VisibilityTechnology", out visibilityTechnology);
-			if (flag2)
+			if (!pointOfInterest.PointOfInterestDefinition.TryGetValue("VisibilityTechnology", out visibilityTechnology))
 			{
 				result = false;
 			}
 			else
 			{
-				result = (agency.GetTechnologyState(visibilityTechnology) == DepartmentOfScience.ConstructibleElement.State.Researched);
+				result = (departmentOfScience.GetTechnologyState(visibilityTechnology) == DepartmentOfScience.ConstructibleElement.State.Researched);
 			}
 		}
 		return result;

@@ -26,23 +26,23 @@ public abstract class ArmyAction_BasePointOfInterest : ArmyAction
 		// Cleared before any early return, so a missing game service yields 0 with an empty list,
 		// not results from an earlier call.
 		PointsOfInterest.Clear();
-		IGameService service = Services.GetService<IGameService>();
-		if (service == null)
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService == null)
 		{
 			return 0;
 		}
-		Game game = service.Game as Game;
+		Game game = gameService.Game as Game;
 		if (game == null)
 		{
 			return 0;
 		}
-		IPathfindingService service2 = service.Game.Services.GetService<IPathfindingService>();
-		IWorldPositionningService service3 = service.Game.Services.GetService<IWorldPositionningService>();
-		Diagnostics.Assert(!(service3 == null));
+		IPathfindingService pathfindingService = gameService.Game.Services.GetService<IPathfindingService>();
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+		Diagnostics.Assert(!(worldPositionningService == null));
 		List<WorldPosition> neighbours = army.WorldPosition.GetNeighbours(game.World.WorldParameters);
 		for (int i = 0; i < neighbours.Count; i++)
 		{
-			Region region = service3.GetRegion(neighbours[i]);
+			Region region = worldPositionningService.GetRegion(neighbours[i]);
 			for (int j = 0; j < region.PointOfInterests.Length; j++)
 			{
 				PointOfInterest pointOfInterest = region.PointOfInterests[j];
@@ -51,10 +51,9 @@ public abstract class ArmyAction_BasePointOfInterest : ArmyAction
 					continue;
 				}
 				// With no pathfinding service, every adjacent point counts as reachable.
-				if (service2 != null)
+				if (pathfindingService != null)
 				{
-					bool flag = service2.IsTransitionPassable(army.WorldPosition, pointOfInterest.WorldPosition, army, PathfindingFlags.IgnoreArmies | PathfindingFlags.IgnoreOtherEmpireDistrict | PathfindingFlags.IgnoreDiplomacy | PathfindingFlags.IgnoreFogOfWar | PathfindingFlags.IgnorePOI | PathfindingFlags.IgnoreSieges | PathfindingFlags.IgnoreKaijuGarrisons, null);
-					if (!flag)
+					if (!pathfindingService.IsTransitionPassable(army.WorldPosition, pointOfInterest.WorldPosition, army, PathfindingFlags.IgnoreArmies | PathfindingFlags.IgnoreOtherEmpireDistrict | PathfindingFlags.IgnoreDiplomacy | PathfindingFlags.IgnoreFogOfWar | PathfindingFlags.IgnorePOI | PathfindingFlags.IgnoreSieges | PathfindingFlags.IgnoreKaijuGarrisons, null))
 					{
 						continue;
 					}
@@ -91,21 +90,21 @@ public abstract class ArmyAction_BasePointOfInterest : ArmyAction
 		{
 			throw new ArgumentNullException("army");
 		}
-		IGameService service = Services.GetService<IGameService>();
-		if (service == null)
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService == null)
 		{
 			return null;
 		}
-		Game game = service.Game as Game;
+		Game game = gameService.Game as Game;
 		if (game == null)
 		{
 			return null;
 		}
-		IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
-		Diagnostics.Assert(!(service2 == null));
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+		Diagnostics.Assert(!(worldPositionningService == null));
 		// Only a point standing exactly on the army's own tile is returned, and one with blocked
 		// interaction yields null.
-		Region region = service2.GetRegion(army.WorldPosition);
+		Region region = worldPositionningService.GetRegion(army.WorldPosition);
 		for (int i = 0; i < region.PointOfInterests.Length; i++)
 		{
 			PointOfInterest pointOfInterest = region.PointOfInterests[i];
