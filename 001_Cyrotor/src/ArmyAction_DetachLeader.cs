@@ -36,29 +36,28 @@ public class ArmyAction_DetachLeader : ArmyAction
 		failureFlags.Add(ArmyAction_TransferUnits.NotEnoughMovementToTransfer);
 		return false;
 	}
-	bool flag = DepartmentOfEducation.CanAssignHero(army.Hero);
-	if (!flag)
+	if (!DepartmentOfEducation.CanAssignHero(army.Hero))
 	{
 		failureFlags.Add(ArmyAction_ToggleInfiltration.NoCanDoWhileHeroLocked);
 		return false;
 	}
-	IGameService service = Services.GetService<global::Cyrotor.Unity.Game.IGameService>();
-	IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
-	IPathfindingService service3 = service.Game.Services.GetService<IPathfindingService>();
-	bool result = false;
-	bool result2 = false;
+	IGameService gameService = Services.GetService<global::Cyrotor.Unity.Game.IGameService>();
+	IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+	IPathfindingService pathfindingService = gameService.Game.Services.GetService<IPathfindingService>();
+	bool neighbourGarrisonFull = false;
+	bool neighbourArmyFull = false;
 	// One pass per neighbouring orientation, at a distance of one tile.
 	for (int i = 0; i < 6; i++)
 	{
 		bool tileContainsCity = false;
-		WorldPosition neighbourTile = service2.GetNeighbourTile(army.WorldPosition, (WorldOrientation)i, 1);
+		WorldPosition neighbourTile = worldPositionningService.GetNeighbourTile(army.WorldPosition, (WorldOrientation)i, 1);
 		// Tiles the army cannot enter or stop on are skipped, with other armies ignored for the
 		// stop check.
-		if (!service3.IsTilePassable(neighbourTile, army, PathfindingFlags.None, null) || !service3.IsTransitionPassable(army.WorldPosition, neighbourTile, army, PathfindingFlags.None, null) || !service3.IsTileStopable(neighbourTile, army, PathfindingFlags.IgnoreArmies, null))
+		if (!pathfindingService.IsTilePassable(neighbourTile, army, PathfindingFlags.None, null) || !pathfindingService.IsTransitionPassable(army.WorldPosition, neighbourTile, army, PathfindingFlags.None, null) || !pathfindingService.IsTileStopable(neighbourTile, army, PathfindingFlags.IgnoreArmies, null))
 		{
 			continue;
 		}
-		Region region = service2.GetRegion(neighbourTile);
+		Region region = worldPositionningService.GetRegion(neighbourTile);
 		if (region.City != null)
 		{
 			for (int j = 0; j < region.City.Districts.Count; j++)
@@ -71,33 +70,33 @@ public class ArmyAction_DetachLeader : ArmyAction
 					{
 						return true;
 					}
-					result = true;
+					neighbourGarrisonFull = true;
 					tileContainsCity = true;
 					break;
 				}
 			}
 		}
-		Army armyAtPosition = service2.GetArmyAtPosition(neighbourTile);
+		Army armyAtPosition = worldPositionningService.GetArmyAtPosition(neighbourTile);
 		if (armyAtPosition != null && armyAtPosition.Empire == army.Empire)
 		{
 			if (armyAtPosition.Hero == null && !armyAtPosition.IsSolitary)
 			{
 				return true;
 			}
-			result2 = true;
+			neighbourArmyFull = true;
 		}
-		else if (!tileContainsCity && armyAtPosition == null && service3.IsTileStopable(neighbourTile, army, PathfindingFlags.None, null))
+		else if (!tileContainsCity && armyAtPosition == null && pathfindingService.IsTileStopable(neighbourTile, army, PathfindingFlags.None, null))
 		{
 			return true;
 		}
 	}
 	// The slot flags for neighbouring cities and armies are added once, after every neighbour
 	// has been rejected.
-	if (result)
+	if (neighbourGarrisonFull)
 	{
 		failureFlags.Add(ArmyAction_TransferUnits.NotEnoughSlotsInNeighbouringGarrisonForTransfer);
 	}
-	if (result2)
+	if (neighbourArmyFull)
 	{
 		failureFlags.Add(ArmyAction_TransferUnits.NotEnoughSlotsInNeighbouringArmyForTransfer);
 	}

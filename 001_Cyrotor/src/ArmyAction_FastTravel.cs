@@ -64,8 +64,8 @@ public class ArmyAction_FastTravel : ArmyAction, IArmyActionWithTargetSelection,
 		{
 			return false;
 		}
-		global::IDownloadableContentService service = global::Cyrotor.Unity.Framework.Services.GetService<global::IDownloadableContentService>();
-		if (!service.IsShared(global::DownloadableContent20.ReadOnlyName))
+		global::IDownloadableContentService downloadableContentService = global::Cyrotor.Unity.Framework.Services.GetService<global::IDownloadableContentService>();
+		if (!downloadableContentService.IsShared(global::DownloadableContent20.ReadOnlyName))
 		{
 			failureFlags.Add(global::ArmyAction.NoCanDoWhileHidden);
 			return false;
@@ -77,8 +77,8 @@ public class ArmyAction_FastTravel : ArmyAction, IArmyActionWithTargetSelection,
 			failureFlags.Add(global::ArmyAction.NoCanDoWhileHidden);
 			return false;
 		}
-		global::DepartmentOfTransportation agency = majorEmpire.GetAgency<global::DepartmentOfTransportation>();
-		if (agency == null)
+		global::DepartmentOfTransportation departmentOfTransportation = majorEmpire.GetAgency<global::DepartmentOfTransportation>();
+		if (departmentOfTransportation == null)
 		{
 			failureFlags.Add(global::ArmyAction.NoCanDoWhileHidden);
 			return false;
@@ -88,13 +88,13 @@ public class ArmyAction_FastTravel : ArmyAction, IArmyActionWithTargetSelection,
 			failureFlags.Add(global::ArmyAction.NoCanDoWhileHidden);
 			return false;
 		}
-		global::IFastTravelNodeGameEntity[] entryTravelNodesFor = agency.GetEntryTravelNodesFor(army, EntryPrerequisites);
+		global::IFastTravelNodeGameEntity[] entryTravelNodesFor = departmentOfTransportation.GetEntryTravelNodesFor(army, EntryPrerequisites);
 		if (entryTravelNodesFor.Length == 0)
 		{
 			failureFlags.Add(global::ArmyAction.NoCanDoWhileHidden);
 			return false;
 		}
-		global::IFastTravelNodeGameEntity[] exitTravelNodesFor = agency.GetExitTravelNodesFor(army, ExitPrerequisites);
+		global::IFastTravelNodeGameEntity[] exitTravelNodesFor = departmentOfTransportation.GetExitTravelNodesFor(army, ExitPrerequisites);
 		if (exitTravelNodesFor.Length == 0)
 		{
 			failureFlags.Add(NoExitNodeAvailable);
@@ -143,13 +143,13 @@ public class ArmyAction_FastTravel : ArmyAction, IArmyActionWithTargetSelection,
 	{
 		return;
 	}
-	global::DepartmentOfTransportation agency = majorEmpire.GetAgency<global::DepartmentOfTransportation>();
-	if (agency == null)
+	global::DepartmentOfTransportation departmentOfTransportation = majorEmpire.GetAgency<global::DepartmentOfTransportation>();
+	if (departmentOfTransportation == null)
 	{
 		return;
 	}
 	targets.Clear();
-	global::IFastTravelNodeGameEntity[] exitTravelNodesFor = agency.GetExitTravelNodesFor(army, this.ExitPrerequisites);
+	global::IFastTravelNodeGameEntity[] exitTravelNodesFor = departmentOfTransportation.GetExitTravelNodesFor(army, this.ExitPrerequisites);
 	for (int i = 0; i < exitTravelNodesFor.Length; i++)
 	{
 		targets.Add(exitTravelNodesFor[i]);
@@ -170,7 +170,7 @@ public class ArmyAction_FastTravel : ArmyAction, IArmyActionWithTargetSelection,
 		{
 			return new Prerequisite[0];
 		}
-		List<Prerequisite> list = new List<Prerequisite>();
+		List<Prerequisite> matchingPrerequisites = new List<Prerequisite>();
 		for (int i = 0; i < NodePrerequisites.Length; i++)
 		{
 			// Prerequisites without flags belong to neither set.
@@ -179,14 +179,14 @@ public class ArmyAction_FastTravel : ArmyAction, IArmyActionWithTargetSelection,
 				continue;
 			}
 			StaticString[] flags = NodePrerequisites[i].Flags;
-			foreach (StaticString staticString in flags)
+			foreach (StaticString prerequisiteFlag in flags)
 			{
-				if (staticString.Equals(flag))
+				if (prerequisiteFlag.Equals(flag))
 				{
-					list.Add(NodePrerequisites[i]);
+					matchingPrerequisites.Add(NodePrerequisites[i]);
 				}
 			}
 		}
-		return list.ToArray();
+		return matchingPrerequisites.ToArray();
 	}
 }

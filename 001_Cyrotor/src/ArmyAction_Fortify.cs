@@ -85,19 +85,19 @@ using System.Xml.Serialization;
 			ticket = null;
 			// The city is resolved again at execution, and any flag raised into this throwaway
 			// list cancels the order.
-			List<global::Cyrotor.StaticString> list = new List<global::Cyrotor.StaticString>();
-			global::City cityToFortify = GetCityToFortify(army, ref list);
-			if (cityToFortify == null || list.Count != 0)
+			List<global::Cyrotor.StaticString> failureFlags = new List<global::Cyrotor.StaticString>();
+			global::City cityToFortify = GetCityToFortify(army, ref failureFlags);
+			if (cityToFortify == null || failureFlags.Count != 0)
 			{
 				return;
 			}
-			string text = "BoosterFortify";
+			string boosterName = "BoosterFortify";
 			global::BoosterDefinition boosterDefinition;
 			IDatabase<global::BoosterDefinition> database = Databases.GetDatabase<global::BoosterDefinition>(false);
 			// If the booster is not in the database, nothing is posted and ticket stays null.
-			if (database != null && database.TryGetValue((StaticString)text, out boosterDefinition))
+			if (database != null && database.TryGetValue((StaticString)boosterName, out boosterDefinition))
 			{
-				OrderBuyoutAndActivateBoosterThroughArmy.BoosterDeclaration item = new OrderBuyoutAndActivateBoosterThroughArmy.BoosterDeclaration(text, 0);
+				OrderBuyoutAndActivateBoosterThroughArmy.BoosterDeclaration item = new OrderBuyoutAndActivateBoosterThroughArmy.BoosterDeclaration(boosterName, 0);
 				// The army's empire and the city's owner differ when an ally's city is fortified.
 				OrderBuyoutAndActivateBoosterThroughArmy order = new OrderBuyoutAndActivateBoosterThroughArmy(army.Empire.Index, cityToFortify.Empire.Index, cityToFortify.GUID, new OrderBuyoutAndActivateBoosterThroughArmy.BoosterDeclaration[] { item });
 				order.ArmyGUID = army.GUID;
@@ -112,18 +112,18 @@ using System.Xml.Serialization;
 
 		private City GetCityToFortify(Army army, ref List<StaticString> failureFlags)
 		{
-			IGameService service = Services.GetService<global::Cyrotor.Unity.Game.IGameService>();
-			if (service == null || service.Game == null)
+			IGameService gameService = Services.GetService<global::Cyrotor.Unity.Game.IGameService>();
+			if (gameService == null || gameService.Game == null)
 			{
 				return null;
 			}
-			IWorldPositionningService service2 = service.Game.Services.GetService<global::IWorldPositionningService>();
-			if (service2 == null)
+			IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<global::IWorldPositionningService>();
+			if (worldPositionningService == null)
 			{
 				failureFlags.Add(global::ArmyAction.NoCanDoWhileHidden);
 				return null;
 			}
-			District district = service2.GetDistrict(army.WorldPosition);
+			District district = worldPositionningService.GetDistrict(army.WorldPosition);
 			if (district == null)
 			{
 				failureFlags.Add(NoCanDoWhileNotOnDistrictTypeExtension);

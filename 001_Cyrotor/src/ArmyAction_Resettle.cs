@@ -41,11 +41,11 @@ public class ArmyAction_Resettle : ArmyAction
 
         if (bHaveResettleUnit)
         {
-            DepartmentOfTheInterior agency = army.Empire.GetAgency<DepartmentOfTheInterior>();
+            DepartmentOfTheInterior departmentOfTheInterior = army.Empire.GetAgency<DepartmentOfTheInterior>();
 
-            if (agency != null)
+            if (departmentOfTheInterior != null)
             {
-                if (agency.CanColonizeRegion(army.WorldPosition, this, true))
+                if (departmentOfTheInterior.CanColonizeRegion(army.WorldPosition, this, true))
                 {
                     // The battle lock is checked only once the region is accepted, so this flag
                     // never hides a colonization refusal.
@@ -61,7 +61,7 @@ public class ArmyAction_Resettle : ArmyAction
                 {
                     // Unbuildable terrain is reported as such; any other refusal is reported as
                     // the region already being colonized.
-                    if (!agency.CanConstructAtWorldPosition(army.WorldPosition, army.Empire.Index))
+                    if (!departmentOfTheInterior.CanConstructAtWorldPosition(army.WorldPosition, army.Empire.Index))
                     {
                         failureFlags.Add(ArmyAction_Colonization.TerrainNotConstructible);
                     }
