@@ -76,11 +76,11 @@ public class ArmyAction_Siege : ArmyAction, IArmyActionWithToggle
             // flag replaces the dismantling flag.
             if (parameters != null)
             {
-                IGameService service = Services.GetService<IGameService>();
-                IGameEntityRepositoryService service2 = service.Game.Services.GetService<IGameEntityRepositoryService>();
+                IGameService gameService = Services.GetService<IGameService>();
+                IGameEntityRepositoryService gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
                 CreepingNode creepingNode = null;
 
-                if (service2.TryGetValue<CreepingNode>(army.DismantlingCreepingNodeTarget, out creepingNode))
+                if (gameEntityRepositoryService.TryGetValue<CreepingNode>(army.DismantlingCreepingNodeTarget, out creepingNode))
                 {
                     for (int i = 0; i < parameters.Length; i++)
                     {
@@ -157,11 +157,11 @@ public class ArmyAction_Siege : ArmyAction, IArmyActionWithToggle
                 // CanBesiegeCity is skipped and only a battle lock blocks it.
                 if (!this.IsActive(army, district.City.Region))
                 {
-                    DepartmentOfDefense agency = army.Empire.GetAgency<DepartmentOfDefense>();
+                    DepartmentOfDefense departmentOfDefense = army.Empire.GetAgency<DepartmentOfDefense>();
 
-                    if (agency != null)
+                    if (departmentOfDefense != null)
                     {
-                        if (agency.CanBesiegeCity(army, district.City, false, true))
+                        if (departmentOfDefense.CanBesiegeCity(army, district.City, false, true))
                         {
                             if (army.IsInEncounter)
                             {
@@ -232,11 +232,11 @@ public class ArmyAction_Siege : ArmyAction, IArmyActionWithToggle
 
         if (!this.IsActive(army, autoTargetRegion))
         {
-            DepartmentOfDefense department2 = army.Empire.GetAgency<DepartmentOfDefense>();
+            DepartmentOfDefense departmentOfDefense = army.Empire.GetAgency<DepartmentOfDefense>();
 
-            if (department2 != null)
+            if (departmentOfDefense != null)
             {
-                if (department2.CanBesiegeCity(army, autoTargetRegion.City, false, true))
+                if (departmentOfDefense.CanBesiegeCity(army, autoTargetRegion.City, false, true))
                 {
                     DepartmentOfForeignAffairs departmentOfForeignAffairs = army.Empire.GetAgency<DepartmentOfForeignAffairs>();
                     Diagnostics.Assert(departmentOfForeignAffairs != null);
@@ -340,18 +340,18 @@ public class ArmyAction_Siege : ArmyAction, IArmyActionWithToggle
         if (city != null)
         {
             bool active = this.IsActive(army, city.Region);
-            DepartmentOfForeignAffairs agency = army.Empire.GetAgency<DepartmentOfForeignAffairs>();
+            DepartmentOfForeignAffairs departmentOfForeignAffairs = army.Empire.GetAgency<DepartmentOfForeignAffairs>();
             // When diplomacy forbids the siege for a non-privateer army, the war declaration panel
             // is shown against the city's owner. No order is posted and the ticket stays null.
-            if (agency.CanBesiegeCity(city) || army.IsPrivateers)
+            if (departmentOfForeignAffairs.CanBesiegeCity(city) || army.IsPrivateers)
             {
                 OrderToggleSiege order = new OrderToggleSiege(army.Empire.Index, city.GUID, army.GUID, !active);
                 playerController.PostOrder(order, out ticket, ticketRaisedEventHandler);
             }
             else
             {
-                IGuiService service = Services.GetService<IGuiService>();
-                ((WarDeclarationModalPanel)service.GetGuiPanel<WarDeclarationModalPanel>()).Show(new object[]
+                IGuiService guiService = Services.GetService<IGuiService>();
+                guiService.GetGuiPanel<WarDeclarationModalPanel>().Show(new object[]
                 {
                     city.Empire,
                     "ToggleSiege"
@@ -407,9 +407,9 @@ public class ArmyAction_Siege : ArmyAction, IArmyActionWithToggle
 
     private Region GetRegion(Army army)
     {
-        IGameService service = Services.GetService<IGameService>();
-        IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
-        return service2.GetRegion(army.WorldPosition);
+        IGameService gameService = Services.GetService<IGameService>();
+        IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+        return worldPositionningService.GetRegion(army.WorldPosition);
     }
 
     /// <summary>

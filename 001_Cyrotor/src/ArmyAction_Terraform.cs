@@ -109,9 +109,7 @@ public class ArmyAction_Terraform : ArmyAction
 			return false;
 		}
 
-		bool canTerraform = army.Empire.SimulationObject.Tags.Contains((StaticString)"FactionTraitFlames1");
-
-		if (!canTerraform)
+		if (!army.Empire.SimulationObject.Tags.Contains((StaticString)"FactionTraitFlames1"))
 		{
 			if (failureFlags != null)
 			{

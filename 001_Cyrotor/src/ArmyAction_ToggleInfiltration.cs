@@ -67,7 +67,7 @@ public class ArmyAction_ToggleInfiltration : ArmyAction, IArmyActionWithToggle
 			failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
 			return false;
 		}
-		if (!army.Hero.CheckUnitAbility((StaticString)UnitAbility.ReadonlySpy, -1))
+		if (!army.Hero.CheckUnitAbility(UnitAbility.ReadonlySpy, -1))
 		{
 			failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
 			return false;
@@ -119,8 +119,7 @@ public class ArmyAction_ToggleInfiltration : ArmyAction, IArmyActionWithToggle
 				}
 				// While already infiltrating this city, the existing-infiltration check is skipped
 				// so stopping stays allowed.
-				bool isToggled = IsToggledInRegion(army, district.City.Region);
-				if (!isToggled && DepartmentOfIntelligence.IsGarrisonAlreadyUnderInfiltrationProcessus(district.City.GUID, army.Empire))
+				if (!IsToggledInRegion(army, district.City.Region) && DepartmentOfIntelligence.IsGarrisonAlreadyUnderInfiltrationProcessus(district.City.GUID, army.Empire))
 				{
 					failureFlags.Add(NoCanDoWhileGarrisonInfiltrated);
 					return false;
@@ -228,7 +227,7 @@ public class ArmyAction_ToggleInfiltration : ArmyAction, IArmyActionWithToggle
 	private Region GetRegion(Army army)
 	{
 		IGameService gameService = Services.GetService<IGameService>();
-		IWorldPositionningService worldPositionningService = ((Cyrotor.Unity.Framework.IServiceProvider)gameService.Game.Services).GetService<IWorldPositionningService>();
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
 		return worldPositionningService.GetRegion(army.WorldPosition);
 	}
 
