@@ -12,8 +12,8 @@ public class AssignationData
 	public AssignationData(IGarrison garrison)
 	{
 		this.Garrison = garrison;
-		IGameService service = Services.GetService<IGameService>();
-		this.gameEntityRepositoryService = service.Game.Services.GetService<IGameEntityRepositoryService>();
+		IGameService gameService = Services.GetService<IGameService>();
+		this.gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
 		this.GarrisonSpecialtyNeed = new float[AILayer_HeroAssignation.HeroAssignationTypeNames.Length];
 	}
 
@@ -38,23 +38,23 @@ public class AssignationData
 	/// </summary>
 	public virtual float ComputeHeroFitness(AIData_Unit hero)
 	{
-		float num = 0f;
-		int num2 = -1;
+		float bestFitness = 0f;
+		int bestIndex = -1;
 		for (int i = 0; i < this.GarrisonSpecialtyNeed.Length; i++)
 		{
-			float num3 = this.GarrisonSpecialtyNeed[i] * hero.HeroData.CurrentSpecialtyFitness[i];
-			if (num3 > num)
+			float fitness = this.GarrisonSpecialtyNeed[i] * hero.HeroData.CurrentSpecialtyFitness[i];
+			if (fitness > bestFitness)
 			{
-				num = num3;
-				num2 = i;
+				bestFitness = fitness;
+				bestIndex = i;
 			}
 		}
 		// Boost only when the winning slot is the hero's chosen specialty.
-		if (num2 == hero.HeroData.ChosenSpecialty)
+		if (bestIndex == hero.HeroData.ChosenSpecialty)
 		{
-			num = AILayer.Boost(num, hero.HeroData.WantMySpecialtyScore * 0.5f);
+			bestFitness = AILayer.Boost(bestFitness, hero.HeroData.WantMySpecialtyScore * 0.5f);
 		}
-		return num;
+		return bestFitness;
 	}
 
 	public virtual void ComputeHeroNeed()

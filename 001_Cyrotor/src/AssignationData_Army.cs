@@ -24,19 +24,19 @@ public class AssignationData_Army : AssignationData
 		}
 		if (this.armyData.Army.IsNaval)
 		{
-			DepartmentOfScience agency = this.armyData.Army.Empire.GetAgency<DepartmentOfScience>();
+			DepartmentOfScience departmentOfScience = this.armyData.Army.Empire.GetAgency<DepartmentOfScience>();
 			// Naval armies are ruled out only until ship technology is researched; after that they
 			// return with every slot zero.
-			if (!agency.HaveResearchedShipTechnology())
+			if (!departmentOfScience.HaveResearchedShipTechnology())
 			{
 				base.GarrisonHeroNeed = -1f;
 			}
 			return;
 		}
-		float num = 0f;
+		float militaryNeed = 0f;
 		if (this.armyData.CommanderMission != null && this.armyData.CommanderMission.Commander != null)
 		{
-			num = (float)this.armyData.CommanderMission.Commander.GetPriority(this.armyData.CommanderMission);
+			militaryNeed = this.armyData.CommanderMission.Commander.GetPriority(this.armyData.CommanderMission);
 			// No category, or a regroup army that is not the master mission's, returns with every
 			// slot zero.
 			if (this.armyData.CommanderMission.Commander.Category == AICommanderMissionDefinition.AICommanderCategory.None)
@@ -53,41 +53,41 @@ public class AssignationData_Army : AssignationData
 			}
 		}
 		// An army with zero commander priority still gets a small positive base need.
-		if (num == 0f)
+		if (militaryNeed == 0f)
 		{
-			num = 0.001f;
+			militaryNeed = 0.001f;
 		}
-		float num2 = 0f;
-		float b = 0f;
+		float maximumUnitCount = 0f;
+		float maximumMilitaryPower = 0f;
 		// Largest unit count and military power among the empire's armies, used to scale this
 		// army.
 		for (int i = 0; i < this.defense.Armies.Count; i++)
 		{
-			int count = this.defense.Armies[i].StandardUnits.Count;
-			if ((float)count > num2)
+			int unitCount = this.defense.Armies[i].StandardUnits.Count;
+			if ((float)unitCount > maximumUnitCount)
 			{
-				num2 = (float)count;
+				maximumUnitCount = (float)unitCount;
 			}
-			float propertyValue = this.defense.Armies[i].GetPropertyValue(SimulationProperties.MilitaryPower);
-			if (propertyValue > b)
+			float militaryPower = this.defense.Armies[i].GetPropertyValue(SimulationProperties.MilitaryPower);
+			if (militaryPower > maximumMilitaryPower)
 			{
-				b = propertyValue;
+				maximumMilitaryPower = militaryPower;
 			}
 		}
-		int count2 = this.armyData.Army.StandardUnits.Count;
-		float propertyValue2 = this.armyData.Army.GetPropertyValue(SimulationProperties.MilitaryPower);
-		if (count2 > 0)
+		int armyUnitCount = this.armyData.Army.StandardUnits.Count;
+		float armyMilitaryPower = this.armyData.Army.GetPropertyValue(SimulationProperties.MilitaryPower);
+		if (armyUnitCount > 0)
 		{
 			// Example: power 60 against a best of 120 boosts by 0.25; 4 units against a maximum of
 			// 8 boosts by another 0.25.
-			if (b > 0f)
+			if (maximumMilitaryPower > 0f)
 			{
-				num = AILayer.Boost(num, propertyValue2 / b * 0.5f);
+				militaryNeed = AILayer.Boost(militaryNeed, armyMilitaryPower / maximumMilitaryPower * 0.5f);
 			}
-			num = AILayer.Boost(num, (float)count2 / num2 * 0.5f);
+			militaryNeed = AILayer.Boost(militaryNeed, (float)armyUnitCount / maximumUnitCount * 0.5f);
 		}
-		base.GarrisonSpecialtyNeed[3] = num;
-		base.GarrisonSpecialtyNeed[2] = num;
+		base.GarrisonSpecialtyNeed[3] = militaryNeed;
+		base.GarrisonSpecialtyNeed[2] = militaryNeed;
 	}
 
 	private AIData_Army armyData;

@@ -34,8 +34,8 @@ public class AudioReceiverLocator : Cyrotor.Unity.Framework.Behaviour
         // Slant distance from the camera down its view ray to ground height zero is height /
         // cos(90 - pitch). Height 10 at pitch 30 gives 10 / cos 60 = 20. At pitch 90 the distance
         // equals the height, and as pitch nears 0 the result grows without bound.
-        float num = parentTransform.position.y / Mathf.Cos((90f - parentTransform.eulerAngles.x) * ((float)Math.PI / 180f));
+        float groundDistance = parentTransform.position.y / Mathf.Cos((90f - parentTransform.eulerAngles.x) * ((float)Math.PI / 180f));
         // Only Z is driven here; local X and Y keep their current values.
-        base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y, num * GroundDistancePercent);
+        base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y, groundDistance * GroundDistancePercent);
     }
 }

@@ -9,9 +9,9 @@ public static class Bezier
 	public static Vector3 GetPoint(Vector3 p0, Vector3 p1, Vector3 p2, float t)
 	{
 		t = Mathf.Clamp01(t);
-		float num = 1f - t;
+		float oneMinusT = 1f - t;
 
-		return p0 * (num * num) + p1 * (2f * num * t) + p2 * (t * t);
+		return p0 * (oneMinusT * oneMinusT) + p1 * (2f * oneMinusT * t) + p2 * (t * t);
 	}
 
 	/// <summary>
@@ -28,15 +28,15 @@ public static class Bezier
 	public static Vector3 GetPoint(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
 	{
 		t = Mathf.Clamp01(t);
-		float num = 1f - t;
+		float oneMinusT = 1f - t;
 
-		return p0 * (num * num * num) + p1 * (3f * num * num * t) + p2 * (3f * num * t * t) + p3 * (t * t * t);
+		return p0 * (oneMinusT * oneMinusT * oneMinusT) + p1 * (3f * oneMinusT * oneMinusT * t) + p2 * (3f * oneMinusT * t * t) + p3 * (t * t * t);
 	}
 
 	public static Vector3 GetFirstDerivative(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
 	{
 		t = Mathf.Clamp01(t);
-		float num = 1f - t;
-		return 3f * num * num * (p1 - p0) + 6f * num * t * (p2 - p1) + 3f * t * t * (p3 - p2);
+		float oneMinusT = 1f - t;
+		return 3f * oneMinusT * oneMinusT * (p1 - p0) + 6f * oneMinusT * t * (p2 - p1) + 3f * t * t * (p3 - p2);
 	}
 }
