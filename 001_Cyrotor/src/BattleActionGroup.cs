@@ -71,47 +71,47 @@ public class BattleActionGroup : MonoBehaviour
 			ageTooltip.Content = this.BattleActionUser.Name;
 			ageTooltip.ClientData = this.BattleActionUser;
 		}
-		int num = 0;
+		int userCount = 0;
 		foreach (Contender contender in this.Contenders)
 		{
 			// Counts placed units of this body that are alive, or dead when the action allows dead
 			// users; only the body name is compared.
-			num += contender.EncounterUnits.Count((EncounterUnit unit) => unit.WorldPosition.IsValid && (unit.Unit.GetPropertyValue(SimulationProperties.Health) > 0f || battleAction.CanBeAppliedByDeadUnit) && unit.Unit.UnitDesign.UnitBodyDefinition.Name == this.UnitBodyDefinition.Name);
+			userCount += contender.EncounterUnits.Count((EncounterUnit unit) => unit.WorldPosition.IsValid && (unit.Unit.GetPropertyValue(SimulationProperties.Health) > 0f || battleAction.CanBeAppliedByDeadUnit) && unit.Unit.UnitDesign.UnitBodyDefinition.Name == this.UnitBodyDefinition.Name);
 		}
-		bool flag = num > 0;
+		bool hasUsers = userCount > 0;
 		// Only a change of availability is handled here: an enabled button with no users is greyed
 		// out, and a disabled one with users is refreshed. An unchanged button keeps its current
 		// look.
-		if (this.ActionButton.AgeTransform.Enable && !flag)
+		if (this.ActionButton.AgeTransform.Enable && !hasUsers)
 		{
 			this.DeactivateAction();
 		}
-		else if (!this.ActionButton.AgeTransform.Enable && flag)
+		else if (!this.ActionButton.AgeTransform.Enable && hasUsers)
 		{
 			this.UpdateActionState(tableitem, forcedState);
 		}
 		// Remembers the first action instance held by a living unit, so a cooldown can be drawn
 		// without a full state refresh.
-		bool flag2 = false;
+		bool activeActionFound = false;
 		using (IEnumerator<Contender> enumerator = this.Contenders.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				Contender contender = enumerator.Current;
-				for (int i = 0; i < contender.EncounterUnits.Count && !flag2; i++)
+				for (int i = 0; i < contender.EncounterUnits.Count && !activeActionFound; i++)
 				{
-					for (int j = 0; j < contender.EncounterUnits[i].ActiveBattleActions.Count && !flag2; j++)
+					for (int j = 0; j < contender.EncounterUnits[i].ActiveBattleActions.Count && !activeActionFound; j++)
 					{
 						EncounterUnit encounterUnit = contender.EncounterUnits[i];
 						ActiveBattleAction activeBattleAction = encounterUnit.ActiveBattleActions[j];
 						if (encounterUnit.Unit.GetPropertyValue(SimulationProperties.Health) > 0f && activeBattleAction.BattleActionName == this.BattleActionUser.Name)
 						{
 							this.activeAction = activeBattleAction;
-							flag2 = true;
+							activeActionFound = true;
 						}
 					}
 				}
-				if (flag2)
+				if (activeActionFound)
 				{
 					break;
 				}
@@ -133,19 +133,19 @@ public class BattleActionGroup : MonoBehaviour
 		BattleAction battleAction;
 		if (database.TryGetValue(this.BattleActionUser.Name, out battleAction))
 		{
-			int num = 0;
+			int userCount = 0;
 			using (IEnumerator<Contender> enumerator = this.Contenders.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					Contender contender = enumerator.Current;
-					num += contender.EncounterUnits.Count((EncounterUnit unit) => unit.WorldPosition.IsValid && (unit.Unit.GetPropertyValue(SimulationProperties.Health) > 0f || battleAction.CanBeAppliedByDeadUnit) && unit.Unit.UnitDesign.UnitBodyDefinition.Name == this.UnitBodyDefinition.Name);
+					userCount += contender.EncounterUnits.Count((EncounterUnit unit) => unit.WorldPosition.IsValid && (unit.Unit.GetPropertyValue(SimulationProperties.Health) > 0f || battleAction.CanBeAppliedByDeadUnit) && unit.Unit.UnitDesign.UnitBodyDefinition.Name == this.UnitBodyDefinition.Name);
 				}
 			}
 			// When the action is missing from the database, the count is left unchanged and the
 			// item is shown as available.
-			this.UnitNumber.Text = "x " + num;
-			if (num == 0)
+			this.UnitNumber.Text = "x " + userCount;
+			if (userCount == 0)
 			{
 				this.DeactivateAction();
 				return;
@@ -153,15 +153,15 @@ public class BattleActionGroup : MonoBehaviour
 		}
 		tableitem.Visible = true;
 		// Seconds of cooldown animation per remaining round.
-		float num2 = 3f;
-		bool flag = false;
+		float secondsPerRound = 3f;
+		bool activeActionFound = false;
 		// Stays Available when no living unit holds the action.
 		BattleAction.State state = BattleAction.State.Available;
-		using (IEnumerator<Contender> enumerator2 = this.Contenders.GetEnumerator())
+		using (IEnumerator<Contender> enumerator = this.Contenders.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				Contender contender = enumerator2.Current;
+				Contender contender = enumerator.Current;
 				for (int i = 0; i < contender.EncounterUnits.Count; i++)
 				{
 					for (int j = 0; j < contender.EncounterUnits[i].ActiveBattleActions.Count; j++)
@@ -172,22 +172,22 @@ public class BattleActionGroup : MonoBehaviour
 						{
 							contender.TryGetBattleActionUserState(this.BattleActionUser.Name, out state);
 							this.activeAction = activeBattleAction;
-							flag = true;
+							activeActionFound = true;
 							// The search keeps going past instances whose contender reports None
 							// or Finished, so a busy instance further on is preferred over one
 							// that is done.
-							if (flag && state != BattleAction.State.None && state != BattleAction.State.Finished)
+							if (activeActionFound && state != BattleAction.State.None && state != BattleAction.State.Finished)
 							{
 								break;
 							}
 						}
 					}
-					if (flag && state != BattleAction.State.None && state != BattleAction.State.Finished)
+					if (activeActionFound && state != BattleAction.State.None && state != BattleAction.State.Finished)
 					{
 						break;
 					}
 				}
-				if (flag && state != BattleAction.State.None && state != BattleAction.State.Finished)
+				if (activeActionFound && state != BattleAction.State.None && state != BattleAction.State.Finished)
 				{
 					break;
 				}
@@ -238,16 +238,16 @@ public class BattleActionGroup : MonoBehaviour
 			// started.
 			if (this.activeAction.StateRemainingRound != 0)
 			{
-				this.CooldownModifier.Duration = (float)this.activeAction.StateRemainingRound * num2;
+				this.CooldownModifier.Duration = (float)this.activeAction.StateRemainingRound * secondsPerRound;
 				// Fraction already elapsed; for example, 1 of 4 rounds left gives 3/4, so the
 				// sector starts at 270 degrees.
-				float num3 = (float)(this.activeAction.StateRoundDuration - this.activeAction.StateRemainingRound) / (float)this.activeAction.StateRoundDuration;
-				this.CooldownModifier.StartMinAngle = 360f * num3;
+				float elapsedFraction = (float)(this.activeAction.StateRoundDuration - this.activeAction.StateRemainingRound) / (float)this.activeAction.StateRoundDuration;
+				this.CooldownModifier.StartMinAngle = 360f * elapsedFraction;
 				this.CooldownModifier.StartAnimation();
 			}
 			else
 			{
-				if (!flag)
+				if (!activeActionFound)
 				{
 					Diagnostics.LogWarning("Active battle action not found!");
 				}

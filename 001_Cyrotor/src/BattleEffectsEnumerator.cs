@@ -29,19 +29,19 @@ public class BattleEffectsEnumerator : MonoBehaviour
 		IGuiPanelHelper guiPanelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
 		this.filteredBattleEffectInstructions.Clear();
 		// Morale is always the first entry, so the list is never empty after this point.
-		int num = Mathf.RoundToInt(worldBattleUnit.EncounterUnit.GetPropertyValue(SimulationProperties.BattleMorale));
-		this.filteredBattleEffectInstructions.Add(new GuiBattleEffect_Moral(num));
-		List<BattleEffectUpdateInstruction> list = new List<BattleEffectUpdateInstruction>();
-		list.AddRange(worldBattleUnit.ActiveBattleEffectInstructions);
-		IGameService service = Services.GetService<IGameService>();
-		Diagnostics.Assert(service != null && service.Game != null);
+		int morale = Mathf.RoundToInt(worldBattleUnit.EncounterUnit.GetPropertyValue(SimulationProperties.BattleMorale));
+		this.filteredBattleEffectInstructions.Add(new GuiBattleEffect_Moral(morale));
+		List<BattleEffectUpdateInstruction> instructions = new List<BattleEffectUpdateInstruction>();
+		instructions.AddRange(worldBattleUnit.ActiveBattleEffectInstructions);
+		IGameService gameService = Services.GetService<IGameService>();
+		Diagnostics.Assert(gameService != null && gameService.Game != null);
 		Encounter encounter = worldBattleUnit.EncounterUnit.Contender.Encounter;
-		IBattleEncounterRepositoryService service2 = service.Game.Services.GetService<IBattleEncounterRepositoryService>();
-		if (service2 != null)
+		IBattleEncounterRepositoryService battleEncounterRepositoryService = gameService.Game.Services.GetService<IBattleEncounterRepositoryService>();
+		if (battleEncounterRepositoryService != null)
 		{
 			BattleEncounter battleEncounter;
 			// Without the encounter, the table is left as it was drawn last time.
-			if (!service2.TryGetValue(encounter.GUID, out battleEncounter))
+			if (!battleEncounterRepositoryService.TryGetValue(encounter.GUID, out battleEncounter))
 			{
 				Diagnostics.LogWarning("Failed to retrieve battle encounter {0}.", new object[]
 				{
@@ -61,11 +61,10 @@ public class BattleEffectsEnumerator : MonoBehaviour
 						{
 							// The simulation context supersedes instructions with fewer rounds
 							// left; one with at least as many rounds is kept alongside it.
-							list.RemoveAll((BattleEffectUpdateInstruction b) => b.BattleEffectName == battleEffectContext.BattleEffectName && b.RemainingRound < battleEffectContext.ActiveDurationPeriod.RemainingRound);
+							instructions.RemoveAll((BattleEffectUpdateInstruction b) => b.BattleEffectName == battleEffectContext.BattleEffectName && b.RemainingRound < battleEffectContext.ActiveDurationPeriod.RemainingRound);
 							if (battleEffectContext.ActiveDurationPeriod.RemainingRound > 0)
 							{
-								BattleEffectUpdateInstruction item = battleEffectContext.CreateBattleEffectUpdateInstruction();
-								list.Add(item);
+								instructions.Add(battleEffectContext.CreateBattleEffectUpdateInstruction());
 							}
 						}
 					}
@@ -73,28 +72,28 @@ public class BattleEffectsEnumerator : MonoBehaviour
 			}
 		}
 		// Entries with no rounds left or a finished state are not shown.
-		list.RemoveAll((BattleEffectUpdateInstruction b) => b.RemainingRound == 0);
-		list.RemoveAll((BattleEffectUpdateInstruction b) => b.BattleEffectState == BattleEffect.State.Finished);
-		for (int i = 0; i < list.Count; i++)
+		instructions.RemoveAll((BattleEffectUpdateInstruction b) => b.RemainingRound == 0);
+		instructions.RemoveAll((BattleEffectUpdateInstruction b) => b.BattleEffectState == BattleEffect.State.Finished);
+		for (int i = 0; i < instructions.Count; i++)
 		{
 			// The gui element key is the effect name followed by the ability level plus one, or 1
 			// when the level is 0. For example, level 2 looks up name3. Effects without a gui
 			// element are skipped.
-			int num2 = 1;
-			if (list[i].UnitAbilityLevel > 0)
+			int guiElementLevel = 1;
+			if (instructions[i].UnitAbilityLevel > 0)
 			{
-				num2 = list[i].UnitAbilityLevel + 1;
+				guiElementLevel = instructions[i].UnitAbilityLevel + 1;
 			}
 			GuiElement guiElement;
-			if (guiPanelHelper.TryGetGuiElement(list[i].BattleEffectName + num2, out guiElement))
+			if (guiPanelHelper.TryGetGuiElement(instructions[i].BattleEffectName + guiElementLevel, out guiElement))
 			{
 				// A non-cumulable effect is listed only once, even when several instructions
 				// exist.
-				if (!list[i].IsCumulable && this.filteredBattleEffectInstructions.Exists((GuiBattleEffect match) => match is GuiBattleEffect_BattleAction && (match as GuiBattleEffect_BattleAction).BattleEffectInstruction.BattleEffectName == list[i].BattleEffectName))
+				if (!instructions[i].IsCumulable && this.filteredBattleEffectInstructions.Exists((GuiBattleEffect match) => match is GuiBattleEffect_BattleAction && (match as GuiBattleEffect_BattleAction).BattleEffectInstruction.BattleEffectName == instructions[i].BattleEffectName))
 				{
 					continue;
 				}
-				this.filteredBattleEffectInstructions.Add(new GuiBattleEffect_BattleAction(list[i]));
+				this.filteredBattleEffectInstructions.Add(new GuiBattleEffect_BattleAction(instructions[i]));
 			}
 		}
 		// The height is reset before arranging so the panel height below reflects only the current
@@ -132,7 +131,6 @@ public class BattleEffectsEnumerator : MonoBehaviour
 
 	private void RefreshBattleEffectInstruction(AgeTransform tableItem, GuiBattleEffect guiBattleEffect, int index)
 	{
-		BattleEffectItem component = tableItem.GetComponent<BattleEffectItem>();
-		component.RefreshContent(guiBattleEffect);
+		tableItem.GetComponent<BattleEffectItem>().RefreshContent(guiBattleEffect);
 	}
 }

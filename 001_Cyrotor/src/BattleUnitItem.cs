@@ -225,14 +225,12 @@ public class BattleUnitItem : MonoBehaviour, IComparable, IComparable<BattleUnit
 			{
 				if (!this.WorldBattleUnitCursorTarget.Selected)
 				{
-					ICursorTargetService service = Services.GetService<ICursorTargetService>();
-					service.Select(this.WorldBattleUnitCursorTarget);
+					Services.GetService<ICursorTargetService>().Select(this.WorldBattleUnitCursorTarget);
 				}
 			}
 			else if (this.WorldBattleUnitCursorTarget.Selected)
 			{
-				ICursorTargetService service2 = Services.GetService<ICursorTargetService>();
-				service2.Select(null);
+				Services.GetService<ICursorTargetService>().Select(null);
 			}
 		}
 	}
@@ -240,16 +238,16 @@ public class BattleUnitItem : MonoBehaviour, IComparable, IComparable<BattleUnit
 	private void RefreshUnitImage()
 	{
 		this.UnitImage.Image = this.GuiUnit.GetPortraitTexture(GuiPanel.IconSize.Small);
-		IGuiPanelHelper service = Services.GetService<IGuiService>().GuiPanelHelper;
-		Diagnostics.Assert(service != null, "Unable to access GuiPanelHelper");
-		IDownloadableContentService service2 = Services.GetService<IDownloadableContentService>();
+		IGuiPanelHelper panelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
+		Diagnostics.Assert(panelHelper != null, "Unable to access GuiPanelHelper");
+		IDownloadableContentService downloadableContentService = Services.GetService<IDownloadableContentService>();
 		// The shifted portrait replaces the normal one only when the content is shared and the
 		// unit is shifted.
-		if (service2 != null && service2.IsShared(DownloadableContent13.ReadOnlyName) && this.GuiUnit.IsShifted)
+		if (downloadableContentService != null && downloadableContentService.IsShared(DownloadableContent13.ReadOnlyName) && this.GuiUnit.IsShifted)
 		{
 			Cyrotor.Unity.Gui.GuiElement guiElement;
 			Texture2D texture2D;
-			if (service.TryGetGuiElement(this.GuiUnit.UnitDesign.Name, out guiElement) && service.TryGetTextureFromIcon(guiElement, GuiPanel.IconSize.ShiftedLarge, out texture2D))
+			if (panelHelper.TryGetGuiElement(this.GuiUnit.UnitDesign.Name, out guiElement) && panelHelper.TryGetTextureFromIcon(guiElement, GuiPanel.IconSize.ShiftedLarge, out texture2D))
 			{
 				this.UnitImage.Image = texture2D;
 			}
@@ -267,10 +265,10 @@ public class BattleUnitItem : MonoBehaviour, IComparable, IComparable<BattleUnit
 
 	private void RefreshUnitFaction()
 	{
-		IGameService service = Services.GetService<IGameService>();
-		IPlayerControllerRepositoryService service2 = service.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		IGameService gameService = Services.GetService<IGameService>();
+		IPlayerControllerRepositoryService playerControllerRepositoryService = gameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
 		// Faction icon and colour are taken relative to the active player's empire.
-		Empire empire = service2.ActivePlayerController.Empire as Empire;
+		Empire empire = playerControllerRepositoryService.ActivePlayerController.Empire as Empire;
 		this.FactionImage.Image = this.GuiUnit.GetFactionIcon(GuiPanel.IconSize.LogoSmall, empire);
 		Color empireColor = this.GuiUnit.GetEmpireColor(empire);
 		this.FactionImage.TintColor = empireColor;
