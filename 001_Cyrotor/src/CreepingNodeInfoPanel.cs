@@ -175,25 +175,25 @@ public class CreepingNodeInfoPanel : GuiPanel
 				ExtendedGuiElement extendedGuiElement = (ExtendedGuiElement)guiElement;
 				if (i < this.TotalValuesTable.GetChildren().Count)
 				{
-					AgeTransform ageTransform = this.TotalValuesTable.GetChildren()[i];
-					for (int j = 0; j < ageTransform.GetChildren().Count; j++)
+					AgeTransform row = this.TotalValuesTable.GetChildren()[i];
+					for (int j = 0; j < row.GetChildren().Count; j++)
 					{
 						// The tooltip is read from the row itself, not from the child, so it is
 						// rewritten on every pass of this loop.
-						AgeTooltip component = ageTransform.GetComponent<AgeTooltip>();
+						AgeTooltip component = row.GetComponent<AgeTooltip>();
 						if (component != null)
 						{
 							component.Class = "Simple";
 							component.Content = extendedGuiElement.Description;
 						}
-						AgeTransform ageTransform2 = ageTransform.GetChildren()[j];
-						if (ageTransform2.name == "1Symbol")
+						AgeTransform child = row.GetChildren()[j];
+						if (child.name == "1Symbol")
 						{
 							Texture2D image;
 							if (base.GuiService.GuiPanelHelper.TryGetTextureFromIcon(guiElement, GuiPanel.IconSize.Small, out image))
 							{
-								ageTransform2.GetComponent<AgePrimitiveImage>().Image = image;
-								ageTransform2.GetComponent<AgePrimitiveImage>().TintColor = extendedGuiElement.Color;
+								child.GetComponent<AgePrimitiveImage>().Image = image;
+								child.GetComponent<AgePrimitiveImage>().TintColor = extendedGuiElement.Color;
 							}
 							// Only children before "1Symbol" are visited. Value labels after it
 							// are left alone here.
@@ -273,11 +273,11 @@ public class CreepingNodeInfoPanel : GuiPanel
 				this.valuesFIDS[i].Text = GuiFormater.FormatGui(propertyValue, false, false, false, 0);
 			}
 		}
-		// The cost is negated so that the transfer check sees it as a withdrawal. num is passed by
-		// ref and may be changed by the check, so the label below reads the cost again.
-		float num = -this.node.GetBuyoutCost();
-		DepartmentOfTheTreasury agency = this.Node.Empire.GetAgency<DepartmentOfTheTreasury>();
-		bool enable = agency.IsTransferOfResourcePossible(this.Node.Empire, this.Node.NodeDefinition.BuyoutCost.ResourceName, ref num);
+		// The cost is negated so that the transfer check sees it as a withdrawal. buyoutAmount is
+		// passed by ref and may be changed by the check, so the label below reads the cost again.
+		float buyoutAmount = -this.node.GetBuyoutCost();
+		DepartmentOfTheTreasury departmentOfTheTreasury = this.Node.Empire.GetAgency<DepartmentOfTheTreasury>();
+		bool enable = departmentOfTheTreasury.IsTransferOfResourcePossible(this.Node.Empire, this.Node.NodeDefinition.BuyoutCost.ResourceName, ref buyoutAmount);
 		// Only shown for an empire tagged FactionTraitMimicsHeatWave, during a heat-wave season,
 		// and while the node is still under construction. Enable alone does not make the button
 		// appear.

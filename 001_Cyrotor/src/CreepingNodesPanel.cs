@@ -79,22 +79,22 @@ public class CreepingNodesPanel : GuiPlayerControllerPanel
 		if (this.departmentOfCreepingNodes != null)
 		{
 			int count = this.departmentOfCreepingNodes.Nodes.Count;
-			int num = this.departmentOfCreepingNodes.GetNodesUnderConstruction().Length;
+			int underConstructionCount = this.departmentOfCreepingNodes.GetNodesUnderConstruction().Length;
 			// For example, 7 nodes with 2 under construction shows "5 (+2)".
-			this.CreepingNodesCount.Text = (count - num).ToString() + " (+" + num.ToString() + ")";
-			int num2 = 0;
+			this.CreepingNodesCount.Text = (count - underConstructionCount).ToString() + " (+" + underConstructionCount.ToString() + ")";
+			int netCityGrowth = 0;
 			// Without a main city, growth shows 0 and the label toggle is disabled.
 			if (this.departmentOfTheInterior.MainCity != null)
 			{
 				// The growth value is cast to int, so any fraction is cut off, not rounded.
-				num2 = (int)this.departmentOfTheInterior.MainCity.GetPropertyValue(SimulationProperties.NetCityGrowth);
+				netCityGrowth = (int)this.departmentOfTheInterior.MainCity.GetPropertyValue(SimulationProperties.NetCityGrowth);
 				this.ShowNodesButton.AgeTransform.Enable = true;
 			}
 			else
 			{
 				this.ShowNodesButton.AgeTransform.Enable = false;
 			}
-			this.FoodConsumptionValue.Text = num2.ToString();
+			this.FoodConsumptionValue.Text = netCityGrowth.ToString();
 		}
 	}
 
