@@ -80,19 +80,18 @@ namespace Cyrotor.Unity.Game.Orders
 			base.Unpack(reader);
 			KaijuGUID = (GameEntityGUID)reader.ReadUInt64();
 			ArmyInstigatorGUID = (GameEntityGUID)reader.ReadUInt64();
-			int num = reader.ReadInt32();
+			int costCount = reader.ReadInt32();
 			// Every entry takes at least one byte, so a count above the bytes left is rejected
 			// before allocating. For example, 12 bytes left and a count of 20 throws. Non-seekable
 			// streams only get the negative check.
-			if (num < 0 || (reader.BaseStream.CanSeek && num > reader.BaseStream.Length - reader.BaseStream.Position))
+			if (costCount < 0 || (reader.BaseStream.CanSeek && costCount > reader.BaseStream.Length - reader.BaseStream.Position))
 			{
 				throw new InvalidDataException("Invalid construction cost count.");
 			}
-			TameCost = new IConstructionCost[num];
+			TameCost = new IConstructionCost[costCount];
 			for (int i = 0; i < TameCost.Length; i++)
 			{
-				var type = reader.ReadString();
-				TameCost[i] = CreateConstructionCost(type);
+				TameCost[i] = CreateConstructionCost(reader.ReadString());
 				global::Cyrotor.Diagnostics.Assert(TameCost[i] != null);
 				TameCost[i].Deserialize(reader);
 			}
@@ -180,16 +179,15 @@ namespace Cyrotor.Unity.Game.Orders
 			base.Unpack(reader);
 			KaijuGUID = (GameEntityGUID)reader.ReadUInt64();
 			ArmyInstigatorGUID = (GameEntityGUID)reader.ReadUInt64();
-			int num = reader.ReadInt32();
-			if (num < 0 || (reader.BaseStream.CanSeek && num > reader.BaseStream.Length - reader.BaseStream.Position))
+			int costCount = reader.ReadInt32();
+			if (costCount < 0 || (reader.BaseStream.CanSeek && costCount > reader.BaseStream.Length - reader.BaseStream.Position))
 			{
 				throw new InvalidDataException("Invalid construction cost count.");
 			}
-			TameCost = new IConstructionCost[num];
+			TameCost = new IConstructionCost[costCount];
 			for (int i = 0; i < TameCost.Length; i++)
 			{
-				var type = reader.ReadString();
-				TameCost[i] = CreateConstructionCost(type);
+				TameCost[i] = CreateConstructionCost(reader.ReadString());
 				global::Cyrotor.Diagnostics.Assert(TameCost[i] != null);
 				TameCost[i].Deserialize(reader);
 			}

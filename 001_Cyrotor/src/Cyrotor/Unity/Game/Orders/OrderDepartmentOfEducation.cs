@@ -161,21 +161,20 @@ namespace Cyrotor.Unity.Game.Orders
 			base.Unpack(reader);
 			this.ArmyGuid = (global::Cyrotor.Unity.Game.GameEntityGUID)reader.ReadUInt64();
 			this.Activate = reader.ReadBoolean();
-			int num = reader.ReadInt32();
+			int costCount = reader.ReadInt32();
 			// Rejects a negative count, and on a seekable stream a count above the bytes left,
 			// since every entry needs at least one byte. This stops a bad count from forcing a
 			// huge allocation.
-			if (num < 0 || (reader.BaseStream.CanSeek && num > reader.BaseStream.Length - reader.BaseStream.Position))
+			if (costCount < 0 || (reader.BaseStream.CanSeek && costCount > reader.BaseStream.Length - reader.BaseStream.Position))
 			{
 				throw new System.IO.InvalidDataException("Invalid construction cost count.");
 			}
-			this.CatspawCost = new global::IConstructionCost[num];
+			this.CatspawCost = new global::IConstructionCost[costCount];
 			for (int i = 0; i < this.CatspawCost.Length; i++)
 			{
-				var type = reader.ReadString();
 				// An unknown, abstract or non-cost type name throws InvalidDataException here and
 				// ends unpacking of the whole order.
-				this.CatspawCost[i] = OrderToggleCatspaw.CreateConstructionCost(type);
+				this.CatspawCost[i] = OrderToggleCatspaw.CreateConstructionCost(reader.ReadString());
 				global::Cyrotor.Diagnostics.Assert(this.CatspawCost[i] != null);
 				this.CatspawCost[i].Deserialize(reader);
 			}
