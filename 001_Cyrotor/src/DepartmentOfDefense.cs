@@ -77,8 +77,7 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
 
         int numberOutdated = reader.GetAttribute<int>("Count");
         reader.ReadStartElement("Outdated");
-        var serializationService2 = Services.GetService<ISerializationService>();
-        var outDatedXmlSerializer = serializationService2.GetXmlSerializer<UnitDesign>(new Type[] { typeof(UnitProfile) });
+        var outDatedXmlSerializer = Services.GetService<ISerializationService>().GetXmlSerializer<UnitDesign>(new Type[] { typeof(UnitProfile) });
         for (int i = 0; i < numberOutdated; i++)
         {
             UnitDesign unitDesign = outDatedXmlSerializer.Deserialize(reader.Reader) as UnitDesign;
@@ -101,8 +100,7 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
 
         int numberHidden = reader.GetAttribute<int>("Count");
         reader.ReadStartElement("Hidden");
-        var serializationService3 = Services.GetService<ISerializationService>();
-        var hiddenXmlSerializer = serializationService3.GetXmlSerializer<UnitDesign>(new Type[] { typeof(UnitProfile) });
+        var hiddenXmlSerializer = Services.GetService<ISerializationService>().GetXmlSerializer<UnitDesign>(new Type[] { typeof(UnitProfile) });
         for (int i = 0; i < numberHidden; i++)
         {
             UnitDesign unitDesign = hiddenXmlSerializer.Deserialize(reader.Reader) as UnitDesign;
@@ -404,8 +402,7 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
         // The checks below run in a fixed order: the attacker, then action points, then the
         // defender, distance, diplomacy and passability. Any failure returns false before a move
         // is cancelled or an encounter is posted.
-        GameEntityGUID attackerGUID = order.AttackerGUID;
-        if (!attackerGUID.IsValid)
+        if (!order.AttackerGUID.IsValid)
         {
             Diagnostics.LogError("Order preprocessing failed because the attacker guid is not valid.");
             return false;
@@ -452,12 +449,12 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
             SimulationObjectWrapper simulationObject = gameEntity as SimulationObjectWrapper;
             if (simulationObject != null)
             {
-                float propertyValue = simulationObject.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
-                float num = simulationObject.GetPropertyValue(SimulationProperties.ActionPointsSpent);
+                float maximumActionPoints = simulationObject.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
+                float actionPointsSpent = simulationObject.GetPropertyValue(SimulationProperties.ActionPointsSpent);
                 // Action points left is the maximum minus the points already spent. For example,
                 // with a maximum of 4 and 3 spent, only 1 is left, so an attack costing 2 is
                 // rejected.
-                if (order.NumberOfActionPointsToSpend > propertyValue - num)
+                if (order.NumberOfActionPointsToSpend > maximumActionPoints - actionPointsSpent)
                 {
                     Diagnostics.LogWarning("Not enough action points.");
                     return false;
@@ -556,8 +553,8 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
             if (goToInstruction != null && goToInstruction.IsMoving)
                 goToInstruction.Cancel(false);
         }
-        IPlayerControllerRepositoryService service = this.GameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
-        IPlayerControllerRepositoryControl repositoryControl = service as IPlayerControllerRepositoryControl;
+        IPlayerControllerRepositoryService playerControllerRepositoryService = this.GameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
+        IPlayerControllerRepositoryControl repositoryControl = playerControllerRepositoryService as IPlayerControllerRepositoryControl;
         if (repositoryControl != null)
         {
             PlayerController playerControllerById = repositoryControl.GetPlayerControllerById((StaticString)"server");
@@ -633,11 +630,11 @@ public partial class DepartmentOfDefense : Agency, IXmlSerializable, IUnitDesign
                 if (playerControllerById != null)
                 {
                     bool isSimulation = attacker.Empire.IsControlledByAI && defender.Empire.IsControlledByAI;
-                    bool encounterFlag = false;
+                    bool instant = false;
                     EncounterOptionChoice encounterOptionChoice = EncounterOptionChoice.Manual;
                     if (isSimulation)
                         encounterOptionChoice = EncounterOptionChoice.Simulated;
-                    OrderCreateEncounter createEncounter = new OrderCreateEncounter(order.EncounterGUID, attacker.GUID, defender.GUID, encounterFlag, canAttack, encounterOptionChoice);
+                    OrderCreateEncounter createEncounter = new OrderCreateEncounter(order.EncounterGUID, attacker.GUID, defender.GUID, instant, canAttack, encounterOptionChoice);
                     playerControllerById.PostOrder(createEncounter);
                 }
             }
