@@ -79,13 +79,12 @@ public class DepartmentOfKaijuTechs : Agency, IXmlSerializable
 		// written to the next save.
 		while (i < ownedKaijuTechNames.Count)
 		{
-			ConstructibleElement value = null;
-			if (technologyDatabase.TryGetValue(ownedKaijuTechNames[i], out value))
+			ConstructibleElement tech = null;
+			if (technologyDatabase.TryGetValue(ownedKaijuTechNames[i], out tech))
 			{
-				OwnedKaijuTechs.Add(value);
+				OwnedKaijuTechs.Add(tech);
 			}
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		yield return base.OnLoadGame(game);
 	}
@@ -159,9 +158,9 @@ public class DepartmentOfKaijuTechs : Agency, IXmlSerializable
 		for (int i = 0; i < simulationDescriptorReferences.Length; i++)
 		{
 			// References with no matching descriptor are skipped.
-			if (simulationDescriptorsDatatable.TryGetValue(simulationDescriptorReferences[i], out SimulationDescriptor value))
+			if (simulationDescriptorsDatatable.TryGetValue(simulationDescriptorReferences[i], out SimulationDescriptor descriptor))
 			{
-				base.Empire.AddDescriptor(value);
+				base.Empire.AddDescriptor(descriptor);
 			}
 		}
 		// One Refresh after all descriptors are applied, not one per descriptor.
@@ -177,9 +176,9 @@ public class DepartmentOfKaijuTechs : Agency, IXmlSerializable
 		}
 		for (int i = 0; i < simulationDescriptorReferences.Length; i++)
 		{
-			if (simulationDescriptorsDatatable.TryGetValue(simulationDescriptorReferences[i], out SimulationDescriptor value))
+			if (simulationDescriptorsDatatable.TryGetValue(simulationDescriptorReferences[i], out SimulationDescriptor descriptor))
 			{
-				base.Empire.RemoveDescriptor(value);
+				base.Empire.RemoveDescriptor(descriptor);
 			}
 		}
 		base.Empire.Refresh();
@@ -188,9 +187,9 @@ public class DepartmentOfKaijuTechs : Agency, IXmlSerializable
 	private void EventService_EventRaise(object sender, EventRaiseEventArgs e)
 	{
 		// Events with a null payload or an unregistered name are ignored.
-		if (eventHandlers != null && e.RaisedEvent != null && eventHandlers.TryGetValue(e.RaisedEvent.EventName, out KaijuEventHandler value))
+		if (eventHandlers != null && e.RaisedEvent != null && eventHandlers.TryGetValue(e.RaisedEvent.EventName, out KaijuEventHandler eventHandler))
 		{
-			value(e.RaisedEvent);
+			eventHandler(e.RaisedEvent);
 		}
 	}
 
@@ -250,13 +249,13 @@ public class DepartmentOfKaijuTechs : Agency, IXmlSerializable
 
 	public override void ReadXml(XmlReader reader)
 	{
-		int val = reader.ReadVersionAttribute();
+		int version = reader.ReadVersionAttribute();
 		base.ReadXml(reader);
 		// The read order must mirror WriteXml: the count first, then exactly that many TechName
 		// elements inside OwnedTechs.
-		int num = reader.ReadElementString<int>("OwnedTechsCount");
+		int ownedTechsCount = reader.ReadElementString<int>("OwnedTechsCount");
 		reader.ReadStartElement("OwnedTechs");
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < ownedTechsCount; i++)
 		{
 			ownedKaijuTechNames.Add(reader.ReadElementString("TechName"));
 		}
@@ -265,7 +264,7 @@ public class DepartmentOfKaijuTechs : Agency, IXmlSerializable
 
 	public override void WriteXml(XmlWriter writer)
 	{
-		int value = writer.WriteVersionAttribute(1);
+		int version = writer.WriteVersionAttribute(1);
 		base.WriteXml(writer);
 		writer.WriteElementString("OwnedTechsCount", ownedKaijuTechNames.Count);
 		writer.WriteStartElement("OwnedTechs");

@@ -144,27 +144,27 @@ public class KaijuTameCost : Cyrotor.IO.IBinarySerializable, IConstructionCost
 		}
 
 		object[] tokens = Cyrotor.Unity.Simulation.Advanced.Interpreter.InfixTransform(activeCost.InterpreterValue);
-		object obj = Cyrotor.Unity.Simulation.Advanced.Interpreter.Execute(tokens, context);
-		if (obj == null)
+		object interpretedResult = Cyrotor.Unity.Simulation.Advanced.Interpreter.Execute(tokens, context);
+		if (interpretedResult == null)
 		{
 			Cyrotor.Diagnostics.LogError("Interpreted result is not valid.");
 			return 0f;
 		}
 
-		if (obj is string)
+		if (interpretedResult is string)
 		{
-			float num = 0.0f;
+			float parsedValue = 0.0f;
 			// Invariant culture keeps "1.5" parsing the same on any locale; the result of a failed
 			// parse falls through to return 0.
-			if (float.TryParse(obj as string, NumberStyles.AllowExponent | NumberStyles.AllowTrailingSign | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowParentheses | NumberStyles.AllowCurrencySymbol, CultureInfo.InvariantCulture, out num))
+			if (float.TryParse(interpretedResult as string, NumberStyles.AllowExponent | NumberStyles.AllowTrailingSign | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowParentheses | NumberStyles.AllowCurrencySymbol, CultureInfo.InvariantCulture, out parsedValue))
 			{
-				return num;
+				return parsedValue;
 			}
 			Cyrotor.Diagnostics.LogError("Error trying to parse result to float value.");
 		}
-		else if (obj is float)
+		else if (interpretedResult is float)
 		{
-			return (float)obj;
+			return (float)interpretedResult;
 		}
 		else
 		{
@@ -218,14 +218,14 @@ public class KaijuTameCost : Cyrotor.IO.IBinarySerializable, IConstructionCost
 		for (int i = 0; i < this.CostDefinitions.Length; i++)
 		{
 			CostDefinition costDefinition = this.CostDefinitions[i];
-			string[] arrays = costDefinition.EraNumber.Split(new char[]
+			string[] eras = costDefinition.EraNumber.Split(new char[]
 			{
 				','
 			});
-			for (int j = 0; j < arrays.Length; j++)
+			for (int j = 0; j < eras.Length; j++)
 			{
-				int num = 0;
-				if (int.TryParse(arrays[j], out num) && num == eraNumber)
+				int era = 0;
+				if (int.TryParse(eras[j], out era) && era == eraNumber)
 				{
 					this.activeCost = costDefinition;
 					return;

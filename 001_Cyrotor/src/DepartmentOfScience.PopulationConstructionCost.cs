@@ -17,26 +17,25 @@ public class PopulationConstructionCost : Cyrotor.IO.IBinarySerializable, IConst
 	public static float TransformPopulationCostToGrowth(Cyrotor.Unity.Simulation.SimulationObject simulationObject, float populationCost)
 	{
 
-		float num = simulationObject.GetPropertyValue(SimulationProperties.Population);
-		float propertyValue = simulationObject.GetPropertyValue(SimulationProperties.CityGrowthStock);
-		float num2 = num - populationCost;
+		float population = simulationObject.GetPropertyValue(SimulationProperties.Population);
+		float growthStock = simulationObject.GetPropertyValue(SimulationProperties.CityGrowthStock);
+		float remainingPopulation = population - populationCost;
 		// Paying would leave no population, so the cost is made unaffordable.
-		if (num2 <= 0f)
+		if (remainingPopulation <= 0f)
 		{
 			return float.MaxValue;
 		}
-		float num3 = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, num + 1f);
-		float num4 = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, num);
+		float nextGrowthLimit = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, population + 1f);
+		float growthLimit = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, population);
 		// Fraction of the way from the current population's threshold to the next one.
-		float num5 = (propertyValue - num4) / (num3 - num4);
-		float num6 = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, num2);
-		float num7 = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, num2 + 1f);
-		float num8 = num6 + num5 * (num7 - num6);
+		float progress = (growthStock - growthLimit) / (nextGrowthLimit - growthLimit);
+		float targetGrowthLimit = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, remainingPopulation);
+		float targetNextGrowthLimit = DepartmentOfTheInterior.ComputeGrowthLimit(simulationObject, remainingPopulation + 1f);
+		float targetGrowthStock = targetGrowthLimit + progress * (targetNextGrowthLimit - targetGrowthLimit);
 		// Small margin so that after deduction the stock sits just above the target threshold
 		// instead of exactly on it.
-		num8 += 0.01f;
-		float result = propertyValue - num8;
-		return result;
+		targetGrowthStock += 0.01f;
+		return growthStock - targetGrowthStock;
 	}
 
 	[XmlIgnore]
