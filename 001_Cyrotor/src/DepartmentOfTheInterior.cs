@@ -42,49 +42,49 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 			// replaced by a new unit built from this design under the same GUID, and their
 			// accumulated experience is carried over.
 			UnitDesign unitDesign = departmentOfDefense.FindBestUnitDesignAvailableForMilitiaUnits();
-			List<Unit> list = new List<Unit>();
-			List<float> list2 = new List<float>();
-			List<Unit> list3 = new List<Unit>();
+			List<Unit> newUnits = new List<Unit>();
+			List<float> experiences = new List<float>();
+			List<Unit> oldUnits = new List<Unit>();
 			foreach (Unit standardUnit in cities[cityIndex].Militia.StandardUnits)
 			{
 				if (standardUnit.UnitDesign.Model < unitDesign.Model)
 				{
-					Unit item = DepartmentOfDefense.CreateUnitByDesign(standardUnit.GUID, unitDesign);
-					list2.Add(standardUnit.GetPropertyValue(SimulationProperties.UnitAccumulatedExperience));
-					list.Add(item);
-					list3.Add(standardUnit);
+					Unit newUnit = DepartmentOfDefense.CreateUnitByDesign(standardUnit.GUID, unitDesign);
+					experiences.Add(standardUnit.GetPropertyValue(SimulationProperties.UnitAccumulatedExperience));
+					newUnits.Add(newUnit);
+					oldUnits.Add(standardUnit);
 					continue;
 				}
 				// Units that are not replaced are fully healed every turn, unless the city is
 				// under siege or an earthquake.
-				float propertyValue = standardUnit.GetPropertyValue(SimulationProperties.MaximumHealth);
-				float propertyBaseValue = standardUnit.GetPropertyBaseValue(SimulationProperties.Health);
-				if (propertyBaseValue < propertyValue)
+				float maximumHealth = standardUnit.GetPropertyValue(SimulationProperties.MaximumHealth);
+				float health = standardUnit.GetPropertyBaseValue(SimulationProperties.Health);
+				if (health < maximumHealth)
 				{
-					standardUnit.SetPropertyBaseValue(SimulationProperties.Health, propertyValue);
+					standardUnit.SetPropertyBaseValue(SimulationProperties.Health, maximumHealth);
 				}
 			}
-			if (list == null || list.Count <= 0 || list3.Count <= 0)
+			if (newUnits == null || newUnits.Count <= 0 || oldUnits.Count <= 0)
 			{
 				continue;
 			}
 			// The old units are unregistered and disposed first, because each replacement reuses
 			// the same GUID and is registered right after.
-			for (int i = list3.Count - 1; i >= 0; i--)
+			for (int i = oldUnits.Count - 1; i >= 0; i--)
 			{
-				Unit unit = list3[i];
+				Unit unit = oldUnits[i];
 				cities[cityIndex].Militia.RemoveUnit(unit);
 				GameEntityRepositoryService.Unregister(unit.GUID);
 				unit.Dispose();
 			}
-			list3.Clear();
-			for (int j = 0; j < list.Count; j++)
+			oldUnits.Clear();
+			for (int j = 0; j < newUnits.Count; j++)
 			{
-				cities[cityIndex].Militia.AddUnit(list[j]);
-				((IRepositoryService<IGameEntity>)GameEntityRepositoryService).Register(list[j]);
-				// Each experience value is matched to its new unit by index, since list and list2
-				// are filled in step.
-				list[j].GainXp(list2[j], false, true);
+				cities[cityIndex].Militia.AddUnit(newUnits[j]);
+				((IRepositoryService<IGameEntity>)GameEntityRepositoryService).Register(newUnits[j]);
+				// Each experience value is matched to its new unit by index, since newUnits and
+				// experiences are filled in step.
+				newUnits[j].GainXp(experiences[j], false, true);
 			}
 		}
 	}
@@ -112,12 +112,12 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 	{
 		for (int i = 0; i < cities.Count; i++)
 		{
-			int num = (int)cities[i].GetPropertyBaseValue(SimulationProperties.RoundUpProgress);
+			int roundUpProgress = (int)cities[i].GetPropertyBaseValue(SimulationProperties.RoundUpProgress);
 			// A negative RoundUpProgress means no round-up is running, so the countdown only
 			// advances from 0 upward.
-			if (num >= 0)
+			if (roundUpProgress >= 0)
 			{
-				cities[i].SetPropertyBaseValue(SimulationProperties.RoundUpProgress, num + 1);
+				cities[i].SetPropertyBaseValue(SimulationProperties.RoundUpProgress, roundUpProgress + 1);
 			}
 		}
 		yield break;
@@ -144,12 +144,12 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 
 	private IEnumerator GameClientState_Turn_End_PopulationBuyoutCooldown(string context, string name)
 	{
-		float propertyValue = ((SimulationObjectWrapper)base.Empire).GetPropertyValue(SimulationProperties.PopulationBuyoutCooldown);
+		float cooldown = ((SimulationObjectWrapper)base.Empire).GetPropertyValue(SimulationProperties.PopulationBuyoutCooldown);
 		// The cooldown counts down by one per turn and stops at zero.
-		if (propertyValue > 0f)
+		if (cooldown > 0f)
 		{
-			propertyValue -= 1f;
-			((SimulationObjectWrapper)base.Empire).SetPropertyBaseValue(SimulationProperties.PopulationBuyoutCooldown, propertyValue);
+			cooldown -= 1f;
+			((SimulationObjectWrapper)base.Empire).SetPropertyBaseValue(SimulationProperties.PopulationBuyoutCooldown, cooldown);
 		}
 		yield break;
 	}
@@ -160,13 +160,11 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		{
 			foreach (Unit unit in cities[i].Units)
 			{
-				float propertyValue = unit.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn);
-				unit.GainXp(propertyValue, false, true);
+				unit.GainXp(unit.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn), false, true);
 			}
-			foreach (Unit unit2 in cities[i].Militia.Units)
+			foreach (Unit unit in cities[i].Militia.Units)
 			{
-				float propertyValue2 = unit2.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn);
-				unit2.GainXp(propertyValue2, false, true);
+				unit.GainXp(unit.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn), false, true);
 			}
 		}
 		for (int j = 0; j < OccupiedFortresses.Count; j++)
@@ -175,12 +173,11 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 			{
 				continue;
 			}
-			foreach (Unit unit3 in OccupiedFortresses[j].Units)
+			foreach (Unit unit in OccupiedFortresses[j].Units)
 			{
-				if (unit3 != null)
+				if (unit != null)
 				{
-					float propertyValue3 = unit3.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn);
-					unit3.GainXp(propertyValue3, false, true);
+					unit.GainXp(unit.GetPropertyValue(SimulationProperties.UnitExperienceGainPerTurn), false, true);
 				}
 			}
 		}
@@ -192,7 +189,7 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		DepartmentOfDefense defense = base.Empire.GetAgency<DepartmentOfDefense>();
 		for (int i = 0; i < cities.Count; i++)
 		{
-			float propertyValue = cities[i].GetPropertyValue(SimulationProperties.InGarrisonRegenModifier);
+			float regenModifier = cities[i].GetPropertyValue(SimulationProperties.InGarrisonRegenModifier);
 			int pacifiedVillageCount = Mathf.FloorToInt(cities[i].GetPropertyValue(SimulationProperties.NumberOfRebuildPacifiedVillage));
 			// Camp units heal even while the city is besieged or shaken by an earthquake. Garrison
 			// units do not.
@@ -200,7 +197,7 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 			{
 				foreach (Unit unit in cities[i].Camp.Units)
 				{
-					DepartmentOfDefense.RegenUnit(unit, propertyValue, pacifiedVillageCount);
+					DepartmentOfDefense.RegenUnit(unit, regenModifier, pacifiedVillageCount);
 				}
 				cities[i].Camp.Refresh(false);
 			}
@@ -208,9 +205,9 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 			{
 				continue;
 			}
-			foreach (Unit unit2 in cities[i].Units)
+			foreach (Unit unit in cities[i].Units)
 			{
-				DepartmentOfDefense.RegenUnit(unit2, propertyValue, pacifiedVillageCount);
+				DepartmentOfDefense.RegenUnit(unit, regenModifier, pacifiedVillageCount);
 			}
 			cities[i].Refresh(false);
 			defense.CleanGarrisonAfterEncounter(cities[i]);
@@ -220,20 +217,20 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 
 	private IEnumerator GameServerState_Turn_Begin_DestroyRazedCities(string context, string name)
 	{
-		City[] array = Cities.ToArray();
-		for (int i = 0; i < array.Length; i++)
+		City[] citiesCopy = Cities.ToArray();
+		for (int i = 0; i < citiesCopy.Length; i++)
 		{
-			if (!array[i].SimulationObject.Tags.Contains(City.TagCityStatusRazed))
+			if (!citiesCopy[i].SimulationObject.Tags.Contains(City.TagCityStatusRazed))
 			{
 				continue;
 			}
-			if (array[i].TurnWhenToProceedWithRazing > (GameService.Game as Game).Turn)
+			if (citiesCopy[i].TurnWhenToProceedWithRazing > (GameService.Game as Game).Turn)
 			{
 				continue;
 			}
-			if (array[i].StandardUnits.Count > 0)
+			if (citiesCopy[i].StandardUnits.Count > 0)
 			{
-				GameEntityGUID[] guids = array[i].StandardUnits.Select((Unit unit) => unit.GUID).ToArray();
+				GameEntityGUID[] guids = citiesCopy[i].StandardUnits.Select((Unit unit) => unit.GUID).ToArray();
 				int maximumNumberOfUnitsPerArmy = (int)((SimulationObjectWrapper)base.Empire).GetPropertyValue(SimulationProperties.ArmyUnitSlot);
 				// With no army slots a batch could never hold a unit, so this city is skipped this
 				// turn, both its evacuation and its destruction.
@@ -242,7 +239,7 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 					Diagnostics.LogWarning("The maximum number Of units per army doesn't allow for transfer.");
 					continue;
 				}
-				WorldArea listEnclosingWorldArea = new WorldArea(new WorldPosition[] { array[i].WorldPosition });
+				WorldArea listEnclosingWorldArea = new WorldArea(new WorldPosition[] { citiesCopy[i].WorldPosition });
 				// The index and the area are kept across batches, so each new army is looked for
 				// on tiles not yet tried and two batches never get the same tile.
 				int index = 0;
@@ -252,23 +249,23 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 				int startIndex = 0;
 				while (startIndex < guids.Length)
 				{
-					int num = guids.Length - startIndex;
-					if (num > maximumNumberOfUnitsPerArmy)
+					int batchSize = guids.Length - startIndex;
+					if (batchSize > maximumNumberOfUnitsPerArmy)
 					{
-						num = maximumNumberOfUnitsPerArmy;
+						batchSize = maximumNumberOfUnitsPerArmy;
 					}
-					// worldPosition2 holds the first tile in the city's region that is passable
+					// fallbackPosition holds the first tile in the city's region that is passable
 					// and reachable from the city but not a legal stopping point. It is used only
 					// when no proper stopping tile is found.
 					WorldPosition worldPosition = WorldPosition.Invalid;
-					WorldPosition worldPosition2 = WorldPosition.Invalid;
-					bool flag = false;
+					WorldPosition fallbackPosition = WorldPosition.Invalid;
+					bool positionFound = false;
 					IGameService gameService = Cyrotor.Unity.Framework.Services.GetService<IGameService>();
 					Diagnostics.Assert(gameService != null);
 					IPathfindingService pathfindingService = gameService.Game.Services.GetService<IPathfindingService>();
 					IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
 					Game game = gameService.Game as Game;
-					GridMap<Army> army = ((game == null) ? null : (game.World.Atlas.GetMap((string)WorldAtlas.Maps.Armies) as GridMap<Army>));
+					GridMap<Army> armyMap = ((game == null) ? null : (game.World.Atlas.GetMap(WorldAtlas.Maps.Armies) as GridMap<Army>));
 					do
 					{
 						if (index >= listEnclosingWorldArea.WorldPositions.Count)
@@ -284,56 +281,55 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 							}
 						}
 						worldPosition = listEnclosingWorldArea.WorldPositions[index++];
-						flag = worldPosition.IsValid;
-						if (flag && army != null)
+						positionFound = worldPosition.IsValid;
+						if (positionFound && armyMap != null)
 						{
 							// A tile that already has an army is skipped, which also keeps new
 							// armies from landing on one another.
-							Army value = army.GetValue(worldPosition);
-							if (value != null)
+							if (armyMap.GetValue(worldPosition) != null)
 							{
-								flag = false;
+								positionFound = false;
 								continue;
 							}
 						}
-						if (array[i].Region != worldPositionningService.GetRegion(worldPosition))
+						if (citiesCopy[i].Region != worldPositionningService.GetRegion(worldPosition))
 						{
-							flag = false;
+							positionFound = false;
 						}
-						else if (flag && pathfindingService != null)
+						else if (positionFound && pathfindingService != null)
 						{
-							bool num2 = pathfindingService.IsTileStopableAndPassable(worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.IgnoreFogOfWar);
-							bool flag2 = pathfindingService.IsTransitionPassable(array[i].WorldPosition, worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.None);
+							bool stopableAndPassable = pathfindingService.IsTileStopableAndPassable(worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.IgnoreFogOfWar);
+							bool transitionPassable = pathfindingService.IsTransitionPassable(citiesCopy[i].WorldPosition, worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.None);
 							// The city tile itself needs no transition check, only that units can
 							// stop on it.
-							if (!num2 || (array[i].WorldPosition != worldPosition && !flag2))
+							if (!stopableAndPassable || (citiesCopy[i].WorldPosition != worldPosition && !transitionPassable))
 							{
-								flag = false;
-								if (!worldPosition2.IsValid && pathfindingService.IsTilePassable(worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.IgnoreFogOfWar) && pathfindingService.IsTransitionPassable(array[i].WorldPosition, worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.None))
+								positionFound = false;
+								if (!fallbackPosition.IsValid && pathfindingService.IsTilePassable(worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.IgnoreFogOfWar) && pathfindingService.IsTransitionPassable(citiesCopy[i].WorldPosition, worldPosition, PathfindingMovementCapacity.Ground, PathfindingFlags.None))
 								{
-									worldPosition2 = worldPosition;
+									fallbackPosition = worldPosition;
 								}
 							}
 						}
 					}
-					while (!flag);
-					// The loop also ends with flag false when the area runs out, so worldPosition
-					// is reset to Invalid in that case.
-					if (!flag)
+					while (!positionFound);
+					// The loop also ends with positionFound false when the area runs out, so
+					// worldPosition is reset to Invalid in that case.
+					if (!positionFound)
 					{
 						worldPosition = WorldPosition.Invalid;
 					}
-					if (!worldPosition.IsValid && worldPosition2.IsValid)
+					if (!worldPosition.IsValid && fallbackPosition.IsValid)
 					{
-						worldPosition = worldPosition2;
+						worldPosition = fallbackPosition;
 					}
 					if (worldPosition.IsValid)
 					{
-						GameEntityGUID[] array2 = new GameEntityGUID[num];
-						Array.Copy(guids, startIndex, array2, 0, num);
-						OrderTransferGarrisonToNewArmy order = new OrderTransferGarrisonToNewArmy(base.Empire.Index, array[i].GUID, array2, worldPosition, StaticString.Empty, false, true, true);
+						GameEntityGUID[] batchGuids = new GameEntityGUID[batchSize];
+						Array.Copy(guids, startIndex, batchGuids, 0, batchSize);
+						OrderTransferGarrisonToNewArmy order = new OrderTransferGarrisonToNewArmy(base.Empire.Index, citiesCopy[i].GUID, batchGuids, worldPosition, StaticString.Empty, false, true, true);
 						((Empire)base.Empire).PlayerControllers.Server.PostOrder(order);
-						startIndex += num;
+						startIndex += batchSize;
 						continue;
 					}
 					// If no tile is left for a batch, the rest of the units are not transferred,
@@ -341,8 +337,8 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 					break;
 				}
 			}
-			OrderDestroyCity order2 = new OrderDestroyCity(base.Empire.Index, array[i].GUID, array[i].ShouldRazeRegionBuildingWithSelf, array[i].ShouldInjureSpyOnRaze, -1);
-			((Empire)base.Empire).PlayerControllers.Server.PostOrder(order2);
+			OrderDestroyCity destroyCityOrder = new OrderDestroyCity(base.Empire.Index, citiesCopy[i].GUID, citiesCopy[i].ShouldRazeRegionBuildingWithSelf, citiesCopy[i].ShouldInjureSpyOnRaze, -1);
+			((Empire)base.Empire).PlayerControllers.Server.PostOrder(destroyCityOrder);
 			// Yield once per razed city so each destruction is spread over separate frames.
 			yield return null;
 		}
@@ -431,7 +427,7 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		{
 			return;
 		}
-		List<Region> list = new List<Region>();
+		List<Region> markedRegions = new List<Region>();
 		Region[] regions = this.WorldPositionningService.World.Regions;
 		foreach (Region region in regions)
 		{
@@ -447,33 +443,33 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 						continue;
 					}
 					region.EmpireBitsForNeighbourhood |= base.Empire.Bits;
-					list.Add(region);
+					markedRegions.Add(region);
 				}
 			}
 			else if (SimulationGlobal.GlobalTagsContains("HeatWave") && base.Empire.SimulationObject.Tags.Contains("FactionTraitMadFairiesHeatWave"))
 			{
 				region.EmpireBitsForNeighbourhood |= base.Empire.Bits;
-				list.Add(region);
+				markedRegions.Add(region);
 			}
 		}
 		// Only the regions marked directly have their neighbours expanded. Neighbours added later
 		// sit past 'count', so the spread is a single ring.
-		int count = list.Count;
+		int count = markedRegions.Count;
 		for (int j = 0; j < count; j++)
 		{
-			Region region2 = list[j];
-			if (region2.Borders == null)
+			Region markedRegion = markedRegions[j];
+			if (markedRegion.Borders == null)
 			{
 				continue;
 			}
-			for (int k = 0; k < region2.Borders.Length; k++)
+			for (int k = 0; k < markedRegion.Borders.Length; k++)
 			{
-				int neighbourRegionIndex = region2.Borders[k].NeighbourRegionIndex;
-				if (!list.Exists((Region match) => match.Index == neighbourRegionIndex))
+				int neighbourRegionIndex = markedRegion.Borders[k].NeighbourRegionIndex;
+				if (!markedRegions.Exists((Region match) => match.Index == neighbourRegionIndex))
 				{
-					Region region3 = this.WorldPositionningService.World.Regions[neighbourRegionIndex];
-					region3.EmpireBitsForNeighbourhood |= base.Empire.Bits;
-					list.Add(this.WorldPositionningService.World.Regions[neighbourRegionIndex]);
+					Region neighbourRegion = this.WorldPositionningService.World.Regions[neighbourRegionIndex];
+					neighbourRegion.EmpireBitsForNeighbourhood |= base.Empire.Bits;
+					markedRegions.Add(this.WorldPositionningService.World.Regions[neighbourRegionIndex]);
 				}
 			}
 		}
@@ -487,7 +483,7 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 	{
 		if (base.Empire.SimulationObject.Tags.Contains("FactionTraitMadFairiesTheSharing") && this.WorldPositionningService != null && this.WorldPositionningService.World != null && this.WorldPositionningService.World.Regions != null)
 		{
-			List<Region> list = new List<Region>();
+			List<Region> markedRegions = new List<Region>();
 			Region[] regions = this.WorldPositionningService.World.Regions;
 			foreach (Region region in regions)
 			{
@@ -497,31 +493,31 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 					if (region.City != null && region.City.Empire == base.Empire)
 					{
 						region.EmpireBitsForNeighbourhood |= base.Empire.Bits;
-						list.Add(region);
+						markedRegions.Add(region);
 					}
 				}
 				else if (SimulationGlobal.GlobalTagsContains("HeatWave") && base.Empire.SimulationObject.Tags.Contains("FactionTraitMadFairiesHeatWave"))
 				{
 					region.EmpireBitsForNeighbourhood |= base.Empire.Bits;
-					list.Add(region);
+					markedRegions.Add(region);
 				}
 			}
-			int count = list.Count;
+			int count = markedRegions.Count;
 			for (int j = 0; j < count; j++)
 			{
-				Region region2 = list[j];
-				if (region2.Borders == null)
+				Region markedRegion = markedRegions[j];
+				if (markedRegion.Borders == null)
 				{
 					continue;
 				}
-				for (int k = 0; k < region2.Borders.Length; k++)
+				for (int k = 0; k < markedRegion.Borders.Length; k++)
 				{
-					int neighbourRegionIndex = region2.Borders[k].NeighbourRegionIndex;
-					if (!list.Exists((Region match) => match.Index == neighbourRegionIndex))
+					int neighbourRegionIndex = markedRegion.Borders[k].NeighbourRegionIndex;
+					if (!markedRegions.Exists((Region match) => match.Index == neighbourRegionIndex))
 					{
-						Region region3 = this.WorldPositionningService.World.Regions[neighbourRegionIndex];
-						region3.EmpireBitsForNeighbourhood |= base.Empire.Bits;
-						list.Add(this.WorldPositionningService.World.Regions[neighbourRegionIndex]);
+						Region neighbourRegion = this.WorldPositionningService.World.Regions[neighbourRegionIndex];
+						neighbourRegion.EmpireBitsForNeighbourhood |= base.Empire.Bits;
+						markedRegions.Add(this.WorldPositionningService.World.Regions[neighbourRegionIndex]);
 					}
 				}
 			}
@@ -560,8 +556,8 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 			Diagnostics.LogError("The department of the interior was asked to remove a city (guid: {0}, empire: {1}) but it is still bound to another empire.", city.GUID, ((SimulationObjectWrapper)city.Empire).Name);
 			return;
 		}
-		int num = cities.BinarySearch((City match) => match.GUID.CompareTo(city.GUID));
-		if (num < 0)
+		int cityIndex = cities.BinarySearch((City match) => match.GUID.CompareTo(city.GUID));
+		if (cityIndex < 0)
 		{
 			Diagnostics.LogWarning("The department of the interior was asked to remove a city (guid: {0}) but it is not present in its list of cities.", city.GUID);
 			return;
@@ -570,7 +566,7 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		{
 			city.SetHero(null);
 		}
-		cities.RemoveAt(num);
+		cities.RemoveAt(cityIndex);
 		((SimulationObjectWrapper)base.Empire).SetPropertyBaseValue(SimulationProperties.NumberOfCities, ((SimulationObjectWrapper)base.Empire).GetPropertyValue(SimulationProperties.NumberOfCities) - 1f);
 		if (MainCity == city)
 		{
@@ -584,10 +580,10 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		Region region = WorldPositionningService.GetRegion(city.WorldPosition);
 		for (int i = 0; i < region.PointOfInterests.Length; i++)
 		{
-			string value;
+			string pointOfInterestType;
 			// Villages stay attached to the city. Other points of interest are released, and lose
 			// this owner unless a creeping node holds them.
-			if (!region.PointOfInterests[i].PointOfInterestDefinition.TryGetValue("Type", out value) || !(value == "Village"))
+			if (!region.PointOfInterests[i].PointOfInterestDefinition.TryGetValue("Type", out pointOfInterestType) || !(pointOfInterestType == "Village"))
 			{
 				city.RemoveChild(region.PointOfInterests[i]);
 				if (region.PointOfInterests[i].Empire == base.Empire && region.PointOfInterests[i].CreepingNodeGUID == GameEntityGUID.Zero)
@@ -600,25 +596,25 @@ public partial class DepartmentOfTheInterior : Agency, IXmlSerializable
 		{
 			Diagnostics.Assert(GameService != null);
 			Diagnostics.Assert(GameService.Game != null);
-			ICadasterService service = GameService.Game.Services.GetService<ICadasterService>();
-			if (service != null)
+			ICadasterService cadasterService = GameService.Game.Services.GetService<ICadasterService>();
+			if (cadasterService != null)
 			{
-				service.Disconnect(city, PathfindingMovementCapacity.All, true);
-				service.RefreshCadasterMap();
+				cadasterService.Disconnect(city, PathfindingMovementCapacity.All, true);
+				cadasterService.RefreshCadasterMap();
 			}
 			city.CadastralMap.Roads.Clear();
 			city.CadastralMap.Roads = null;
 		}
 		RemoveDistrictDescriptorExploitableResource(city);
-		SimulationDescriptor value2;
-		if (city.SimulationObject.Tags.Contains(City.MimicsCity) && SimulationDescriptorDatabase.TryGetValue(City.MimicsCity, out value2))
+		SimulationDescriptor mimicsCityDescriptor;
+		if (city.SimulationObject.Tags.Contains(City.MimicsCity) && SimulationDescriptorDatabase.TryGetValue(City.MimicsCity, out mimicsCityDescriptor))
 		{
-			city.RemoveDescriptor(value2);
+			city.RemoveDescriptor(mimicsCityDescriptor);
 		}
-		SimulationDescriptor value3;
-		if (city.IsIntegrated && SimulationDescriptorDatabase.TryGetValue(City.TagCityStatusIntegrated, out value3))
+		SimulationDescriptor integratedDescriptor;
+		if (city.IsIntegrated && SimulationDescriptorDatabase.TryGetValue(City.TagCityStatusIntegrated, out integratedDescriptor))
 		{
-			city.RemoveDescriptor(value3);
+			city.RemoveDescriptor(integratedDescriptor);
 		}
 		// The region is cleared before the tower refresh, so its towers drop to a defence of 0.
 		region.City = null;
