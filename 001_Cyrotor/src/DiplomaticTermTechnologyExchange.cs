@@ -71,17 +71,17 @@ public class DiplomaticTermTechnologyExchange : DiplomaticTerm, IDiplomaticTermM
 		base.ReadXml(reader);
 		// The element name must match the one WriteXml emits, or saves written by it cannot be
 		// read back.
-		string text = reader.ReadElementString<string>("TechnologyDefinitionReference");
+		string technologyName = reader.ReadElementString<string>("TechnologyDefinitionReference");
 		IDatabase<ConstructibleElement> database = Databases.GetDatabase<ConstructibleElement>(false);
 		Diagnostics.Assert(!(database == null));
 		ConstructibleElement constructibleElement;
 		// An unknown name leaves TechnologyDefinition at its previous value (null on a fresh
 		// term), and loading goes on.
-		if (!database.TryGetValue(text, out constructibleElement))
+		if (!database.TryGetValue(technologyName, out constructibleElement))
 		{
 			Diagnostics.LogWarning("Can't retrieve constructible element {0}.", new object[]
 			{
-				text
+				technologyName
 			});
 			return;
 		}
@@ -92,7 +92,7 @@ public class DiplomaticTermTechnologyExchange : DiplomaticTerm, IDiplomaticTermM
 		{
 			Diagnostics.LogError("Can't retrieve technology definition {0}.", new object[]
 			{
-				text
+				technologyName
 			});
 		}
 	}
@@ -106,15 +106,15 @@ public class DiplomaticTermTechnologyExchange : DiplomaticTerm, IDiplomaticTermM
 	{
 		base.Unpack(reader);
 		// Reads the name written by Pack, after the base fields, in the same order.
-		string text = reader.ReadString();
+		string technologyName = reader.ReadString();
 		IDatabase<ConstructibleElement> database = Databases.GetDatabase<ConstructibleElement>(false);
 		Diagnostics.Assert(!(database == null));
 		ConstructibleElement constructibleElement;
-		if (!database.TryGetValue(text, out constructibleElement))
+		if (!database.TryGetValue(technologyName, out constructibleElement))
 		{
 			Diagnostics.LogError("Can't retrieve constructible element {0}.", new object[]
 			{
-				text
+				technologyName
 			});
 			return;
 		}
@@ -123,7 +123,7 @@ public class DiplomaticTermTechnologyExchange : DiplomaticTerm, IDiplomaticTermM
 		{
 			Diagnostics.LogError("Can't retrieve technology definition {0}.", new object[]
 			{
-				text
+				technologyName
 			});
 		}
 	}
@@ -144,15 +144,15 @@ public class DiplomaticTermTechnologyExchange : DiplomaticTerm, IDiplomaticTermM
 		DiplomaticTermTechnologyExchangeDefinition diplomaticTermTechnologyExchangeDefinition = this.Definition as DiplomaticTermTechnologyExchangeDefinition;
 		Diagnostics.Assert(!(diplomaticTermTechnologyExchangeDefinition == null));
 		Diagnostics.Assert(this.EmpireWhichProvides != null && this.EmpireWhichReceives != null);
-		DepartmentOfScience agency = this.EmpireWhichProvides.GetAgency<DepartmentOfScience>();
-		DepartmentOfScience agency2 = this.EmpireWhichReceives.GetAgency<DepartmentOfScience>();
-		Diagnostics.Assert(agency != null && agency2 != null);
+		DepartmentOfScience providerDepartmentOfScience = this.EmpireWhichProvides.GetAgency<DepartmentOfScience>();
+		DepartmentOfScience receiverDepartmentOfScience = this.EmpireWhichReceives.GetAgency<DepartmentOfScience>();
+		Diagnostics.Assert(providerDepartmentOfScience != null && receiverDepartmentOfScience != null);
 		if (this.TechnologyDefinition == null)
 		{
 			Diagnostics.LogError("DiplomaticTermTechnologyExchange.ApplyEffect failed, the technology definition is null.", new object[0]);
 			return;
 		}
-		DepartmentOfScience.ConstructibleElement.State technologyState = agency.GetTechnologyState(this.TechnologyDefinition);
+		DepartmentOfScience.ConstructibleElement.State technologyState = providerDepartmentOfScience.GetTechnologyState(this.TechnologyDefinition);
 		// Research state is checked here, not in CanApply, so a term accepted earlier can still
 		// fail at this point.
 		if (technologyState != DepartmentOfScience.ConstructibleElement.State.Researched)
@@ -165,6 +165,6 @@ public class DiplomaticTermTechnologyExchange : DiplomaticTerm, IDiplomaticTermM
 			return;
 		}
 		// The receiver gains the technology; the provider keeps it.
-		agency2.UnlockTechnology(this.TechnologyDefinition, true);
+		receiverDepartmentOfScience.UnlockTechnology(this.TechnologyDefinition, true);
 	}
 }
