@@ -135,8 +135,7 @@ public class ArmyAction_TogglePillage : ArmyAction_BasePointOfInterest, IArmyAct
 		// With no targets, only stopping is possible, so a current pillage target is required.
 		if (parameters.Length == 0)
 		{
-			GameEntityGUID pillageTarget = army.PillageTarget;
-			if (pillageTarget.IsValid)
+			if (army.PillageTarget.IsValid)
 			{
 				if (army.IsInEncounter)
 				{

@@ -32,11 +32,11 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 			failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
 			return false;
 		}
-		int num = 0;
-		int num2 = 0;
+		int unitCount = 0;
+		int unitSlotCount = 0;
 		// Starts at float.MaxValue so the first counted unit lowers it. It stays at that value
 		// when no unit updates it.
-		float num3 = float.MaxValue;
+		float lowestMovement = float.MaxValue;
 		// At least one parameter is required, because targets are taken from the parameters.
 		if (parameters.Length < 1)
 		{
@@ -66,10 +66,10 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 			}
 			else if (parameters[i] is List<IGameEntity>)
 			{
-				List<IGameEntity> list = parameters[i] as List<IGameEntity>;
-				for (int j = 0; j < list.Count; j++)
+				List<IGameEntity> entities = parameters[i] as List<IGameEntity>;
+				for (int j = 0; j < entities.Count; j++)
 				{
-					PointOfInterest pointOfInterest = list[j] as PointOfInterest;
+					PointOfInterest pointOfInterest = entities[j] as PointOfInterest;
 					if (pointOfInterest != null && pointOfInterest.Empire.Index == army.Empire.Index)
 					{
 						PointsOfInterest.Add(pointOfInterest);
@@ -87,12 +87,12 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 				{
 					continue;
 				}
-				num2 += (int)unit.GetPropertyValue(SimulationProperties.UnitSlotCount);
-				num++;
-				float propertyValue = unit.GetPropertyValue(SimulationProperties.Movement);
-				if (propertyValue < num3)
+				unitSlotCount += (int)unit.GetPropertyValue(SimulationProperties.UnitSlotCount);
+				unitCount++;
+				float movement = unit.GetPropertyValue(SimulationProperties.Movement);
+				if (movement < lowestMovement)
 				{
-					num3 = propertyValue;
+					lowestMovement = movement;
 				}
 			}
 		}
@@ -105,19 +105,19 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 			{
 				if (parameters[k] is Unit)
 				{
-					Unit unit2 = parameters[k] as Unit;
-					if (!unit2.SimulationObject.Tags.Contains(DownloadableContent16.SeafaringUnit))
+					Unit unit = parameters[k] as Unit;
+					if (!unit.SimulationObject.Tags.Contains(DownloadableContent16.SeafaringUnit))
 					{
 						failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
 						return false;
 					}
-					if (unit2.IsHero())
+					if (unit.IsHero())
 					{
 						failureFlags.Add(ArmyAction.NoCanDoWhileHidden);
 						return false;
 					}
-					num2 += (int)unit2.GetPropertyValue(SimulationProperties.UnitSlotCount);
-					num++;
+					unitSlotCount += (int)unit.GetPropertyValue(SimulationProperties.UnitSlotCount);
+					unitCount++;
 				}
 				else if (parameters[k] is IEnumerable<Unit>)
 				{
@@ -127,12 +127,12 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 						{
 							continue;
 						}
-						num2 += (int)item.GetPropertyValue(SimulationProperties.UnitSlotCount);
-						num++;
-						float propertyValue2 = item.GetPropertyValue(SimulationProperties.Movement);
-						if (propertyValue2 < num3)
+						unitSlotCount += (int)item.GetPropertyValue(SimulationProperties.UnitSlotCount);
+						unitCount++;
+						float movement = item.GetPropertyValue(SimulationProperties.Movement);
+						if (movement < lowestMovement)
 						{
-							num3 = propertyValue2;
+							lowestMovement = movement;
 						}
 					}
 				}
@@ -144,23 +144,23 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 			return false;
 		}
 		// Reached when every candidate was a hero or had no simulation object.
-		if (num == 0)
+		if (unitCount == 0)
 		{
 			failureFlags.Add(ArmyAction_TransferUnits.NoUnitSelectedForTransfer);
 			return false;
 		}
-		IGameService service = Services.GetService<IGameService>();
-		IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
+		IGameService gameService = Services.GetService<IGameService>();
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
 		bool atLeastOneNeighbourgFortressWithNotEnoughSlotsLeft = false;
 		// One counted unit with no movement blocks the transfer. For example, movements 3, 0 and 2
 		// give a minimum of 0.
-		if (num3 == 0f)
+		if (lowestMovement == 0f)
 		{
 			failureFlags.Add(ArmyAction_TransferUnits.NotEnoughMovementToTransfer);
 			return false;
 		}
 		// Only the first gathered target is tested for room.
-		if (PointsOfInterest.Count > 0 && CanTransferTo(army, PointsOfInterest[0].WorldPosition, ref atLeastOneNeighbourgFortressWithNotEnoughSlotsLeft, service2, num2))
+		if (PointsOfInterest.Count > 0 && CanTransferTo(army, PointsOfInterest[0].WorldPosition, ref atLeastOneNeighbourgFortressWithNotEnoughSlotsLeft, worldPositionningService, unitSlotCount))
 		{
 			return true;
 		}
@@ -184,11 +184,11 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 	public override void Execute(Army army, PlayerController playerController, out Ticket ticket, System.EventHandler<TicketRaisedEventArgs> ticketRaisedEventHandler, params object[] parameters)
 	{
 		ticket = null;
-		List<GameEntityGUID> list = new List<GameEntityGUID>();
-		int num = 0;
+		List<GameEntityGUID> unitGuids = new List<GameEntityGUID>();
+		int unitSlotCount = 0;
 		WorldPosition worldPosition = WorldPosition.Invalid;
-		IGameService service = Services.GetService<IGameService>();
-		IWorldPositionningService worldPositionningService = service.Game.Services.GetService<IWorldPositionningService>();
+		IGameService gameService = Services.GetService<IGameService>();
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
 		if (parameters.Length == 1)
 		{
 			foreach (Unit unit in army.Units)
@@ -197,8 +197,8 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 				{
 					continue;
 				}
-				num += (int)unit.GetPropertyValue(SimulationProperties.UnitSlotCount);
-				list.Add(unit.GUID);
+				unitSlotCount += (int)unit.GetPropertyValue(SimulationProperties.UnitSlotCount);
+				unitGuids.Add(unit.GUID);
 			}
 		}
 		else
@@ -207,48 +207,48 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 			{
 				if (parameters[i] is Unit)
 				{
-					Unit unit2 = parameters[i] as Unit;
-					num += (int)unit2.GetPropertyValue(SimulationProperties.UnitSlotCount);
-					list.Add(unit2.GUID);
+					Unit unit = parameters[i] as Unit;
+					unitSlotCount += (int)unit.GetPropertyValue(SimulationProperties.UnitSlotCount);
+					unitGuids.Add(unit.GUID);
 				}
 				else if (parameters[i] is IEnumerable<Unit>)
 				{
 					foreach (Unit item in parameters[i] as IEnumerable<Unit>)
 					{
-						num += (int)item.GetPropertyValue(SimulationProperties.UnitSlotCount);
-						list.Add(item.GUID);
+						unitSlotCount += (int)item.GetPropertyValue(SimulationProperties.UnitSlotCount);
+						unitGuids.Add(item.GUID);
 					}
 				}
 			}
 		}
 		for (int j = 0; j < parameters.Length; j++)
 		{
-			bool flag = false;
+			bool notEnoughSlotsLeft = false;
 			// Once a position is found, later parameters are skipped.
 			if (!(worldPosition != WorldPosition.Invalid))
 			{
 				if (parameters[j] is PointOfInterest)
 				{
-					if (CanTransferTo(army, (parameters[j] as PointOfInterest).WorldPosition, ref flag, worldPositionningService, num))
+					if (CanTransferTo(army, (parameters[j] as PointOfInterest).WorldPosition, ref notEnoughSlotsLeft, worldPositionningService, unitSlotCount))
 					{
 						worldPosition = (parameters[j] as PointOfInterest).WorldPosition;
 					}
 				}
 				else if (parameters[j] is Fortress)
 				{
-					if (CanTransferTo(army, (parameters[j] as Fortress).WorldPosition, ref flag, worldPositionningService, num))
+					if (CanTransferTo(army, (parameters[j] as Fortress).WorldPosition, ref notEnoughSlotsLeft, worldPositionningService, unitSlotCount))
 					{
 						worldPosition = (parameters[j] as Fortress).WorldPosition;
 					}
 				}
 				else if (parameters[j] is List<IGameEntity>)
 				{
-					List<IGameEntity> list2 = parameters[j] as List<IGameEntity>;
-					for (int k = 0; k < list2.Count; k++)
+					List<IGameEntity> entities = parameters[j] as List<IGameEntity>;
+					for (int k = 0; k < entities.Count; k++)
 					{
-						if (CanTransferTo(army, (list2[k] as PointOfInterest).WorldPosition, ref flag, worldPositionningService, num))
+						if (CanTransferTo(army, (entities[k] as PointOfInterest).WorldPosition, ref notEnoughSlotsLeft, worldPositionningService, unitSlotCount))
 						{
-							worldPosition = (list2[k] as PointOfInterest).WorldPosition;
+							worldPosition = (entities[k] as PointOfInterest).WorldPosition;
 							break;
 						}
 					}
@@ -256,7 +256,7 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 			}
 		}
 		// Posts the order only when a target with room was found.
-		if (worldPosition != WorldPosition.Invalid && TransferTo(army, worldPosition, list, worldPositionningService, playerController, out ticket, ticketRaisedEventHandler))
+		if (worldPosition != WorldPosition.Invalid && TransferTo(army, worldPosition, unitGuids, worldPositionningService, playerController, out ticket, ticketRaisedEventHandler))
 		{
 			return;
 		}
@@ -289,23 +289,23 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 		{
 			targets = new List<IGameEntity>();
 		}
-		IGameService service = Services.GetService<IGameService>();
-		if (service == null)
+		IGameService gameService = Services.GetService<IGameService>();
+		if (gameService == null)
 		{
 			return;
 		}
-		IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
-		Diagnostics.Assert(service2 != null);
+		IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+		Diagnostics.Assert(worldPositionningService != null);
 		ListNearbyFortresses(army);
 		// Iterates backward over the nearby fortresses found by ListNearbyFortresses.
-		for (int num = PointsOfInterest.Count - 1; num >= 0; num--)
+		for (int index = PointsOfInterest.Count - 1; index >= 0; index--)
 		{
-			PointOfInterest pointOfInterest = PointsOfInterest[num];
+			PointOfInterest pointOfInterest = PointsOfInterest[index];
 			if (pointOfInterest.Empire == null)
 			{
 				continue;
 			}
-			Region region = service2.GetRegion(pointOfInterest.WorldPosition);
+			Region region = worldPositionningService.GetRegion(pointOfInterest.WorldPosition);
 			if (region != null && region.NavalEmpire != null)
 			{
 				Fortress fortressAt = region.NavalEmpire.GetAgency<PirateCouncil>().GetFortressAt(pointOfInterest.WorldPosition);
@@ -327,10 +327,10 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 		Region region = worldPositionningService.GetRegion(worldPosition);
 		if (region != null && region.NavalEmpire != null)
 		{
-			PirateCouncil agency = region.NavalEmpire.GetAgency<PirateCouncil>();
-			if (agency != null)
+			PirateCouncil pirateCouncil = region.NavalEmpire.GetAgency<PirateCouncil>();
+			if (pirateCouncil != null)
 			{
-				Fortress fortressAt = agency.GetFortressAt(worldPosition);
+				Fortress fortressAt = pirateCouncil.GetFortressAt(worldPosition);
 				if (fortressAt != null && fortressAt.Occupant == army.Empire)
 				{
 					if (transferringUnitSlot + fortressAt.CurrentUnitSlot <= fortressAt.MaximumUnitSlot)
@@ -351,20 +351,20 @@ public class FleetAction_TransferToFortress : FleetAction_BaseFortress, IArmyAct
 	private bool TransferTo(Army army, WorldPosition worldPosition, List<GameEntityGUID> units, IWorldPositionningService worldPositionningService, PlayerController playerController, out Ticket ticket, System.EventHandler<TicketRaisedEventArgs> ticketRaisedEventHandler)
 	{
 		Region region = worldPositionningService.GetRegion(worldPosition);
-		GameEntityGUID invalid = GameEntityGUID.Zero;
+		GameEntityGUID fortressGUID = GameEntityGUID.Zero;
 		ticket = null;
-		PirateCouncil agency = region.NavalEmpire.GetAgency<PirateCouncil>();
-		if (agency != null)
+		PirateCouncil pirateCouncil = region.NavalEmpire.GetAgency<PirateCouncil>();
+		if (pirateCouncil != null)
 		{
-			Fortress fortressAt = agency.GetFortressAt(worldPosition);
+			Fortress fortressAt = pirateCouncil.GetFortressAt(worldPosition);
 			if (fortressAt != null)
 			{
-				invalid = fortressAt.GUID;
+				fortressGUID = fortressAt.GUID;
 			}
 		}
-		if (invalid != GameEntityGUID.Zero)
+		if (fortressGUID != GameEntityGUID.Zero)
 		{
-			Order order = new OrderTransferUnits(army.Empire.Index, army.GUID, invalid, units.ToArray(), false);
+			Order order = new OrderTransferUnits(army.Empire.Index, army.GUID, fortressGUID, units.ToArray(), false);
 			playerController.PostOrder(order, out ticket, ticketRaisedEventHandler);
 			return true;
 		}
