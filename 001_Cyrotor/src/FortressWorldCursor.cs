@@ -129,8 +129,7 @@ public class FortressWorldCursor : WorldCursor
             }
             // Reached even when no fortress was passed; the check then returns false and the
             // cursor only logs a warning.
-            bool flag = FortressWorldCursor.CheckWhetherCanSelectOccupiedFortress(this.PlayerControllerRepositoryService.ActivePlayerController.Empire as Empire, this.Fortress);
-            if (!flag)
+            if (!FortressWorldCursor.CheckWhetherCanSelectOccupiedFortress(this.PlayerControllerRepositoryService.ActivePlayerController.Empire as Empire, this.Fortress))
             {
                 Diagnostics.LogWarning("Cannot select this fortress...");
             }
@@ -310,8 +309,7 @@ public class FortressWorldCursor : WorldCursor
             return;
         }
         AbstractTerrainPatchRenderer abstractTerrainPatchRenderer = null;
-        bool flag = worldPatch.TryGetPatchRenderer<AbstractTerrainPatchRenderer>(out abstractTerrainPatchRenderer);
-        if (!flag || abstractTerrainPatchRenderer == null)
+        if (!worldPatch.TryGetPatchRenderer<AbstractTerrainPatchRenderer>(out abstractTerrainPatchRenderer) || abstractTerrainPatchRenderer == null)
         {
             return;
         }

@@ -37,26 +37,26 @@ public class FreeDistrictImprovementWorldPlacementCursor : DistrictImprovementWo
             case MouseButton.Left:
                 if (HighlightedCursorTarget != null)
                 {
-                    IGameService service = Services.GetService<IGameService>();
-                    Diagnostics.Assert(service != null);
-                    IPlayerControllerRepositoryService service2 = service.Game.Services.GetService<IPlayerControllerRepositoryService>();
-                    if (service2 != null)
+                    IGameService gameService = Services.GetService<IGameService>();
+                    Diagnostics.Assert(gameService != null);
+                    IPlayerControllerRepositoryService playerControllerRepositoryService = gameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
+                    if (playerControllerRepositoryService != null)
                     {
                         WorldPosition targetPosition = base.GlobalPositionningService.GetWorldPosition(HighlightedCursorTarget.transform.position);
                         OrderQueueConstruction order = new OrderQueueConstruction(City.Empire.Index, City.GUID, (DepartmentOfIndustry.ConstructibleElement)ConstructibleElement, targetPosition, string.Empty);
-                        service2.ActivePlayerController.PostOrder(order);
-                        IAudioEventService service3 = Services.GetService<IAudioEventService>();
-                        Diagnostics.Assert(service3 != null);
-                        service3.Play2DEvent("Gui/Interface/InGame/DistrictImprovementConstruction");
+                        playerControllerRepositoryService.ActivePlayerController.PostOrder(order);
+                        IAudioEventService audioEventService = Services.GetService<IAudioEventService>();
+                        Diagnostics.Assert(audioEventService != null);
+                        audioEventService.Play2DEvent("Gui/Interface/InGame/DistrictImprovementConstruction");
                     }
-                    DepartmentOfTheTreasury agency = City.Empire.GetAgency<DepartmentOfTheTreasury>();
-                    float num;
+                    DepartmentOfTheTreasury departmentOfTheTreasury = City.Empire.GetAgency<DepartmentOfTheTreasury>();
+                    float queuedFreeBoroughStock;
                     // The stock is read after the order has been posted; a value of exactly 1 then
                     // closes the cursor, and a unique improvement always closes it.
-                    if (agency != null && ConstructibleElement != null && agency.TryGetResourceStockValue(City, DepartmentOfTheTreasury.Resources.QueuedFreeBorough, out num, false))
+                    if (departmentOfTheTreasury != null && ConstructibleElement != null && departmentOfTheTreasury.TryGetResourceStockValue(City, DepartmentOfTheTreasury.Resources.QueuedFreeBorough, out queuedFreeBoroughStock, false))
                     {
                         DepartmentOfIndustry.ConstructibleElement constructibleElement = ConstructibleElement as DepartmentOfIndustry.ConstructibleElement;
-                        if ((double)num == 1.0 || (constructibleElement != null && constructibleElement.IsUnique))
+                        if ((double)queuedFreeBoroughStock == 1.0 || (constructibleElement != null && constructibleElement.IsUnique))
                         {
                             this.Back();
                         }

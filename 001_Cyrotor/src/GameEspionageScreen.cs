@@ -62,19 +62,19 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 
 	public override bool HandleCancelRequest()
 	{
-		bool flag = false;
+		bool handled = false;
 		// A right click is offered to the notification list first; otherwise the screen returns to
 		// the world screen, so this always reports handled.
 		if (Input.GetMouseButtonDown(1))
 		{
-			flag = base.GuiService.GetGuiPanel<NotificationListPanel>().HandleRightClick();
+			handled = base.GuiService.GetGuiPanel<NotificationListPanel>().HandleRightClick();
 		}
-		if (!flag)
+		if (!handled)
 		{
 			base.GuiService.GetGuiPanel<GameWorldScreen>().Show(new object[0]);
-			flag = true;
+			handled = true;
 		}
-		return flag;
+		return handled;
 	}
 
 	public override void RefreshContent()
@@ -190,8 +190,7 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 		this.SelectedHero = null;
 		// An optional Unit as the first parameter preselects that spy; RefreshContent clears it if
 		// it is not in the spy list.
-		bool flag = parameters.Length != 0 && parameters[0] is Unit;
-		if (flag)
+		if (parameters.Length != 0 && parameters[0] is Unit)
 		{
 			this.SelectedSpy = (parameters[0] as Unit);
 		}
@@ -219,23 +218,23 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 	{
 		if (base.PlayerController != null)
 		{
-			bool flag = base.PlayerController.CanSendOrders();
-			this.ActiveSpiesGroup.Enable = flag;
+			bool canSendOrders = base.PlayerController.CanSendOrders();
+			this.ActiveSpiesGroup.Enable = canSendOrders;
 			// When orders can't be sent the spy list is dimmed to half alpha and open selection
 			// modals are closed.
-			this.ActiveSpiesGroup.Alpha = ((!flag) ? 0.5f : 1f);
-			base.GuiService.GetGuiPanel<EspionageActionPanel>().EnableInteraction(flag);
-			if (!flag)
+			this.ActiveSpiesGroup.Alpha = ((!canSendOrders) ? 0.5f : 1f);
+			base.GuiService.GetGuiPanel<EspionageActionPanel>().EnableInteraction(canSendOrders);
+			if (!canSendOrders)
 			{
-				HeroSelectionModalPanel guiPanel = base.GuiService.GetGuiPanel<HeroSelectionModalPanel>();
-				if (guiPanel.IsVisible)
+				HeroSelectionModalPanel heroSelectionModalPanel = base.GuiService.GetGuiPanel<HeroSelectionModalPanel>();
+				if (heroSelectionModalPanel.IsVisible)
 				{
-					guiPanel.Hide(false);
+					heroSelectionModalPanel.Hide(false);
 				}
-				ForeignCitiesModalPanel guiPanel2 = base.GuiService.GetGuiPanel<ForeignCitiesModalPanel>();
-				if (guiPanel2.IsVisible)
+				ForeignCitiesModalPanel foreignCitiesModalPanel = base.GuiService.GetGuiPanel<ForeignCitiesModalPanel>();
+				if (foreignCitiesModalPanel.IsVisible)
 				{
-					guiPanel2.Hide(false);
+					foreignCitiesModalPanel.Hide(false);
 				}
 			}
 		}
@@ -267,7 +266,7 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 				component.HeroCard.HeroToggle.State = (component.Spy == this.SelectedSpy);
 			}
 		}
-		bool flag = false;
+		bool canUnassign = false;
 		this.UnassignLockSymbol.AgeTransform.Visible = false;
 		this.UnassignLockValue.AgeTransform.Visible = false;
 		AgeTooltip ageTooltip = this.UnassignSpyButton.AgeTransform.AgeTooltip;
@@ -282,7 +281,7 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 			InfiltrationProcessus.InfiltrationState heroInfiltrationProcessusState = this.departmentOfIntelligence.GetHeroInfiltrationProcessusState(this.SelectedSpy.GUID);
 			if (heroInfiltrationProcessusState == InfiltrationProcessus.InfiltrationState.Infiltrated)
 			{
-				flag = true;
+				canUnassign = true;
 				if (ageTooltip != null)
 				{
 					ageTooltip.Content = "%EspionageUnassignSpyDescription";
@@ -295,35 +294,35 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 		}
 		// The lock check runs before the siege check, so a locked spy shows the lock tooltip even
 		// when CanUnassignSpy would also refuse.
-		if (flag && DepartmentOfEducation.IsLocked(this.SelectedSpy))
+		if (canUnassign && DepartmentOfEducation.IsLocked(this.SelectedSpy))
 		{
 			this.UnassignLockSymbol.AgeTransform.Visible = true;
 			this.UnassignLockValue.AgeTransform.Visible = true;
-			int num = DepartmentOfEducation.LockedRemainingTurns(this.SelectedSpy);
-			this.UnassignLockValue.Text = GuiFormater.FormatGui(num);
+			int lockedRemainingTurns = DepartmentOfEducation.LockedRemainingTurns(this.SelectedSpy);
+			this.UnassignLockValue.Text = GuiFormater.FormatGui(lockedRemainingTurns);
 			if (ageTooltip != null)
 			{
 				// Any count of 1 or less uses the singular text; 2 and above use the plural.
-				if (num > 1)
+				if (lockedRemainingTurns > 1)
 				{
-					ageTooltip.Content = string.Format(AgeLocalizer.Instance.LocalizeString("%EspionageUnassignSpyLockedPluralDescription"), num);
+					ageTooltip.Content = string.Format(AgeLocalizer.Instance.LocalizeString("%EspionageUnassignSpyLockedPluralDescription"), lockedRemainingTurns);
 				}
 				else
 				{
-					ageTooltip.Content = string.Format(AgeLocalizer.Instance.LocalizeString("%EspionageUnassignSpyLockedSingleDescription"), num);
+					ageTooltip.Content = string.Format(AgeLocalizer.Instance.LocalizeString("%EspionageUnassignSpyLockedSingleDescription"), lockedRemainingTurns);
 				}
 			}
-			flag = false;
+			canUnassign = false;
 		}
-		if (flag && !this.departmentOfIntelligence.CanUnassignSpy(this.SelectedSpy))
+		if (canUnassign && !this.departmentOfIntelligence.CanUnassignSpy(this.SelectedSpy))
 		{
-			flag = false;
+			canUnassign = false;
 			if (ageTooltip != null)
 			{
 				ageTooltip.Content = "%EspionageUnassignSpyWhileSiegedDescription";
 			}
 		}
-		this.UnassignSpyButton.AgeTransform.Enable = flag;
+		this.UnassignSpyButton.AgeTransform.Enable = canUnassign;
 		EspionageActionPanel guiPanel = base.GuiService.GetGuiPanel<EspionageActionPanel>();
 		if (this.SelectedSpy != null)
 		{
@@ -370,14 +369,14 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 
 	private void OnForeignCitySelected(City city)
 	{
-		IGameService service = Services.GetService<IGameService>();
-		IPlayerControllerRepositoryService service2 = service.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		IGameService gameService = Services.GetService<IGameService>();
+		IPlayerControllerRepositoryService playerControllerRepositoryService = gameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
 		// The screen stays disabled until OnOrderResponse re-enables it, so a second order can't
 		// be posted before the ticket is raised.
 		base.AgeTransform.Enable = false;
 		OrderToggleInfiltration order = new OrderToggleInfiltration(this.Empire.Index, this.SelectedHero.GUID, city.GUID, false, true);
 		Ticket ticket;
-		service2.ActivePlayerController.PostOrder(order, out ticket, new EventHandler<TicketRaisedEventArgs>(this.OnOrderResponse));
+		playerControllerRepositoryService.ActivePlayerController.PostOrder(order, out ticket, new EventHandler<TicketRaisedEventArgs>(this.OnOrderResponse));
 		// The order already holds the hero GUID, so the selection can be cleared right after
 		// posting.
 		this.SelectedHero = null;
@@ -385,13 +384,13 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 
 	private void OnHeroToggle(GameObject obj)
 	{
-		AgeControlToggle component = obj.GetComponent<AgeControlToggle>();
+		AgeControlToggle toggle = obj.GetComponent<AgeControlToggle>();
 		for (int i = 0; i < this.ActiveSpiesTable.GetChildren().Count; i++)
 		{
-			SpyCard component2 = this.ActiveSpiesTable.GetChildren()[i].GetComponent<SpyCard>();
-			if (component2.HeroCard.HeroToggle == component)
+			SpyCard spyCard = this.ActiveSpiesTable.GetChildren()[i].GetComponent<SpyCard>();
+			if (spyCard.HeroCard.HeroToggle == toggle)
 			{
-				this.SelectedSpy = component2.Spy;
+				this.SelectedSpy = spyCard.Spy;
 			}
 		}
 		this.EnforceRadio();
@@ -416,13 +415,13 @@ public class GameEspionageScreen : GuiPlayerControllerScreen
 	{
 		if (e.Result == MessagePanelResult.Yes)
 		{
-			IGameService service = Services.GetService<IGameService>();
-			IPlayerControllerRepositoryService service2 = service.Game.Services.GetService<IPlayerControllerRepositoryService>();
+			IGameService gameService = Services.GetService<IGameService>();
+			IPlayerControllerRepositoryService playerControllerRepositoryService = gameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
 			// Disabled until OnOrderResponse runs, as for the infiltration order.
 			base.AgeTransform.Enable = false;
 			OrderChangeHeroAssignment order = new OrderChangeHeroAssignment(this.Empire.Index, this.SelectedSpy.GUID, GameEntityGUID.Zero);
 			Ticket ticket;
-			service2.ActivePlayerController.PostOrder(order, out ticket, new EventHandler<TicketRaisedEventArgs>(this.OnOrderResponse));
+			playerControllerRepositoryService.ActivePlayerController.PostOrder(order, out ticket, new EventHandler<TicketRaisedEventArgs>(this.OnOrderResponse));
 		}
 	}
 
