@@ -99,9 +99,9 @@ public class GarrisonAction : ConstructibleElement
                 for (int i = 0; i < garrison.Units.Count(); i++)
                 {
                     Unit unit = garrison.Units.ElementAt(i);
-                    float num = unit.GetPropertyValue(SimulationProperties.ActionPointsSpent);
-                    num += numberOfActionPointsToSpend;
-                    unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, num);
+                    float actionPointsSpent = unit.GetPropertyValue(SimulationProperties.ActionPointsSpent);
+                    actionPointsSpent += numberOfActionPointsToSpend;
+                    unit.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, actionPointsSpent);
                 }
                 // Refresh after all the unit writes so the garrison's derived values pick up the
                 // new totals.
@@ -115,9 +115,9 @@ public class GarrisonAction : ConstructibleElement
                 // composed property would not be its final value.
                 if (property != null && property.PropertyDescriptor != null && property.PropertyDescriptor.Composition == SimulationPropertyComposition.None)
                 {
-                    float num = property.Value;
-                    num += numberOfActionPointsToSpend;
-                    simulationObjectWrapper.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, num);
+                    float actionPointsSpent = property.Value;
+                    actionPointsSpent += numberOfActionPointsToSpend;
+                    simulationObjectWrapper.SetPropertyBaseValue(SimulationProperties.ActionPointsSpent, actionPointsSpent);
                 }
             }
         }
@@ -151,14 +151,14 @@ public class GarrisonAction : ConstructibleElement
         }
         if (TutorialManager.IsActivated)
         {
-            IGameService service = Services.GetService<IGameService>();
-            if (service != null && service.Game != null && service.Game is Game)
+            IGameService gameService = Services.GetService<IGameService>();
+            if (gameService != null && gameService.Game != null && gameService.Game is Game)
             {
-                ITutorialService service2 = ((Game)service.Game).Services.GetService<ITutorialService>();
-                bool flag = false;
+                ITutorialService tutorialService = ((Game)gameService.Game).Services.GetService<ITutorialService>();
+                bool allowedByTutorial = false;
                 // A tutorial lock adds its flag but still returns true, so callers must look at
                 // failureFlags and not only at the result.
-                if (service2 != null && service2.TryGetValue<bool>(base.GetType().ToString(), out flag) && !flag)
+                if (tutorialService != null && tutorialService.TryGetValue<bool>(base.GetType().ToString(), out allowedByTutorial) && !allowedByTutorial)
                 {
                     failureFlags.Add(GarrisonAction.NoCanDoWhileTutorial);
                 }
@@ -184,12 +184,12 @@ public class GarrisonAction : ConstructibleElement
         }
         if (TutorialManager.IsActivated)
         {
-            IGameService service = Services.GetService<IGameService>();
-            if (service != null && service.Game != null && service.Game is Game)
+            IGameService gameService = Services.GetService<IGameService>();
+            if (gameService != null && gameService.Game != null && gameService.Game is Game)
             {
-                ITutorialService service2 = ((Game)service.Game).Services.GetService<ITutorialService>();
-                bool flag2 = false;
-                if (service2 != null && service2.TryGetValue<bool>(base.GetType().ToString(), out flag2) && !flag2)
+                ITutorialService tutorialService = ((Game)gameService.Game).Services.GetService<ITutorialService>();
+                bool allowedByTutorial = false;
+                if (tutorialService != null && tutorialService.TryGetValue<bool>(base.GetType().ToString(), out allowedByTutorial) && !allowedByTutorial)
                 {
                     return false;
                 }
@@ -236,8 +236,7 @@ public class GarrisonAction : ConstructibleElement
                 IConstructionCost constructionCost = this.Costs[i];
                 if (constructionCost.ResourceName == resource)
                 {
-                    float value = constructionCost.GetValue();
-                    result += value;
+                    result += constructionCost.GetValue();
                 }
             }
             return result;
@@ -264,11 +263,11 @@ public class GarrisonAction : ConstructibleElement
         float costInActionPoints = this.GetCostInActionPoints();
         if (costInActionPoints > 0f)
         {
-            float propertyValue = context.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
-            float propertyValue2 = context.GetPropertyValue(SimulationProperties.ActionPointsSpent);
+            float maximumActionPoints = context.GetPropertyValue(SimulationProperties.MaximumNumberOfActionPoints);
+            float actionPointsSpent = context.GetPropertyValue(SimulationProperties.ActionPointsSpent);
             // Fails when the cost is more than what is left: with a maximum of 3, 2 spent and a
             // cost of 2, only 1 remains, so it fails.
-            if (costInActionPoints > propertyValue - propertyValue2)
+            if (costInActionPoints > maximumActionPoints - actionPointsSpent)
             {
                 return false;
             }
@@ -283,8 +282,8 @@ public class GarrisonAction : ConstructibleElement
             return true;
         }
         int i = 0;
-        int num = this.Prerequisites.Length;
-        while (i < num)
+        int prerequisiteCount = this.Prerequisites.Length;
+        while (i < prerequisiteCount)
         {
             if (!this.Prerequisites[i].Check(context.SimulationObject))
             {
@@ -309,24 +308,24 @@ public class GarrisonAction : ConstructibleElement
         for (int i = 0; i < this.Costs.Length; i++)
         {
             IConstructionCost constructionCost = this.Costs[i];
-            string text = (string)constructionCost.ResourceName;
-            if (!string.IsNullOrEmpty(text))
+            string resourceName = (string)constructionCost.ResourceName;
+            if (!string.IsNullOrEmpty(resourceName))
             {
-                if (!text.Equals((string)DepartmentOfTheTreasury.Resources.ActionPoint))
+                if (!resourceName.Equals((string)DepartmentOfTheTreasury.Resources.ActionPoint))
                 {
-                    float costForResource = this.GetCostForResource(text);
+                    float costForResource = this.GetCostForResource(resourceName);
                     if (costForResource != 0f)
                     {
-                        DepartmentOfTheTreasury agency = empire.GetAgency<DepartmentOfTheTreasury>();
-                        float num;
+                        DepartmentOfTheTreasury departmentOfTheTreasury = empire.GetAgency<DepartmentOfTheTreasury>();
+                        float stockValue;
                         // A resource whose stock cannot be read counts as unaffordable, not as
                         // free.
-                        if (!agency.TryGetResourceStockValue(empire.SimulationObject, text, out num, false))
+                        if (!departmentOfTheTreasury.TryGetResourceStockValue(empire.SimulationObject, resourceName, out stockValue, false))
                         {
-                            Diagnostics.LogWarning("Could not get the resource '{0}' stock value.", new object[] { text });
+                            Diagnostics.LogWarning("Could not get the resource '{0}' stock value.", new object[] { resourceName });
                             return false;
                         }
-                        if (!agency.CanAfford(costForResource, text))
+                        if (!departmentOfTheTreasury.CanAfford(costForResource, resourceName))
                         {
                             return false;
                         }
@@ -363,15 +362,15 @@ public class GarrisonAction : ConstructibleElement
                 IConstructionCost rawConstructionCost = current;
                 if (!rawConstructionCost.ResourceName.Equals(DepartmentOfTheTreasury.Resources.ActionPoint))
                 {
-                    ConstructionCost constructionCost2 = list.FirstOrDefault((ConstructionCost constructionCost) => constructionCost.ResourceName == rawConstructionCost.ResourceName);
-                    if (constructionCost2 == null)
+                    ConstructionCost mergedConstructionCost = list.FirstOrDefault((ConstructionCost constructionCost) => constructionCost.ResourceName == rawConstructionCost.ResourceName);
+                    if (mergedConstructionCost == null)
                     {
-                        constructionCost2 = new ConstructionCost(rawConstructionCost.ResourceName, 0f, true, false);
-                        list.Add(constructionCost2);
+                        mergedConstructionCost = new ConstructionCost(rawConstructionCost.ResourceName, 0f, true, false);
+                        list.Add(mergedConstructionCost);
                     }
                     // Costs of the same resource add up, so two instant costs of 5 gold give a
                     // single 10 gold entry.
-                    constructionCost2.Value += rawConstructionCost.GetValue(garrison.Empire.SimulationObject);
+                    mergedConstructionCost.Value += rawConstructionCost.GetValue(garrison.Empire.SimulationObject);
                 }
             }
         }
@@ -393,30 +392,30 @@ public class GarrisonAction : ConstructibleElement
                 if (database.TryGetValue(resourceName, out resourceDefinition) && resourceDefinition.ResourceLocationDefinitions != null && resourceDefinition.ResourceLocationDefinitions.Length > 0)
                 {
                     SimulationObject simulationObject = null;
-                    SimulationObject simulationObject2 = null;
+                    SimulationObject fallbackSimulationObject = null;
                     StaticString resourceStockPropertyName = StaticString.Empty;
-                    for (int i2 = 0; i2 < resourceDefinition.ResourceLocationDefinitions.Length; i2++)
+                    for (int j = 0; j < resourceDefinition.ResourceLocationDefinitions.Length; j++)
                     {
-                        ResourceLocationDefinition resourceLocationDefinition = resourceDefinition.ResourceLocationDefinitions[i2];
+                        ResourceLocationDefinition resourceLocationDefinition = resourceDefinition.ResourceLocationDefinitions[j];
                         if (resourceLocationDefinition != null && resourceLocationDefinition.LocationPath != null)
                         {
-                            SimulationObject simulationObject3 = garrison.Empire.SimulationObject;
+                            SimulationObject rootSimulationObject = garrison.Empire.SimulationObject;
                             // Location paths are resolved from the root of the simulation tree, so
                             // climb up from the empire first.
-                            while (simulationObject3.Parent != null)
+                            while (rootSimulationObject.Parent != null)
                             {
-                                simulationObject3 = simulationObject3.Parent;
+                                rootSimulationObject = rootSimulationObject.Parent;
                             }
-                            SimulationObject[] validatedObjects = resourceLocationDefinition.LocationPath.GetValidatedObjects(simulationObject3, Cyrotor.Path.PathNavigatorSemantic.Default);
+                            SimulationObject[] validatedObjects = resourceLocationDefinition.LocationPath.GetValidatedObjects(rootSimulationObject, Cyrotor.Path.PathNavigatorSemantic.Default);
                             if (validatedObjects != null && validatedObjects.Length != 0)
                             {
                                 // A single match is kept as a fallback stock holder; a match that
                                 // is the empire itself wins at once.
-                                if (validatedObjects.Length == 1 && simulationObject2 == null)
+                                if (validatedObjects.Length == 1 && fallbackSimulationObject == null)
                                 {
-                                    simulationObject2 = validatedObjects[0];
+                                    fallbackSimulationObject = validatedObjects[0];
                                     resourceStockPropertyName = resourceLocationDefinition.ResourceStockPropertyName;
-                                    if (simulationObject2 == garrison.Empire.SimulationObject)
+                                    if (fallbackSimulationObject == garrison.Empire.SimulationObject)
                                     {
                                         simulationObject = garrison.Empire.SimulationObject;
                                         break;
@@ -431,9 +430,9 @@ public class GarrisonAction : ConstructibleElement
                             }
                         }
                     }
-                    if (simulationObject == null && simulationObject2 != null)
+                    if (simulationObject == null && fallbackSimulationObject != null)
                     {
-                        simulationObject = simulationObject2;
+                        simulationObject = fallbackSimulationObject;
                     }
                     // If no stock holder or stock property is found, the resource is treated as
                     // affordable.

@@ -192,7 +192,7 @@ public class GarrisonActionButton : MonoBehaviour
                 (this.GarrisonAction as IGarrisonActionWithTargetSelection).FillTargets(this.Garrison, this.garrisonActionTargets, ref this.failure);
                 canExecute = this.GarrisonAction.CanExecute(this.Garrison, ref this.failure, this.garrisonActionTargets);
             }
-            else if (this.GarrisonAction is IGarrisonActionWithUnitSelection withUnitAction2)
+            else if (this.GarrisonAction is IGarrisonActionWithUnitSelection unitSelectionAction)
             {
                 canExecute = this.GarrisonAction.CanExecute(this.Garrison, ref failure, this.unitListPanel.SelectUnits);
             }
@@ -359,14 +359,14 @@ public class GarrisonActionButton : MonoBehaviour
                     IGuiPanelHelper guiPanelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
                     if (guiPanelHelper.TryGetGuiElement(resourceName, out GuiElement guiElement) && guiElement is ExtendedGuiElement extendedGuiElement)
                     {
-                        ExtendedGuiElement extendedGuiElement2 = guiElement as ExtendedGuiElement;
-                        if (extendedGuiElement2 == null)
+                        ExtendedGuiElement resourceGuiElement = guiElement as ExtendedGuiElement;
+                        if (resourceGuiElement == null)
                         {
                             Diagnostics.LogError("Resource extended gui is 'null'.");
                         }
 
-                        string title = AgeLocalizer.Instance.LocalizeString(extendedGuiElement2.Title);
-                        string symbolString = extendedGuiElement2.SymbolString;
+                        string title = AgeLocalizer.Instance.LocalizeString(resourceGuiElement.Title);
+                        string symbolString = resourceGuiElement.SymbolString;
                         // Format arguments: {0} cost, {1} title, {2} symbol, {3} stock rounded up;
                         // a stock of 12.3 shows as 13.
                         string missingResourceLabel = string.Format(AgeLocalizer.Instance.LocalizeString("%GarrisonActionResourceRequirementFormat")

@@ -31,15 +31,15 @@ public abstract class GarrisonActionWithCooldown : GarrisonAction
         // its GUID.
         if (garrison != null && cooldownDuration > 0f)
         {
-            IGameService service = Services.GetService<IGameService>();
-            if (service != null && service.Game != null)
+            IGameService gameService = Services.GetService<IGameService>();
+            if (gameService != null && gameService.Game != null)
             {
-                ICooldownManagementService service2 = service.Game.Services.GetService<ICooldownManagementService>();
-                if (service2 != null)
+                ICooldownManagementService cooldownManagementService = gameService.Game.Services.GetService<ICooldownManagementService>();
+                if (cooldownManagementService != null)
                 {
                     foreach (Unit current in garrison.Units)
                     {
-                        service2.AddCooldown(current.GUID, cooldownDuration);
+                        cooldownManagementService.AddCooldown(current.GUID, cooldownDuration);
                     }
                 }
             }
@@ -59,52 +59,51 @@ public abstract class GarrisonActionWithCooldown : GarrisonAction
     {
         if (this.CooldownDuration > 0f)
         {
-            float num = this.CooldownDuration;
+            float cooldownDuration = this.CooldownDuration;
             // The garrison is dereferenced here, before the null check below, so a null garrison
             // throws at this line.
-            float propertyValue = garrison.Empire.GetPropertyValue(SimulationProperties.GameSpeedMultiplier);
-            num *= propertyValue;
+            float gameSpeedMultiplier = garrison.Empire.GetPropertyValue(SimulationProperties.GameSpeedMultiplier);
+            cooldownDuration *= gameSpeedMultiplier;
             if (garrison != null)
             {
-                float cooldownDurationReduction = this.GetCooldownDurationReduction(garrison);
-                num += cooldownDurationReduction;
+                cooldownDuration += this.GetCooldownDurationReduction(garrison);
             }
             // A reduction larger than the scaled duration gives 0, never a negative cooldown.
-            return Math.Max(0f, (float)Math.Floor((double)num));
+            return Math.Max(0f, (float)Math.Floor((double)cooldownDuration));
         }
         return 0f;
     }
 
     public float ComputeRemainingCooldownDuration(Garrison garrison)
     {
-        float num = 0f;
+        float remainingCooldownDuration = 0f;
         if (garrison != null)
         {
-            IGameService service = Services.GetService<IGameService>();
-            if (service != null && service.Game != null)
+            IGameService gameService = Services.GetService<IGameService>();
+            if (gameService != null && gameService.Game != null)
             {
-                ICooldownManagementService service2 = service.Game.Services.GetService<ICooldownManagementService>();
-                if (service2 != null)
+                ICooldownManagementService cooldownManagementService = gameService.Game.Services.GetService<ICooldownManagementService>();
+                if (cooldownManagementService != null)
                 {
                     foreach (Unit current in garrison.Units)
                     {
                         Cooldown cooldown;
-                        if (service2.TryGetCooldown(current.GUID, out cooldown))
+                        if (cooldownManagementService.TryGetCooldown(current.GUID, out cooldown))
                         {
                             // Remaining turns are start plus duration minus the current turn; the
                             // largest value over all units is returned, so started at 10 for 4 on
                             // turn 12 gives 2.
-                            float num2 = (float)(cooldown.TurnWhenStarted + cooldown.Duration - (service.Game as Game).Turn);
-                            if (num2 > num)
+                            float unitRemainingCooldownDuration = cooldown.TurnWhenStarted + cooldown.Duration - (gameService.Game as Game).Turn;
+                            if (unitRemainingCooldownDuration > remainingCooldownDuration)
                             {
-                                num = num2;
+                                remainingCooldownDuration = unitRemainingCooldownDuration;
                             }
                         }
                     }
                 }
             }
         }
-        return num;
+        return remainingCooldownDuration;
     }
 
     /// <summary>
@@ -146,17 +145,17 @@ public abstract class GarrisonActionWithCooldown : GarrisonAction
     {
         if (garrison != null)
         {
-            IGameService service = Services.GetService<IGameService>();
-            if (service != null && service.Game != null)
+            IGameService gameService = Services.GetService<IGameService>();
+            if (gameService != null && gameService.Game != null)
             {
-                ICooldownManagementService service2 = service.Game.Services.GetService<ICooldownManagementService>();
-                if (service2 != null)
+                ICooldownManagementService cooldownManagementService = gameService.Game.Services.GetService<ICooldownManagementService>();
+                if (cooldownManagementService != null)
                 {
                     // Any cooldown on any single unit blocks the whole garrison.
                     foreach (Unit current in garrison.Units)
                     {
                         Cooldown cooldown;
-                        if (service2.TryGetCooldown(current.GUID, out cooldown))
+                        if (cooldownManagementService.TryGetCooldown(current.GUID, out cooldown))
                         {
                             return false;
                         }

@@ -61,12 +61,12 @@ public class GarrisonAction_RiseKaiju : GarrisonAction
         {
             throw new ArgumentNullException("garrison");
         }
-        IGameService service = Services.GetService<IGameService>();
-        if (service == null)
+        IGameService gameService = Services.GetService<IGameService>();
+        if (gameService == null)
         {
             return;
         }
-        Game game = service.Game as Game;
+        Game game = gameService.Game as Game;
         if (game == null)
         {
             return;
