@@ -17,11 +17,11 @@ public class GuiNotification : Cyrotor.Unity.Gui.GuiNotification
     {
         get
         {
-            IPlayerControllerRepositoryService service = ((Cyrotor.Unity.Framework.IServiceProvider)this.Game.Services).GetService<IPlayerControllerRepositoryService>();
-            Diagnostics.Assert(service != null);
+            IPlayerControllerRepositoryService playerControllerRepositoryService = ((Cyrotor.Unity.Framework.IServiceProvider)this.Game.Services).GetService<IPlayerControllerRepositoryService>();
+            Diagnostics.Assert(playerControllerRepositoryService != null);
             // This is the active player's empire, so it changes if the active controller changes
             // between calls.
-            return service.ActivePlayerController.Empire as Empire;
+            return playerControllerRepositoryService.ActivePlayerController.Empire as Empire;
         }
     }
 
@@ -29,9 +29,9 @@ public class GuiNotification : Cyrotor.Unity.Gui.GuiNotification
     {
         get
         {
-            IGameService service = Services.GetService<IGameService>();
-            Diagnostics.Assert(service != null);
-            return service.Game as Game;
+            IGameService gameService = Services.GetService<IGameService>();
+            Diagnostics.Assert(gameService != null);
+            return gameService.Game as Game;
         }
     }
 
@@ -41,8 +41,8 @@ public class GuiNotification : Cyrotor.Unity.Gui.GuiNotification
         // true. A missing flag defaults to true.
         if (TutorialManager.IsActivated)
         {
-            ITutorialService service = TutorialManager.GetService();
-            if (service != null && !service.GetValue<bool>(base.GetType().ToString(), true))
+            ITutorialService tutorialService = TutorialManager.GetService();
+            if (tutorialService != null && !tutorialService.GetValue<bool>(base.GetType().ToString(), true))
             {
                 return false;
             }

@@ -50,7 +50,7 @@ public class GuiSorting : IDatatableElement, IComparer<StaticString>
 					return this.SortValues[i].Value;
 				}
 			}
-			return 2147483647;
+			return int.MaxValue;
 		}
 
 		/// <summary>
@@ -64,20 +64,20 @@ public class GuiSorting : IDatatableElement, IComparer<StaticString>
 			{
 				return 0;
 			}
-			int num = 2147483647;
-			int num2 = 2147483647;
+			int leftValue = int.MaxValue;
+			int rightValue = int.MaxValue;
 			for (int i = 0; i < this.SortValues.Length; i++)
 			{
 				if (this.SortValues[i].Name == left)
 				{
-					num = this.SortValues[i].Value;
+					leftValue = this.SortValues[i].Value;
 				}
 				if (this.SortValues[i].Name == right)
 				{
-					num2 = this.SortValues[i].Value;
+					rightValue = this.SortValues[i].Value;
 				}
 			}
-			return num.CompareTo(num2);
+			return leftValue.CompareTo(rightValue);
 		}
 
 		public class SortValue
@@ -109,10 +109,10 @@ public class GuiSorting : IDatatableElement, IComparer<StaticString>
 				}
 				set
 				{
-					int value2;
-					if (Int32.TryParse(value, out value2))
+					int parsedValue;
+					if (Int32.TryParse(value, out parsedValue))
 					{
-						this.Value = value2;
+						this.Value = parsedValue;
 					}
 					else
 					{

@@ -244,19 +244,19 @@ public class InGameConsolePanel : ConsolePanel
 		{
 			base.Show(new object[0]);
 		}
-		IPlayerRepositoryService service = this.Game.Services.GetService<IPlayerRepositoryService>();
-		Diagnostics.Assert(service != null);
-		Player player = service.GetPlayerBySteamID(this.sessionService.Session.SteamIDUser);
-		Player player2 = service.GetPlayerBySteamID(message.From);
+		IPlayerRepositoryService playerRepositoryService = this.Game.Services.GetService<IPlayerRepositoryService>();
+		Diagnostics.Assert(playerRepositoryService != null);
+		Player localPlayer = playerRepositoryService.GetPlayerBySteamID(this.sessionService.Session.SteamIDUser);
+		Player fromPlayer = playerRepositoryService.GetPlayerBySteamID(message.From);
 		SteamID toSteamID = message.To;
-		Player player3 = (toSteamID == null) ? null : service.GetPlayerBySteamID(message.To);
-		Diagnostics.Assert(player != null, "Local player is null.");
-		Empire empire = player.Empire;
-		Empire empire2 = (player2 == null) ? null : player2.Empire;
-		Empire empire3 = (player3 == null) ? null : player3.Empire;
+		Player toPlayer = (toSteamID == null) ? null : playerRepositoryService.GetPlayerBySteamID(message.To);
+		Diagnostics.Assert(localPlayer != null, "Local player is null.");
+		Empire localEmpire = localPlayer.Empire;
+		Empire fromEmpire = (fromPlayer == null) ? null : fromPlayer.Empire;
+		Empire toEmpire = (toPlayer == null) ? null : toPlayer.Empire;
 		// Localization key built from the message type; private types get a Sender or Receiver
 		// suffix below.
-		string text = string.Format("%ChatMessageFormat{0}", message.Type);
+		string localizationKey = string.Format("%ChatMessageFormat{0}", message.Type);
 		switch (message.Type)
 		{
 		case ChatMessageType.Global:
@@ -265,27 +265,27 @@ public class InGameConsolePanel : ConsolePanel
 		case ChatMessageType.Player:
 			// When the local player sent the whisper, the reply target is the recipient, otherwise
 			// the sender; this feeds the whisper key.
-			if (player.SteamID == player2.SteamID)
+			if (localPlayer.SteamID == fromPlayer.SteamID)
 			{
-				this.lastPlayer = player3;
-				text += "Sender";
+				this.lastPlayer = toPlayer;
+				localizationKey += "Sender";
 			}
 			else
 			{
-				this.lastPlayer = player2;
-				text += "Receiver";
+				this.lastPlayer = fromPlayer;
+				localizationKey += "Receiver";
 			}
 			break;
 		case ChatMessageType.Empire:
-			if (empire.Index == empire2.Index)
+			if (localEmpire.Index == fromEmpire.Index)
 			{
-				this.lastEmpire = empire3;
-				text += "Sender";
+				this.lastEmpire = toEmpire;
+				localizationKey += "Sender";
 			}
 			else
 			{
-				this.lastEmpire = empire2;
-				text += "Receiver";
+				this.lastEmpire = fromEmpire;
+				localizationKey += "Receiver";
 			}
 			break;
 		default:
@@ -293,23 +293,22 @@ public class InGameConsolePanel : ConsolePanel
 			// format.
 			throw new ArgumentOutOfRangeException();
 		}
-		string text2 = AgeLocalizer.Instance.LocalizeString(text);
+		string chatText = AgeLocalizer.Instance.LocalizeString(localizationKey);
 		// Placeholders are replaced one by one; a missing player or empire is shown as the text
 		// "null".
-		text2 = text2.Replace(ConsolePanel.ChatMessageVariable.Time, string.Format("{0:D2}:{1:D2}", DateTime.Now.Hour, DateTime.Now.Minute));
-		text2 = text2.Replace(ConsolePanel.ChatMessageVariable.EmpireColor, (player2 == null) ? "null" : player2.Empire.Color.GetAgeCompatibleColorCode(false));
-		text2 = text2.Replace(ConsolePanel.ChatMessageVariable.FromPlayer, (player2 == null) ? "null" : player2.LocalizedName);
-		text2 = text2.Replace(ConsolePanel.ChatMessageVariable.FromEmpire, (empire2 == null) ? "null" : empire2.LocalizedName);
-		text2 = text2.Replace(ConsolePanel.ChatMessageVariable.ToPlayer, (player3 == null) ? "null" : player3.LocalizedName);
-		text2 = text2.Replace(ConsolePanel.ChatMessageVariable.ToEmpire, (empire3 == null) ? "null" : empire3.LocalizedName);
+		chatText = chatText.Replace(ConsolePanel.ChatMessageVariable.Time, string.Format("{0:D2}:{1:D2}", DateTime.Now.Hour, DateTime.Now.Minute));
+		chatText = chatText.Replace(ConsolePanel.ChatMessageVariable.EmpireColor, (fromPlayer == null) ? "null" : fromPlayer.Empire.Color.GetAgeCompatibleColorCode(false));
+		chatText = chatText.Replace(ConsolePanel.ChatMessageVariable.FromPlayer, (fromPlayer == null) ? "null" : fromPlayer.LocalizedName);
+		chatText = chatText.Replace(ConsolePanel.ChatMessageVariable.FromEmpire, (fromEmpire == null) ? "null" : fromEmpire.LocalizedName);
+		chatText = chatText.Replace(ConsolePanel.ChatMessageVariable.ToPlayer, (toPlayer == null) ? "null" : toPlayer.LocalizedName);
+		chatText = chatText.Replace(ConsolePanel.ChatMessageVariable.ToEmpire, (toEmpire == null) ? "null" : toEmpire.LocalizedName);
 		// Trailing newlines are trimmed so a message does not leave an empty line in the console.
-		text2 = text2.Replace(ConsolePanel.ChatMessageVariable.Text, message.Text.TrimEnd(new char[]
+		chatText = chatText.Replace(ConsolePanel.ChatMessageVariable.Text, message.Text.TrimEnd(new char[]
 		{
 			'\n'
 		}));
-		ConsoleLine consoleLine = this.AddLine(text2, this.PlayerChatColor);
-		IAudioEventService service2 = Services.GetService<IAudioEventService>();
-		service2.Play2DEvent("Gui/Interface/Lobby/MessageIncoming");
+		ConsoleLine consoleLine = this.AddLine(chatText, this.PlayerChatColor);
+		Services.GetService<IAudioEventService>().Play2DEvent("Gui/Interface/Lobby/MessageIncoming");
 		if (this.isDiscreet)
 		{
 			consoleLine.ShowAndFade();
@@ -328,16 +327,16 @@ public class InGameConsolePanel : ConsolePanel
 		}
 		// Focus loss is ignored while the pointer is on the scrollbar or one of its children, so
 		// dragging the scrollbar does not close the console.
-		bool flag = false;
+		bool pointerOnScrollBar = false;
 		if (AgeManager.Instance.OverrolledTransform == this.LinesScrollview.VerticalScrollBar.AgeTransform)
 		{
-			flag = true;
+			pointerOnScrollBar = true;
 		}
 		else if (AgeManager.Instance.OverrolledTransform != null && AgeManager.Instance.OverrolledTransform.IsChildOf(this.LinesScrollview.VerticalScrollBar.AgeTransform))
 		{
-			flag = true;
+			pointerOnScrollBar = true;
 		}
-		if (!flag)
+		if (!pointerOnScrollBar)
 		{
 			this.IsDiscreet = true;
 			base.Hide(true);
@@ -369,10 +368,10 @@ public class InGameConsolePanel : ConsolePanel
 		}
 		// History keeps at most 20 entries, dropping the oldest first; a repeated entry is moved
 		// to the end rather than stored twice.
-		int num = this.previousCommands.FindIndex((string command) => command == this.InputLabel.Text);
-		if (num != -1)
+		int existingIndex = this.previousCommands.FindIndex((string command) => command == this.InputLabel.Text);
+		if (existingIndex != -1)
 		{
-			this.previousCommands.RemoveAt(num);
+			this.previousCommands.RemoveAt(existingIndex);
 		}
 		if (this.previousCommands.Count >= 20)
 		{
@@ -466,19 +465,19 @@ public class InGameConsolePanel : ConsolePanel
 			// With several matches, the input is extended to the longest prefix they share,
 			// measured against the shortest match. For "re" with "reset" and "reload", it becomes
 			// "re"; with "reset" and "resetall", "reset".
-			string text = possibilities.OrderBy((string command) => command.Length).First<string>();
-			for (int i = textToComplete.Length; i < text.Length; i++)
+			string shortestPossibility = possibilities.OrderBy((string command) => command.Length).First<string>();
+			for (int i = textToComplete.Length; i < shortestPossibility.Length; i++)
 			{
 				for (int j = 0; j < possibilities.Count; j++)
 				{
-					if (possibilities[j][i].ToString().ToLower() != text[i].ToString().ToLower())
+					if (possibilities[j][i].ToString().ToLower() != shortestPossibility[i].ToString().ToLower())
 					{
-						this.InputTextfield.ReplaceInputText(text.Substring(0, i));
+						this.InputTextfield.ReplaceInputText(shortestPossibility.Substring(0, i));
 						return;
 					}
 				}
 			}
-			this.InputTextfield.ReplaceInputText(text);
+			this.InputTextfield.ReplaceInputText(shortestPossibility);
 		}
 	}
 
@@ -495,7 +494,7 @@ public class InGameConsolePanel : ConsolePanel
 					// policy prefix decides.
 					if (this.lastColorizeMessageType != current.Value)
 					{
-						this.InputTextfield.AgePrimitiveLabel.TintColor = (Color)((database.GetValue(string.Format("ChatInput{0}", current.Value)) as ExtendedGuiElement).Color);
+						this.InputTextfield.AgePrimitiveLabel.TintColor = (database.GetValue(string.Format("ChatInput{0}", current.Value)) as ExtendedGuiElement).Color;
 						this.lastColorizeMessageType = current.Value;
 					}
 					break;
