@@ -164,8 +164,8 @@ public class InfectedCityLine : SortedLine
 		this.InfectedCity.Refreshed += new SimulationObjectWrapper.PropertiesRefreshedEventHandler(Village_Refreshed);
 		(this.InfectedCity as IGarrison).StandardUnitCollectionChange += new CollectionChangeEventHandler(this.Garrison_Refreshed);
 
-		DepartmentOfIndustry agency = this.InfectedCity.Empire.GetAgency<DepartmentOfIndustry>();
-		this.ConstructionQueue = agency.GetConstructionQueue(this.InfectedCity);
+		DepartmentOfIndustry departmentOfIndustry = this.InfectedCity.Empire.GetAgency<DepartmentOfIndustry>();
+		this.ConstructionQueue = departmentOfIndustry.GetConstructionQueue(this.InfectedCity);
 		// Read through InfectedCity.Empire before the null check below, so a city without an
 		// empire fails here, not at the check.
 		departmentOfCreepingNode = InfectedCity.Empire.GetAgency<DepartmentOfCreepingNodes>();
@@ -204,9 +204,9 @@ public class InfectedCityLine : SortedLine
 				}	
 			}
 
-		IGameService service = Services.GetService<IGameService>();
-		this.PlayerController = service.Game.Services.GetService<IPlayerControllerRepositoryService>().ActivePlayerController;
-		this.WorldPositionningService = service.Game.Services.GetService<IWorldPositionningService>();
+		IGameService gameService = Services.GetService<IGameService>();
+		this.PlayerController = gameService.Game.Services.GetService<IPlayerControllerRepositoryService>().ActivePlayerController;
+		this.WorldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
 
 		// The delegate is created before the first refresh because RefreshResources hands it to
 		// the table. Unbind clears it.
@@ -318,8 +318,7 @@ public class InfectedCityLine : SortedLine
 	{
 		if (this.InfectedCity != null && this.InfectedCity.Region != null)
 		{
-			IGuiService service = Services.GetService<IGuiService>();
-			IGuiPanelHelper guiPanelHelper = service.GuiPanelHelper;
+			IGuiPanelHelper guiPanelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
 			Diagnostics.Assert(guiPanelHelper != null, "Unable to access GuiPanelHelper");
 			// Resets the integration turn accumulator on every refresh, so ComputeRemainingTurn
 			// starts from zero each time instead of adding up across refreshes.
@@ -333,8 +332,7 @@ public class InfectedCityLine : SortedLine
 				// FidsColors must have at least as many entries as the labels that get filled.
 				if(i < FidsOutputs.Length)
 				{
-					float propertyValue = this.InfectedCity.GetPropertyValue(FidsTypes[i]);
-					FidsOutputs[i].Text = GuiFormater.FormatGui(propertyValue, false, false, false, 0);
+					FidsOutputs[i].Text = GuiFormater.FormatGui(this.InfectedCity.GetPropertyValue(FidsTypes[i]), false, false, false, 0);
 					FidsOutputs[i].TintColor = FidsColors[i];
 				}
 			}
@@ -374,8 +372,8 @@ public class InfectedCityLine : SortedLine
 			if (this.ConstructionQueue.PendingConstructions.Count > 0 && !alreadyHasRazeCityAsLastConstruction && !dpplanification.HasIntegratedFaction(InfectedCity.LastNonInfectedOwner.Faction))
 			{				
 				int worstNumberOfTurn;
-				bool flag;
-				int integratedCityTurn = ComputeRemainingTurn(InfectedCity, this.ConstructionQueue.Peek(), this.previousConstructionSurplus, ref this.alreadyPassedTurns, out worstNumberOfTurn, out flag);
+				bool checkPrerequisites;
+				int integratedCityTurn = ComputeRemainingTurn(InfectedCity, this.ConstructionQueue.Peek(), this.previousConstructionSurplus, ref this.alreadyPassedTurns, out worstNumberOfTurn, out checkPrerequisites);
 				IntegrationTurns.Text = string.Format(AgeLocalizer.Instance.LocalizeString("%TurnsToIntegrate"), integratedCityTurn);
 			}
 			else
@@ -446,13 +444,13 @@ public class InfectedCityLine : SortedLine
 
 	private void RefreshResources()
 	{
-		List<PointOfInterest> list = this.GetVisibleResources();		
+		List<PointOfInterest> visibleResources = this.GetVisibleResources();		
 		// With no visible resources, the existing children are hidden through alpha instead of
 		// being destroyed, so they can be reused later.
-		if (list.Count > 0)
+		if (visibleResources.Count > 0)
 		{
-			ResourcesTable.ReserveChildren(list.Count, ResourceLeechPrefab, "Resource");
-			this.ResourcesTable.RefreshChildrenIList<PointOfInterest>(list, this.updateResourceDelegate, false, false);
+			ResourcesTable.ReserveChildren(visibleResources.Count, ResourceLeechPrefab, "Resource");
+			this.ResourcesTable.RefreshChildrenIList<PointOfInterest>(visibleResources, this.updateResourceDelegate, false, false);
 			this.ResourcesTable.Sort();
 			this.ResourcesTable.ArrangeChildren();
 			this.ResourcesTable.ApplyDirtyStructure();
@@ -472,19 +470,19 @@ public class InfectedCityLine : SortedLine
 	/// </summary>
 	private List<PointOfInterest> GetVisibleResources()
 	{
-		List<PointOfInterest> list = new List<PointOfInterest>();
-		DepartmentOfScience agency = this.InfectedCity.Empire.GetAgency<DepartmentOfScience>();
+		List<PointOfInterest> visibleResources = new List<PointOfInterest>();
+		DepartmentOfScience departmentOfScience = this.InfectedCity.Empire.GetAgency<DepartmentOfScience>();
 		ReadOnlyCollection<PointOfInterest> readOnlyCollection = GuiSimulation.Instance.FilterRegionResources(this.InfectedCity.Region);
 		for (int i = 0; i < readOnlyCollection.Count; i++)
 		{
 			PointOfInterest pointOfInterest = readOnlyCollection[i];
-			string text = string.Empty;
-			if (pointOfInterest.PointOfInterestDefinition.TryGetValue("VisibilityTechnology", out text) && agency.GetTechnologyState(text) == DepartmentOfScience.ConstructibleElement.State.Researched)
+			string visibilityTechnology = string.Empty;
+			if (pointOfInterest.PointOfInterestDefinition.TryGetValue("VisibilityTechnology", out visibilityTechnology) && departmentOfScience.GetTechnologyState(visibilityTechnology) == DepartmentOfScience.ConstructibleElement.State.Researched)
 			{
-				list.Add(pointOfInterest);
+				visibleResources.Add(pointOfInterest);
 			}
 		}
-		return list;
+		return visibleResources;
 	}
 
 	private void OnDoubleClickLineCB(GameObject obj)
@@ -526,14 +524,13 @@ public class InfectedCityLine : SortedLine
 	
 	private void RefreshMinorFaction(StaticString factionName)
 	{
-		IGuiService service = Services.GetService<IGuiService>();
-		IGuiPanelHelper guiPanelHelper = service.GuiPanelHelper;
+		IGuiPanelHelper guiPanelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
 		Diagnostics.Assert(guiPanelHelper != null, "Unable to access GuiPanelHelper");
 		GuiElement guiElement;
 		if (guiPanelHelper.TryGetGuiElement(factionName, out guiElement))
 		{			
-			AgeUtils.TruncateString(AgeLocalizer.Instance.LocalizeString(guiElement.Title), this.MinorFactionName, out temp, '.');
-			this.MinorFactionName.Text = temp;
+			AgeUtils.TruncateString(AgeLocalizer.Instance.LocalizeString(guiElement.Title), this.MinorFactionName, out truncatedTitle, '.');
+			this.MinorFactionName.Text = truncatedTitle;
 			this.MinorFactionName.AgeTransform.AgeTooltip.Class = string.Empty;
 			this.MinorFactionName.AgeTransform.AgeTooltip.Content = guiElement.Description;
 			Texture2D image;
@@ -551,19 +548,19 @@ public class InfectedCityLine : SortedLine
 		this.MinorFactionName.Text = string.Empty;
 		if (InfectedCity.Region.MinorEmpire != null)
 		{
-			BarbarianCouncil agency = InfectedCity.Region.MinorEmpire.GetAgency<BarbarianCouncil>();
-			bool flag = false;
-			for (int i = 0; i < agency.Villages.Count; i++)
+			BarbarianCouncil barbarianCouncil = InfectedCity.Region.MinorEmpire.GetAgency<BarbarianCouncil>();
+			bool villageExplored = false;
+			for (int i = 0; i < barbarianCouncil.Villages.Count; i++)
 			{
 				// The faction name is revealed once any of the minor empire's villages is in a
 				// tile the active player has explored. Otherwise the placeholder faction is shown.
-				if ((this.WorldPositionningService.GetExplorationBits(agency.Villages[i].WorldPosition) & this.PlayerController.Empire.Bits) > 0)
+				if ((this.WorldPositionningService.GetExplorationBits(barbarianCouncil.Villages[i].WorldPosition) & this.PlayerController.Empire.Bits) > 0)
 				{
-					flag = true;
+					villageExplored = true;
 					break;
 				}
 			}
-			if (flag)
+			if (villageExplored)
 			{
 				// If the villages are explored but the faction is null, the name and image stay
 				// cleared from above.
@@ -609,31 +606,29 @@ public class InfectedCityLine : SortedLine
 	{
 		worstNumberOfTurn = -1;
 		checkPrerequisites = false;
-		string s;
+		string turnsText;
 		float worstTime = -1f;
 		float cost = -1f;
 		QueueGuiItem.GetConstructionTurnInfos(city, construction, previousConstructionSurplus, out worstNumberOfTurn, out worstTime, out cost, out checkPrerequisites);
 		// int.MaxValue marks a construction that never finishes. It is left out of the running
 		// total and formatted as it is.
-		if (worstNumberOfTurn >= 0 && worstNumberOfTurn != 2147483647)
+		if (worstNumberOfTurn >= 0 && worstNumberOfTurn != int.MaxValue)
 		{
 			alreadyPassedTurns += worstNumberOfTurn;
 		}
-		if (worstNumberOfTurn == 2147483647)
+		if (worstNumberOfTurn == int.MaxValue)
 		{
-			s = QueueGuiItem.FormatNumberOfTurns(worstNumberOfTurn);
+			turnsText = QueueGuiItem.FormatNumberOfTurns(worstNumberOfTurn);
 		}
 		else if (worstNumberOfTurn == 0)
 		{
 			// A zero-turn result still shows at least one turn. For example, alreadyPassedTurns 0
 			// becomes 1.
-			int value = Mathf.Max(1, alreadyPassedTurns);
-			s = QueueGuiItem.FormatNumberOfTurns(value);
+			turnsText = QueueGuiItem.FormatNumberOfTurns(Mathf.Max(1, alreadyPassedTurns));
 		}
 		else
 		{
-			int passedTurns = Mathf.Max(1, alreadyPassedTurns);
-			s = QueueGuiItem.FormatNumberOfTurns(passedTurns);
+			turnsText = QueueGuiItem.FormatNumberOfTurns(Mathf.Max(1, alreadyPassedTurns));
 		}
 		// Dims the whole row to 0.666 when prerequisites fail.
 		this.AgeTransform.Alpha = ((!checkPrerequisites) ? 0.666f : 1f);
@@ -648,7 +643,7 @@ public class InfectedCityLine : SortedLine
 		}
 		// Parses the formatted text back to an int, so the never-finishing case depends on what
 		// FormatNumberOfTurns returns for int.MaxValue.
-		return int.Parse(s);
+		return int.Parse(turnsText);
 	}
 
 	private void OnRazeOvergrownCityCB(GameObject obj)
@@ -789,8 +784,7 @@ public class InfectedCityLine : SortedLine
 	WorldPosition GetFirstAvailablePositionForArmyCreation()
 	{
 		// Searches up to 3 for a ground tile, ignoring armies and fog of war.
-		WorldPosition pos = DepartmentOfDefense.GetFirstAvailablePositionToTransferGarrisonUnits(InfectedCity, 3, PathfindingMovementCapacity.Ground, PathfindingFlags.IgnoreArmies | PathfindingFlags.IgnoreFogOfWar);
-		return pos;
+		return DepartmentOfDefense.GetFirstAvailablePositionToTransferGarrisonUnits(InfectedCity, 3, PathfindingMovementCapacity.Ground, PathfindingFlags.IgnoreArmies | PathfindingFlags.IgnoreFogOfWar);
 	}
 
 	private int OvergrownCityRazeCooldownRemainTurns()
@@ -822,8 +816,7 @@ public class InfectedCityLine : SortedLine
 		if(sameAffinity)
 			integrated = true;
 
-		bool shouldBeEnable = integrated && InfectedCity.BesiegingEmpire == null && micReached;
-		return shouldBeEnable;
+		return integrated && InfectedCity.BesiegingEmpire == null && micReached;
 	}
 
 	private Construction GetCurrentConstructionRaze()
@@ -886,7 +879,7 @@ public class InfectedCityLine : SortedLine
 	public static Transform ResourceLeechPrefab;
 
 	// Private variables
-	private string temp = string.Empty;
+	private string truncatedTitle = string.Empty;
 	private AgeTransform.RefreshTableItem<PointOfInterest> updateResourceDelegate;
 	private GameObject selectionClient;
 	private int alreadyPassedTurns;

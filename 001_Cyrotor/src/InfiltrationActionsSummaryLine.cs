@@ -119,16 +119,15 @@ public class InfiltrationActionsSummaryLine : MonoBehaviour
 		AgeTransform.Visible = true;
 		if (City != null && City.Region != null)
 		{
-			IGuiService service = Services.GetService<IGuiService>();
-			IGuiPanelHelper guiPanelHelper = service.GuiPanelHelper;
+			IGuiPanelHelper guiPanelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
 			Diagnostics.Assert(guiPanelHelper != null, "Unable to access GuiPanelHelper");
 			Region region = City.Region;
-			DepartmentOfTheInterior agency = City.Empire.GetAgency<DepartmentOfTheInterior>();
+			DepartmentOfTheInterior departmentOfTheInterior = City.Empire.GetAgency<DepartmentOfTheInterior>();
 			// The label gets the fraction of the city's anti-spy value (62 gives 0.62), while the
 			// gauge takes a percentage, so it gets 62.
-			float num = DepartmentOfIntelligence.GetCityAntiSpyValue(City) / 100f;
-			AntiSpyLevelLabel.Text = GuiFormater.FormatGui(num, true, true, false, 0);
-			AntiSpyLevelGauge.AgeTransform.PercentRight = 100f * num;
+			float antiSpyLevel = DepartmentOfIntelligence.GetCityAntiSpyValue(City) / 100f;
+			AntiSpyLevelLabel.Text = GuiFormater.FormatGui(antiSpyLevel, true, true, false, 0);
+			AntiSpyLevelGauge.AgeTransform.PercentRight = 100f * antiSpyLevel;
 			GuiFaction guiFaction = new GuiFaction(City.Empire.Faction);
 			OwnerLabel.Text = guiFaction.Icon + " " + City.Empire.LocalizedName;
 			OwnerLabel.TintColor = City.Empire.Color;
@@ -149,7 +148,7 @@ public class InfiltrationActionsSummaryLine : MonoBehaviour
 			}
 			DiplomaticStatusNameLabel.Text = element.Title;
 			CityNameLabel.Text = region.LocalizedName;
-			if (agency != null && agency.MainCityGUID == City.GUID)
+			if (departmentOfTheInterior != null && departmentOfTheInterior.MainCityGUID == City.GUID)
 			{
 				CityNameLabel.Text = AgeLocalizer.Instance.LocalizeString("%MainCitySymbol") + CityNameLabel.Text;
 			}

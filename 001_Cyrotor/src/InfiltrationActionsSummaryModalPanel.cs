@@ -64,8 +64,8 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 		// then clears the list.
 		for (int i = 0; i < foreignMajorEmpires.Count; i++)
 		{
-			DepartmentOfTheInterior agency = foreignMajorEmpires[i].GetAgency<DepartmentOfTheInterior>();
-			agency.CitiesCollectionChanged += InfiltratedCities_CitiesCollectionChanged;
+			DepartmentOfTheInterior departmentOfTheInterior = foreignMajorEmpires[i].GetAgency<DepartmentOfTheInterior>();
+			departmentOfTheInterior.CitiesCollectionChanged += InfiltratedCities_CitiesCollectionChanged;
 			foreignMajorEmpires[i].Refreshed += Simulation_Refreshed;
 		}
 	}
@@ -77,30 +77,30 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 	/// </summary>
 	public int Compare(AgeTransform x, AgeTransform y)
 	{
-		InfiltrationActionsSummaryLine component = x.GetComponent<InfiltrationActionsSummaryLine>();
-		InfiltrationActionsSummaryLine component2 = y.GetComponent<InfiltrationActionsSummaryLine>();
-		if ((component == null && component2 == null) || ((!x.Visible || !(x.Alpha > 0f)) && (!y.Visible || !(y.Alpha > 0f))))
+		InfiltrationActionsSummaryLine xLine = x.GetComponent<InfiltrationActionsSummaryLine>();
+		InfiltrationActionsSummaryLine yLine = y.GetComponent<InfiltrationActionsSummaryLine>();
+		if ((xLine == null && yLine == null) || ((!x.Visible || !(x.Alpha > 0f)) && (!y.Visible || !(y.Alpha > 0f))))
 		{
 			return 0;
 		}
-		if (component == null || !x.Visible || !(x.Alpha > 0f))
+		if (xLine == null || !x.Visible || !(x.Alpha > 0f))
 		{
 			return -1;
 		}
-		if (component2 == null || !y.Visible || !(y.Alpha > 0f))
+		if (yLine == null || !y.Visible || !(y.Alpha > 0f))
 		{
 			return 1;
 		}
-		int num = 1;
-		if (!(component.Comparable is string))
+		int orderSign = 1;
+		if (!(xLine.Comparable is string))
 		{
-			num = -1;
+			orderSign = -1;
 		}
 		if (descendingSorting)
 		{
-			return num * component.Comparable.CompareTo(component2.Comparable);
+			return orderSign * xLine.Comparable.CompareTo(yLine.Comparable);
 		}
-		return num * -1 * component.Comparable.CompareTo(component2.Comparable);
+		return orderSign * -1 * xLine.Comparable.CompareTo(yLine.Comparable);
 	}
 
 	/// <summary>
@@ -109,7 +109,7 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 	/// </summary>
 	public void EnforceRadio()
 	{
-		bool flag = false;
+		bool anySelected = false;
 		for (int i = 0; i < InfiltratedCitiesTable.GetChildren().Count; i++)
 		{
 			AgeTransform ageTransform = InfiltratedCitiesTable.GetChildren()[i];
@@ -117,10 +117,10 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 			component.SelectionToggle.State = component.City == InfiltrationActionsSummaryLine.CurrentCity;
 			if (component.SelectionToggle.State)
 			{
-				flag = true;
+				anySelected = true;
 			}
 		}
-		if (!flag)
+		if (!anySelected)
 		{
 			InfiltrationActionsSummaryLine.CurrentCity = null;
 		}
@@ -149,10 +149,10 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 			{
 				continue;
 			}
-			DepartmentOfTheInterior agency = foreignMajorEmpires[i].GetAgency<DepartmentOfTheInterior>();
-			for (int j = 0; j < agency.Cities.Count; j++)
+			DepartmentOfTheInterior departmentOfTheInterior = foreignMajorEmpires[i].GetAgency<DepartmentOfTheInterior>();
+			for (int j = 0; j < departmentOfTheInterior.Cities.Count; j++)
 			{
-				City city = agency.Cities[j];
+				City city = departmentOfTheInterior.Cities[j];
 				// A city is listed as soon as any one of its districts is visible to the player's
 				// empire. Later districts are skipped.
 				for (int k = 0; k < city.Districts.Count; k++)
@@ -198,8 +198,8 @@ public class InfiltrationActionsSummaryModalPanel : GuiPlayerControllerModalPane
 		{
 			for (int j = 0; j < foreignMajorEmpires.Count; j++)
 			{
-				DepartmentOfTheInterior agency = foreignMajorEmpires[j].GetAgency<DepartmentOfTheInterior>();
-				agency.CitiesCollectionChanged -= InfiltratedCities_CitiesCollectionChanged;
+				DepartmentOfTheInterior departmentOfTheInterior = foreignMajorEmpires[j].GetAgency<DepartmentOfTheInterior>();
+				departmentOfTheInterior.CitiesCollectionChanged -= InfiltratedCities_CitiesCollectionChanged;
 				foreignMajorEmpires[j].Refreshed -= Simulation_Refreshed;
 			}
 			foreignMajorEmpires.Clear();
