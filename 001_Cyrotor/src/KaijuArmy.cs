@@ -262,7 +262,7 @@ public class KaijuArmy : Army, IXmlSerializable, ISharedSightEntity, IGameEntity
 
 	public override void ReadXml(XmlReader reader)
 	{
-		int num = reader.ReadVersionAttribute();
+		int version = reader.ReadVersionAttribute();
 		base.ReadXml(reader);
 	}
 
@@ -287,11 +287,10 @@ public class KaijuArmy : Army, IXmlSerializable, ISharedSightEntity, IGameEntity
 	/// </summary>
 	public override void CleanAfterEncounter(Encounter encounter)
 	{
-		DepartmentOfDefense agency = Empire.GetAgency<DepartmentOfDefense>();
-		agency.UpdateLifeAfterEncounter(this);
-		agency.CleanGarrisonAfterEncounter(this);
-		KaijuCouncil agency2 = KaijuEmpire.GetAgency<KaijuCouncil>();
-		agency2.CleanAfterEncounter(this, encounter);
+		DepartmentOfDefense departmentOfDefense = Empire.GetAgency<DepartmentOfDefense>();
+		departmentOfDefense.UpdateLifeAfterEncounter(this);
+		departmentOfDefense.CleanGarrisonAfterEncounter(this);
+		KaijuEmpire.GetAgency<KaijuCouncil>().CleanAfterEncounter(this, encounter);
 		LeaveEncounter();
 	}
 
@@ -308,9 +307,9 @@ public class KaijuArmy : Army, IXmlSerializable, ISharedSightEntity, IGameEntity
 	/// </summary>
 	public void ClearAllUnits()
 	{
-		for (int num = StandardUnits.Count - 1; num >= 0; num--)
+		for (int i = StandardUnits.Count - 1; i >= 0; i--)
 		{
-			Unit unit = StandardUnits[num];
+			Unit unit = StandardUnits[i];
 			GameEntityRepositoryService.Unregister(unit);
 			RemoveUnit(unit);
 			unit.Dispose();
@@ -319,9 +318,9 @@ public class KaijuArmy : Army, IXmlSerializable, ISharedSightEntity, IGameEntity
 
 	public void ClearMilitias()
 	{
-		for (int num = StandardUnits.Count - 1; num >= 0; num--)
+		for (int i = StandardUnits.Count - 1; i >= 0; i--)
 		{
-			Unit unit = StandardUnits[num];
+			Unit unit = StandardUnits[i];
 			if (unit.SimulationObject.Tags.Contains("UnitTypeKaijusMilitia"))
 			{
 				GameEntityRepositoryService.Unregister(unit);

@@ -273,17 +273,17 @@ public class KaijuGarrison : Garrison, IXmlSerializable, IGarrison, ILineOfSight
     /// </summary>
     private void KaijuGarrison_Refreshed(object sender)
     {
-        int num = this.LineOfSightVisionRange;
-        if (num != this.lastLineOfSightRange)
+        int visionRange = this.LineOfSightVisionRange;
+        if (visionRange != this.lastLineOfSightRange)
         {
             this.LineOfSightDirty = true;
-            this.lastLineOfSightRange = num;
+            this.lastLineOfSightRange = visionRange;
         }
-        int num2 = this.LineOfSightVisionHeight;
-        if (num2 != this.lastLineOfSightHeight)
+        int visionHeight = this.LineOfSightVisionHeight;
+        if (visionHeight != this.lastLineOfSightHeight)
         {
             this.LineOfSightDirty = true;
-            this.lastLineOfSightHeight = num2;
+            this.lastLineOfSightHeight = visionHeight;
         }
     }
 
@@ -291,7 +291,7 @@ public class KaijuGarrison : Garrison, IXmlSerializable, IGarrison, ILineOfSight
     {
         // The GUID has to be read before base.ReadXml, because it is an attribute of the current
         // element.
-        int num = reader.ReadVersionAttribute();
+        int version = reader.ReadVersionAttribute();
         this.guid = (GameEntityGUID)reader.GetAttribute<ulong>("GUID");
         base.ReadXml(reader);
         WorldPosition worldPosition = new WorldPosition
@@ -303,10 +303,9 @@ public class KaijuGarrison : Garrison, IXmlSerializable, IGarrison, ILineOfSight
         this.worldPosition = worldPosition;
         // Version 1 saves carry no orientation; for them the field keeps whatever value it already
         // had.
-        if (num > 1)
+        if (version > 1)
         {
-            int value = reader.ReadElementString<int>("WorldOrientation");
-            this.WorldOrientation = (WorldOrientation)value;
+            this.WorldOrientation = (WorldOrientation)reader.ReadElementString<int>("WorldOrientation");
         }
     }
 
@@ -338,11 +337,10 @@ public class KaijuGarrison : Garrison, IXmlSerializable, IGarrison, ILineOfSight
 	/// </summary>
 	public override void CleanAfterEncounter(global::Encounter encounter)
 	{
-		global::DepartmentOfDefense agency = this.Empire.GetAgency<global::DepartmentOfDefense>();
-		agency.UpdateLifeAfterEncounter(this);
-		agency.CleanGarrisonAfterEncounter(this);
-		KaijuCouncil agency2 = KaijuEmpire.GetAgency<KaijuCouncil>();
-		agency2.CleanAfterEncounter(this, encounter);
+		global::DepartmentOfDefense departmentOfDefense = this.Empire.GetAgency<global::DepartmentOfDefense>();
+		departmentOfDefense.UpdateLifeAfterEncounter(this);
+		departmentOfDefense.CleanGarrisonAfterEncounter(this);
+		KaijuEmpire.GetAgency<KaijuCouncil>().CleanAfterEncounter(this, encounter);
 		LeaveEncounter();
 		CallRefreshAppliedRegionEffects();
 	}
@@ -364,9 +362,9 @@ public class KaijuGarrison : Garrison, IXmlSerializable, IGarrison, ILineOfSight
 	public void ClearMilitias()
 	{
 		// Walks backward so that removing a matching militia does not skip the unit after it.
-		for (int num = StandardUnits.Count - 1; num >= 0; num--)
+		for (int i = StandardUnits.Count - 1; i >= 0; i--)
 		{
-			global::Unit unit = StandardUnits[num];
+			global::Unit unit = StandardUnits[i];
 			if (unit.SimulationObject.Tags.Contains((StaticString)"UnitTypeKaijusMilitia"))
 			{
 				GameEntityRepositoryService.Unregister(unit);

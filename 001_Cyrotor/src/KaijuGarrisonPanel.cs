@@ -109,8 +109,8 @@ public class KaijuGarrisonPanel : UnitListPanel
 		// Only a processed order that yields a valid army id leads to selecting the new army.
 		if (args.Result == PostOrderResponse.Processed && args.Order is OrderTransferGarrisonToNewArmy orderTransferGarrisonToNewArmy && orderTransferGarrisonToNewArmy.ArmyGuid.IsValid)
 		{
-			IGameEntityRepositoryService service = base.Game.Services.GetService<IGameEntityRepositoryService>();
-			if (service != null && service.TryGetValue(orderTransferGarrisonToNewArmy.ArmyGuid, out IGameEntity value) && value is Army army)
+			IGameEntityRepositoryService gameEntityRepositoryService = base.Game.Services.GetService<IGameEntityRepositoryService>();
+			if (gameEntityRepositoryService != null && gameEntityRepositoryService.TryGetValue(orderTransferGarrisonToNewArmy.ArmyGuid, out IGameEntity gameEntity) && gameEntity is Army army)
 			{
 				// Selection waits one frame in DeferredCreateArmy, after the order response has
 				// been handled.
@@ -173,14 +173,14 @@ public class KaijuGarrisonPanel : UnitListPanel
 
 	private void OnCreateCB(GameObject obj)
 	{
-		List<WorldPosition> list = ComputeAvailablePositionsToSpawnSelectedUnits();
-		if (list != null && list.Count > 0)
+		List<WorldPosition> availablePositions = ComputeAvailablePositionsToSpawnSelectedUnits();
+		if (availablePositions != null && availablePositions.Count > 0)
 		{
 			// Input on the panel is disabled while the order is pending; the selection is cleared
 			// whether or not an order was posted.
 			base.AgeTransform.Enable = false;
 			OrderTransferGarrisonToNewArmy order = new OrderTransferGarrisonToNewArmy(KaijuGarrison.Empire.Index, KaijuGarrison.GUID, (from unit in selectedUnits
-			select unit.GUID).ToArray(), list[0], StaticString.Empty, false, true, true);
+			select unit.GUID).ToArray(), availablePositions[0], StaticString.Empty, false, true, true);
 			playerControllerRepositoryService.ActivePlayerController.PostOrder(order, out var _, OnCreateResponse);
 		}
 		UnselectAll();
@@ -193,35 +193,35 @@ public class KaijuGarrisonPanel : UnitListPanel
 	/// </summary>
 	private List<WorldPosition> ComputeAvailablePositionsToSpawnSelectedUnits()
 	{
-		IWorldPositionningService service = base.GameService.Game.Services.GetService<IWorldPositionningService>();
-		IPathfindingService service2 = base.GameService.Game.Services.GetService<IPathfindingService>();
-		DepartmentOfForeignAffairs agency = KaijuGarrison.Empire.GetAgency<DepartmentOfForeignAffairs>();
-		List<WorldPosition> list = DepartmentOfDefense.GetAvailablePositionsForArmyCreation(KaijuGarrison).Where((WorldPosition pos) => agency.CanMoveOn(pos, false, false)).OrderBy((WorldPosition position) => service.GetDistance(position, KaijuGarrison.WorldPosition)).ToList();
+		IWorldPositionningService worldPositionningService = base.GameService.Game.Services.GetService<IWorldPositionningService>();
+		IPathfindingService pathfindingService = base.GameService.Game.Services.GetService<IPathfindingService>();
+		DepartmentOfForeignAffairs departmentOfForeignAffairs = KaijuGarrison.Empire.GetAgency<DepartmentOfForeignAffairs>();
+		List<WorldPosition> availablePositions = DepartmentOfDefense.GetAvailablePositionsForArmyCreation(KaijuGarrison).Where((WorldPosition pos) => departmentOfForeignAffairs.CanMoveOn(pos, false, false)).OrderBy((WorldPosition position) => worldPositionningService.GetDistance(position, KaijuGarrison.WorldPosition)).ToList();
 		for (int i = 0; i < selectedUnits.Count; i++)
 		{
 			Unit unit = selectedUnits[i];
 			// The loop runs backwards so that removing an entry does not skip the next one. A
 			// position can be removed twice; the second Remove finds nothing and leaves the list
 			// unchanged.
-			for (int num = list.Count - 1; num >= 0; num--)
+			for (int j = availablePositions.Count - 1; j >= 0; j--)
 			{
-				WorldPosition worldPosition = list[num];
-				float transitionCost = service2.GetTransitionCost(KaijuGarrison.WorldPosition, worldPosition, unit, PathfindingFlags.IgnoreFogOfWar, null);
+				WorldPosition worldPosition = availablePositions[j];
+				float transitionCost = pathfindingService.GetTransitionCost(KaijuGarrison.WorldPosition, worldPosition, unit, PathfindingFlags.IgnoreFogOfWar, null);
 				if (float.IsInfinity(transitionCost))
 				{
-					list.Remove(worldPosition);
+					availablePositions.Remove(worldPosition);
 				}
 				else if (unit.GetPropertyValue(SimulationProperties.Movement) <= 0f)
 				{
-					list.Remove(worldPosition);
+					availablePositions.Remove(worldPosition);
 				}
-				if (!service2.IsTileStopable(worldPosition, unit, PathfindingFlags.IgnoreFogOfWar, null) || !service2.IsTransitionPassable(KaijuGarrison.WorldPosition, worldPosition, unit, PathfindingFlags.IgnoreFogOfWar, null))
+				if (!pathfindingService.IsTileStopable(worldPosition, unit, PathfindingFlags.IgnoreFogOfWar, null) || !pathfindingService.IsTransitionPassable(KaijuGarrison.WorldPosition, worldPosition, unit, PathfindingFlags.IgnoreFogOfWar, null))
 				{
-					list.Remove(worldPosition);
+					availablePositions.Remove(worldPosition);
 				}
 			}
 		}
-		return list;
+		return availablePositions;
 	}
 
 	private IEnumerator DeferredCreateArmy(Army army)
@@ -229,10 +229,10 @@ public class KaijuGarrisonPanel : UnitListPanel
 		yield return null;
 		if (army != null)
 		{
-			IViewService service = Services.GetService<IViewService>();
-			if (service != null)
+			IViewService viewService = Services.GetService<IViewService>();
+			if (viewService != null)
 			{
-				service.SelectAndCenter(army, true);
+				viewService.SelectAndCenter(army, true);
 			}
 		}
 	}
