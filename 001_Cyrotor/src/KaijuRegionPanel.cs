@@ -41,7 +41,7 @@ public class KaijuRegionPanel : GuiPanel
    private AgeTransform.RefreshTableItem<Village> updateVillageDelegate;
    private AgeTransform.RefreshTableItem<PointOfInterest> updateResourceDelegate;
    private bool interactionsAllowed = true;
-   private string temp = string.Empty;
+   private string controlDescriptionFormat = string.Empty;
 
     public Region Region
     {
@@ -214,10 +214,10 @@ public class KaijuRegionPanel : GuiPanel
             this.ControllingEmpireImage.TintColor = this.Region.Owner.Color;
             // The logo, the tint and the tooltip come from Region.Owner.
             this.ControllingEmpireImage.Image = new GuiEmpire(this.Region.Owner).GetImageTexture(IconSize.LogoSmall, this.Empire);
-            IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
-            Diagnostics.Assert(service != null);
-            Empire e = service.ActivePlayerController.Empire as Empire;
-            if (this.Region.BelongToEmpire(e))
+            IPlayerControllerRepositoryService playerControllerRepositoryService = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+            Diagnostics.Assert(playerControllerRepositoryService != null);
+            Empire activeEmpire = playerControllerRepositoryService.ActivePlayerController.Empire as Empire;
+            if (this.Region.BelongToEmpire(activeEmpire))
             {
                 this.ControllingEmpireImage.AgeTransform.AgeTooltip.Content = "%RegionControlYouDescription";
             }
@@ -225,8 +225,8 @@ public class KaijuRegionPanel : GuiPanel
             {
                 // The localized text keeps an "$Empire" placeholder. Here it is filled with
                 // "Faction / Empire", for example "Necrophages / Player 2".
-                temp = AgeLocalizer.Instance.LocalizeString("%RegionControlOtherDescription");
-                this.ControllingEmpireImage.AgeTransform.AgeTooltip.Content = temp.Replace("$Empire", this.Region.Owner.Faction.LocalizedName + " / " + this.Region.Owner.LocalizedName);
+                controlDescriptionFormat = AgeLocalizer.Instance.LocalizeString("%RegionControlOtherDescription");
+                this.ControllingEmpireImage.AgeTransform.AgeTooltip.Content = controlDescriptionFormat.Replace("$Empire", this.Region.Owner.Faction.LocalizedName + " / " + this.Region.Owner.LocalizedName);
             }
         }
 
@@ -234,21 +234,21 @@ public class KaijuRegionPanel : GuiPanel
         {
             this.NoMinorFactionTitle.Alpha = 0f;
             this.MinorFactionImage.AgeTransform.Alpha = 1f;
-            BarbarianCouncil agency = this.Region.MinorEmpire.GetAgency<BarbarianCouncil>();
+            BarbarianCouncil barbarianCouncil = this.Region.MinorEmpire.GetAgency<BarbarianCouncil>();
             // The minor faction is named only if this empire has explored at least one of its
             // villages. A single explored village is enough to reveal it. Otherwise the generic
             // "MinorFactionUnknown" entry is shown.
-            bool flag = false;
-            for (int i = 0; i < agency.Villages.Count; i++)
+            bool villageExplored = false;
+            for (int i = 0; i < barbarianCouncil.Villages.Count; i++)
             {
-                if ((this.WorldPositionningService.GetExplorationBits(agency.Villages[i].WorldPosition) & this.Empire.Bits) > 0)
+                if ((this.WorldPositionningService.GetExplorationBits(barbarianCouncil.Villages[i].WorldPosition) & this.Empire.Bits) > 0)
                 {
-                    flag = true;
+                    villageExplored = true;
                     break;
                 }
             }
             GuiElement element;
-            if (flag)
+            if (villageExplored)
             {
                 // If the faction has no GUI element, nothing is written here, so the title and
                 // image from the last refresh stay on screen.
@@ -284,8 +284,8 @@ public class KaijuRegionPanel : GuiPanel
             // Each village gets one row, and every row goes through UpdateVillage. The village
             // table is only refreshed while the region has a minor empire. When there is none, its
             // old rows are not cleared.
-            this.MinorVillagesTable.ReserveChildren<Village>(agency.Villages.Count, this.MinorVillageOccurencePrefab, "MinorVillage");
-            this.MinorVillagesTable.RefreshChildrenIList<Village>(agency.Villages, this.updateVillageDelegate, false, false);
+            this.MinorVillagesTable.ReserveChildren<Village>(barbarianCouncil.Villages.Count, this.MinorVillageOccurencePrefab, "MinorVillage");
+            this.MinorVillagesTable.RefreshChildrenIList<Village>(barbarianCouncil.Villages, this.updateVillageDelegate, false, false);
         }
         else
         {
@@ -381,11 +381,11 @@ public class KaijuRegionPanel : GuiPanel
 
     private void RefreshResources()
     {
-        var list = GetVisibleResources();
-        if (list.Count > 0)
+        var visibleResources = GetVisibleResources();
+        if (visibleResources.Count > 0)
         {
-            this.ResourcesTable.ReserveChildren<PointOfInterest>(list.Count, this.ResourceOccurencePrefab, "Resource");
-            this.ResourcesTable.RefreshChildrenIList<PointOfInterest>(list, this.updateResourceDelegate, false, false);
+            this.ResourcesTable.ReserveChildren<PointOfInterest>(visibleResources.Count, this.ResourceOccurencePrefab, "Resource");
+            this.ResourcesTable.RefreshChildrenIList<PointOfInterest>(visibleResources, this.updateResourceDelegate, false, false);
             this.NoResourcesTitle.Alpha = 0f;
             this.ResourcesTable.Sort();
             this.ResourcesTable.ArrangeChildren();
@@ -434,9 +434,9 @@ public class KaijuRegionPanel : GuiPanel
         /// </summary>
         public int Compare(AgeTransform left, AgeTransform right)
         {
-            ResourceOccurence componentInChildren1 = left.GetComponent<ResourceOccurence>();
-            ResourceOccurence componentInChildren2 = right.GetComponent<ResourceOccurence>();
-            return componentInChildren1.CompareTo(componentInChildren2);
+            ResourceOccurence leftOccurence = left.GetComponent<ResourceOccurence>();
+            ResourceOccurence rightOccurence = right.GetComponent<ResourceOccurence>();
+            return leftOccurence.CompareTo(rightOccurence);
         }
     }
 
@@ -448,7 +448,7 @@ public class KaijuRegionPanel : GuiPanel
         componentInChildren.RefreshContent(resourcePoint, true, this.Empire, (Army)null);
         // Tooltips are anchored to the resources table, so they line up with the panel instead of
         // with each row.
-        componentInChildren.AgeTransform.AgeTooltip.Anchor = (AgeTransform)this.ResourcesTable;
+        componentInChildren.AgeTransform.AgeTooltip.Anchor = this.ResourcesTable;
     }
 
     private void UpdateVillage(AgeTransform tableitem, Village village, int index)
@@ -479,7 +479,7 @@ public class KaijuRegionPanel : GuiPanel
             return;
         }
         tableitem.AgeTooltip.Content = element.Description;
-        tableitem.AgeTooltip.Anchor = (AgeTransform)this.ResourcesTable;
+        tableitem.AgeTooltip.Anchor = this.ResourcesTable;
         AgePrimitiveImage component = tableitem.GetComponent<AgePrimitiveImage>();
         Texture2D textured;
         if (GuiService.GuiPanelHelper.TryGetTextureFromIcon(element, IconSize.Small, out textured))
@@ -487,7 +487,7 @@ public class KaijuRegionPanel : GuiPanel
         ExtendedGuiElement extendedGuiElement = element as ExtendedGuiElement;
         // The status GUI element is expected to be an ExtendedGuiElement carrying a color. The
         // cast is not checked.
-        component.TintColor = (Color)extendedGuiElement.Color;
+        component.TintColor = extendedGuiElement.Color;
     }
 
     private void City_Refreshed(object sender)
@@ -513,12 +513,12 @@ public class KaijuRegionPanel : GuiPanel
     {
         if (!((GuiPanel)this).IsVisible)
             return;
-        IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
-        Diagnostics.Assert(service != null);
-        bool flag = service.ActivePlayerController.CanSendOrders();
-        if (this.interactionsAllowed == flag)
+        IPlayerControllerRepositoryService playerControllerRepositoryService = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+        Diagnostics.Assert(playerControllerRepositoryService != null);
+        bool canSendOrders = playerControllerRepositoryService.ActivePlayerController.CanSendOrders();
+        if (this.interactionsAllowed == canSendOrders)
             return;
-        this.interactionsAllowed = flag;
+        this.interactionsAllowed = canSendOrders;
         if (this.interactionsAllowed || !((GuiPanel)MessagePanel.Instance).IsVisible)
             return;
         MessagePanel.Instance.Hide(false);

@@ -51,16 +51,16 @@ public class KaijuUnlocksFrame : MonoBehaviour
 			{
 				continue;
 			}
-			GuiElement technologyGuiElement;
+			GuiElement guiElement;
 			// A definition with no GUI element has no position in the layout, so it is left out.
-			if (!guiPanelHelper.TryGetGuiElement(kaijuTechnologyDefinition.Name, out technologyGuiElement))
+			if (!guiPanelHelper.TryGetGuiElement(kaijuTechnologyDefinition.Name, out guiElement))
 			{
 				continue;
 			}
-			TechnologyGuiElement technologyGuiElement2 = technologyGuiElement as TechnologyGuiElement;
+			TechnologyGuiElement technologyGuiElement = guiElement as TechnologyGuiElement;
 			// Only elements whose era reference equals UnlockEraDefinitionReference belong here;
 			// other eras' technologies are skipped.
-			if (technologyGuiElement2 == null || (string)technologyGuiElement2.TechnologyEraReference != KaijuUnlocksFrame.UnlockEraDefinitionReference)
+			if (technologyGuiElement == null || (string)technologyGuiElement.TechnologyEraReference != KaijuUnlocksFrame.UnlockEraDefinitionReference)
 			{
 				continue;
 			}
@@ -109,12 +109,12 @@ public class KaijuUnlocksFrame : MonoBehaviour
 	/// </summary>
 	private void RefreshTechnology(AgeTransform tableitem, KaijuTechnologyDefinition technologyDefinition, int index)
 	{
-		IGameService service = Services.GetService<IGameService>();
-		Diagnostics.Assert(service != null);
-		IKaijuTechsService service2 = service.Game.Services.GetService<IKaijuTechsService>();
-		Diagnostics.Assert(service2 != null);
+		IGameService gameService = Services.GetService<IGameService>();
+		Diagnostics.Assert(gameService != null);
+		IKaijuTechsService kaijuTechsService = gameService.Game.Services.GetService<IKaijuTechsService>();
+		Diagnostics.Assert(kaijuTechsService != null);
 		TechnologyFrame component = tableitem.GetComponent<TechnologyFrame>();
-		component.Refresh(this.Empire, service2.GetTechnologyState(technologyDefinition, this.Empire));
+		component.Refresh(this.Empire, kaijuTechsService.GetTechnologyState(technologyDefinition, this.Empire));
 	}
 
 	public void SetSimpleMode(bool simple)
