@@ -25,10 +25,10 @@ public class LavapoolStockCounter : MonoBehaviour
 		Diagnostics.Assert(agency != null);
 		if (DepartmentOfTheInterior.CanPerformLavaformation(empire))
 		{
-			float num = 0f;
+			float stockValue = 0f;
 			// If the stock cannot be read or the lava GUI element is missing, the previous text
 			// stays as it was.
-			if (agency.TryGetResourceStockValue(empire.SimulationObject, DepartmentOfTheTreasury.Resources.Lavapool, out num, false))
+			if (agency.TryGetResourceStockValue(empire.SimulationObject, DepartmentOfTheTreasury.Resources.Lavapool, out stockValue, false))
 			{
 				IGuiPanelHelper guiPanelHelper = Services.GetService<IGuiService>().GuiPanelHelper;
 				GuiElement guiElement;
@@ -36,7 +36,7 @@ public class LavapoolStockCounter : MonoBehaviour
 				{
 					// The value is followed by the resource symbol, e.g. 12 and a symbol shown as
 					// "12" plus that symbol.
-					LavapoolStockCounterValue.Text = string.Format("{0}{1}", num, ((ExtendedGuiElement)guiElement).SymbolString);
+					LavapoolStockCounterValue.Text = string.Format("{0}{1}", stockValue, ((ExtendedGuiElement)guiElement).SymbolString);
 				}
 			}
 			if (LavapoolStockCounterValue.AgeTransform.AgeTooltip != null)

@@ -88,11 +88,11 @@ public class MedalGuiItem : MonoBehaviour
 		PlaceIcon(MedalCategoryAngle, MedalCategoryImage.AgeTransform);
 		MedalImage.MinAngle = startAngle;
 		MedalImage.MaxAngle = startAngle + MedalAngleSpread;
-		GuiElement guiElement2;
-		Texture2D image2;
-		if (guiPanelHelper.TryGetGuiElement(this.quest.QuestDefinition.Name, out guiElement2) && guiPanelHelper.TryGetTextureFromIcon(guiElement2, GuiPanel.IconSize.Mood, out image2))
+		GuiElement questGuiElement;
+		Texture2D moodImage;
+		if (guiPanelHelper.TryGetGuiElement(this.quest.QuestDefinition.Name, out questGuiElement) && guiPanelHelper.TryGetTextureFromIcon(questGuiElement, GuiPanel.IconSize.Mood, out moodImage))
 		{
-			MedalImage.Image = image2;
+			MedalImage.Image = moodImage;
 		}
 		TooltipDummy.MinAngle = this.MedalImage.MinAngle;
 		TooltipDummy.MaxAngle = this.MedalImage.MaxAngle;
@@ -108,16 +108,16 @@ public class MedalGuiItem : MonoBehaviour
 			Tooltip.Content = this.quest.Name;
 			Tooltip.ClientData = this.quest;
 		}
-		float num = 0f;
+		float progress = 0f;
 		// The search runs only while neither state is known; once a winner is found it is kept and
 		// not looked up again.
 		if (medalWinner == null && !medalInProgress)
 		{
 			if (questJournal != null)
 			{
-				ReadOnlyCollection<Quest> readOnlyCollection = this.questJournal.Read(QuestState.InProgress);
-				medalInProgress = (readOnlyCollection != null && 
-					readOnlyCollection.Any((Quest quest) => {
+				ReadOnlyCollection<Quest> inProgressQuests = this.questJournal.Read(QuestState.InProgress);
+				medalInProgress = (inProgressQuests != null && 
+					inProgressQuests.Any((Quest quest) => {
 						return quest.Name == this.quest.Name;
 						} 
 					));
@@ -132,10 +132,10 @@ public class MedalGuiItem : MonoBehaviour
 					DepartmentOfInternalAffairs agency = empire.GetAgency<DepartmentOfInternalAffairs>();
 					if (agency != null && agency.QuestJournal != null)
 					{
-						ReadOnlyCollection<Quest> readOnlyCollection2 = agency.QuestJournal.Read(QuestState.Completed);
-						if (readOnlyCollection2 != null)
+						ReadOnlyCollection<Quest> completedQuests = agency.QuestJournal.Read(QuestState.Completed);
+						if (completedQuests != null)
 						{
-							Quest completedQuest = readOnlyCollection2.FirstOrDefault((Quest quest) => {
+							Quest completedQuest = completedQuests.FirstOrDefault((Quest quest) => {
 								return quest.Name == this.quest.Name;
 								}
 							);
@@ -154,7 +154,7 @@ public class MedalGuiItem : MonoBehaviour
 			float stepProgressionValueByName = quest.GetStepProgressionValueByName(questStep.Name);
 			float endValue = quest.GetStepProgressionRangeByName(questStep.Name).EndValue;
 			// Progress is clamped to 0..1; for example 3 of 4 gives 0.75.
-			num = Mathf.Clamp(stepProgressionValueByName / endValue, 0f, 1f);
+			progress = Mathf.Clamp(stepProgressionValueByName / endValue, 0f, 1f);
 			CompletionGauge.AgeTransform.Visible = true;
 			OwnerImage.AgeTransform.Visible = false;
 		}
@@ -180,7 +180,7 @@ public class MedalGuiItem : MonoBehaviour
 			this.CompletionGauge.MinAngle = this.startAngle + MedalGaugeStartAngle;
 			// The gauge fills the spread minus both margins, scaled by progress; with spread 60,
 			// start 5, end 5 and 0.5 progress it spans 25 degrees.
-			this.CompletionGauge.MaxAngle = this.startAngle + MedalGaugeStartAngle + (MedalAngleSpread - MedalGaugeEndAngle - MedalGaugeStartAngle) * num;
+			this.CompletionGauge.MaxAngle = this.startAngle + MedalGaugeStartAngle + (MedalAngleSpread - MedalGaugeEndAngle - MedalGaugeStartAngle) * progress;
 			// The gauge takes the category color, so it must run after the category image is
 			// tinted in Bind.
 			CompletionGauge.TintColor = MedalCategoryImage.TintColor;
@@ -230,15 +230,15 @@ public class MedalGuiItem : MonoBehaviour
 		float y = this.AgeTransform.Height * 0.5f;
 		// The icon radius is the middle of the backdrop ring, scaled from the normalized radius to
 		// half the item size on each axis.
-		float num = (Backdrop.MinRadius + Backdrop.MaxRadius) * 0.5f * (this.AgeTransform.Width * 0.5f);
-		float num2 = (Backdrop.MinRadius + Backdrop.MaxRadius) * 0.5f * (this.AgeTransform.Height * 0.5f);
-		float num3 = this.startAngle + iconAngle;
+		float radiusX = (Backdrop.MinRadius + Backdrop.MaxRadius) * 0.5f * (this.AgeTransform.Width * 0.5f);
+		float radiusY = (Backdrop.MinRadius + Backdrop.MaxRadius) * 0.5f * (this.AgeTransform.Height * 0.5f);
+		float angle = this.startAngle + iconAngle;
 		// Angles are measured clockwise from the top: 90 minus the angle turns them into standard
 		// math angles, and Y is subtracted because screen Y grows downward.
-		float num4 = x + num * Mathf.Cos(0.0174532924f * (90f - num3));
-		float num5 = y - num2 * Mathf.Sin(0.0174532924f * (90f - num3));
+		float pointX = x + radiusX * Mathf.Cos(0.0174532924f * (90f - angle));
+		float pointY = y - radiusY * Mathf.Sin(0.0174532924f * (90f - angle));
 		// Centers the icon on the computed point.
-		iconTransform.X = num4 - 0.5f * iconTransform.Width;
-		iconTransform.Y = num5 - 0.5f * iconTransform.Height;
+		iconTransform.X = pointX - 0.5f * iconTransform.Width;
+		iconTransform.Y = pointY - 0.5f * iconTransform.Height;
 	}
 }

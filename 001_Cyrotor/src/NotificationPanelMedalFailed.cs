@@ -51,23 +51,23 @@ public class NotificationPanelMedalFailed : NotificationPanelMedal
 	protected override void LoadStep()
 	{
 		// A rank outside the steps array yields a null step, but the raw rank is still passed on.
-		int num = (this.guiNotificationMedalFailed.RaisedEvent as EventMedalFailed).FailedStepRank;
+		int failedStepRank = (this.guiNotificationMedalFailed.RaisedEvent as EventMedalFailed).FailedStepRank;
 		QuestStep step;
-		if (num >= 0 && num < this.MedalQuest.QuestDefinition.Steps.Length)
+		if (failedStepRank >= 0 && failedStepRank < this.MedalQuest.QuestDefinition.Steps.Length)
 		{
-			step = this.MedalQuest.QuestDefinition.Steps[num];
+			step = this.MedalQuest.QuestDefinition.Steps[failedStepRank];
 		}
 		else
 		{
 			step = null;
 		}
 		// A rank of -1 means no step was in progress when the quest failed.
-		Diagnostics.Assert(num != -1, "There wasn't any step in progress when the quest failed");
+		Diagnostics.Assert(failedStepRank != -1, "There wasn't any step in progress when the quest failed");
 		IGameService gameService = Services.GetService<IGameService>();
 		IPlayerControllerRepositoryService playerControllerRepositoryService = gameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
 		Empire playerEmpire = (playerControllerRepositoryService.ActivePlayerController.Empire as Empire);
 
-        MedalStepItem.Show(this.MedalQuest, step, num, playerEmpire);
+        MedalStepItem.Show(this.MedalQuest, step, failedStepRank, playerEmpire);
 	}
 
 	protected override void LoadSummary()
