@@ -273,8 +273,8 @@ public class MetaPanelCity : MetaPanel
 		// The garrison panel is bound for both infected and normal cities.
 		cityGarrisonPanel.Bind(this.City);
 		showEspionage = false;
-		IDownloadableContentService service = Services.GetService<IDownloadableContentService>();
-		if (service != null && service.IsShared(DownloadableContent11.ReadOnlyName))
+		IDownloadableContentService downloadableContentService = Services.GetService<IDownloadableContentService>();
+		if (downloadableContentService != null && downloadableContentService.IsShared(DownloadableContent11.ReadOnlyName))
 		{
 			showEspionage = true;
 		}
@@ -285,7 +285,7 @@ public class MetaPanelCity : MetaPanel
 			this.CityEspionagePanel.Bind(this.City);
 		}
 		showKaijuInfluencePanel = false;
-		if (service != null && service.IsShared(DownloadableContent20.ReadOnlyName))
+		if (downloadableContentService != null && downloadableContentService.IsShared(DownloadableContent20.ReadOnlyName))
 		{
 			showKaijuInfluencePanel = true;
 		}
@@ -593,11 +593,11 @@ public class MetaPanelCity : MetaPanel
 		NeedRefresh = true;
 		if (this.City == sender)
 		{
-			EmpireBannerPanel guiPanel = base.GuiService.GetGuiPanel<EmpireBannerPanel>();
-			if (guiPanel != null && guiPanel.IsVisible)
+			EmpireBannerPanel empireBannerPanel = base.GuiService.GetGuiPanel<EmpireBannerPanel>();
+			if (empireBannerPanel != null && empireBannerPanel.IsVisible)
 			{
 				this.City.Empire.Refresh(true);
-				guiPanel.RefreshContent();
+				empireBannerPanel.RefreshContent();
 			}
 		}
 	}

@@ -117,10 +117,10 @@ public class MetaPanelCreepingNode : MetaPanel
 		base.GuiService.Show(typeof(DeviceLayerPanel), new object[0]);
 		base.GuiService.Show(typeof(KaijuGarrisonLabelLayerPanel), new object[0]);
 		base.GuiService.Show(typeof(CreepingNodeConstructionLabelLayerPanel), new object[0]);
-		IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		IPlayerControllerRepositoryService playerControllerRepository = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
 		// Players see the info panel only for their own node. Any other empire's node shows just
 		// the label layers.
-		if (service != null && service.ActivePlayerController != null && service.ActivePlayerController.Empire == this.Node.Empire)
+		if (playerControllerRepository != null && playerControllerRepository.ActivePlayerController != null && playerControllerRepository.ActivePlayerController.Empire == this.Node.Empire)
 		{
 			this.nodeInfoPanel.Show(parameters);
 		}
@@ -178,16 +178,15 @@ public class MetaPanelCreepingNode : MetaPanel
 	{
 		if (e.Result == MessagePanelResult.Yes)
 		{
-			IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
-			if (service != null && service.ActivePlayerController != null)
+			IPlayerControllerRepositoryService playerControllerRepository = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+			if (playerControllerRepository != null && playerControllerRepository.ActivePlayerController != null)
 			{
 				OrderDestroyCreepingNode order = new OrderDestroyCreepingNode(this.Node.Empire.Index, this.Node.GUID);
-				service.ActivePlayerController.PostOrder(order);
+				playerControllerRepository.ActivePlayerController.PostOrder(order);
 			}
 			// The world cursor is restored even if no active controller was found to post the
 			// destroy order.
-			ICursorService service2 = Services.GetService<ICursorService>();
-			service2.ChangeCursorBack(typeof(WorldCursor), new object[0]);
+			Services.GetService<ICursorService>().ChangeCursorBack(typeof(WorldCursor), new object[0]);
 		}
 	}
 
@@ -196,11 +195,11 @@ public class MetaPanelCreepingNode : MetaPanel
 	/// </summary>
 	private void OnBuyoutNodeCB(GameObject obj)
 	{
-		IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
-		if (service != null && service.ActivePlayerController != null)
+		IPlayerControllerRepositoryService playerControllerRepository = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		if (playerControllerRepository != null && playerControllerRepository.ActivePlayerController != null)
 		{
 			OrderBuyoutCreepingNode order = new OrderBuyoutCreepingNode(this.Node.Empire.Index, this.Node.GUID);
-			service.ActivePlayerController.PostOrder(order);
+			playerControllerRepository.ActivePlayerController.PostOrder(order);
 		}
 	}
 }

@@ -82,17 +82,17 @@ public class MetaPanelKaiju : MetaPanel
 		}
 		this.Kaiju = kaiju;
 		this.kaijuMonsterPanel.Bind(this.Kaiju.KaijuGarrison);
-		IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		IPlayerControllerRepositoryService playerControllerRepository = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
 		// Compares the active player's empire with the kaiju's owner. It assumes the service and
 		// ActivePlayerController are both present.
-		this.IsOtherEmpire = (service.ActivePlayerController.Empire != this.Kaiju.Empire);
-		float d = (!AgeUtils.HighDefinition) ? 1f : AgeUtils.HighDefinitionFactor;
+		this.IsOtherEmpire = (playerControllerRepository.ActivePlayerController.Empire != this.Kaiju.Empire);
+		float scale = (!AgeUtils.HighDefinition) ? 1f : AgeUtils.HighDefinitionFactor;
 		// In garrison mode the owner gets a control column, and the garrison list moves right to
 		// make room. Otherwise the list takes the control panel's own margin and the extra panels
 		// are hidden.
 		if (!this.IsOtherEmpire && this.Kaiju.OnGarrisonMode())
 		{
-			this.kaijuGarrisonPanel.GetComponent<AgeTransform>().PixelMarginLeft = this.defaultGarrisonContentOffset * d;
+			this.kaijuGarrisonPanel.GetComponent<AgeTransform>().PixelMarginLeft = this.defaultGarrisonContentOffset * scale;
 			this.garrisonControlPanel.Bind(new object[]
 			{
 				this.Kaiju.KaijuGarrison
@@ -184,9 +184,9 @@ public class MetaPanelKaiju : MetaPanel
 		// before this show. As in Bind, the owner's column shows only in garrison mode.
 		if (!this.IsOtherEmpire && this.Kaiju.OnGarrisonMode())
 		{
-			float d = (!AgeUtils.HighDefinition) ? 1f : AgeUtils.HighDefinitionFactor;
+			float scale = (!AgeUtils.HighDefinition) ? 1f : AgeUtils.HighDefinitionFactor;
 			this.garrisonControlPanel.Show(parameters);
-			this.kaijuGarrisonPanel.GetComponent<AgeTransform>().PixelMarginLeft = this.defaultGarrisonContentOffset * d;
+			this.kaijuGarrisonPanel.GetComponent<AgeTransform>().PixelMarginLeft = this.defaultGarrisonContentOffset * scale;
 			this.kaijuRegionPanel.Show(new object[0]);
 		}
 		this.kaijuGarrisonPanel.Show(new object[0]);
@@ -233,10 +233,10 @@ public class MetaPanelKaiju : MetaPanel
 
 	private void OnKaijuOwnerChanged(Empire lastOwner, Empire newOwner)
 	{
-		IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		IPlayerControllerRepositoryService playerControllerRepository = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
 		// If ownership passes to an empire other than the active player's, the panel closes
 		// instead of showing foreign controls.
-		if (service.ActivePlayerController.Empire != newOwner)
+		if (playerControllerRepository.ActivePlayerController.Empire != newOwner)
 		{
 			this.Hide(true);
 		}
@@ -246,24 +246,23 @@ public class MetaPanelKaiju : MetaPanel
 	{
 		if (this.IsVisible)
 		{
-			bool flag = false;
+			bool restoreCursor = false;
 			if (this.Kaiju != null)
 			{
 				// Once the kaiju switches to army mode or the binding is lost, the garrison view
 				// no longer applies, so the world cursor is restored.
 				if (this.Kaiju.OnArmyMode())
 				{
-					flag = true;
+					restoreCursor = true;
 				}
 			}
 			else
 			{
-				flag = true;
+				restoreCursor = true;
 			}
-			if (flag)
+			if (restoreCursor)
 			{
-				ICursorService service = Services.GetService<ICursorService>();
-				service.ChangeCursorBack(typeof(WorldCursor), new object[0]);
+				Services.GetService<ICursorService>().ChangeCursorBack(typeof(WorldCursor), new object[0]);
 			}
 		}
 	}
