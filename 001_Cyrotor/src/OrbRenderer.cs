@@ -81,10 +81,10 @@ public class OrbRenderer : WorldViewTechniqueAncillary, IService, IOrbRendererSe
         }
 
         this.worldController = this.WorldViewTechnique.WorldController;
-        IDownloadableContentService service = Services.GetService<IDownloadableContentService>();
+        IDownloadableContentService downloadableContentService = Services.GetService<IDownloadableContentService>();
         // Stays false when no content service exists, and then Load skips all orb setup, leaving
         // loaded false and the counters at zero.
-        this.orbAvailable = ((service != null) && service.IsShared(DownloadableContent13.ReadOnlyName));
+        this.orbAvailable = ((downloadableContentService != null) && downloadableContentService.IsShared(DownloadableContent13.ReadOnlyName));
         serviceContainer.AddService<IOrbRendererService>(this);
     }
 
@@ -147,10 +147,10 @@ public class OrbRenderer : WorldViewTechniqueAncillary, IService, IOrbRendererSe
             this.orbService.OrbsCollected -= new EventHandler<OrbsCollectedEventArgs>(this.OrbService_OrbsCollected);
             this.orbService = null;
         }
-        IGameService service = Services.GetService<IGameService>();
+        IGameService gameService = Services.GetService<IGameService>();
         // Assumes the game service and its game still exist here; unsubscribing goes through them
         // unconditionally.
-        IPlayerControllerRepositoryService playerControllerRepository = service.Game.Services.GetService<IPlayerControllerRepositoryService>();
+        IPlayerControllerRepositoryService playerControllerRepository = gameService.Game.Services.GetService<IPlayerControllerRepositoryService>();
         playerControllerRepository.ActivePlayerControllerChange -= new EventHandler<ActivePlayerControllerChangeEventArgs>(this.PlayerControllerRepository_ActivePlayerControllerChange);
         // Resets the global shader value so a later session does not inherit this empire's trait.
         this.ExportOrbHunterTraitToGlobalShader(0f);
@@ -203,15 +203,15 @@ public class OrbRenderer : WorldViewTechniqueAncillary, IService, IOrbRendererSe
 
     private void ExportOrbHunterTraitToGlobalShader(global::Empire empire)
     {
-        bool value = false;
+        bool canSeeOrbs = false;
         if (empire != null)
         {
             DepartmentOfForeignAffairs agency = empire.GetAgency<DepartmentOfForeignAffairs>();
-            value = agency.CanSeeOrbWithOrbHunterTrait;
+            canSeeOrbs = agency.CanSeeOrbWithOrbHunterTrait;
         }
         // Shader flag is 1 when the empire can see orbs through the trait, else 0; a null empire
         // gives 0.
-        this.ExportOrbHunterTraitToGlobalShader((!value) ? 0f : 1f);
+        this.ExportOrbHunterTraitToGlobalShader((!canSeeOrbs) ? 0f : 1f);
     }
 
     private void ExportOrbHunterTraitToGlobalShader(float value)

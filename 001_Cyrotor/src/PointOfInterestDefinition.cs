@@ -67,13 +67,13 @@ public class PointOfInterestDefinition : IBinarySerializable
         // Clears old overrides first so loading into a reused instance does not merge them. A
         // repeated key in the stream makes Add throw.
         this.overrides.Clear();
-        int num = reader.ReadInt32();
+        int overrideCount = reader.ReadInt32();
         int i = 0;
-        while (i < num)
+        while (i < overrideCount)
         {
-            string text = reader.ReadString();
+            string key = reader.ReadString();
             string value = reader.ReadString();
-            this.overrides.Add((StaticString)text, value);
+            this.overrides.Add((StaticString)key, value);
             i++;
         }
     }
@@ -84,13 +84,12 @@ public class PointOfInterestDefinition : IBinarySerializable
         // Row and Column are written as Int32 to match the two ReadInt32 calls in Deserialize.
         writer.Write((int)this.WorldPosition.Row);
         writer.Write((int)this.WorldPosition.Column);
-        int count = this.overrides.Count;
-        writer.Write(count);
+        writer.Write(this.overrides.Count);
         foreach (KeyValuePair<StaticString, string> keyValuePair in this.overrides)
         {
-            string str = (string)keyValuePair.Key;
+            string key = (string)keyValuePair.Key;
             string value = keyValuePair.Value;
-            writer.Write(str);
+            writer.Write(key);
             writer.Write(value);
         }
     }
@@ -277,13 +276,13 @@ public class PointOfInterestTemplate : IDatatableElement
         get
         {
             var result = new StringObjectPair[this.properties.Count];
-            int num = 0;
+            int index = 0;
             foreach (KeyValuePair<StaticString, string> keyValuePair in this.properties)
             {
-                result[num] = new StringObjectPair();
-                result[num].Key = (string)keyValuePair.Key;
-                result[num].Value = keyValuePair.Value;
-                num++;
+                result[index] = new StringObjectPair();
+                result[index].Key = (string)keyValuePair.Key;
+                result[index].Value = keyValuePair.Value;
+                index++;
             }
             return result;
         }
