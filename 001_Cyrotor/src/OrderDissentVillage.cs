@@ -79,8 +79,7 @@ public class OrderDissentVillage : Order
         short row = reader.ReadInt16();
         short column = reader.ReadInt16();
         this.VillageWorldPosition = new WorldPosition(column, row);
-        int num = reader.ReadInt32();
-        this.DissentionCost = new IConstructionCost[num];
+        this.DissentionCost = new IConstructionCost[reader.ReadInt32()];
         for (int i = 0; i < this.DissentionCost.Length; i++)
         {
             string typeName = reader.ReadString();

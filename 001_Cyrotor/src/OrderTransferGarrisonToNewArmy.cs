@@ -86,8 +86,7 @@ public class OrderTransferGarrisonToNewArmy : Order
 		this.ArmyWorldPosition = new WorldPosition(row, column);
 		this.GarrisonGuid = reader.ReadUInt64();
 		this.GenerateArmyLeader = reader.ReadBoolean();
-		int num = reader.ReadInt32();
-		this.TransferedUnitGUIDs = new GameEntityGUID[num];
+		this.TransferedUnitGUIDs = new GameEntityGUID[reader.ReadInt32()];
 		for (int i = 0; i < this.TransferedUnitGUIDs.Length; i++)
 		{
 			this.TransferedUnitGUIDs[i] = reader.ReadUInt64();

@@ -52,8 +52,7 @@ public class OrderTransferUnits : Order
 		base.Unpack(reader);
 		this.SourceGuid = reader.ReadUInt64();
 		this.DestinationGuid = reader.ReadUInt64();
-		int num = reader.ReadInt32();
-		this.TransferedUnitGuids = new GameEntityGUID[num];
+		this.TransferedUnitGuids = new GameEntityGUID[reader.ReadInt32()];
 		for (int i = 0; i < this.TransferedUnitGuids.Length; i++)
 		{
 			this.TransferedUnitGuids[i] = reader.ReadUInt64();

@@ -71,9 +71,9 @@ public class OrderUnlockTechnologyByInfiltration : Order, IOrderByInfiltration
 		}
 		IOrderByInfiltrationExtension.Unpack(this, reader);
 		base.Unpack(reader);
-		int num = reader.ReadInt32();
-		this.TechnologyDefinitionNames = new StaticString[num];
-		for (int i = 0; i < num; i++)
+		int technologyCount = reader.ReadInt32();
+		this.TechnologyDefinitionNames = new StaticString[technologyCount];
+		for (int i = 0; i < technologyCount; i++)
 		{
 			this.TechnologyDefinitionNames[i] = reader.ReadString();
 		}
