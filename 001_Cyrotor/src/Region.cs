@@ -90,10 +90,10 @@ public class Region : IXmlSerializable, IBinarySerializable
 			{
 				return this.userDefinedName;
 			}
-			ILocalizationService service = Services.GetService<ILocalizationService>();
-			if (service != null)
+			ILocalizationService localizationService = Services.GetService<ILocalizationService>();
+			if (localizationService != null)
 			{
-				return service.Localize(this.Name, this.Name);
+				return localizationService.Localize(this.Name, this.Name);
 			}
 			return this.Name;
 		}
@@ -239,7 +239,7 @@ public class Region : IXmlSerializable, IBinarySerializable
         {
             reader.BaseStream.Position -= 4;
         }
-        int bordersNum = (int)reader.ReadInt32();
+        int bordersNum = reader.ReadInt32();
 		this.Borders = new Region.Border[bordersNum];
 		for (int i = 0; i < this.Borders.Length; i++)
 		{
@@ -251,7 +251,7 @@ public class Region : IXmlSerializable, IBinarySerializable
 		int maxRowPlus1 = reader.ReadInt32();
 		for (int i = 0; i < maxRowPlus1; i++)
 		{
-			short num3 = reader.ReadInt16();
+			short rowIndex = reader.ReadInt16();
 			int maxColumnPlus1 = reader.ReadInt32();
 			for (int j = 0; j < maxColumnPlus1; j++)
 			{
@@ -265,7 +265,7 @@ public class Region : IXmlSerializable, IBinarySerializable
 		short col = reader.ReadInt16();
 		short row = reader.ReadInt16();
 		this.Barycenter = new WorldPosition((int)col, (int)row);
-        this.MaximumRadiusFromBarycenter = (int)reader.ReadInt32();
+        this.MaximumRadiusFromBarycenter = reader.ReadInt32();
 	}
 
 	void IBinarySerializable.Serialize(BinaryWriter writer)
@@ -281,16 +281,16 @@ public class Region : IXmlSerializable, IBinarySerializable
 		// Read back as (vx, vz) in this same order.
 		writer.Write(this.VisualCenter.Row);
 		writer.Write(this.VisualCenter.Column);
-        writer.Write((int)this.Borders.Length);
+        writer.Write(this.Borders.Length);
 		for (int i = 0; i < this.Borders.Length; i++)
         {
             ((IBinarySerializable)this.Borders[i]).Serialize(writer);
         }
         // Row count for the discarded block that Deserialize skips; zero means nothing follows.
-        writer.Write((int)0); // dummy
+        writer.Write(0); // dummy
         writer.Write((short)this.Barycenter.Row);
         writer.Write((short)this.Barycenter.Column);
-        writer.Write((int)this.MaximumRadiusFromBarycenter);
+        writer.Write(this.MaximumRadiusFromBarycenter);
     }
 
 	/// <summary>
@@ -307,21 +307,21 @@ public class Region : IXmlSerializable, IBinarySerializable
 		// tag; set on the field so no name-change event fires while loading.
 		this.userDefinedName = reader.GetAttribute("UserDefinedName");
 		reader.ReadStartElement();
-		int attribute = reader.GetAttribute<int>("Count");
+		int pointOfInterestCount = reader.GetAttribute<int>("Count");
 		reader.ReadStartElement("PointsOfInterest");
-		List<PointOfInterest> list = new List<PointOfInterest>();
-		for (int i = 0; i < attribute; i++)
+		List<PointOfInterest> pointsOfInterest = new List<PointOfInterest>();
+		for (int i = 0; i < pointOfInterestCount; i++)
 		{
 			PointOfInterest pointOfInterest = reader.ReadElementSerializable<PointOfInterest>();
 			if (pointOfInterest != null)
 			{
 				pointOfInterest.Region = this;
 				pointOfInterest.Refresh(true);
-				list.Add(pointOfInterest);
+				pointsOfInterest.Add(pointOfInterest);
 				gameEntityRepositoryService.Register(pointOfInterest);
 			}
 		}
-		this.PointOfInterests = list.ToArray();
+		this.PointOfInterests = pointsOfInterest.ToArray();
 		reader.ReadEndElement("PointsOfInterest");
 		this.EmpireBitsForNeighbourhood = reader.ReadElementString<int>("EmpireBitsForNeighbourhood");
 		// KaijuGarrisonGUID exists only from version 2; older saves leave the default value.
@@ -377,19 +377,19 @@ public class Region : IXmlSerializable, IBinarySerializable
 			PirateCouncil agency = this.NavalEmpire.GetAgency<PirateCouncil>();
 			if (agency != null)
 			{
-				int num = 0;
+				int fortressCount = 0;
 				for (int i = 0; i < agency.Fortresses.Count; i++)
 				{
 					if (agency.Fortresses[i].Region.Index == this.Index)
 					{
-						num++;
+						fortressCount++;
 						if (!agency.Fortresses[i].IsOccupied || (empireIndex != agency.Fortresses[i].Occupant.Index))
 						{
 							return false;
 						}
 					}
 				}
-				if (num == 0)
+				if (fortressCount == 0)
 				{
 					return false;
 				}
@@ -447,12 +447,12 @@ public class Region : IXmlSerializable, IBinarySerializable
                     }
 					else
 					{
-                        IGameService service = Services.GetService<IGameService>();
-                        IGameEntityRepositoryService service2 = (service.Game as IGame).Services.GetService<IGameEntityRepositoryService>();
-                        KaijuGarrison value = null;
-                        if (service2.TryGetValue<KaijuGarrison>(this.KaijuGarrisonGUID, out value))
+                        IGameService gameService = Services.GetService<IGameService>();
+                        IGameEntityRepositoryService gameEntityRepositoryService = (gameService.Game as IGame).Services.GetService<IGameEntityRepositoryService>();
+                        KaijuGarrison kaijuGarrison = null;
+                        if (gameEntityRepositoryService.TryGetValue<KaijuGarrison>(this.KaijuGarrisonGUID, out kaijuGarrison))
 						{
-                            return value.Kaiju;
+                            return kaijuGarrison.Kaiju;
                         }
                         return null;
                     }
@@ -537,20 +537,19 @@ public class Region : IXmlSerializable, IBinarySerializable
 			// Neighbour index is 16 bits on disk; each tile is stored as two 32-bit ints, row then
 			// column.
 			this.NeighbourRegionIndex = (int)reader.ReadInt16();
-			int num = (int)reader.ReadInt32();
-			this.WorldPositions = new WorldPosition[num];
+			this.WorldPositions = new WorldPosition[reader.ReadInt32()];
 			for (int i = 0; i < this.WorldPositions.Length; i++)
 			{
-				int num2 = (int)reader.ReadInt32();
-				int num3 = (int)reader.ReadInt32();
-				this.WorldPositions[i] = new WorldPosition(num2, num3);
+				int row = reader.ReadInt32();
+				int column = reader.ReadInt32();
+				this.WorldPositions[i] = new WorldPosition(row, column);
 			}
 		}
 
 		void IBinarySerializable.Serialize(BinaryWriter writer)
 		{
 			writer.Write((short)this.NeighbourRegionIndex);
-			writer.Write((int)this.WorldPositions.Length);
+			writer.Write(this.WorldPositions.Length);
 			for (int i = 0; i < this.WorldPositions.Length; i++)
 			{
 				writer.Write((int)this.WorldPositions[i].Row);

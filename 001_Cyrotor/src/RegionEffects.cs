@@ -48,29 +48,29 @@ public class RegionEffects
 
 	public RegionalEffect[] GetEffectsByDefinition(StaticString regionalEffectDefnitionName)
 	{
-		List<RegionalEffect> list = new List<RegionalEffect>();
+		List<RegionalEffect> matchingEffects = new List<RegionalEffect>();
 		foreach (RegionalEffect regionalEffect in this.effects.Values)
 		{
 			if (regionalEffect.Definition.Name.Equals(regionalEffectDefnitionName))
 			{
-				list.Add(regionalEffect);
+				matchingEffects.Add(regionalEffect);
 			}
 		}
-		return list.ToArray();
+		return matchingEffects.ToArray();
 	}
 
 	public RegionalEffect[] GetEffectsByDefinitionFromOwner(StaticString regionalEffectDefnitionName, GameEntityGUID effectOwner)
 	{
-		List<RegionalEffect> list = new List<RegionalEffect>(this.GetEffectsByDefinition(regionalEffectDefnitionName));
+		List<RegionalEffect> matchingEffects = new List<RegionalEffect>(this.GetEffectsByDefinition(regionalEffectDefnitionName));
 		// Runs backwards so RemoveAt does not shift entries still to be checked.
-		for (int i = list.Count - 1; i >= 0; i--)
+		for (int i = matchingEffects.Count - 1; i >= 0; i--)
 		{
-			if (list[i].OwnerGUID != effectOwner)
+			if (matchingEffects[i].OwnerGUID != effectOwner)
 			{
-				list.RemoveAt(i);
+				matchingEffects.RemoveAt(i);
 			}
 		}
-		return list.ToArray();
+		return matchingEffects.ToArray();
 	}
 
 	public void Register(RegionalEffect effect)
@@ -102,7 +102,7 @@ public class RegionEffects
 		{
 			return new RegionalEffect[0];
 		}
-		List<RegionalEffect> list = new List<RegionalEffect>();
+		List<RegionalEffect> relevantEffects = new List<RegionalEffect>();
 		foreach (RegionalEffect regionalEffect in this.effects.Values)
 		{
 			if (!this.CheckTargetEmpireCompatibility(regionalEffect, contextEntity.Empire.Index))
@@ -110,14 +110,13 @@ public class RegionEffects
 			}
 			else
 			{
-				bool flag = regionalEffect.Definition.CheckPrerequisites(contextEntity.GetRegionAffectableContext(), true);
-				if (flag)
+				if (regionalEffect.Definition.CheckPrerequisites(contextEntity.GetRegionAffectableContext(), true))
 				{
-					list.Add(regionalEffect);
+					relevantEffects.Add(regionalEffect);
 				}
 			}
 		}
-		return list.ToArray();
+		return relevantEffects.ToArray();
 	}
 
 	public bool TryGetEffectFromGUID(ulong effectGUID, out RegionalEffect effect)
@@ -142,17 +141,17 @@ public class RegionEffects
 	/// </summary>
 	private bool CheckTargetEmpireCompatibility(RegionalEffect effect, int targetEmpireIndex)
 	{
-		IGameService service = Services.GetService<IGameService>();
-		Diagnostics.Assert(service != null);
-		Game game = service.Game as Game;
-		Diagnostics.Assert(service != null);
+		IGameService gameService = Services.GetService<IGameService>();
+		Diagnostics.Assert(gameService != null);
+		Game game = gameService.Game as Game;
+		Diagnostics.Assert(gameService != null);
 		DiplomaticRelationState diplomaticRelationState = null;
-		MajorEmpire empireByIndex = game.GetEmpireByIndex<MajorEmpire>(effect.OwnerEmpireIndex);
-		MajorEmpire empireByIndex2 = game.GetEmpireByIndex<MajorEmpire>(targetEmpireIndex);
-		if (empireByIndex != null && empireByIndex2 != null)
+		MajorEmpire ownerMajorEmpire = game.GetEmpireByIndex<MajorEmpire>(effect.OwnerEmpireIndex);
+		MajorEmpire targetMajorEmpire = game.GetEmpireByIndex<MajorEmpire>(targetEmpireIndex);
+		if (ownerMajorEmpire != null && targetMajorEmpire != null)
 		{
-			DepartmentOfForeignAffairs agency = empireByIndex.GetAgency<DepartmentOfForeignAffairs>();
-            DiplomaticRelation diplomaticRelation = agency.GetDiplomaticRelation(empireByIndex2);
+			DepartmentOfForeignAffairs agency = ownerMajorEmpire.GetAgency<DepartmentOfForeignAffairs>();
+            DiplomaticRelation diplomaticRelation = agency.GetDiplomaticRelation(targetMajorEmpire);
             if (diplomaticRelation != null)
 			{
 				diplomaticRelationState = diplomaticRelation.State;

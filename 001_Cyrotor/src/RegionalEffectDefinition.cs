@@ -77,19 +77,19 @@ public class RegionalEffectDefinition : ConstructibleElement
 
 	private Prerequisite[] GetFlaggedPrerequisites(StaticString flag)
 	{
-		List<Prerequisite> list = new List<Prerequisite>();
+		List<Prerequisite> flaggedPrerequisites = new List<Prerequisite>();
 		for (int i = 0; i < this.Prerequisites.Length; i++)
 		{
-			foreach (StaticString staticString in this.Prerequisites[i].Flags)
+			foreach (StaticString prerequisiteFlag in this.Prerequisites[i].Flags)
 			{
-				if (staticString.Equals(flag))
+				if (prerequisiteFlag.Equals(flag))
 				{
-					list.Add(this.Prerequisites[i]);
+					flaggedPrerequisites.Add(this.Prerequisites[i]);
 					// Break stops a prerequisite that repeats the flag from being added twice.
 					break;
 				}
 			}
 		}
-		return list.ToArray();
+		return flaggedPrerequisites.ToArray();
 	}
 }
