@@ -30,9 +30,9 @@ public class RegionPanel : GuiPanel
 
 		public int Compare(AgeTransform left, AgeTransform right)
 		{
-			ResourceOccurence component = left.GetComponent<ResourceOccurence>();
-			ResourceOccurence component2 = right.GetComponent<ResourceOccurence>();
-			return component.CompareTo(component2);
+			ResourceOccurence leftOccurence = left.GetComponent<ResourceOccurence>();
+			ResourceOccurence rightOccurence = right.GetComponent<ResourceOccurence>();
+			return leftOccurence.CompareTo(rightOccurence);
 		}
 	}
 
@@ -211,7 +211,7 @@ public class RegionPanel : GuiPanel
 		}
 		this.RefreshRegionName();
 		ReadOnlyCollection<City> cities = this.Empire.GetAgency<DepartmentOfTheInterior>().Cities;
-		bool flag = false;
+		bool showNavigation = false;
 		if (cities != null)
 		{
 			// City navigation appears only when there is another city to move to and this city is
@@ -219,10 +219,10 @@ public class RegionPanel : GuiPanel
 			// them.
 			if (cities.Count > 1 && cities.Contains(this.City))
 			{
-				flag = true;
+				showNavigation = true;
 			}
 		}
-		if (flag)
+		if (showNavigation)
 		{
 			this.NavigatePrevious.AgeTransform.Visible = true;
 			this.NavigateNext.AgeTransform.Visible = true;
@@ -261,9 +261,9 @@ public class RegionPanel : GuiPanel
 				this.OwnershipPercentage.AgeTransform.Visible = false;
 			}
 			this.ControllingEmpireImage.Image = new GuiEmpire(this.Region.Owner).GetImageTexture(GuiPanel.IconSize.LogoSmall, this.Empire);
-			IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
-			Diagnostics.Assert(service != null);
-			if (this.Region.BelongToEmpire(service.ActivePlayerController.Empire as Empire))
+			IPlayerControllerRepositoryService playerControllerRepository = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+			Diagnostics.Assert(playerControllerRepository != null);
+			if (this.Region.BelongToEmpire(playerControllerRepository.ActivePlayerController.Empire as Empire))
 			{
 				// This string is a localization key; the other branch localizes first because it
 				// must substitute $Empire with faction and empire names.
@@ -271,8 +271,8 @@ public class RegionPanel : GuiPanel
 			}
 			else
 			{
-				this.temp = AgeLocalizer.Instance.LocalizeString("%RegionControlOtherDescription");
-				this.ControllingEmpireImage.AgeTransform.AgeTooltip.Content = this.temp.Replace("$Empire", this.Region.Owner.Faction.LocalizedName + " / " + this.Region.Owner.LocalizedName);
+				this.localizedControlDescription = AgeLocalizer.Instance.LocalizeString("%RegionControlOtherDescription");
+				this.ControllingEmpireImage.AgeTransform.AgeTooltip.Content = this.localizedControlDescription.Replace("$Empire", this.Region.Owner.Faction.LocalizedName + " / " + this.Region.Owner.LocalizedName);
 			}
 		}
 		if (this.Region.MinorEmpire != null)
@@ -283,16 +283,16 @@ public class RegionPanel : GuiPanel
 			// this empire; otherwise the generic unknown entry is shown with the simple tooltip
 			// class.
 			BarbarianCouncil agency = this.Region.MinorEmpire.GetAgency<BarbarianCouncil>();
-			bool flag2 = false;
+			bool villageExplored = false;
 			for (int i = 0; i < agency.Villages.Count; i++)
 			{
 				if ((this.WorldPositionningService.GetExplorationBits(agency.Villages[i].WorldPosition) & this.Empire.Bits) > 0)
 				{
-					flag2 = true;
+					villageExplored = true;
 					break;
 				}
 			}
-			if (flag2)
+			if (villageExplored)
 			{
 				GuiElement guiElement;
 				if (base.GuiService.GuiPanelHelper.TryGetGuiElement(this.Region.MinorEmpire.Faction.Name, out guiElement))
@@ -316,10 +316,10 @@ public class RegionPanel : GuiPanel
 					this.MinorFactionTitle.Text = guiElement.Title;
 					this.MinorFactionTitle.AgeTransform.AgeTooltip.Class = "Simple";
 					this.MinorFactionTitle.AgeTransform.AgeTooltip.Content = guiElement.Description;
-					Texture2D image2;
-					if (base.GuiService.GuiPanelHelper.TryGetTextureFromIcon(guiElement, GuiPanel.IconSize.Small, out image2))
+					Texture2D image;
+					if (base.GuiService.GuiPanelHelper.TryGetTextureFromIcon(guiElement, GuiPanel.IconSize.Small, out image))
 					{
-						this.MinorFactionImage.Image = image2;
+						this.MinorFactionImage.Image = image;
 						this.MinorFactionImage.AgeTransform.AgeTooltip.Copy(this.MinorFactionTitle.AgeTransform.AgeTooltip);
 					}
 				}
@@ -336,15 +336,15 @@ public class RegionPanel : GuiPanel
 			this.NoMinorFactionTitle.Alpha = 1f;
 		}
 		this.RefreshResources();
-		bool flag3 = true;
-		IDownloadableContentService service2 = Services.GetService<IDownloadableContentService>();
+		bool showTradeRoutes = true;
+		IDownloadableContentService downloadableContentService = Services.GetService<IDownloadableContentService>();
 		// Trade routes are hidden for infected cities only when the shared content is active;
 		// otherwise the section is made visible again.
-		if (service2 != null && service2.IsShared(DownloadableContent20.ReadOnlyName) && this.City.IsInfected)
+		if (downloadableContentService != null && downloadableContentService.IsShared(DownloadableContent20.ReadOnlyName) && this.City.IsInfected)
 		{
-			flag3 = false;
+			showTradeRoutes = false;
 		}
-		if (flag3)
+		if (showTradeRoutes)
 		{
 			this.TradeRoutes.Visible = true;
 			this.TradeRoutesTitleLabel.Text = AgeLocalizer.Instance.LocalizeString("%CityTradeRoutesTitle");
@@ -377,20 +377,20 @@ public class RegionPanel : GuiPanel
 	/// </summary>
 	private List<PointOfInterest> GetVisibleResources()
 	{
-		List<PointOfInterest> list = new List<PointOfInterest>();
-		ReadOnlyCollection<PointOfInterest> readOnlyCollection = GuiSimulation.Instance.FilterRegionResources(this.Region);
-		for (int i = 0; i < readOnlyCollection.Count; i++)
+		List<PointOfInterest> visibleResources = new List<PointOfInterest>();
+		ReadOnlyCollection<PointOfInterest> regionResources = GuiSimulation.Instance.FilterRegionResources(this.Region);
+		for (int i = 0; i < regionResources.Count; i++)
 		{
-			string empty = string.Empty;
-			if (readOnlyCollection[i].PointOfInterestDefinition.TryGetValue("VisibilityTechnology", out empty))
+			string visibilityTechnology = string.Empty;
+			if (regionResources[i].PointOfInterestDefinition.TryGetValue("VisibilityTechnology", out visibilityTechnology))
 			{
-				if (this.DepartmentOfScience.GetTechnologyState(empty) == DepartmentOfScience.ConstructibleElement.State.Researched)
+				if (this.DepartmentOfScience.GetTechnologyState(visibilityTechnology) == DepartmentOfScience.ConstructibleElement.State.Researched)
 				{
-					list.Add(readOnlyCollection[i]);
+					visibleResources.Add(regionResources[i]);
 				}
 			}
 		}
-		return list;
+		return visibleResources;
 	}
 
 	private void RefreshResources()
@@ -450,22 +450,22 @@ public class RegionPanel : GuiPanel
 
 	private void UpdateResource(AgeTransform tableitem, PointOfInterest resourcePoint, int index)
 	{
-		ResourceOccurence component = tableitem.GetComponent<ResourceOccurence>();
-		if (component != null)
+		ResourceOccurence resourceOccurence = tableitem.GetComponent<ResourceOccurence>();
+		if (resourceOccurence != null)
 		{
 			// A resource counts as exploited when improved; a creeping node overrides that,
 			// counting only once it is no longer under construction.
-			bool flag = resourcePoint.PointOfInterestImprovement != null;
+			bool exploited = resourcePoint.PointOfInterestImprovement != null;
 			if (resourcePoint.CreepingNodeGUID != GameEntityGUID.Zero && this.departmentOfCreepingNode != null)
 			{
 				CreepingNode nodeByGUID = this.departmentOfCreepingNode.GetNodeByGUID(resourcePoint.CreepingNodeGUID);
 				if (nodeByGUID != null)
 				{
-					flag = !nodeByGUID.IsUnderConstruction;
+					exploited = !nodeByGUID.IsUnderConstruction;
 				}
 			}
-			component.RefreshContent(resourcePoint, flag, this.Empire, this.city);
-			component.AgeTransform.AgeTooltip.Anchor = this.ResourcesTable;
+			resourceOccurence.RefreshContent(resourcePoint, exploited, this.Empire, this.city);
+			resourceOccurence.AgeTransform.AgeTooltip.Anchor = this.ResourcesTable;
 		}
 	}
 
@@ -502,14 +502,14 @@ public class RegionPanel : GuiPanel
 		{
 			tableitem.AgeTooltip.Content = guiElement.Description;
 			tableitem.AgeTooltip.Anchor = this.ResourcesTable;
-			AgePrimitiveImage component = tableitem.GetComponent<AgePrimitiveImage>();
+			AgePrimitiveImage statusImage = tableitem.GetComponent<AgePrimitiveImage>();
 			Texture2D image;
 			if (base.GuiService.GuiPanelHelper.TryGetTextureFromIcon(guiElement, GuiPanel.IconSize.Small, out image))
 			{
-				component.Image = image;
+				statusImage.Image = image;
 			}
 			ExtendedGuiElement extendedGuiElement = guiElement as ExtendedGuiElement;
-			component.TintColor = extendedGuiElement.Color;
+			statusImage.TintColor = extendedGuiElement.Color;
 		}
 	}
 
@@ -542,25 +542,24 @@ public class RegionPanel : GuiPanel
 		{
 			return;
 		}
-		IPlayerControllerRepositoryService service = this.Game.Services.GetService<IPlayerControllerRepositoryService>();
-		Diagnostics.Assert(service != null);
-		bool flag = service.ActivePlayerController.CanSendOrders();
-		if (this.interactionsAllowed == flag)
+		IPlayerControllerRepositoryService playerControllerRepository = this.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		Diagnostics.Assert(playerControllerRepository != null);
+		bool canSendOrders = playerControllerRepository.ActivePlayerController.CanSendOrders();
+		if (this.interactionsAllowed == canSendOrders)
 		{
 			return;
 		}
-		this.interactionsAllowed = flag;
+		this.interactionsAllowed = canSendOrders;
 		if (!this.interactionsAllowed)
 		{
 			if (MessagePanel.Instance.IsVisible)
 			{
 				MessagePanel.Instance.Hide(false);
 			}
-			IGuiService service2 = Services.GetService<IGuiService>();
-			CityNameModalPanel guiPanel = service2.GetGuiPanel<CityNameModalPanel>();
-			if (guiPanel.IsVisible)
+			CityNameModalPanel cityNameModalPanel = Services.GetService<IGuiService>().GetGuiPanel<CityNameModalPanel>();
+			if (cityNameModalPanel.IsVisible)
 			{
-				guiPanel.Hide(false);
+				cityNameModalPanel.Hide(false);
 			}
 		}
 	}
@@ -585,9 +584,9 @@ public class RegionPanel : GuiPanel
 	private void RefreshButtons()
 	{
 		this.RenameButton.AgeTransform.Enable = this.interactionsAllowed;
-		IPlayerControllerRepositoryService service = this.Game.Services.GetService<IPlayerControllerRepositoryService>();
-		int index = service.ActivePlayerController.Empire.Index;
-		if (this.Empire.Index != index)
+		IPlayerControllerRepositoryService playerControllerRepository = this.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		int activeEmpireIndex = playerControllerRepository.ActivePlayerController.Empire.Index;
+		if (this.Empire.Index != activeEmpireIndex)
 		{
 			this.RenameButton.AgeTransform.Enable = false;
 			this.RenameButton.AgeTransform.AgeTooltip.Content = string.Empty;
@@ -606,9 +605,9 @@ public class RegionPanel : GuiPanel
 	protected override IEnumerator OnShow(params object[] parameters)
 	{
 		yield return base.OnShow(parameters);
-		IPlayerControllerRepositoryService service = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
-		Diagnostics.Assert(service != null);
-		this.interactionsAllowed = service.ActivePlayerController.CanSendOrders();
+		IPlayerControllerRepositoryService playerControllerRepository = base.Game.Services.GetService<IPlayerControllerRepositoryService>();
+		Diagnostics.Assert(playerControllerRepository != null);
+		this.interactionsAllowed = playerControllerRepository.ActivePlayerController.CanSendOrders();
 		this.NeedRefresh = true;
 		yield break;
 	}
@@ -720,5 +719,5 @@ public class RegionPanel : GuiPanel
 
 	private bool interactionsAllowed = true;
 
-	private string temp = string.Empty;
+	private string localizedControlDescription = string.Empty;
 }
