@@ -266,7 +266,7 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 		{
 			return;
 		}
-		List<Region> list = new List<Region>();
+		List<Region> touchedRegions = new List<Region>();
 		for (int i = 0; i < order.EffectsData.Length; i++)
 		{
 			OrderRegisterRegionalEffects.EffectData effectData = order.EffectsData[i];
@@ -283,14 +283,14 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 			effectsByProviders[entity.GUID].Add(effectGUID);
 			// De-duplicates regions so that, for example, three effects aimed at one region
 			// trigger a single refresh of that region.
-			if (!list.Contains(region))
+			if (!touchedRegions.Contains(region))
 			{
-				list.Add(region);
+				touchedRegions.Add(region);
 			}
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < touchedRegions.Count; j++)
 		{
-			RefreshEntityEffectsOnRegion(list[j]);
+			RefreshEntityEffectsOnRegion(touchedRegions[j]);
 		}
 	}
 
@@ -397,12 +397,12 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 		Region region = worldPositionningService.GetRegion(entity.WorldPosition);
 		if (region != null && region.Effects != null)
 		{
-			RegionalEffect[] array = region.Effects.RetrieveRelevantEffects(entity, checkPosition: false);
-			for (int i = 0; i < array.Length; i++)
+			RegionalEffect[] relevantEffects = region.Effects.RetrieveRelevantEffects(entity, checkPosition: false);
+			for (int i = 0; i < relevantEffects.Length; i++)
 			{
-				if (!EntityContainsEffect(entity.GUID, array[i].GUID))
+				if (!EntityContainsEffect(entity.GUID, relevantEffects[i].GUID))
 				{
-					entity.AddRegionalEffect(array[i]);
+					entity.AddRegionalEffect(relevantEffects[i]);
 				}
 			}
 		}
@@ -435,12 +435,12 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 		{
 			return;
 		}
-		List<ulong> list = effectsByProviders[entityGUID];
+		List<ulong> effectGUIDs = effectsByProviders[entityGUID];
 		// Walks backwards over the provider's list; the list itself is cleared and removed only
 		// after the loop.
-		for (int num = list.Count - 1; num >= 0; num--)
+		for (int i = effectGUIDs.Count - 1; i >= 0; i--)
 		{
-			GameEntityGUID key = (GameEntityGUID)list[num];
+			GameEntityGUID key = (GameEntityGUID)effectGUIDs[i];
 			// Unregistering raises the region's collection change, which refreshes concerned units
 			// standing in that region.
 			regionsByEffects[key].Effects.Unregister(key);
@@ -474,9 +474,9 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 
 	private void EventService_EventRaise(object sender, Cyrotor.Unity.Event.EventRaiseEventArgs e)
 	{
-		if (eventHandlers.TryGetValue(e.RaisedEvent.GetType(), out var value))
+		if (eventHandlers.TryGetValue(e.RaisedEvent.GetType(), out var handler))
 		{
-			value(e.RaisedEvent);
+			handler(e.RaisedEvent);
 		}
 	}
 
@@ -488,23 +488,23 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 	/// </summary>
 	private void KaijuChanged_EventHandler(Cyrotor.Unity.Event.Event raisedEvent)
 	{
-		List<Kaiju> list = new List<Kaiju>();
+		List<Kaiju> kaijus = new List<Kaiju>();
 		foreach (GameEntityGUID providersEntity in providersEntities)
 		{
 			if (gameEntityRepositoryService.TryGetValue(providersEntity, out Kaiju kaiju))
 			{
-				list.Add(kaiju);
+				kaijus.Add(kaiju);
 			}
 		}
 		// Clearing every Kaiju before re-applying any keeps old and new registrations from
 		// overlapping.
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < kaijus.Count; i++)
 		{
-			ClearProvidedEffects(list[i].GUID);
+			ClearProvidedEffects(kaijus[i].GUID);
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < kaijus.Count; j++)
 		{
-			ApplyProvidedEffects(list[j]);
+			ApplyProvidedEffects(kaijus[j]);
 		}
 	}
 
@@ -573,68 +573,68 @@ public class RegionalEffectsManager : GameAncillary, Cyrotor.Unity.Framework.ISe
 	/// </summary>
 	private RegionalEffect[] GetEffectsInEntityByProvider(IRegionalEffectsConcernedGameEntity affected, IRegionalEffectsProviderGameEntity provider)
 	{
-		List<RegionalEffect> list = new List<RegionalEffect>();
+		List<RegionalEffect> effects = new List<RegionalEffect>();
 		for (int i = 0; i < effectsByProviders[provider.GUID].Count; i++)
 		{
 			if (TryGetRegionalEffect(effectsByProviders[provider.GUID][i], out var regionalEffect) && EntityContainsEffect(affected.GUID, regionalEffect.GUID))
 			{
-				list.Add(regionalEffect);
+				effects.Add(regionalEffect);
 			}
 		}
-		return list.ToArray();
+		return effects.ToArray();
 	}
 
 	private RegionalEffect[] GetEffectsInRegionByProvider(Region region, IRegionalEffectsProviderGameEntity provider)
 	{
-		List<RegionalEffect> list = new List<RegionalEffect>();
+		List<RegionalEffect> effects = new List<RegionalEffect>();
 		for (int i = 0; i < effectsByProviders[provider.GUID].Count; i++)
 		{
 			if (region.Effects.TryGetEffectFromGUID(effectsByProviders[provider.GUID][i], out var regionalEffect))
 			{
-				list.Add(regionalEffect);
+				effects.Add(regionalEffect);
 			}
 		}
-		return list.ToArray();
+		return effects.ToArray();
 	}
 
 	private IRegionalEffectsConcernedGameEntity[] GetEntitiesAffectedByProvider(IRegionalEffectsProviderGameEntity provider)
 	{
-		List<IRegionalEffectsConcernedGameEntity> list = new List<IRegionalEffectsConcernedGameEntity>();
+		List<IRegionalEffectsConcernedGameEntity> affectedEntities = new List<IRegionalEffectsConcernedGameEntity>();
 		foreach (GameEntityGUID concernedEntity in concernedEntities)
 		{
 			if (gameEntityRepositoryService.TryGetValue<IRegionalEffectsConcernedGameEntity>(concernedEntity, out var entity) && IsEntityAffectedByProvider(entity.GUID, provider.GUID))
 			{
-				list.Add(entity);
+				affectedEntities.Add(entity);
 			}
 		}
-		return list.ToArray();
+		return affectedEntities.ToArray();
 	}
 
 	private IRegionalEffectsConcernedGameEntity[] GetEntitiesAffectedByRegion(Region region)
 	{
-		List<IRegionalEffectsConcernedGameEntity> list = new List<IRegionalEffectsConcernedGameEntity>();
+		List<IRegionalEffectsConcernedGameEntity> affectedEntities = new List<IRegionalEffectsConcernedGameEntity>();
 		foreach (GameEntityGUID concernedEntity in concernedEntities)
 		{
 			if (gameEntityRepositoryService.TryGetValue<IRegionalEffectsConcernedGameEntity>(concernedEntity, out var entity) && IsEntityAffectedByRegion(concernedEntity, region.Index))
 			{
-				list.Add(entity);
+				affectedEntities.Add(entity);
 			}
 		}
-		return list.ToArray();
+		return affectedEntities.ToArray();
 	}
 
 	private Region[] GetRegionsAffectedByProvider(IRegionalEffectsProviderGameEntity provider)
 	{
-		List<Region> list = new List<Region>();
+		List<Region> affectedRegions = new List<Region>();
 		for (int i = 0; i < effectsByProviders[provider.GUID].Count; i++)
 		{
 			Region region = regionsByEffects[effectsByProviders[provider.GUID][i]];
-			if (!list.Contains(region))
+			if (!affectedRegions.Contains(region))
 			{
-				list.Add(region);
+				affectedRegions.Add(region);
 			}
 		}
-		return list.ToArray();
+		return affectedRegions.ToArray();
 	}
 
 	private bool IsEntityAffectedByProvider(IRegionalEffectsConcernedGameEntity affected, IRegionalEffectsProviderGameEntity provider)

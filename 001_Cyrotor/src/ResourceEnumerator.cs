@@ -158,8 +158,7 @@ public class ResourceEnumerator : GuiPlayerControllerPanel
 	{
 		yield return base.OnLoad();
 		this.refreshDelegate = new AgeTransform.RefreshTableItem<ResourceDefinition>(this.RefreshResourceStock);
-		IDatabase<ResourceDefinition> database = Databases.GetDatabase<ResourceDefinition>(false);
-		this.resourceDefinitions = database.GetValues();
+		this.resourceDefinitions = Databases.GetDatabase<ResourceDefinition>(false).GetValues();
 		this.filteredResources = new List<ResourceDefinition>();
 		yield break;
 	}
@@ -179,11 +178,11 @@ public class ResourceEnumerator : GuiPlayerControllerPanel
 		{
 			// Strategic rows fit 6 per line with 5 gaps: table width 620, spacing 10 gives (620 -
 			// 50) / 6 = 95. Luxury rows fit 5 per line with 4 gaps.
-			this.resourceGuiStockWidth = (this.ResourcesTable.Width - this.ResourcesTable.HorizontalSpacing * 5f) / 6f;
+			this.resourceGuiStockWidth = (this.ResourcesTable.Width - this.ResourcesTable.HorizontalSpacing * 5f) / StrategicResourcesPerLine;
 		}
 		else
 		{
-			this.resourceGuiStockWidth = (this.ResourcesTable.Width - this.ResourcesTable.HorizontalSpacing * 4f) / 5f;
+			this.resourceGuiStockWidth = (this.ResourcesTable.Width - this.ResourcesTable.HorizontalSpacing * 4f) / LuxuryResourcesPerLine;
 		}
 	}
 
@@ -210,15 +209,15 @@ public class ResourceEnumerator : GuiPlayerControllerPanel
 		{
 			return;
 		}
-		ResourceGuiStock component = tableitem.GetComponent<ResourceGuiStock>();
-		if (component != null)
+		ResourceGuiStock resourceGuiStock = tableitem.GetComponent<ResourceGuiStock>();
+		if (resourceGuiStock != null)
 		{
-			component.Bind(this.Empire);
-			component.SetContent(definition);
-			component.RefreshContent();
-			component.AgeTransform.AgeTooltip.Anchor = this.ResourcesTable;
+			resourceGuiStock.Bind(this.Empire);
+			resourceGuiStock.SetContent(definition);
+			resourceGuiStock.RefreshContent();
+			resourceGuiStock.AgeTransform.AgeTooltip.Anchor = this.ResourcesTable;
 			// Width is floored to whole units so rows do not overflow a line through rounding.
-			component.AgeTransform.Width = Mathf.Floor(this.resourceGuiStockWidth);
+			resourceGuiStock.AgeTransform.Width = Mathf.Floor(this.resourceGuiStockWidth);
 		}
 	}
 
