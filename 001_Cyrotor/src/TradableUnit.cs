@@ -63,9 +63,9 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
         {
             float value = TradableUnit.GetValue(unit);
             // Applying Category
-            float num = Tradable.GetUnitPrice(tradableCategoryDefinition, value);
+            float unitPrice = Tradable.GetUnitPrice(tradableCategoryDefinition, value);
             // Applying Quantity
-            return Tradable.ApplySalesTaxes(num * quantity, transactionType, empire);
+            return Tradable.ApplySalesTaxes(unitPrice * quantity, transactionType, empire);
         }
         return 0f;
     }
@@ -77,14 +77,14 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
     /// </summary>
     public static float GetValue(Unit unit)
     {
-        float num = 0f;
-        float num2 = 0f;
-        if (UnitDesign.TryGetUnitPrice(unit.UnitDesign, out num2))
+        float value = 0f;
+        float designPrice = 0f;
+        if (UnitDesign.TryGetUnitPrice(unit.UnitDesign, out designPrice))
         {
-            num += num2;
+            value += designPrice;
         }
-        num *= 1f + (float)unit.Level * Tradable.UnitLevelMultiplier;
-        return num;
+        value *= 1f + (float)unit.Level * Tradable.UnitLevelMultiplier;
+        return value;
     }
 
     /// <summary>
@@ -115,33 +115,33 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
         DepartmentOfTheInterior agency = empire.GetAgency<DepartmentOfTheInterior>();
         if (agency != null)
         {
-            IGameService service = Services.GetService<IGameService>();
-            if (service != null && service.Game != null)
+            IGameService gameService = Services.GetService<IGameService>();
+            if (gameService != null && gameService.Game != null)
             {
-                ITradeManagementService service2 = service.Game.Services.GetService<ITradeManagementService>();
-                if (service2 == null)
+                ITradeManagementService tradeManagementService = gameService.Game.Services.GetService<ITradeManagementService>();
+                if (tradeManagementService == null)
                 {
                     return false;
                 }
 
                 UnitDesign unitDesign = null;
-                DepartmentOfDefense agency2 = empire.GetAgency<DepartmentOfDefense>();
-                if (agency2 != null)
+                DepartmentOfDefense departmentOfDefense = empire.GetAgency<DepartmentOfDefense>();
+                if (departmentOfDefense != null)
                 {
                     // A mercenary design the empire already has is reused, so buying the same
                     // design twice does not register it twice.
-                    unitDesign = agency2.UnitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable().FirstOrDefault(iterator => iterator.Barcode == this.Barcode && iterator.Tags.Contains(TradableUnit.ReadOnlyMercenary));
+                    unitDesign = departmentOfDefense.UnitDesignDatabase.GetRegisteredUnitDesignsAsEnumerable().FirstOrDefault(iterator => iterator.Barcode == this.Barcode && iterator.Tags.Contains(TradableUnit.ReadOnlyMercenary));
                 }
 
                 if (unitDesign == null)
                 {
                     // When no mercenary design exists yet, the trade service copy is registered as
                     // hidden and tagged, so it stays out of the empire's normal build list.
-                    service2.TryRetrieveUnitDesign(this.Barcode, out unitDesign);
+                    tradeManagementService.TryRetrieveUnitDesign(this.Barcode, out unitDesign);
                     if (unitDesign != null)
                     {
-                        // agency2 is not checked for null here, unlike the lookup above.
-                        unitDesign = agency2.RegisterUnitDesign(unitDesign, DepartmentOfDefense.UnitDesignState.Hidden);
+                        // departmentOfDefense is not checked for null here, unlike the lookup above.
+                        unitDesign = departmentOfDefense.RegisterUnitDesign(unitDesign, DepartmentOfDefense.UnitDesignState.Hidden);
                         unitDesign.Barcode = this.Barcode;
                         unitDesign.Tags.AddTag(TradableUnit.ReadOnlyMercenary);
                     }
@@ -150,7 +150,7 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
                 if (unitDesign != null)
                 {
                     Unit unit;
-                    if (service2.TryRetrieveUnit(this.GameEntityGUID, out unit))
+                    if (tradeManagementService.TryRetrieveUnit(this.GameEntityGUID, out unit))
                     {
                         Diagnostics.Assert(unit.UnitDesign.Barcode == unitDesign.Barcode);
                         // The unit takes the buyer's registered design in place of the one it
@@ -172,13 +172,13 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
                         {
                             WorldPosition worldPosition = (WorldPosition)parameters[1];
                             GameEntityGUID guid = (GameEntityGUID)parameters[2];
-                            if (worldPosition.IsValid && guid.IsValid && agency2.CreateArmy(guid, null, worldPosition, out army, false, true))
+                            if (worldPosition.IsValid && guid.IsValid && departmentOfDefense.CreateArmy(guid, null, worldPosition, out army, false, true))
                             {
                                 garrison = army;
-                                IWorldPositionningService service3 = service.Game.Services.GetService<IWorldPositionningService>();
-                                if (service3 != null)
+                                IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+                                if (worldPositionningService != null)
                                 {
-                                    if (service3.IsWaterTile(army.WorldPosition) && !service3.IsFrozenWaterTile(army.WorldPosition))
+                                    if (worldPositionningService.IsWaterTile(army.WorldPosition) && !worldPositionningService.IsFrozenWaterTile(army.WorldPosition))
                                     {
                                         unit.SwitchToEmbarkedUnit(true);
                                         army.SetSails();
@@ -193,21 +193,21 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
                         {
                             if (parameters.Length > 2)
                             {
-                                WorldPosition worldPosition2 = (WorldPosition)parameters[1];
-                                GameEntityGUID guid2 = (GameEntityGUID)parameters[2];
-                                if (worldPosition2.IsValid)
+                                WorldPosition worldPosition = (WorldPosition)parameters[1];
+                                GameEntityGUID guid = (GameEntityGUID)parameters[2];
+                                if (worldPosition.IsValid)
                                 {
-                                    if (guid2.IsValid)
+                                    if (guid.IsValid)
                                     {
-                                        if (agency2.CreateArmy(guid2, null, worldPosition2, out army, false, true))
+                                        if (departmentOfDefense.CreateArmy(guid, null, worldPosition, out army, false, true))
                                         {
                                             garrison = army;
                                         }
                                     }
                                     else
                                     {
-                                        IWorldPositionningService service4 = service.Game.Services.GetService<IWorldPositionningService>();
-                                        garrison = service4.GetArmyAtPosition(worldPosition2);
+                                        IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+                                        garrison = worldPositionningService.GetArmyAtPosition(worldPosition);
                                     }
                                 }
                             }
@@ -225,22 +225,22 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
                             unit.UpdateShiftingForm();
                             if (army != null)
                             {
-                                army.ClientLocalizedName = agency2.GenerateArmyClientLocalizedName(army);
+                                army.ClientLocalizedName = departmentOfDefense.GenerateArmyClientLocalizedName(army);
                             }
                             // Only land units that are not settlers count as a land unit build or
                             // purchase.
-                            if (!unitDesign.UnitBodyDefinition.Tags.Contains(DownloadableContent16.TagSeafaring) && !unitDesign.UnitBodyDefinition.Tags.Contains("Settler") && agency2 != null)
+                            if (!unitDesign.UnitBodyDefinition.Tags.Contains(DownloadableContent16.TagSeafaring) && !unitDesign.UnitBodyDefinition.Tags.Contains("Settler") && departmentOfDefense != null)
                             {
-                                agency2.LandUnitBuildOrPurchased = true;
+                                departmentOfDefense.LandUnitBuildOrPurchased = true;
                             }
-                            IGameEntityRepositoryService service5 = service.Game.Services.GetService<IGameEntityRepositoryService>();
-                            if (service5 != null)
+                            IGameEntityRepositoryService gameEntityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
+                            if (gameEntityRepositoryService != null)
                             {
-                                service5.Register(unit);
+                                gameEntityRepositoryService.Register(unit);
                                 // A newly created army must be registered alongside its unit.
                                 if (garrison is Army && garrison == army)
                                 {
-                                    service5.Register(garrison);
+                                    gameEntityRepositoryService.Register(garrison);
                                     army.SetSails();
                                 }
                                 SimulationObjectWrapper simulationObjectWrapper = garrison as SimulationObjectWrapper;
@@ -329,11 +329,11 @@ public class TradableUnit : Tradable, ITradableWithOrigin, IXmlSerializable
     /// </summary>
     private bool TryGetUnitDesign(Empire empire, out UnitDesign unitDesign)
     {
-        IGameService service = Services.GetService<IGameService>();
-        if (service != null && service.Game != null)
+        IGameService gameService = Services.GetService<IGameService>();
+        if (gameService != null && gameService.Game != null)
         {
-            ITradeManagementService service2 = service.Game.Services.GetService<ITradeManagementService>();
-            if (service2 != null && service2.TryRetrieveUnitDesign(this.Barcode, out unitDesign))
+            ITradeManagementService tradeManagementService = gameService.Game.Services.GetService<ITradeManagementService>();
+            if (tradeManagementService != null && tradeManagementService.TryRetrieveUnitDesign(this.Barcode, out unitDesign))
             {
                 return true;
             }
