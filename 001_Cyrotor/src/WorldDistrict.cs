@@ -238,7 +238,7 @@ public class WorldDistrict : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
                 // Setting these patch bits makes the patch rebuild its 3D content and FIDS
                 // display; Attach and Release set both, while descriptor and level changes refresh
                 // only the FIDS.
-                partsToInvalidate |= 8ul | 16ul;
+                partsToInvalidate |= WorldPatch.DirtyFlag.Buildings;
             }
             if (forFids)
             {
@@ -584,14 +584,14 @@ public class WorldDistrict : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
     /// </summary>
     private void Attach()
     {
-        WorldPatch prefab = this.GlobalPositionningService.GetWorldPatch(this.WorldPosition);
-        if (prefab == null)
+        WorldPatch worldPatch = this.GlobalPositionningService.GetWorldPatch(this.WorldPosition);
+        if (worldPatch == null)
         {
             Cyrotor.Diagnostics.LogError(string.Format("Invalid null world patch for world position '{0}'.", this.WorldPosition.ToString()));
             return;
         }
 
-        base.transform.parent = prefab.RootedTransform;
+        base.transform.parent = worldPatch.RootedTransform;
 
         // Compute the district position and set it.
         Vector3 position = this.GlobalPositionningService.Get3DPosition(this.WorldPosition);
@@ -670,14 +670,14 @@ public class WorldDistrict : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
                     DepartmentOfIndustry.ConstructibleElement constructibleElement;
                     if (database.TryGetValue(descriptor.Name, out constructibleElement) && constructibleElement is IDistrictImprovementWithOrientation)
                     {
-                        Cyrotor.Unity.Game.IGameService service = Services.GetService<Cyrotor.Unity.Game.IGameService>();
-                        if (service != null && service.Game != null)
+                        Cyrotor.Unity.Game.IGameService gameService = Services.GetService<Cyrotor.Unity.Game.IGameService>();
+                        if (gameService != null && gameService.Game != null)
                         {
-                            IWorldPositionningService service2 = service.Game.Services.GetService<IWorldPositionningService>();
-                            if (service2 != null)
+                            IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
+                            if (worldPositionningService != null)
                             {
-                                Region region = service2.GetRegion(this.WorldPosition);
-                                this.WorldOrientation = (constructibleElement as IDistrictImprovementWithOrientation).GetOrientation(region, this.WorldPosition, service2.World.WorldParameters);
+                                Region region = worldPositionningService.GetRegion(this.WorldPosition);
+                                this.WorldOrientation = (constructibleElement as IDistrictImprovementWithOrientation).GetOrientation(region, this.WorldPosition, worldPositionningService.World.WorldParameters);
                                 base.transform.localRotation = this.WorldOrientation.ToQuaternion();
                             }
                         }
@@ -828,16 +828,16 @@ public class WorldDistrict : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
 
     private void RegenerateDistrictSeparation(bool forceRegeneration, float animationTime = 2.5f)
     {
-        global::Cyrotor.Unity.View.IViewService game = Services.GetService<global::Cyrotor.Unity.View.IViewService>();
-        WorldView worldView = game.CurrentView as WorldView;
+        global::Cyrotor.Unity.View.IViewService viewService = Services.GetService<global::Cyrotor.Unity.View.IViewService>();
+        WorldView worldView = viewService.CurrentView as WorldView;
 
         IWorldEntityMappingService worldEntityMappingService = worldView.CurrentWorldViewTechnique.GetService<IWorldEntityMappingService>();
         Diagnostics.Assert(worldEntityMappingService != null);
 
-        Cyrotor.Unity.Game.IGameService service = Services.GetService<Cyrotor.Unity.Game.IGameService>();
-        Diagnostics.Assert(service != null);
+        Cyrotor.Unity.Game.IGameService gameService = Services.GetService<Cyrotor.Unity.Game.IGameService>();
+        Diagnostics.Assert(gameService != null);
 
-        IWorldPositionningService worldPositionningService = service.Game.Services.GetService<IWorldPositionningService>();
+        IWorldPositionningService worldPositionningService = gameService.Game.Services.GetService<IWorldPositionningService>();
         Diagnostics.Assert(worldPositionningService != null);
 
         // The two arrays are swapped rather than copied, so the previous result stays available

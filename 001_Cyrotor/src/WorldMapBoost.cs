@@ -88,7 +88,7 @@ public class WorldMapBoost : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
 		{
 			// Marks the patch as needing to be rebuilt so that it includes or drops this entity's
 			// content; it is called both when attaching and when releasing.
-			worldPatch.Invalidate(24UL);
+			worldPatch.Invalidate(WorldPatch.DirtyFlag.Buildings);
 		}
 	}
 
@@ -119,8 +119,7 @@ public class WorldMapBoost : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
 			return;
 		}
 		base.transform.parent = worldPatch.RootedTransform;
-		Vector3 position = this.GlobalPositionningService.Get3DPosition(base.WorldPosition);
-		base.transform.position = position;
+		base.transform.position = this.GlobalPositionningService.Get3DPosition(base.WorldPosition);
 		this.InvalidatePatch();
 	}
 
@@ -190,18 +189,17 @@ public class WorldMapBoost : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
 
 	private Empire GetLocalPlayerEmpire()
 	{
-		bool flag = true;
-		ISessionService service = Services.GetService<ISessionService>();
-		Diagnostics.Assert(service != null);
-		Diagnostics.Assert(service.Session != null);
-		Diagnostics.Assert(service.Session.IsOpened == flag);
-		Diagnostics.Assert(service.Session.SteamIDUser.AccountID == Cyrotor.Unity.Framework.Application.UserUniqueID);
+		ISessionService sessionService = Services.GetService<ISessionService>();
+		Diagnostics.Assert(sessionService != null);
+		Diagnostics.Assert(sessionService.Session != null);
+		Diagnostics.Assert(sessionService.Session.IsOpened);
+		Diagnostics.Assert(sessionService.Session.SteamIDUser.AccountID == Cyrotor.Unity.Framework.Application.UserUniqueID);
 		// The player controller id has the form "player#" followed by the Steam account id.
-		string text = "player#" + service.Session.SteamIDUser.AccountID;
-		PlayerController playerControllerById = this.playerControllerRepositoryControl.GetPlayerControllerById(text);
-		if (playerControllerById != null && playerControllerById.Empire != null)
+		string playerControllerId = "player#" + sessionService.Session.SteamIDUser.AccountID;
+		PlayerController playerController = this.playerControllerRepositoryControl.GetPlayerControllerById(playerControllerId);
+		if (playerController != null && playerController.Empire != null)
 		{
-			return playerControllerById.Empire;
+			return playerController.Empire;
 		}
 		return null;
 	}
