@@ -209,9 +209,9 @@ public class WorldKaiju : WorldEntity, IWorldEntityWithCulling, IWorldEntityWith
 		InterpreterContext context = new InterpreterContext(null);
 		UnitDesign kaijuMonsterDesign = this.Kaiju.KaijuEmpire.FindMonsterDesign(true);
 		context.Register("KaijuMonsterName", kaijuMonsterDesign.UnitBodyDefinition.Name);
-		GameObject original = this.worldEntityMappingService.GetPrefab(this.Kaiju.KaijuGarrison, "WorldKaijuGarrison", context);
-		Diagnostics.Assert(original != null);
-		this.kaijuTypeInstance = UnityEngine.Object.Instantiate<GameObject>(original);
+		GameObject prefab = this.worldEntityMappingService.GetPrefab(this.Kaiju.KaijuGarrison, "WorldKaijuGarrison", context);
+		Diagnostics.Assert(prefab != null);
+		this.kaijuTypeInstance = UnityEngine.Object.Instantiate<GameObject>(prefab);
 		Diagnostics.Assert(this.kaijuTypeInstance != null);
 		this.kaijuTypeInstance.name = this.worldEntityMappingService.LastInstanciedObjectAssetName();
 		this.kaijuTypeInstance.transform.parent = base.transform;
@@ -348,8 +348,7 @@ public class WorldKaiju : WorldEntity, IWorldEntityWithCulling, IWorldEntityWith
 			}
 			// Range(0, 2) with integers excludes the upper bound, so it picks variant 0 or 1 with
 			// equal chance.
-			int num = UnityEngine.Random.Range(0, 2);
-			if (num == 0)
+			if (UnityEngine.Random.Range(0, 2) == 0)
 			{
 				this.instanceAnimator.Play("Burying_0", this.instanceAnimator.GetLayerIndex("Burying_StateMachine"));
 			}
@@ -378,8 +377,7 @@ public class WorldKaiju : WorldEntity, IWorldEntityWithCulling, IWorldEntityWith
 			{
 				this.instanceAnimator.Rebind();
 			}
-			int num = UnityEngine.Random.Range(0, 2);
-			if (num == 0)
+			if (UnityEngine.Random.Range(0, 2) == 0)
 			{
 				this.instanceAnimator.Play("Unearthed_0", this.instanceAnimator.GetLayerIndex("Unerth_StateMachine"));
 			}
@@ -435,8 +433,7 @@ public class WorldKaiju : WorldEntity, IWorldEntityWithCulling, IWorldEntityWith
 	private void Update3DRotation()
 	{
 		this.WorldOrientation = this.Kaiju.WorldOrientation;
-		Quaternion localRotation = this.WorldOrientation.ToQuaternion();
-		base.transform.localRotation = localRotation;
+		base.transform.localRotation = this.WorldOrientation.ToQuaternion();
 	}
 
 	private void UpdateProxyPivotTransform()
@@ -468,12 +465,12 @@ public class WorldKaiju : WorldEntity, IWorldEntityWithCulling, IWorldEntityWith
 	private void UpdateMaterial()
 	{
 		Color color = this.Kaiju.Empire.Color;
-		Renderer[] componentsInChildren = this.kaijuTypeInstance.GetComponentsInChildren<Renderer>(true);
-		if (componentsInChildren != null)
+		Renderer[] renderers = this.kaijuTypeInstance.GetComponentsInChildren<Renderer>(true);
+		if (renderers != null)
 		{
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			for (int i = 0; i < renderers.Length; i++)
 			{
-				Material[] materials = componentsInChildren[i].materials;
+				Material[] materials = renderers[i].materials;
 				foreach (Material material in materials)
 				{
 					if (material != null)

@@ -146,8 +146,8 @@ public class WorldPatchDecal : WorldPatchDependantBehaviour
 	protected Mesh CreateDecalMesh(AbstractTerrainPatchRenderer patchRenderer, Matrix4x4 projectionMatrix, WorldPosition worldPosition)
 	{
 		float pushDistance = PushDistance + GetRandomPushDistance(patchRenderer, worldPosition);
-		IDecalManagerService service = patchRenderer.WorldViewTechnique.GetService<IDecalManagerService>();
-		IDecalClipper iDecalClipper = service.GetOrCreateIDecalClipper();
+		IDecalManagerService decalManagerService = patchRenderer.WorldViewTechnique.GetService<IDecalManagerService>();
+		IDecalClipper iDecalClipper = decalManagerService.GetOrCreateIDecalClipper();
 		// Surface kinds the clipper may project onto; with every flag off the mask is 0.
 		int mask = (ShowOnGround ? Hx.Geometry.WorldMeshes.EncodingValues.PickMaskGround : 0) |
 			(ShowOnHole ? Hx.Geometry.WorldMeshes.EncodingValues.PickMaskHole : 0) |
@@ -163,11 +163,11 @@ public class WorldPatchDecal : WorldPatchDependantBehaviour
 		if (Usage == WorldPatchDecalUsage.District)
 		{
 			WorldViewTechnique worldViewTechnique = patchRenderer.WorldViewTechnique;
-			GridMap<short> map = worldViewTechnique.WorldController.WorldAtlas.GetMap(WorldAtlas.Maps.Regions) as GridMap<short>;
-			short value = map.GetValue(worldPosition);
+			GridMap<short> regionMap = worldViewTechnique.WorldController.WorldAtlas.GetMap(WorldAtlas.Maps.Regions) as GridMap<short>;
+			short regionIndex = regionMap.GetValue(worldPosition);
 			// Encodes the region index as high byte in blue and low byte in alpha; region 300
 			// gives b=1, a=44.
-			Color32 customColor32 = new Color32(0, 0, (byte)(value / 256), (byte)(value % 256)); // (red & green don't matter, they're for shader values)
+			Color32 customColor32 = new Color32(0, 0, (byte)(regionIndex / 256), (byte)(regionIndex % 256)); // (red & green don't matter, they're for shader values)
 			iDecalClipper.SetCustomColor(customColor32);
 		}
 		if (Usage == WorldPatchDecalUsage.Fortress)
@@ -198,10 +198,10 @@ public class WorldPatchDecal : WorldPatchDependantBehaviour
 			PointOfInterest pointOfInterest = pointOfInterestMap.GetValue(worldPosition);
 			if (pointOfInterest != null)
             {
-				var service1 = Cyrotor.Unity.Framework.Services.GetService<Cyrotor.Unity.Game.IGameService>();
-				Diagnostics.Assert(service1 != null);
+				var gameService = Cyrotor.Unity.Framework.Services.GetService<Cyrotor.Unity.Game.IGameService>();
+				Diagnostics.Assert(gameService != null);
 
-				var entityRepositoryService = service1.Game.Services.GetService<IGameEntityRepositoryService>();
+				var entityRepositoryService = gameService.Game.Services.GetService<IGameEntityRepositoryService>();
 				Diagnostics.Assert(entityRepositoryService != null);
 
 				CreepingNode creepingNode = null;
@@ -225,7 +225,7 @@ public class WorldPatchDecal : WorldPatchDependantBehaviour
 
 		Mesh mesh = iDecalClipper.Decal(WorldPatch, pushDistance, projectionMatrix, Tiling, Offset, MaximumAngle, mask, optionMask);
 		// The clipper is returned to the service right after use and must not be kept.
-		service.ReleaseClipper(iDecalClipper);
+		decalManagerService.ReleaseClipper(iDecalClipper);
 
 		if (addCollidableColorOption && mesh != null)
 		{
