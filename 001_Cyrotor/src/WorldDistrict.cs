@@ -940,13 +940,13 @@ public class WorldDistrict : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
                             {
                                 if (nextHasFenceOnThisDirection)
                                 {
-                                    child1 = (GameObject)worldEntityMappingService.Instantiate(this.District, "WorldDistrict.Siege", interpreterContext);
-                                    child2 = (GameObject)worldEntityMappingService.Instantiate(this.District, "WorldDistrict.Siege", interpreterContext);
+                                    child1 = worldEntityMappingService.Instantiate(this.District, "WorldDistrict.Siege", interpreterContext);
+                                    child2 = worldEntityMappingService.Instantiate(this.District, "WorldDistrict.Siege", interpreterContext);
                                 }
                             }
                             if (child1 != null || child2 != null)
                             {
-                                child3 = (GameObject)worldEntityMappingService.Instantiate(this.District, "Banner", interpreterContext);
+                                child3 = worldEntityMappingService.Instantiate(this.District, "Banner", interpreterContext);
                             }
 
                             group.transform.parent = base.transform;
@@ -1037,7 +1037,7 @@ public class WorldDistrict : WorldEntity, IWorldEntityWithCulling, IWorldEntityW
 
                         interpreterContext.SimulationObject = this.District.SimulationObject;
                         interpreterContext.Register("AffinityName", factionMapping.Replace("Affinity", string.Empty));
-                        battlementGameObject = (GameObject)worldEntityMappingService.Instantiate(this.District, "WorldDistrict.Separation", interpreterContext);
+                        battlementGameObject = worldEntityMappingService.Instantiate(this.District, "WorldDistrict.Separation", interpreterContext);
                         string prefabPath = this.WorldEntityMappingService.LastInstanciedObjectAssetPath();
                         this.battlementGameObjects[i] = battlementGameObject;
                         // Assigning the value to itself has no effect.
