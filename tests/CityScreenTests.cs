@@ -5,6 +5,7 @@ namespace Tests
 
     using Cyrotor.Interop.Steamworks;
     using Cyrotor.Unity.Framework;
+    using Cyrotor.Unity.Game.Orders;
     using Cyrotor.Unity.View;
 
     using UnityPlayer;
@@ -65,6 +66,8 @@ namespace Tests
         {
             Kaiju kaiju = this.scene.GameClient.Game.Empires.OfType<KaijuEmpire>().Single().GetAgency<KaijuCouncil>().Kaiju;
             City city = this.scene.ForeignCity;
+            WorldPosition home = kaiju.WorldPosition;
+            IWorldPositionningService worldPositionning = this.scene.GameClient.Game.Services.GetService<IWorldPositionningService>();
             MetaPanelCity screen = CityScreenTests.GuiService.GetGuiPanel<MetaPanelCity>();
 
             // The city stands in the kaiju's region, whose effects are registered again at each
@@ -90,10 +93,32 @@ namespace Tests
                 Assert.False(regionPanel.TradeRoutes.Visible);
                 CityScreenTests.GuiService.Show(typeof(MetaPanelCity), this.scene.City);
                 Assert.True(regionPanel.TradeRoutes.Visible);
+
+                // Tamed, the kaiju rises as an army that stands away from its garrison: the button
+                // centres the army.
+                Assert.Equal(PostOrderResponse.Processed, this.Post(new OrderTameKaiju(0, kaiju)));
+                Assert.Equal(PostOrderResponse.Processed, this.Post(new OrderKaijuChangeMode(kaiju, false, true, true)));
+                kaiju.KaijuArmy.SetWorldPositionAndTeleport(kaiju.Region.WorldPositions.First(tile => worldPositionning.GetArmyAtPosition(tile) == null));
+                this.scene.PlayTurn();
+                CityScreenTests.GuiService.Show(typeof(MetaPanelCity), city);
+                this.scene.AssertShowsKaiju(kaiju, () => panel.KaijuAButton.Activate());
             }
             finally
             {
                 city.IsInfected = false;
+                if (kaiju.OnArmyMode())
+                {
+                    // The army settles where a kaiju may, and the kaiju goes back home, free.
+                    kaiju.KaijuArmy.SetWorldPositionAndTeleport(worldPositionning.GetRegion(new WorldPosition(4, 2)).WorldPositions.First(tile => KaijuCouncil.IsPositionValidForSettleKaiju(tile, kaiju)));
+                    this.Post(new OrderKaijuChangeMode(kaiju, true, false, true));
+                    kaiju.KaijuEmpire.GetAgency<KaijuCouncil>().MoveKaiju(home);
+                }
+
+                if (kaiju.IsTamed())
+                {
+                    this.Post(new OrderUntameKaiju(kaiju));
+                }
+
                 SteamAPI.SteamApps.Unsubscribe(988450u);
                 screen.Hide(true);
             }
@@ -234,6 +259,17 @@ namespace Tests
         private City[] CityLabels(CityLabelLayerPanel panel)
         {
             return panel.LabelsTable.GetChildren<CityLabel>(false).Select(label => label.City).OrderBy(city => city.Empire.Index).ToArray();
+        }
+
+        /// <summary>
+        /// Posts an order as the player does, and runs the game until its ticket comes back.
+        /// </summary>
+        private PostOrderResponse Post(Order order)
+        {
+            Ticket ticket;
+            this.scene.GameClient.Game.Empires[0].PlayerControllers.Client.PostOrder(order, out ticket, null);
+            this.scene.RunGame(() => ticket.Raised);
+            return ticket.Result;
         }
 
         private static string[] Expected(City city)

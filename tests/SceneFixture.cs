@@ -142,7 +142,8 @@ namespace Tests
 
         /// <summary>
         /// Clicks a control that shows a kaiju: the view centres on the tile of its troops (the
-        /// camera looks straight at it) and selects them, whose cursor opens the kaiju's screen.
+        /// camera looks straight at it) and selects them, whose cursor opens the kaiju's screen (an
+        /// army's cursor while it walks).
         /// A click on an empty tile drops the selection before (another test may have left the
         /// kaiju selected) and takes the cursor back after; the camera is put back.
         /// </summary>
@@ -159,6 +160,12 @@ namespace Tests
                 click();
                 Assert.Equal(0f, seen().x, 3);
                 Assert.Equal(0f, seen().y, 3);
+                if (kaiju.OnArmyMode())
+                {
+                    Assert.IsType<Cyrotor.Unity.View.ArmyWorldCursor>(Services.GetService<Cyrotor.Unity.View.ICursorService>().CurrentCursor);
+                    return;
+                }
+
                 Assert.IsType<KaijuWorldCursor>(Services.GetService<Cyrotor.Unity.View.ICursorService>().CurrentCursor);
                 MetaPanelKaiju screen = Services.GetService<IGuiService>().GetGuiPanel<MetaPanelKaiju>();
                 Assert.True(screen.IsVisible);
