@@ -179,6 +179,10 @@ public class KaijuInfluencePanel : GuiPanel
 		NeedRefresh = true;
 	}
 
+	/// <summary>
+	/// The view selects and centres the kaiju's active troops: its garrison, or its army while it
+	/// walks.
+	/// </summary>
 	private void OnKaijuAButtonClickCB(GameObject obj)
 	{
 		if (kaijuAProvidingEffects != null)
@@ -187,14 +191,7 @@ public class KaijuInfluencePanel : GuiPanel
 			IViewService service = Services.GetService<IViewService>();
 			if (service != null)
 			{
-				if (kaijuAProvidingEffects.OnGarrisonMode())
-				{
-					service.SelectAndCenter(kaijuAProvidingEffects.KaijuGarrison, true);
-				}
-				else
-				{
-					service.SelectAndCenter(kaijuAProvidingEffects.KaijuArmy, true);
-				}
+				service.SelectAndCenter(kaijuAProvidingEffects, true);
 			}
 		}
 	}
@@ -207,14 +204,7 @@ public class KaijuInfluencePanel : GuiPanel
 			IViewService service = Services.GetService<IViewService>();
 			if (service != null)
 			{
-				if (kaijuBProvidingEffects.OnGarrisonMode())
-				{
-					service.SelectAndCenter(kaijuBProvidingEffects.KaijuGarrison, true);
-				}
-				else
-				{
-					service.SelectAndCenter(kaijuBProvidingEffects.KaijuArmy, true);
-				}
+				service.SelectAndCenter(kaijuBProvidingEffects, true);
 			}
 		}
 	}
@@ -227,14 +217,7 @@ public class KaijuInfluencePanel : GuiPanel
 			IViewService service = Services.GetService<IViewService>();
 			if (service != null)
 			{
-				if (kaijuCProvidingEffects.OnGarrisonMode())
-				{
-					service.SelectAndCenter(kaijuCProvidingEffects.KaijuGarrison, true);
-				}
-				else
-				{
-					service.SelectAndCenter(kaijuCProvidingEffects.KaijuArmy, true);
-				}
+				service.SelectAndCenter(kaijuCProvidingEffects, true);
 			}
 		}
 	}
