@@ -136,8 +136,8 @@ public class KaijuRegionPanel : GuiPanel
 
     /// <summary>
     /// A Kaiju with no region is treated like no Kaiju, and the panel is cleared instead of bound.
-    /// The OnRegionChanged handler of a previously bound Kaiju is removed before the handler is
-    /// added to the new one.
+    /// A previously bound Kaiju is unbound first, so its OnRegionChanged handler is removed before
+    /// the handler is added to the new one.
     /// </summary>
     public void Bind(Kaiju kaiju)
     {
@@ -147,8 +147,7 @@ public class KaijuRegionPanel : GuiPanel
         }
         else
         {
-            if (this.Kaiju != null)
-                this.Kaiju.OnRegionChanged -= new Kaiju.RegionChangedSignature(this.OnKaijuRegionChanged);
+            this.Unbind();
             this.Kaiju = kaiju;
             this.Empire = kaiju.Empire;
             this.Region = kaiju.Region;
@@ -156,12 +155,10 @@ public class KaijuRegionPanel : GuiPanel
             if (this.Kaiju != null)
                 this.Kaiju.OnRegionChanged += new Kaiju.RegionChangedSignature(this.OnKaijuRegionChanged);
 
-            // DepartmentOfScience comes from the Kaiju's major empire, and is null when the Kaiju
-            // has none. GetVisibleResources then lists no gated resource.
+            // DepartmentOfScience comes from the Kaiju's major empire, and stays null (Unbind above)
+            // when the Kaiju has none. GetVisibleResources then lists no gated resource.
             if (this.Kaiju.MajorEmpire != null)
                 this.DepartmentOfScience = this.Kaiju.MajorEmpire.GetAgency<DepartmentOfScience>();
-            else
-                this.DepartmentOfScience = null;
 
             this.RefreshContent();
         }
