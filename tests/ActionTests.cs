@@ -365,9 +365,29 @@ namespace Tests
                 this.scene.RunGame(() => fortress.UnitsCount == 2);
                 Assert.Equal(units, fortress.StandardUnits);
                 Assert.DoesNotContain(fleet, this.Player.GetAgency<DepartmentOfDefense>().Armies);
+
+                // With the pack of fortresses owned, a click on the player's fortress selects it and
+                // marks its tile, with no exception logged.
+                this.CursorService.ChangeCursorBack(typeof(WorldCursor));
+                Cyrotor.Interop.Steamworks.SteamAPI.SteamApps.Subscribe(uint.MaxValue);
+                System.IO.TextWriter console = System.Console.Out;
+                System.IO.StringWriter log = new System.IO.StringWriter();
+                System.Console.SetOut(log);
+                try
+                {
+                    this.scene.ClickAt(fortress.WorldPosition);
+                }
+                finally
+                {
+                    System.Console.SetOut(console);
+                }
+
+                Assert.DoesNotContain("Exception", log.ToString());
+                Assert.Same(fortress, ((FortressWorldCursor)this.CursorService.CurrentCursor).Fortress);
             }
             finally
             {
+                Cyrotor.Interop.Steamworks.SteamAPI.SteamApps.Unsubscribe(uint.MaxValue);
                 this.scene.Disband(fleet);
                 region.NavalEmpire = null;
                 region.PointOfInterests = pointsOfInterest;

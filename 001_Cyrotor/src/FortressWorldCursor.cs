@@ -137,7 +137,7 @@ public class FortressWorldCursor : WorldCursor
             {
                 base.Focus(this.Fortress, false);
                 // Tiles are only collected for the active player's own fortress; otherwise
-                // WorldArea keeps whatever it held before.
+                // WorldArea keeps whatever it held before, or falls back to the fortress tile.
                 if (this.ResourceRendererService != null && this.Fortress.Occupant == this.PlayerControllerRepositoryService.ActivePlayerController.Empire)
                 {
                     this.ResourceRendererService.Clear();
@@ -159,15 +159,15 @@ public class FortressWorldCursor : WorldCursor
                         }
                         this.WorldArea = this.ResourceRendererService.FromPositionsToWorldArea();
                     }
-                    // Fallback so the boundary and markers always have at least the fortress tile,
-                    // for example when the positionning service is absent.
-                    if (this.WorldArea == null)
+                }
+                // Fallback so the boundary and markers always have at least the fortress tile,
+                // for example when the positionning or resource renderer service is absent.
+                if (this.WorldArea == null)
+                {
+                    this.WorldArea = new WorldArea(new WorldPosition[]
                     {
-                        this.WorldArea = new WorldArea(new WorldPosition[]
-                        {
-                            this.Fortress.WorldPosition
-                        });
-                    }
+                        this.Fortress.WorldPosition
+                    });
                 }
                 // Boundary first, then the hex markers; both rely on Fortress and WorldArea set
                 // above and do nothing if their objects already exist.
