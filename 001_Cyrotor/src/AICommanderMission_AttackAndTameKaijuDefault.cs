@@ -154,8 +154,9 @@ public class AICommanderMission_AttackAndTameKaijuDefault : AICommanderMissionWi
 		if (this.Kaiju == null || this.Kaiju.Empire.Index == this.Commander.Empire.Index || (!huntTamedKaijus && this.kaiju.IsTamed()) || (huntTamedKaijus && this.kaiju.IsTamed() && this.Kaiju.Empire.Index == this.Commander.Empire.Index))
 		{
 			AICommander_KaijuAdquisition commanderObjective = this.Commander as AICommander_KaijuAdquisition;
-			// Marks the matching blackboard request obtained, matched on region and kaiju GUID.
-			EvaluableMessage_AttackAndTameKaiju evaluableMessage_AttackAndTameKaiju = commanderObjective.AIPlayer.Blackboard.FindFirst<EvaluableMessage_AttackAndTameKaiju>(BlackboardLayerID.Empire, (EvaluableMessage_AttackAndTameKaiju match) => match.RegionIndex == commanderObjective.RegionIndex && match.KaijuGUID == this.Kaiju.GUID);
+			// Marks the matching blackboard request obtained, matched on region and kaiju GUID; only a
+			// kaiju acquisition commander has such a request.
+			EvaluableMessage_AttackAndTameKaiju evaluableMessage_AttackAndTameKaiju = (commanderObjective == null) ? null : commanderObjective.AIPlayer.Blackboard.FindFirst<EvaluableMessage_AttackAndTameKaiju>(BlackboardLayerID.Empire, (EvaluableMessage_AttackAndTameKaiju match) => match.RegionIndex == commanderObjective.RegionIndex && match.KaijuGUID == this.Kaiju.GUID);
 			if (evaluableMessage_AttackAndTameKaiju != null)
 			{
 				evaluableMessage_AttackAndTameKaiju.SetObtained();
